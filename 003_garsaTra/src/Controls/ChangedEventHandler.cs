@@ -1,0 +1,9 @@
+using System;
+
+namespace garsaTra.Controls
+{
+    /// <summary>
+    /// Signature for change notifications.
+    /// </summary>
+    public delegate void ChangedEventHandler(object sender, EventArgs e);
+}

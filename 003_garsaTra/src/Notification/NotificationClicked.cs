@@ -1,0 +1,7 @@
+namespace garsaTra.Notification
+{
+    /// <summary>
+    /// Callback with no arguments, raised when a notification is clicked.
+    /// </summary>
+    public delegate void NotificationClicked();
+}

@@ -1,0 +1,3 @@
+namespace garsaTra.Policies.DataLayer
+{
+}

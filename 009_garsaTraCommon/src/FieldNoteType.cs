@@ -1,0 +1,16 @@
+namespace garsaTra.Common
+{
+    /// <summary>
+    /// All takes 0 and the specific note kinds follow from 1 in declaration order.
+    /// </summary>
+    public enum FieldNoteType
+    {
+        All,
+        General,
+        Employee,
+        Jobsite,
+        CostCode,
+        JobClock,
+        Equipment
+    }
+}

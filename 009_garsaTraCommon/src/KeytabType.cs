@@ -1,0 +1,16 @@
+namespace garsaTra.Common
+{
+    /// <summary>
+    /// Retrieves the keytab type that is connected and being read, indicating which keytab model is connected
+    /// </summary>
+    public enum KeytabType
+    {
+        /// <summary>
+        /// Unknown is 0, which makes it the default value of an unset KeytabType.
+        /// </summary>
+        Unknown,
+        Keytab,
+        VirtualKeytab,
+        VirtualKeytabPro
+    }
+}

@@ -1,0 +1,25 @@
+namespace garsaTra.Common
+{
+    /// <summary>
+    /// Values are explicit from 0 to 3, so their numeric order follows the rate tiers.
+    /// </summary>
+    public enum MealRate
+    {
+        /// <summary>
+        /// None.
+        /// </summary>
+        None = 0,
+        /// <summary>
+        /// Regular rate.
+        /// </summary>
+        Regular = 1,
+        /// <summary>
+        /// Overtime rate.
+        /// </summary>
+        Overtime = 2,
+        /// <summary>
+        /// Doubletime rate.
+        /// </summary>
+        Doubletime = 3,
+    }
+}

@@ -1,0 +1,19 @@
+namespace garsaTra.Common
+{
+	/// <summary>
+	/// JobClock is pinned to 1 and the rest follow in order, so inserting a member shifts every
+	/// later value.
+	/// </summary>
+	public enum RawEventType
+	{
+		JobClock = 1,
+		PocketClock,
+		ClockPoint,
+        PocketClockBlackBerry,
+        PocketClockiPhone,
+        PocketClockAndroid,
+        PocketClockWindowsPhone,
+        WebClock,
+        JobClockHornet
+    }
+}

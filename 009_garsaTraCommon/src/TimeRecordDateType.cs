@@ -1,0 +1,18 @@
+namespace garsaTra.Common
+{
+	public enum TimeRecordDateType
+	{
+		/// <summary>
+		/// NoData is pinned to 0, and the other sources follow from 1 in declaration order.
+		/// </summary>
+		NoData = 0,
+		Original,
+		Computer,
+		Manual,
+		Policy,
+        PocketClock,
+        ClockPoint,
+        WebClock,
+        JobClockHornet
+    }
+}

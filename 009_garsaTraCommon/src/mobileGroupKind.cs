@@ -1,0 +1,11 @@
+namespace garsaTra.Common
+{
+    public enum MobileGroupKind
+    {
+        None,
+        Employee,
+        Site,
+        Activity,
+        Equipment
+    }
+}

@@ -1,0 +1,19 @@
+namespace garsaTra.Communication.JobClock
+{
+    public class SetSleepState : Command
+    {
+        public SetSleepState() : base(0, "Setting Sleep State")
+        {
+        }
+
+        /// <summary>
+        /// The frame is only opcode 7 with no parameters.
+        /// </summary>
+        public override byte[] Send()
+        {
+            byte[] localArray = new byte[1];
+            localArray[0] = 7;
+            return localArray;
+        }
+    }
+}

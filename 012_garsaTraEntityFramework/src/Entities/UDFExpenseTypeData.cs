@@ -1,0 +1,27 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Data.Entity;
+using System.ComponentModel.DataAnnotations;
+using garsaTra.EntityFramework.Interfaces;
+using garsaTra.Common;
+
+namespace garsaTra.EntityFramework.Entities
+{
+    /// <summary>
+    /// Custom field value for an expense type; UDFValuesGUID links a preset value when one is
+    /// chosen, and Data holds the text.
+    /// </summary>
+    public class UDFExpenseTypeData : IgarsaTraEntity
+    {
+        public System.Guid UDFGUID { get; set; }
+        public System.Guid ExpenseTypeGUID { get; set; }
+        public Nullable<System.Guid> UDFValuesGUID { get; set; }
+        public string Data { get; set; }
+        public System.DateTime CreatedDate { get; set; }
+        public Nullable<System.DateTime> ModifiedDate { get; set; }
+        public int UDFEntityTypeID { get; set; }
+        public virtual ExpenseType ExpenseType { get; set; }
+        public virtual UDF UDF { get; set; }
+        public virtual UDFValues UDFValues { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace garsaTra.Security.DataLayer
+{
+    public class Connection
+    {
+        private static string _CurrentConnection = string.Empty;
+        public static string CurrentConnection
+        {
+            get { return _CurrentConnection; }
+            set { _CurrentConnection = value; }
+        }
+    }
+}
