@@ -10,4 +10,14 @@ for proj in tests/*/*.Tests.csproj; do
   name="$(basename "$proj" .csproj)"
   assemblies+=("$(dirname "$proj")/bin/Debug/$name.dll")
 done
-xvfb-run -a mono "$runner" "${assemblies[@]}" -parallel none -noshadow
+results="$(mktemp -d)"
+status=0
+xvfb-run -a mono "$runner" "${assemblies[@]}" -parallel none -noshadow -xml "$results/results.xml" || status=$?
+python3 - "$results/results.xml" <<'PY'
+import sys, xml.etree.ElementTree as ET
+runs = ET.parse(sys.argv[1]).getroot().findall("assembly")
+count = lambda key: sum(int(a.get(key, 0)) for a in runs)
+print("%d passed, %d failed, %d skipped" % (count("passed"), count("failed") + count("errors"), count("skipped")))
+PY
+rm -rf "$results"
+exit $status
