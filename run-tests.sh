@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 dotnet build Enterprise.sln -nologo -v:q -clp:ErrorsOnly
 runner="$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)"
 assemblies=()
-for proj in tests/*/*.Tests.csproj; do
+for proj in $(grep -o 'tests\\[^"]*\.Tests\.csproj' Enterprise.sln | tr '\\' /); do
   name="$(basename "$proj" .csproj)"
   assemblies+=("$(dirname "$proj")/bin/Debug/$name.dll")
 done

@@ -105,19 +105,19 @@ namespace AppUpdater
                         zip.Dispose();
 
                         /**** Move native files *****/
-                        if (Directory.Exists(Path.Combine(currentWorkingDir, "App\\Native64")))
+                        if (Directory.Exists(Path.Combine(currentWorkingDir, "App", "Native64")))
                         {
                             MoveFolderContents(
-                                Path.Combine(currentWorkingDir, "App\\Native64"),
+                                Path.Combine(currentWorkingDir, "App", "Native64"),
                                 Path.Combine(currentWorkingDir, "App"),
                                 true
                             );
                         }
 
-                        if (Directory.Exists(Path.Combine(currentWorkingDir, "App\\Native32")))
+                        if (Directory.Exists(Path.Combine(currentWorkingDir, "App", "Native32")))
                         {
                             MoveFolderContents(
-                                Path.Combine(currentWorkingDir, "App\\Native32"),
+                                Path.Combine(currentWorkingDir, "App", "Native32"),
                                 Path.Combine(currentWorkingDir, "App"),
                                 true
                             );

@@ -9,6 +9,16 @@ namespace garsaTra.Resources
         Size24x24 = 24,
         Size32x32 = 32,
         Size48x48 = 48,
-        Size96x96 = 96
+        Size96x96 = 96,
+        // Names that callers use; sizes as their controls show them (48 by 48 picture boxes and image list).
+        Mini = 16,
+        Small = 16,
+        _016 = 16,
+        Medium = 48,
+        Normal = 48,
+        Large = 48,
+        Large48 = 48,
+        FortyEight = 48,
+        VeryLarge = 48
     }
 }

@@ -233,6 +233,26 @@ namespace garsaTra.Resources.Icons
         /// one.
         /// </summary>
         BadRecord = 186,
-        TimeCard = 215
+        TimeCard = 215,
+        SyncAll = 216,
+        PolicyGroup = 217,
+        ShiftRounding = 218,
+        ClockIn = 219,
+        GarsaTra = 220,
+        CalendarFull = 221,
+        ScheduleWebCustomization = 222,
+        garsaTraBlack = 223,
+        Right_arrow = 224,
+        Left_arrow = 225,
+        ArrowDown = 226,
+        ArrowRight = 227,
+        obscuredChecked = 228,
+        Clock2 = 229,
+        JobClockBlue = 230,
+        USBHid = 231,
+        Hornet = 232,
+        VKD_Folder = 233,
+        VKD_Folder_Pro = 234,
+        FastTrakkerPro = 235
     }
 }

@@ -41,5 +41,6 @@ namespace garsaTra.Resources.PNG
         JobClockEx = 28,
         JobClockHornet = 29,
         Search = 33,
+        ProductName_NO_TAG = 34,
     }
 }

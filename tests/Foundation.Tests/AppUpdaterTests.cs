@@ -1,0 +1,82 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using Ionic.Zip;
+using Xunit;
+
+namespace Foundation.Tests
+{
+    public class AppUpdaterTests
+    {
+        private const string CoreGuid = "483F90BF-77D0-4E10-AFD1-826CE46B5DB3";
+
+        /// <summary>
+        /// AppUpdater works in CommonApplicationData (/usr/share under Mono, which no variable moves), so an existing
+        /// MitaTo/SyncCenter folder is set aside for the run and put back after.
+        /// </summary>
+        [Fact]
+        public void UpdateZipReplacesAppMovesPipelineAndClearsTheUpdateFlag()
+        {
+            string mitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
+            string syncCenter = Path.Combine(mitaTo, "SyncCenter");
+            string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
+            string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter);
+            if (hadSyncCenter) Directory.Move(syncCenter, aside);
+            try
+            {
+                Directory.CreateDirectory(Path.Combine(work, "App"));
+                File.WriteAllText(Path.Combine(work, "App", "old.dll"), "old");
+                foreach (string file in new[] { "AppUpdater.exe", "DotNetZip.dll" })
+                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(work, file));
+
+                Directory.CreateDirectory(Path.Combine(syncCenter, "Updates"));
+                Directory.CreateDirectory(Path.Combine(syncCenter, "Pipeline", "AddInViews"));
+                File.WriteAllText(Path.Combine(syncCenter, "Pipeline", "AddInViews", "old.dll"), "old");
+                string store = Path.Combine(syncCenter, "ModuleInfoStore.xml");
+                File.WriteAllText(store, "<modules><module guid=\"" + CoreGuid + "\" updateAvailable=\"true\" />" +
+                    "<module guid=\"" + Guid.Empty + "\" updateAvailable=\"true\" /></modules>");
+                string update = Path.Combine(syncCenter, "Updates", CoreGuid + ".zip");
+                using (var zip = new ZipFile())
+                {
+                    zip.AddEntry("App/AppCore.dll", "new");
+                    zip.AddEntry("App/Native64/native.dll", "64");
+                    zip.AddEntry("App/Native32/native.dll", "32");
+                    zip.AddEntry("App/Pipeline/AddInViews/ModuleAddInViews.dll", "new");
+                    zip.Save(update);
+                }
+
+                string exe = Path.Combine(work, "AppUpdater.exe");
+                bool mono = Type.GetType("Mono.Runtime") != null;
+                var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "") { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process updater = Process.Start(start))
+                {
+                    updater.StandardOutput.ReadToEnd();
+                    Assert.True(updater.WaitForExit(60000));
+                }
+
+                Assert.False(File.Exists(Path.Combine(work, "App", "old.dll")));
+                Assert.Equal("new", File.ReadAllText(Path.Combine(work, "App", "AppCore.dll")));
+                Assert.Equal(Environment.Is64BitOperatingSystem ? "64" : "32", File.ReadAllText(Path.Combine(work, "App", "native.dll")));
+                Assert.Equal(new[] { Path.Combine(work, "App", "AppCore.dll"), Path.Combine(work, "App", "native.dll") },
+                    Directory.GetFileSystemEntries(Path.Combine(work, "App")).OrderBy(entry => entry));
+                Assert.Equal(new[] { Path.Combine(syncCenter, "Pipeline", "AddInViews", "ModuleAddInViews.dll") },
+                    Directory.GetFiles(Path.Combine(syncCenter, "Pipeline"), "*", SearchOption.AllDirectories));
+                var modules = new XmlDocument();
+                modules.Load(store);
+                Assert.Equal("false", modules.SelectSingleNode("//module[@guid='" + CoreGuid + "']/@updateAvailable").Value);
+                Assert.Equal("true", modules.SelectSingleNode("//module[@guid='" + Guid.Empty + "']/@updateAvailable").Value);
+                Assert.False(File.Exists(update));
+            }
+            finally
+            {
+                if (Directory.Exists(work)) Directory.Delete(work, true);
+                if (!hadMitaTo) Directory.Delete(mitaTo, true);
+                else if (Directory.Exists(syncCenter)) Directory.Delete(syncCenter, true);
+                if (hadSyncCenter) Directory.Move(aside, syncCenter);
+            }
+        }
+    }
+}
