@@ -275,5 +275,25 @@ namespace garsaTra.Common
         {
             return SystemInformation.HighContrast;
         }
+
+        /// <summary>
+        /// The display text of an entity with its ID placed as the setting asks: "ID - Name" (Before),
+        /// "Name - ID" (After) or the name alone; the separator is left out when the ID is blank.
+        /// </summary>
+        public static string IDDisplayHelper(string name, string id, EntityIDDisplay display)
+        {
+            name = name ?? string.Empty;
+            id = id ?? string.Empty;
+            string separator = id.Trim().Length > 0 ? " - " : string.Empty;
+            switch (display)
+            {
+                case EntityIDDisplay.Before:
+                    return id + separator + name;
+                case EntityIDDisplay.After:
+                    return name + separator + id;
+                default:
+                    return name;
+            }
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.Text;
 using Ionic.Zip;
 using System.IO.Compression;
 using garsaTra.Logging;
+using ZipFile = Ionic.Zip.ZipFile;
 
 namespace garsaTra.Common
 {

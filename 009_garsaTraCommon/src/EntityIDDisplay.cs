@@ -16,6 +16,14 @@ namespace garsaTra.Common
         /// <summary>
         /// Entity ID will display after the display text.
         /// </summary>
-        After
+        After,
+        // Names the settings and screens of the other parts use: name only, ID first, name first, and the GPS ID
+        Name = None,
+        NoDisplay = None,
+        IDAndName = Before,
+        Both = Before,
+        NameAndID = After,
+        NameFirst = After,
+        GPSID = 3
     }
 }

@@ -11,6 +11,8 @@ namespace garsaTra.Common
         Site,
         Activity,
         TimeRecord,
-        Clock
+        Clock,
+        Equipment = 6,
+        Material = 7
     }
 }

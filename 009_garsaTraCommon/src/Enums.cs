@@ -8,13 +8,20 @@ namespace garsaTra.Common
     {
         Start = 1,
         TimeStamp = 2,
-        Stop = 3
+        Stop = 3,
+        // Members the other parts use (another version of this enum)
+        Standard = 4,
+        Work = 5,
+        Out = 6,
+        Detail = 7,
+        Archived = 8
     }
 
     public enum BlobType
     {
         Image = 1,
-        Audio = 2
+        Audio = 2,
+        Document = 3
     }
 
     /// <summary>
@@ -23,7 +30,11 @@ namespace garsaTra.Common
     public enum BreakType
     {
         Cumulative = 0,
-        Uninterrupted = 1
+        Uninterrupted = 1,
+        // Names the policy code uses
+        CumulativeTime = Cumulative,
+        UninterruptedTime = Uninterrupted,
+        RestBreak = 2
     }
 
     public enum CategoryType
@@ -48,7 +59,9 @@ namespace garsaTra.Common
         ClockPoint = 4,
         WebClock = 5,
         JobClockEX = 6,
-        JobClockHornet = 7
+        JobClockHornet = 7,
+        Time = 8,
+        TimeExtended = 9
     }
 
     public enum CollectorType
@@ -98,7 +111,14 @@ namespace garsaTra.Common
     public enum DeviceType
     {
         Clock = 1,
-        Keytab = 2
+        Keytab = 2,
+        // Names the other parts use; the upper-case ones are the same devices
+        CLOCK = Clock,
+        KEYTAB = Keytab,
+        Badge = 3,
+        Cards = 4,
+        Terminals = 5,
+        File = 6
     }
 
     public enum EmployeeType

@@ -9,6 +9,7 @@ namespace garsaTra.Common
         Information = 1,
         Warning,
         Error,
-        Audit
+        Audit,
+        Debug = 5
     }
 }

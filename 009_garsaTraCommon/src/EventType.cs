@@ -15,6 +15,7 @@ namespace garsaTra.Common
         LowBattery,
         General,
         MobileFormsTravel,
-        MobileFormsInjury
+        MobileFormsInjury,
+        Any = All
     }
 }

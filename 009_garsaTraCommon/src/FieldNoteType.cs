@@ -11,6 +11,9 @@ namespace garsaTra.Common
         Jobsite,
         CostCode,
         JobClock,
-        Equipment
+        Equipment,
+        None = 7,
+        Note = 8,
+        Unknown = 9
     }
 }

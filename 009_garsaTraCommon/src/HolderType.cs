@@ -6,6 +6,10 @@ namespace garsaTra.Common
     public enum HolderType
     {
         Employee = 1,
-        Site
+        Site,
+        // Names the other parts use; EMPLOYEE is Employee
+        EMPLOYEE = Employee,
+        CONTACT = 3,
+        COMPANY = 4
     }
 }

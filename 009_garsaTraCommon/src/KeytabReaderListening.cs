@@ -16,6 +16,8 @@ namespace garsaTra.Common
 		/// <summary>
 		/// Keytab reader is in error
 		/// </summary>
-		Error
+		Error,
+		ON = On,
+		OFF = Off
 	}
 }

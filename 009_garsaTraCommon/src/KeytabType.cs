@@ -11,6 +11,12 @@ namespace garsaTra.Common
         Unknown,
         Keytab,
         VirtualKeytab,
-        VirtualKeytabPro
+        VirtualKeytabPro,
+        // Names the other parts use; Standard and Normal are the plain Keytab
+        Standard = Keytab,
+        Normal = Keytab,
+        Cyclops = 4,
+        SECURITY_KEYTAB = 5,
+        PrisonerID = 6
     }
 }

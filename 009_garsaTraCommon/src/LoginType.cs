@@ -7,5 +7,7 @@ namespace garsaTra.Common
     {
         NoLogin,
         Email,
+        SqlLogin = 2,
+        WindowsUser = 3
     }
 }

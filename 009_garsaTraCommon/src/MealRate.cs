@@ -21,5 +21,11 @@ namespace garsaTra.Common
         /// Doubletime rate.
         /// </summary>
         Doubletime = 3,
+        // Short names the policy screens use
+        Reg = Regular,
+        OT1 = Overtime,
+        OT2 = Doubletime,
+        Overtime1 = Overtime,
+        Overtime2 = Doubletime
     }
 }

@@ -9,6 +9,11 @@ namespace garsaTra.Common
 	{
 		DBOlderVersion = 1,
 		DBNewerVersion = 2,
-		DBConnection = 3
+		DBConnection = 3,
+		// Names the other parts use; ACK is the JobClock acknowledge byte (0x06, as the mobile Command.ACK)
+		DATABASE_OLD = DBOlderVersion,
+		DATABASE_NEW = DBNewerVersion,
+		CONNECT_FAILED = DBConnection,
+		ACK = 0x06
 	}
 }

@@ -6,6 +6,7 @@ namespace garsaTra.Common
 	public enum PropertyView
 	{
 		Basic = 0,
-		Advanced = 1
+		Advanced = 1,
+		List = 2
 	}
 }

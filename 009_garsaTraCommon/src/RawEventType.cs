@@ -14,6 +14,15 @@ namespace garsaTra.Common
         PocketClockAndroid,
         PocketClockWindowsPhone,
         WebClock,
-        JobClockHornet
+        JobClockHornet,
+        // Names the synchronisation uses; the phone names are the PocketClock ones
+        WindowsMobile = PocketClock,
+        BlackBerry = PocketClockBlackBerry,
+        iPhone = PocketClockiPhone,
+        Android = PocketClockAndroid,
+        WindowsPhone = PocketClockWindowsPhone,
+        HandheldOld3200 = 10,
+        TRocket = 11,
+        SmartPhone = 12
     }
 }

@@ -19,6 +19,22 @@ namespace garsaTra.Common
             }
         }
 
+        private static string _fogBugzURL = ConfigurationManager.AppSettings["fogbugz"];
+        /// <summary>
+        /// Base address of the issue tracker that IssueReporting.FogBugz.API talks to (appSetting "fogbugz").
+        /// </summary>
+        public static string FogBugzURL
+        {
+            get
+            {
+                return _fogBugzURL;
+            }
+            set
+            {
+                _fogBugzURL = value;
+            }
+        }
+
         // These names used by Mantis
         private static string _applicationName = string.Empty;
         public static string ApplicationName

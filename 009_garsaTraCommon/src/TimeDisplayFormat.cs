@@ -9,6 +9,7 @@ namespace garsaTra.Common
     {
         Time,
         Decimal,
-        String
+        String,
+        DotNetDecimal
     }
 }

@@ -13,6 +13,12 @@ namespace garsaTra.Common
         PocketClock,
         ClockPoint,
         WebClock,
-        JobClockHornet
+        JobClockHornet,
+        Undefined = NoData,
+        Local = 9,
+        LocalChk = 10,
+        Server = 11,
+        Device = 12,
+        Calculated = 13
     }
 }

@@ -9,6 +9,7 @@ namespace garsaTra.Common
 		/// Start is 1 and Stop is 2; no member is 0.
 		/// </summary>
 		Start = 1,
-		Stop
+		Stop,
+		PayCodeComment = 3
 	}
 }

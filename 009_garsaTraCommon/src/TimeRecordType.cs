@@ -10,6 +10,14 @@ namespace garsaTra.Common
 		NegativeAutoLunch = 3,
 		TimeStamp = 4,
 		PositiveAdvancedAutoLunch = 5,
-		NegativeAdvancedAutoLunch = 6
+		NegativeAdvancedAutoLunch = 6,
+		// Names the policies use; 7 to 9 are taken by 012 TimeRecordTypes
+		Normal = TimeRecord,
+		InOut = 10,
+		Lunch = 11,
+		OK_noTimeChange = 12,
+		OvertimeRoundingAdd = 13,
+		OvertimeRoundingTake = 14,
+		Punch = 15
 	}
 }

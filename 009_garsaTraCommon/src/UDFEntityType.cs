@@ -17,6 +17,7 @@ namespace garsaTra.Common
         Expense = 4,
         Equipment = 5,
         Material = 6,
-        Vendor = 7
+        Vendor = 7,
+        TimeCards = 8
     }
 }

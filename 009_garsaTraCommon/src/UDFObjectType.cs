@@ -17,6 +17,9 @@ namespace garsaTra.Common
         ListView,
         MaskedTextBox,
         RichTextBox,
-        TextBox
+        TextBox,
+        // Names the other parts use; a drop-down list is the ListBox editor (a DropDownList combo box)
+        TEXT = TextBox,
+        DROPDOWNLIST = ListBox
     }
 }

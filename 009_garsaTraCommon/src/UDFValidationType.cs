@@ -12,6 +12,7 @@ namespace garsaTra.Common
         /// <summary>
         /// None comes out as 5, after the four types numbered from 1.
         /// </summary>
-        None //Should be last option since lu_UDFValidationType starts with 1.
+        None, //Should be last option since lu_UDFValidationType starts with 1.
+        ANY_DATA = None
     }
 }

@@ -1,4 +1,3 @@
-using garsaTra.Objects;
 using System;
 namespace garsaTra.Common
 {

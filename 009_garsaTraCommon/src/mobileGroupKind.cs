@@ -6,6 +6,8 @@ namespace garsaTra.Common
         Employee,
         Site,
         Activity,
-        Equipment
+        Equipment,
+        Employees = Employee,
+        Sites = Site
     }
 }

@@ -16,6 +16,7 @@ namespace garsaTra.Common.JobClock
         PreviousTime = 4,
         NewTime = 5,
         BluetoothClosed = 6,
-        ClockReset = 7
+        ClockReset = 7,
+        None = 0
     }
 }
