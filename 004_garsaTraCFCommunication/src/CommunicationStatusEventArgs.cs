@@ -12,6 +12,7 @@ namespace garsaTra.CF.Communication
 		/// </summary>
 		private CommunicationStatusType _statusType=CommunicationStatusType.General;
 		private string _message=string.Empty;
+		private int _progress;
 
 		public CommunicationStatusEventArgs()
 		{}
@@ -23,6 +24,10 @@ namespace garsaTra.CF.Communication
 			_message=message;
 		}
 
+		public CommunicationStatusEventArgs(CommunicationStatusType statusType, int progress, string message):this(statusType, message)
+		{
+			_progress=progress;
+		}
 
 	}
 }

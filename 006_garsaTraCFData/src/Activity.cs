@@ -127,7 +127,7 @@ namespace garsaTra.CF.Data
         {
             Activity entity = new Activity();
             // New activities start as edited so the next sync sends them in full.
-            entity.Status = STATUS_EDITED;
+            entity.Status = EntityStatus.Edited;
             entity.Comments = comments;
             entity.Guid = Guid.NewGuid();
             entity.IdNumber = idNumber;
@@ -545,7 +545,7 @@ namespace garsaTra.CF.Data
         /// </summary>
         public Boolean IsReadOnly()
         {
-            if((Status & STATUS_READ_ONLY) > 0)
+            if((Status & EntityStatus.ReadOnly) > 0)
             {
                 return true;
             }
@@ -553,7 +553,7 @@ namespace garsaTra.CF.Data
         }
         public Boolean IsSent()
         {
-            if((Status & STATUS_SENT) > 0)
+            if((Status & EntityStatus.Sent) > 0)
             {
                 return true;
             }
@@ -561,7 +561,7 @@ namespace garsaTra.CF.Data
         }
         public Boolean IsEdited()
         {
-            if((Status & STATUS_EDITED) > 0)
+            if((Status & EntityStatus.Edited) > 0)
             {
                 return true;
             }
@@ -569,7 +569,7 @@ namespace garsaTra.CF.Data
         }
         public Boolean IsInLastSync()
         {
-            if((Status & STATUS_IN_LAST_SYNC) > 0)
+            if((Status & EntityStatus.InLastSync) > 0)
             {
                 return true;
             }
@@ -577,7 +577,7 @@ namespace garsaTra.CF.Data
         }
         public Boolean IsDeactivated()
         {
-            if((Status & STATUS_DEACTIVATED) > 0)
+            if((Status & EntityStatus.Deactivated) > 0)
             {
                 return true;
             }

@@ -9,6 +9,15 @@ namespace garsaTra.CF.Data
 {
 	public class AssignedDevice : IGuid, IComparable
 	{
+		/// <summary>
+		/// Values of Type: 1 is a job clock at a site (written as "clock"), 2 a keytab of an activity.
+		/// </summary>
+		public static class ASSIGNMENT_TYPE
+		{
+			public const int JOB_CLOCK = 1;
+			public const int JOBSITE = JOB_CLOCK;
+		}
+
 		private int status;
 		private short type;
 		private Guid guid;

@@ -177,7 +177,7 @@ namespace garsaTra.CF.Data
             Guid createdByGuid, byte[] photo)
         {
             Employee employee = new Employee();
-            employee.Status = (int)(DataModel.Status.Edited);
+            employee.Status = (int)(EntityStatus.Edited);
             employee.Comments = comments;
             employee.Guid = Guid.NewGuid();
             employee.IdNumber = idNumber;
@@ -735,7 +735,7 @@ namespace garsaTra.CF.Data
 		public bool IsReadOnly()
 		{
             // Each Is* method tests one bit, independently of the others.
-            if ((this.Status & (int)(DataModel.Status.ReadOnly)) != 0)
+            if ((this.Status & (int)(EntityStatus.ReadOnly)) != 0)
 			{
 				return true;
 			}
@@ -744,7 +744,7 @@ namespace garsaTra.CF.Data
 
 		public bool IsSent()
 		{
-            if ((this.Status & (int)(DataModel.Status.Sent)) != 0)
+            if ((this.Status & (int)(EntityStatus.Sent)) != 0)
 			{
 				return true;
 			}
@@ -753,7 +753,7 @@ namespace garsaTra.CF.Data
 
 		public bool IsEdited()
 		{
-            if ((this.Status & (int)(DataModel.Status.Edited)) != 0)
+            if ((this.Status & (int)(EntityStatus.Edited)) != 0)
 			{
 				return true;
 			}
@@ -762,7 +762,7 @@ namespace garsaTra.CF.Data
 
         public bool IsInLastSync()
         {
-            if ((this.Status & (int)(DataModel.Status.InLastSync)) != 0)
+            if ((this.Status & (int)(EntityStatus.InLastSync)) != 0)
 			{
 				return true;
 			}
@@ -771,7 +771,7 @@ namespace garsaTra.CF.Data
 
         public bool IsDeactivated()
         {
-            if ((this.Status & (int)(DataModel.Status.Deactivated)) != 0)
+            if ((this.Status & (int)(EntityStatus.Deactivated)) != 0)
             {
                 return true;
             }
@@ -930,7 +930,7 @@ namespace garsaTra.CF.Data
             // The device lookup uses the connection and time. The employee returned is the cached,
             // dehydrated instance, and it is null when no active assignment or cached employee
             // exists.
-            Guid guid = AssignedDevice.FindActiveAssignedDeviceEntityGuidForSerial(conn, serial, dt, (int)EntityKind.Employee);
+            Guid guid = AssignedDevice.FindActiveAssignedDeviceEntityGuidForSerial(conn, serial, dt, EntityKind.EMPLOYEE);
             Employee emp = null;
             if (guid != Guid.Empty)
             {

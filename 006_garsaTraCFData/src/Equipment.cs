@@ -204,7 +204,7 @@ namespace garsaTra.CF.Data
 		{
 			Equipment equipment		= new Equipment();
 			// EDITED without SENT makes GetEquipmentsToSendXml send the new item in full.
-			equipment.Status		= (int)eStatus.READ_WRITE | (int)eStatus.EDITED;
+			equipment.Status		= (int)EntityStatus.ReadWrite | (int)EntityStatus.Edited;
 			equipment.Guid			= Guid.NewGuid();
 			equipment.Name			= name;
 			equipment.IdNumber		= idNumber;
@@ -353,7 +353,7 @@ namespace garsaTra.CF.Data
 				}
 
 				// remove the photos for all
-				Media.Set(conn, null, guid, (int)Media.eKind.EQUIPMENT);
+				Media.Set(conn, null, guid, (int)MediaKind.Equipment);
 			}
 		}
 
@@ -546,31 +546,31 @@ namespace garsaTra.CF.Data
 
 		public bool IsReadOnly()
 		{
-			if ((status & (int)eStatus.READ_ONLY) != 0)
+			if ((status & (int)EntityStatus.ReadOnly) != 0)
 				return true;
 			return false;
 		}
 		public bool IsSent()
 		{
-			if ((status & (int)eStatus.SENT) != 0)
+			if ((status & (int)EntityStatus.Sent) != 0)
 				return true;
 			return false;
 		}
 		public bool IsEdited()
 		{
-			if ((this.status & (int)eStatus.EDITED) != 0)
+			if ((this.status & (int)EntityStatus.Edited) != 0)
 				return true;
 			return false;
 		}
 		public bool IsInLastSync()
 		{
-			if ((status & (int)eStatus.IN_LAST_SYNC) != 0)
+			if ((status & (int)EntityStatus.InLastSync) != 0)
 				return true;
 			return false;
 		}
 		public bool IsDeactivated()
 		{
-			if ((Status & (int)eStatus.DEACTIVATED) != 0)
+			if ((Status & (int)EntityStatus.Deactivated) != 0)
 				return true;
 			return false;
 		}
@@ -578,7 +578,7 @@ namespace garsaTra.CF.Data
 		{
 			// This replaces the whole status, clearing SENT, READ_ONLY, DEACTIVATED and
 			// IN_LAST_SYNC along with anything else.
-			status = (int)eStatus.READ_WRITE | (int)eStatus.EDITED;
+			status = (int)EntityStatus.ReadWrite | (int)EntityStatus.Edited;
 		}
 
 		// Xml ====================================================================
@@ -616,7 +616,7 @@ namespace garsaTra.CF.Data
 				sb.Append("<alternateID>" + FormatXml.EncodeValue(alternateIdNumber) + "</alternateID>");
 
 			// Every stored photo for this record is sent as base64 and labelled image/png.
-			ArrayList list = Media.Get(null, this.guid, (int)Media.eKind.EQUIPMENT);
+			ArrayList list = Media.Get(null, this.guid, (int)MediaKind.Equipment);
 			if (list != null && list.Count > 0)
 			{
 				sb.Append("<photos>");

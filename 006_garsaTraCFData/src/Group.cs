@@ -18,6 +18,12 @@ namespace garsaTra.CF.Data
         private short _sKind;
         private int _iListPosition;
 
+        // Kinds of group, by the entities they hold (as EntityKind)
+        public const int CrewGroupKind = EntityKind.EMPLOYEE;
+        public const int JobsiteGroupKind = EntityKind.JOBSITE;
+        public const int CostCodeGroupKind = EntityKind.ACTIVITY;
+        public const int EquipmentGroupKind = EntityKind.EQUIPMENT;
+
         //Non-database fields
         private ArrayList _alBasicEntities;
         #endregion

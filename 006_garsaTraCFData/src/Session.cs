@@ -213,7 +213,7 @@ namespace garsaTra.CF.Data {
 				short modelNumber, DateTime jobClockDate)
 		{
 			Session session = new Session();
-			session.Status = (int)SessionStatus.Edited;
+			session.Status = (int)EntityStatus.Edited;
 			session.Guid = Guid.NewGuid();
 			session.CollectedDate = DateTime.Now;
 			session.JobClockSerialNumber = jobClockSerialNumber;
@@ -423,33 +423,33 @@ namespace garsaTra.CF.Data {
 		}
 
 		/// <summary>
-		/// Status is a bit set of SessionStatus flags, so each test checks a single bit and ignores
+		/// Status is a bit set of EntityStatus flags, so each test checks a single bit and ignores
 		/// the others.
 		/// </summary>
 		public bool IsReadOnly()
 		{
-			if ((this.Status & (int)SessionStatus.ReadOnly) > 0)
+			if ((this.Status & (int)EntityStatus.ReadOnly) > 0)
 				return true;
 			return false;
 		}
 
 		public bool IsSent()
 		{
-			if ((this.Status & (int)SessionStatus.Sent) > 0)
+			if ((this.Status & (int)EntityStatus.Sent) > 0)
 				return true;
 			return false;
 		}
 
 		public bool IsEdited()
 		{
-			if ((this.Status & (int)SessionStatus.Edited) > 0)
+			if ((this.Status & (int)EntityStatus.Edited) > 0)
 				return true;
 			return false;
 		}
 
 		public bool IsInLastSync()
 		{
-			if ((this.Status & (int)SessionStatus.InLastSync) > 0)
+			if ((this.Status & (int)EntityStatus.InLastSync) > 0)
 				return true;
 			return false;
 		}

@@ -4,7 +4,6 @@ using System;
 using System.Data.Common;
 using System.Data.SqlServerCe;
 using System.Diagnostics;
-using garsaTra.CF.Utility;
 using Microsoft.Win32;
 
 #endregion

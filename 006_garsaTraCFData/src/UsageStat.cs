@@ -25,6 +25,11 @@ namespace garsaTra.CF.Data
             CountJobsiteAdded,
             CountActivityAdded,
             GpsFixTime,
+            ClockEvent,
+            Location,
+            EmployeeRecord,
+            InsertActivity,
+            Equipment,
         }
 
         private class UsagePair

@@ -1,4 +1,6 @@
 using System;
+using garsaTra.CF.Communication.JobClock;
+using garsaTra.Common;
 
 namespace garsaTra.CF.JobClock
 {

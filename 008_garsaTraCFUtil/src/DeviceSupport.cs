@@ -102,9 +102,18 @@ namespace garsaTra.CF.Util
 
             // Passes the buffer capacity of 200 as uiParam so the native call knows how much it
             // may write; a zero return means failure and yields onError unchanged.
-            if (SystemParametersInfoW((uint)DeviceSupport.SystemParametersInfoActions.SPI_GETOEMINFO, (uint) sb.Capacity, sb, 0) == 0)
+            try
             {
-                return onError;
+                if (SystemParametersInfoW((uint)DeviceSupport.SystemParametersInfoActions.SPI_GETOEMINFO, (uint) sb.Capacity, sb, 0) == 0)
+                {
+                    return onError;
+                }
+            }
+            catch (DllNotFoundException)
+            {
+                // Not Windows CE: the maker's model name as the firmware gives it.
+                string model = ReadMachineFile("/sys/class/dmi/id/product_name") ?? ReadMachineFile("/proc/device-tree/model");
+                return model ?? onError;
             }
 
             return sb.ToString();
@@ -287,7 +296,20 @@ namespace garsaTra.CF.Util
             uint pcbDeviceIDOutput = 20;
 
             // Call GetDeviceUniqueID.
-            GetDeviceUniqueID(appData, cbAppData, dwDeviceIDVersion, deviceIDOutput, out pcbDeviceIDOutput);
+            try
+            {
+                GetDeviceUniqueID(appData, cbAppData, dwDeviceIDVersion, deviceIDOutput, out pcbDeviceIDOutput);
+            }
+            catch (DllNotFoundException)
+            {
+                // Not Windows CE: as GetDeviceUniqueID does, a SHA-1 of the machine's own ID and the application data.
+                string machineId = ReadMachineFile("/etc/machine-id") ?? Environment.MachineName;
+                byte[] idBytes = Encoding.ASCII.GetBytes(machineId);
+                byte[] all = new byte[idBytes.Length + appData.Length];
+                idBytes.CopyTo(all, 0);
+                appData.CopyTo(all, idBytes.Length);
+                deviceIDOutput = System.Security.Cryptography.SHA1.Create().ComputeHash(all);
+            }
 
 
             // Convert each byte to an unsigned char and output in hex: two chars per byte. 
@@ -310,7 +332,17 @@ namespace garsaTra.CF.Util
             return strbuilder.ToString();
         }
 
-
-
+        private static string ReadMachineFile(string path)
+        {
+            try
+            {
+                string s = System.IO.File.ReadAllText(path).Trim('\0', ' ', '\n');
+                return s.Length > 0 ? s : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
     }
 }

@@ -34,7 +34,7 @@ namespace garsaTra.CF.Util
         LogFile()
         {
             // The log lives next to the executable, in the same folder app.config is read from.
-            _filePath = String.Format("{0}\\AppLog.txt", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+            _filePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "AppLog.txt");
 
             if (!File.Exists(_filePath))
             {

@@ -90,7 +90,14 @@ namespace garsaTra.CF.Util
             }
 
             // Calling SystemIdleTimerReset causes the system to act as if there was some user interaction
-            int rtn = SystemIdleTimerReset();
+            try
+            {
+                int rtn = SystemIdleTimerReset();
+            }
+            catch (DllNotFoundException)
+            {
+                // Not Windows CE: no idle timer to reset.
+            }
 
             // Re-arming for another 30 seconds keeps the reset calls well inside typical idle
             // timeouts.

@@ -45,7 +45,14 @@ namespace garsaTra.CF.Util
         {
             // Asks the backlight device BKL1: to stay in full power; the returned handle must be
             // kept so Stop can release it.
-            _powerSettings = SetPowerRequirement("BKL1:", (int)DeviceState.FullOn, POWER_FORCE, IntPtr.Zero, 0);
+            try
+            {
+                _powerSettings = SetPowerRequirement("BKL1:", (int)DeviceState.FullOn, POWER_FORCE, IntPtr.Zero, 0);
+            }
+            catch (DllNotFoundException)
+            {
+                // Not Windows CE: no power manager to ask, logged as a failed request below.
+            }
 
             // A zero handle means the request was refused; it is only logged and Stop then does
             // nothing.

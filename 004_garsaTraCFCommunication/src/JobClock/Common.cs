@@ -23,9 +23,9 @@ namespace garsaTra.CF.Communication.JobClock
 
 
 		/// <summary>
-		/// Copies length bytes into a zeroed array of size bytes. It then writes 0xFF into the last
-		/// byte when the byte before it has its high bit set. With size 4 and length 3, F0 F1 FF
-		/// becomes -3600.
+		/// Copies length bytes into a zeroed array of size bytes. When signed, it then writes 0xFF into
+		/// the last byte when the byte before it has its high bit set. With size 4 and length 3, F0 F1
+		/// FF becomes -3600.
 		/// </summary>
 		private static byte[] FromBytes(byte[] buffer, int startIndex, int length, ushort size, bool signed)
 		{
@@ -36,7 +36,7 @@ namespace garsaTra.CF.Communication.JobClock
 				returnValue[i]=buffer[startIndex+i];
 			}
 
-			if((returnValue[returnValue.Length-2] & 0x80)!=0)
+			if(signed && (returnValue[returnValue.Length-2] & 0x80)!=0)
 			{
 				returnValue[returnValue.Length-1]=0xFF;
 			}

@@ -1,4 +1,5 @@
 using System;
+using garsaTra.Common;
 
 
 namespace garsaTra.CF.Communication.JobClock

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using garsaTra.JobClock;
+using garsaTra.Common;
 
 namespace garsaTra.CF.Communication.JobClock
 {
@@ -105,10 +105,10 @@ namespace garsaTra.CF.Communication.JobClock
 		/// </value>
 		public bool ForwardTimeEnabled
 		{
-			// A change point counts as disabled only when it equals the time for
-			// SetDaylightSavingTime.DisabledTime.
+			// A change point counts as disabled only when it equals the time for uint.MaxValue,
+			// garsaTra.CF.JobClock SetDaylightSavingTime.DisabledTime.
 			get
-			{ return _forwardTime != POSIX.FromPOSIX(SetDaylightSavingTime.DisabledTime); }
+			{ return _forwardTime != POSIX.FromPOSIX(uint.MaxValue); }
 		}
 
 		/// <summary>
@@ -137,7 +137,7 @@ namespace garsaTra.CF.Communication.JobClock
 		/// </value>
 		public bool BackwardTimeEnabled
 		{
-			get { return _backwardTime != POSIX.FromPOSIX(SetDaylightSavingTime.DisabledTime); }
+			get { return _backwardTime != POSIX.FromPOSIX(uint.MaxValue); }
 		}
 
 		/// <summary>

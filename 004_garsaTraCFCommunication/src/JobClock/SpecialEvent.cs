@@ -14,7 +14,11 @@ namespace garsaTra.CF.Communication.JobClock
 		PreviousTime=0x04,
 		NewTime=0x05,
 		BluetoothClosed=0x06,
-		ClockReset=0x07
+		ClockReset=0x07,
+		/// <summary>
+		/// Same value as No: what IsSpecialEvent returns for a plain record.
+		/// </summary>
+		None=0x00
 	}
 
     

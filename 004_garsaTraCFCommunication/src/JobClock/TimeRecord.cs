@@ -1,4 +1,5 @@
 using garsaTra.CF.Communication.JobClock;
+using garsaTra.Common;
 using System;
 using System.Text;
 

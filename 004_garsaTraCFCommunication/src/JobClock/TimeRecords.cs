@@ -24,7 +24,7 @@ namespace garsaTra.CF.Communication.JobClock
             _items.Add(timeRecord);
 
             // only increment _timeRecordCount for non special entries
-            if (timeRecord.SpecialEvent == SpecialEvent.None)
+            if (timeRecord.SpecialEvent == TouchSpecialEvent.None)
             {
                 ++_timeRecordCount;
             }

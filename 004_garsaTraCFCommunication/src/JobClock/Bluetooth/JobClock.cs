@@ -12,6 +12,12 @@ namespace garsaTra.CF.Communication.JobClock.Bluetooth
 		public JobClock()
 		{}
 
+		public JobClock(string name, long address)
+		{
+			_name=name;
+			_address=address;
+		}
+
 		
 		public long Address
 		{

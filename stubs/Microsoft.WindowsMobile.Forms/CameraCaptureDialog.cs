@@ -1,0 +1,35 @@
+// Stands in for Microsoft.WindowsMobile.Forms.dll: CameraCaptureDialog. This machine takes no photos itself;
+// the dialog lets the user pick a picture file instead, and FileName names it (empty when cancelled).
+using System;
+using System.Windows.Forms;
+
+namespace Microsoft.WindowsMobile.Forms
+{
+    public class CameraCaptureDialog : IDisposable
+    {
+        public CameraCaptureDialog()
+        {
+            FileName = "";
+        }
+
+        public string FileName { get; set; }
+
+        public string Title { get; set; }
+
+        public DialogResult ShowDialog()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Title = Title ?? "Picture";
+                dialog.Filter = "Pictures (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp";
+                DialogResult result = dialog.ShowDialog();
+                FileName = result == DialogResult.OK ? dialog.FileName : "";
+                return result;
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
