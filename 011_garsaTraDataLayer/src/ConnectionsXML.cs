@@ -84,7 +84,7 @@ namespace garsaTra.DataLayer
         {
             // Settings live under the all-users application data folder, in a subfolder per
             // application.
-            _databasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), string.Format("MitaTo\\{0}", application));
+            _databasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", application);
             _databaseFile = Path.Combine(_databasePath, "DatabaseSettings.xml");
         }
 

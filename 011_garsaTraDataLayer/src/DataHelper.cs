@@ -69,7 +69,7 @@ namespace garsaTra.DataLayer
                     {
                         // A SqlParameter can belong to only one collection; on a retry the earlier
                         // command may still hold the originals, so clones are added instead.
-                        command.Parameters.Add(sqlParameter.Clone());
+                        command.Parameters.Add(((System.ICloneable)sqlParameter).Clone());
                     }
                     else
                     {

@@ -146,7 +146,7 @@ namespace garsaTra.DataLayer
                             // The log entry includes the date, the type and the full XML, so the
                             // failing input can be replayed. It is written before the rollback.
                             garsaTra.Logging.Log.Error(String.Format("Error: {0}\r\nusp_DeviceUpdateIssedDate" +
-                                "\r\nIssuedDate: {1}\r\nDeviceType: {2}\r\nXML:\r\n{3}", ex.Message, issuedDate, deviceType, devices.InnerXml), null);
+                                "\r\nIssuedDate: {1}\r\nDeviceType: {2}\r\nXML:\r\n{3}", ex.Message, issuedDate, deviceType, devices.InnerXml));
                             trans.Rollback();
                             throw ex;
                         }

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 using garsaTra.Logging;
-using garsaTra.Common.DataFilters;
 using garsaTraDataSet = garsaTra.DataLayer.garsaTraDataSet;
 
 namespace garsaTra.DataLayer

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 
-using garsaTra.Common.Configuration;
 using garsaTra.DataLayer.garsaTraDataSetTableAdapters;
 using garsaTra.Logging;
 

@@ -62,7 +62,7 @@ namespace garsaTra.DataLayer
 						{
 							// Callers can tell a repeated serial number apart from other database
 							// failures by this exception type.
-							throw new Common.DuplicateRecordFound();
+							throw new garsaTra.Common.DuplicateRecordFound();
 						}
 						throw sexc;
 					}

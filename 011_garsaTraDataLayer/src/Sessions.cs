@@ -232,7 +232,7 @@ namespace garsaTra.DataLayer
 			SqlParameter prm1 = new SqlParameter("@EmailerSessionGUID", SqlDbType.VarChar, 36) { Value = SessionGUID.ToString() };
 			// Adds the sessions and raw events for this session into Doc beside the existing
 			// packet element.
-			garsaTra.Common.Common.MergeXmlTwoPacketSiglings(Doc, "usp_SessionsAndRawEventsGetXML", "/sessions", "/jobClockNET/packet", new SqlParameter[] { prm1 });
+			Common.MergeXmlTwoPacketSiglings(Doc, "usp_SessionsAndRawEventsGetXML", "/sessions", "/jobClockNET/packet", new SqlParameter[] { prm1 });
 		}
 
 		public void GetMinMaxDates(Guid SessionGUID, out DateTime StartDate, out DateTime StopDate)

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Data;
-using garsaTraDataSetTableAdapters;
 using garsaTra.Common;
 using System.Drawing;
 

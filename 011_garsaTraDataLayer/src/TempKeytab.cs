@@ -1,5 +1,4 @@
 using System;
-using garsaTraDataSetTableAdapters;
 using System.Data;
 using garsaTra.Common;
 using System.Data.SqlClient;

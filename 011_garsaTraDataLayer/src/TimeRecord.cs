@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using garsaTra.Common;
 using garsaTra.Logging;
-using garsaTraDataSetTableAdapters;
 
 namespace garsaTra.DataLayer
 {

@@ -7,9 +7,9 @@ using System.Windows.Forms;
 using System.Linq.Expressions;
 using garsaTra.DataLayer;
 using garsaTra.EntityFramework.Entities;
+using Settings = garsaTra.EntityFramework.Entities.Settings;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.EntityFramework.Interfaces;
-using garsaTra.Common.Extensions;
 using garsaTra.Common;
 using garsaTra.Logging;
 

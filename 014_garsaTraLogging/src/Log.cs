@@ -57,7 +57,6 @@ namespace garsaTra.Logging
         public static void Error(string format, params object[] args) { Write(ErrorPrefix, format, args); }
         public static void Error(string format, bool showMessage, params object[] args) { Write(ErrorPrefix, format, args); }
         public static void Error(Exception ex) { Write(ErrorPrefix, ex); }
-        public static void Error(string message, Exception ex) { Write(ErrorPrefix, message != null && message.Contains("{0}") ? message : message + ": {0}", new object[] { ex }); }
 
         private static void Write(string prefix, Exception ex)
         {
@@ -70,6 +69,11 @@ namespace garsaTra.Logging
             try
             {
                 message = args == null || args.Length == 0 ? format : string.Format(CultureInfo.InvariantCulture, format ?? string.Empty, args);
+                // The (message, exception) form names no placeholder: the exception follows the message.
+                if (args != null && args.Length == 1 && args[0] is Exception && (format == null || !format.Contains("{0}")))
+                {
+                    message = format + " " + args[0];
+                }
             }
             catch (FormatException)
             {

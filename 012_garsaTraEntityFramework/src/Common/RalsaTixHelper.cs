@@ -1,4 +1,5 @@
 using garsaTra.Common;
+using CollectorType = garsaTra.Common.CollectorType;
 using garsaTra.Common.ExtensionMethods;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
@@ -7,8 +8,6 @@ using garsaTra.Logging;
 
 using System;
 using System.Data;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;

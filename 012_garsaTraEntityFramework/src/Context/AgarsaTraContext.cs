@@ -1,4 +1,4 @@
-using garsaTra.DataLayer;
+using Connections = garsaTra.DataLayer.Connections;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.Interfaces;
 using System.Data.Entity;

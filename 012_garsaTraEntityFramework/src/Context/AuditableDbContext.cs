@@ -5,6 +5,7 @@ using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Validation;
 
 using garsaTra.Common;
+using Database = System.Data.Entity.Database;
 using garsaTra.DataLayer;
 using garsaTra.EntityFramework.Interfaces;
 
@@ -57,7 +58,7 @@ namespace garsaTra.EntityFramework.Context
                 {
                     // Stamps use UTC time plus the user, device type and device name taken from
                     // UserContext at the moment of saving.
-                    string userName = UserContext.LoggedInUser;
+                    Guid userName = UserContext.LoggedInUser;
 
                     {
                         {
@@ -112,7 +113,7 @@ namespace garsaTra.EntityFramework.Context
                         {
                             FieldSetter.SetEntityField(entry,
                                                        createdFields,
-                                                       this);
+                                                       this, false, false, false);
                             break;
                         }
                                 
@@ -120,7 +121,7 @@ namespace garsaTra.EntityFramework.Context
                         {
                             FieldSetter.SetEntityField(entry,
                                                        modifiedFields,
-                                                       this);
+                                                       this, false, false, false);
                             break;
                         }
                     }

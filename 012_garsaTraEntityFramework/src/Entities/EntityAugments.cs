@@ -2,9 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using garsaTra.EntityFramework.Entities;
-using garsaTra.EntityFramework.EntityExtensions;
-using garsaTra.EntityFramework.Enums;
 using garsaTra.EntityFramework.Interfaces;
+using garsaTra.EntityFramework.Enums;
 using Site = garsaTra.EntityFramework.Entities.Site;
 
 namespace garsaTra.EntityFramework.Entities

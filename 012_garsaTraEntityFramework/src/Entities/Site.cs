@@ -9,7 +9,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Interfaces;
 using garsaTra.Common;
-using garsaTra.Common.Routines;
 
 
 namespace garsaTra.EntityFramework.Entities

@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using garsaTra.Common.Attributes;
-using garsaTra.EntityFramework.Delegates;
 using garsaTra.EntityFramework.Interfaces;
 
 namespace garsaTra.EntityFramework.Entities

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using garsaTra.Common.Attributes;
-using garsaTra.Common.TypeExtensions;
-using garsaTra.EntityFramework.Delegates;
 using garsaTra.EntityFramework.Interfaces;
 
 namespace garsaTra.EntityFramework.Entities

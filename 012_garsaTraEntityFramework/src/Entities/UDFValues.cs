@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using garsaTra.EntityFramework.Extensions.Classes;
 
 namespace garsaTra.EntityFramework.Entities
 {

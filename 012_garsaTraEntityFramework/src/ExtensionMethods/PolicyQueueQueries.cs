@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using garsaTra.Common;
 using garsaTra.EntityFramework.Entities;
+using garsaTra.EntityFramework.Enums;
 
 namespace garsaTra.EntityFramework.ExtensionMethods
 {

@@ -4,6 +4,7 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Validation;
 using garsaTra.Common;
+using Database = System.Data.Entity.Database;
 
 namespace garsaTra.EntityFramework.Interfaces
 {

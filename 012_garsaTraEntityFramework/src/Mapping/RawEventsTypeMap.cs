@@ -1,7 +1,5 @@
 using System.Data.Common;
 using System.Data.Entity.ModelConfiguration;
-using System.Data.Objects;
-using System.Data.Objects.DataClasses;
 using System.Linq.Expressions;
 using garsaTra.EntityFramework.Entities;
 

@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.Data.Entity;
 using System.Data.Entity.ModelConfiguration;
 using garsaTra.EntityFramework.Entities;
-using garsaTra.EntityFramework.Utilities;
 
 
 namespace garsaTra.EntityFramework.Mapping

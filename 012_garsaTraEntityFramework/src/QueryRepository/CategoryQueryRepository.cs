@@ -270,7 +270,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
                     // Query category/holder where statuses are active
                     categories = GetAll<Entities.Category>()
-                        .Where(x => x.Status == 1 && x.CategoryTypeID == (short)entityType)
+                        .Where(x => x.Status == 1 && x.CategoryTypeID == (short)CategoryType.Material)
                         .Join
                         (
                             GetAll<Entities.CategoryHolder>().Where(x => x.UnassignedDate == null),
@@ -303,7 +303,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
                     // Query category/holder where statuses are active
                     categories = GetAll<Entities.Category>()
-                        .Where(x => x.Status == 1 && x.CategoryTypeID == (short)entityType)
+                        .Where(x => x.Status == 1 && x.CategoryTypeID == (short)CategoryType.Equipment)
                         .Join
                         (
                             GetAll<Entities.CategoryHolder>().Where(x => x.UnassignedDate == null),

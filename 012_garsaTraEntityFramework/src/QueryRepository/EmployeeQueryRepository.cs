@@ -8,6 +8,7 @@ using Employees = garsaTra.DataLayer.Employees;
 using garsaTra.DataLayer.Policies;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
+using Employee = garsaTra.EntityFramework.Entities.Employee;
 
 namespace garsaTra.EntityFramework.QueryRepository
 {
@@ -223,7 +224,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
 		public virtual garsaTraDataSet.FieldNoteDataTable LoadForFieldNotes(bool LastNameFirst, Guid EmployeeId, short FieldNoteType, bool Dashboard)
 		{
-			return new FieldNotes().Load(Guid.Empty, LastNameFirst, FieldNoteType, Dashboard);
+			return new garsaTra.DataLayer.FieldNotes().Load(Guid.Empty, LastNameFirst, FieldNoteType, Dashboard);
 		}
 
 		public virtual garsaTraDataSet.TimeRecordDataTable LoadForTimeRecords(bool LastNameFirst, Guid EmployeeId, DateTime StartDate, DateTime StopDate, bool IncludeIncompleteRecords)

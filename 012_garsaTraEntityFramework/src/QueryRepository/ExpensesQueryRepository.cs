@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using garsaTra.Common;
+using CollectorType = garsaTra.Common.CollectorType;
 using garsaTra.Common.ExtensionMethods;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Common;

@@ -6,7 +6,8 @@ using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.Interfaces;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Common;
-using garsaTra.EntityFramework.Repository;
+using CollectorType = garsaTra.Common.CollectorType;
+using Status = garsaTra.Common.Status;
 
 namespace garsaTra.EntityFramework.QueryRepository
 {
@@ -129,11 +130,11 @@ namespace garsaTra.EntityFramework.QueryRepository
 			{
 				case MobileGroupKind.Sites:
 					var sites = GetAll<Site>();
-					var groupMembersSites = GetAll<GroupMember>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind);
+					var groupMembersSites = GetAll<GroupMember>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind);
 					// The Group/GroupMember join is on GroupGuid, and both sides must be active
 					// and of the requested kind. A group created by a different device type
 					// contributes no rows even when its members are active.
-					var groupMemberGroupSites = GetAll<Group>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersSites, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
+					var groupMemberGroupSites = GetAll<Group>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersSites, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
 					// The inner join on MemberGuid drops memberships whose member guid matches no
 					// site row. Distinct removes rows that repeat all six projected values, so a
 					// duplicated membership record comes back once.
@@ -156,8 +157,8 @@ namespace garsaTra.EntityFramework.QueryRepository
 					break;
 				case MobileGroupKind.Employees:
 					var employees = GetAll<Employee>();
-					var groupMembersEmployees = GetAll<GroupMember>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind);
-					var groupMemberGroupEmployees = GetAll<Group>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersEmployees, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
+					var groupMembersEmployees = GetAll<GroupMember>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind);
+					var groupMemberGroupEmployees = GetAll<Group>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersEmployees, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
 					result = groupMemberGroupEmployees.Join(
 								employees,
 								h => h.m.MemberGuid,
@@ -191,8 +192,8 @@ namespace garsaTra.EntityFramework.QueryRepository
 		private List<GrouppedMemberEntityData> GetGrouppedEquipmentMembers(CollectorType deviceType, MobileGroupKind mobileGroupKind)
 		{
 			var equipment = GetAll<Equipment>();
-			var groupMembers = GetAll<GroupMember>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind);
-			var groupMemberGroup = GetAll<Group>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembers, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
+			var groupMembers = GetAll<GroupMember>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind);
+			var groupMemberGroup = GetAll<Group>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembers, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
 			var groupedMemberEquipment = groupMemberGroup.Join(
 				equipment,
 				h => h.m.MemberGuid,
@@ -229,8 +230,8 @@ namespace garsaTra.EntityFramework.QueryRepository
 					// join, so a false argument returns members only from sites with the setting
 					// off.
 					var sites = GetAll<Site>().Where(x => x.AlwaysIncludeInGroups == alwaysIncludeInGroups);
-					var groupMembersSites = GetAll<GroupMember>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind);
-					var groupMemberGroupSites = GetAll<Group>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersSites, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
+					var groupMembersSites = GetAll<GroupMember>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind);
+					var groupMemberGroupSites = GetAll<Group>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersSites, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
 					result =
 						groupMemberGroupSites.Join(
 									sites,
@@ -250,8 +251,8 @@ namespace garsaTra.EntityFramework.QueryRepository
 					break;
 				case MobileGroupKind.Employees:
 					var employees = GetAll<Employee>();
-					var groupMembersEmployees = GetAll<GroupMember>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind);
-					var groupMemberGroupEmployees = GetAll<Group>().Where(x => x.Status == (short)Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersEmployees, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
+					var groupMembersEmployees = GetAll<GroupMember>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind);
+					var groupMemberGroupEmployees = GetAll<Group>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersEmployees, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
 					result = groupMemberGroupEmployees.Join(
 								employees,
 								h => h.m.MemberGuid,

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using garsaTra.EntityFramework.Entities;
+using garsaTra.EntityFramework.Enums;
 using garsaTra.EntityFramework.CustomEntities;
 using garsaTra.EntityFramework.Context;
 

@@ -7,8 +7,12 @@ using garsaTra.Common.ExtensionMethods;
 using System.Xml.Linq;
 using System.Xml.XPath;
 using garsaTra.Common;
+using CollectorType = garsaTra.Common.CollectorType;
+using EventType = garsaTra.Common.EventType;
+using EventLevel = garsaTra.Common.EventLevel;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
+using garsaTra.EntityFramework.Enums;
 using garsaTra.EntityFramework.Interfaces;
 using garsaTra.EntityFramework.Common;
 using garsaTra.AddIns;
@@ -381,6 +385,25 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// Retrieves a collection of AWA data items required for the TPS.
         /// </summary>
         /// <returns>Returns XML packet with DataTypes element.</returns>
+        /// <summary>
+        /// The stored name-and-location items of this processor, shaped like the items read from a packet.
+        /// </summary>
+        private List<AwaItem> GetAwaList()
+        {
+            return _context.DataTypeItems
+                .Where(i => i.DataTypeItemValues.Any(v => v.DataTypeFieldGUID == AwaNameDataTypeFieldGUID
+                                                          && v.DataTypeField.DataType.ProcessorGUID == DataTypeProcessorGUID))
+                .ToList()
+                .Select(i => new AwaItem
+                {
+                    DataTypeItemGUID = i.DataTypeItemGUID,
+                    AwaValue = i.DataTypeItemValues.Where(v => v.DataTypeFieldGUID == AwaNameDataTypeFieldGUID).Select(v => v.Value).FirstOrDefault(),
+                    LocationValueGUID = i.DataTypeItemValues.Where(v => v.DataTypeFieldGUID == AwaLocationDataTypeFieldGUID).Select(v => v.ValueGUID).FirstOrDefault() ?? Guid.Empty,
+                    DataTypeItem = i
+                })
+                .ToList();
+        }
+
         private XElement XmlGetDataTypeItems()
         {
             // get AWA Data Items for TPS processing

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using garsaTra.Common;
+using CollectorType = garsaTra.Common.CollectorType;
 using garsaTra.Common.ExtensionMethods;
 using garsaTra.EntityFramework.Common;
 using garsaTra.EntityFramework.Context;

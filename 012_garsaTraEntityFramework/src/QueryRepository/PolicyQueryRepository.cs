@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
-using garsaTra.EntityFramework.Entities.ExtensionMethods;
 using garsaTra.EntityFramework.ExtensionMethods;
+using garsaTra.EntityFramework.Enums;
+using PolicyType = garsaTra.EntityFramework.Enums.PolicyType;
+using CategoryType = garsaTra.Common.CategoryType;
 // ReSharper disable InconsistentNaming
 
 namespace garsaTra.EntityFramework.QueryRepository

@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
+using Activity = garsaTra.EntityFramework.Entities.Activity;
+using Site = garsaTra.EntityFramework.Entities.Site;
+using Employee = garsaTra.EntityFramework.Entities.Employee;
+using RawEvents = garsaTra.EntityFramework.Entities.RawEvents;
 using System.Linq.Expressions;
 using garsaTra.EntityFramework.Interfaces;
 using System.Data.SqlClient;
 using garsaTra.Common;
 using System.Data;
 using garsaTra.DataLayer;
-using garsaTra.Common.Constant;
 
 namespace garsaTra.EntityFramework.QueryRepository
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using garsaTra.DataLayer.Base;
 using garsaTra.EntityFramework.Context;
 using System.Dynamic;
 using garsaTra.EntityFramework.Interfaces;
@@ -55,7 +54,7 @@ namespace garsaTra.EntityFramework.QueryRepository
             // Active records not yet exported always match. Because && binds tighter than ||,
             // exportIncompleteRecords only gates the first date clause. The two clauses with a
             // null start or stop date match regardless of the flag.
-            return GetAll<TimeRecord>(x => (x.Status == Status.Active && x.Exported == false) ||
+            return GetAll<TimeRecord>(x => (x.Status == (short)garsaTra.Common.Status.Active && x.Exported == false) ||
                (exportIncompleteRecords && (x.StartDate.Value >= startDate && x.StopDate.Value <= stopDate) ||
                                            (x.StartDate >= startDate && x.StopDate == null) ||
                                            (x.StopDate <= stopDate && x.StartDate == null)))
