@@ -42,7 +42,7 @@ namespace SyncCenter
 			}
 			catch (Exception ex)
 			{
-				Common.LogFile.Instance.Exception(ex);
+				LogFile.Instance.Exception(ex);
 			}
 		}
 

@@ -101,7 +101,7 @@ namespace SyncCenter
 				// Make sure we still have it
 				if (releaseInfo == null)
 				{
-					Common.LogFile.Instance.Info("PageAppsManager: Update no longer available");
+					LogFile.Instance.Info("PageAppsManager: Update no longer available");
 
 					moduleInfoItem.IsUpdateAvailable = false;
 					moduleInfoItem.ButtonsVisibility = System.Windows.Visibility.Visible;

@@ -173,7 +173,7 @@ namespace SyncCenter
         public static string CreateRequestXml(string commandName, string commandType, string email, string password, string nickname, string token)
         {
             XmlDocument doc = new XmlDocument();
-            doc.LoadXml("<?xml version=\"1.0\" encoding=\"UTF-8\" ?><eltaRioNET></eltaRioNET>");
+            doc.LoadXml("<?xml version=\"1.0\" encoding=\"UTF-8\" ?><jobClockNET></jobClockNET>");
             XmlElement root = doc.DocumentElement;
 
             root.AppendChild(WebService.CreateNodeAuthentication(doc, email, password, token));

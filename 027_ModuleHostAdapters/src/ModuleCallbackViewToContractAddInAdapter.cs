@@ -1,6 +1,5 @@
 using System;
 using System.AddIn.Pipeline;
-using System.AddIn.Pipeline.Collections;
 using ModuleHostViews;
 using ModuleContracts;
 using System.Windows;

@@ -1,5 +1,4 @@
 using System.AddIn.Pipeline;
-using System.AddIn.Pipeline.Collections;
 using ModuleHostViews;
 using ModuleContracts;
 using System.Windows;
