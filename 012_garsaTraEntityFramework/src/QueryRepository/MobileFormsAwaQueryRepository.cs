@@ -382,10 +382,6 @@ namespace garsaTra.EntityFramework.QueryRepository
         #endregion
 
         /// <summary>
-        /// Retrieves a collection of AWA data items required for the TPS.
-        /// </summary>
-        /// <returns>Returns XML packet with DataTypes element.</returns>
-        /// <summary>
         /// The stored name-and-location items of this processor, shaped like the items read from a packet.
         /// </summary>
         private List<AwaItem> GetAwaList()
@@ -404,6 +400,10 @@ namespace garsaTra.EntityFramework.QueryRepository
                 .ToList();
         }
 
+        /// <summary>
+        /// Retrieves a collection of AWA data items required for the TPS.
+        /// </summary>
+        /// <returns>Returns XML packet with DataTypes element.</returns>
         private XElement XmlGetDataTypeItems()
         {
             // get AWA Data Items for TPS processing
