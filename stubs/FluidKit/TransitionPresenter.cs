@@ -7,7 +7,7 @@ namespace FluidKit.Controls
 {
 	public class TransitionPresenter : Grid
 	{
-		public static readonly DependencyProperty TransitionProperty =
+		private static readonly DependencyProperty TransitionProperty =
 			DependencyProperty.Register("Transition", typeof(Transition), typeof(TransitionPresenter), new PropertyMetadata(null));
 
 		public Transition Transition

@@ -15,19 +15,12 @@ namespace FluidKit.Controls
 
 	public abstract class Transition : DependencyObject
 	{
-		public static readonly DependencyProperty DurationProperty =
-			DependencyProperty.Register("Duration", typeof(Duration), typeof(Transition), new PropertyMetadata(new Duration(TimeSpan.FromSeconds(0.3))));
-
-		public Duration Duration
-		{
-			get { return (Duration)GetValue(DurationProperty); }
-			set { SetValue(DurationProperty, value); }
-		}
+		protected static readonly Duration Duration = new Duration(TimeSpan.FromSeconds(0.3));
 
 		/// <summary>
 		/// Animates from the old element to the new one; completed is called once the old one is gone.
 		/// </summary>
-		public abstract void Apply(FrameworkElement oldElement, FrameworkElement newElement, Action completed);
+		internal abstract void Apply(FrameworkElement oldElement, FrameworkElement newElement, Action completed);
 
 		protected DoubleAnimation Animate(double from, double to, TimeSpan beginTime)
 		{
@@ -40,7 +33,7 @@ namespace FluidKit.Controls
 	/// </summary>
 	public class SlideTransition : Transition
 	{
-		public static readonly DependencyProperty DirectionProperty =
+		private static readonly DependencyProperty DirectionProperty =
 			DependencyProperty.Register("Direction", typeof(Direction), typeof(SlideTransition), new PropertyMetadata(Direction.RightToLeft));
 
 		public Direction Direction
@@ -49,7 +42,7 @@ namespace FluidKit.Controls
 			set { SetValue(DirectionProperty, value); }
 		}
 
-		public override void Apply(FrameworkElement oldElement, FrameworkElement newElement, Action completed)
+		internal override void Apply(FrameworkElement oldElement, FrameworkElement newElement, Action completed)
 		{
 			double width = Math.Max(oldElement.ActualWidth, newElement.ActualWidth);
 			double sign = Direction == Direction.RightToLeft ? -1 : 1;
@@ -70,7 +63,7 @@ namespace FluidKit.Controls
 	/// </summary>
 	public abstract class RotationTransition : Transition
 	{
-		public static readonly DependencyProperty RotationProperty =
+		private static readonly DependencyProperty RotationProperty =
 			DependencyProperty.Register("Rotation", typeof(Direction), typeof(RotationTransition), new PropertyMetadata(Direction.RightToLeft));
 
 		public Direction Rotation
@@ -82,7 +75,7 @@ namespace FluidKit.Controls
 		/// <summary>Horizontal origin (0..1) about which the old element turns; the new one turns about the mirrored origin.</summary>
 		protected abstract double OldOrigin { get; }
 
-		public override void Apply(FrameworkElement oldElement, FrameworkElement newElement, Action completed)
+		internal override void Apply(FrameworkElement oldElement, FrameworkElement newElement, Action completed)
 		{
 			double oldOrigin = Rotation == Direction.RightToLeft ? OldOrigin : 1 - OldOrigin;
 			var oldTransform = new ScaleTransform(1, 1);
@@ -92,7 +85,7 @@ namespace FluidKit.Controls
 			oldElement.RenderTransform = oldTransform;
 			newElement.RenderTransform = newTransform;
 
-			TimeSpan half = TimeSpan.FromTicks(Duration.HasTimeSpan ? Duration.TimeSpan.Ticks : 0);
+			TimeSpan half = Duration.TimeSpan;
 			var oldAnimation = Animate(1, 0, TimeSpan.Zero);
 			var newAnimation = Animate(0, 1, half);
 			newAnimation.Completed += (s, e) => completed();

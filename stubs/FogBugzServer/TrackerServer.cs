@@ -16,7 +16,6 @@ namespace FogBugzServer
         public int Number { get; set; }
         public int Occurrences { get; set; }
         public Dictionary<string, string> Fields { get; set; }
-        public List<string> Files { get; set; }
     }
 
     public class TrackerServer : IDisposable
@@ -88,9 +87,8 @@ namespace FogBugzServer
             Dictionary<string, string> fields = new Dictionary<string, string>();
             foreach (string key in request.QueryString.AllKeys.Where(k => k != null))
                 fields[key] = request.QueryString[key];
-            List<string> files = new List<string>();
             if (request.HttpMethod == "POST" && request.ContentType != null && request.ContentType.StartsWith("multipart/form-data"))
-                ReadMultipart(request, fields, files);
+                ReadMultipart(request, fields);
 
             string cmd;
             fields.TryGetValue("cmd", out cmd);
@@ -115,7 +113,7 @@ namespace FogBugzServer
                     found = _cases.FirstOrDefault(c => c.Fields.ContainsKey("sScoutDescription") && c.Fields["sScoutDescription"] == description);
                     if (found == null)
                     {
-                        found = new TrackerCase { Number = _cases.Count + 1, Fields = fields, Files = files };
+                        found = new TrackerCase { Number = _cases.Count + 1, Fields = fields };
                         _cases.Add(found);
                     }
                     found.Occurrences++;
@@ -130,8 +128,8 @@ namespace FogBugzServer
             return new XElement("response", new XElement("error", new XAttribute("code", code), message));
         }
 
-        /// <summary>Text parts go to fields, file parts (those with a filename) to files by name.</summary>
-        private static void ReadMultipart(HttpListenerRequest request, Dictionary<string, string> fields, List<string> files)
+        /// <summary>Text parts go to fields; file parts (those with a filename) are not kept.</summary>
+        private static void ReadMultipart(HttpListenerRequest request, Dictionary<string, string> fields)
         {
             string boundary = "--" + request.ContentType.Split(new[] { "boundary=" }, StringSplitOptions.None)[1].Trim('"');
             byte[] body;
@@ -152,10 +150,7 @@ namespace FogBugzServer
                 if (content.EndsWith("\r\n"))
                     content = content.Substring(0, content.Length - 2);
                 string name = Attribute(headers, "name");
-                string fileName = Attribute(headers, "filename");
-                if (fileName != null)
-                    files.Add(fileName);
-                else if (name != null)
+                if (name != null && Attribute(headers, "filename") == null)
                     fields[name] = Encoding.UTF8.GetString(Encoding.GetEncoding(28591).GetBytes(content));
             }
         }

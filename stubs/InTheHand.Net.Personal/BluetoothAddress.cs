@@ -29,13 +29,7 @@ namespace InTheHand.Net
 	{
 		public BluetoothEndPoint(BluetoothAddress address, Guid service)
 		{
-			Address = address;
-			Service = service;
 		}
-
-		public BluetoothAddress Address { get; private set; }
-
-		public Guid Service { get; private set; }
 
 		public override AddressFamily AddressFamily
 		{

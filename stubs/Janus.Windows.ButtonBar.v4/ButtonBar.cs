@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace Janus.Windows.ButtonBar
 {
     [Flags]
-    public enum ThemedArea { None = 0, All = 1 }
+    public enum ThemedArea { All = 1 }
 
     public class ItemEventArgs : EventArgs
     {
@@ -34,8 +34,6 @@ namespace Janus.Windows.ButtonBar
     {
         private readonly List<ButtonBarItem> _items = new List<ButtonBarItem>();
         internal ButtonBarGroup Group;
-        public int Count { get { return _items.Count; } }
-        public ButtonBarItem this[int index] { get { return _items[index]; } }
         public ButtonBarItem this[string key] { get { return _items.Find(i => i.Key == key); } }
         public void AddRange(ButtonBarItem[] items) { _items.AddRange(items); if (Group != null) Group.Attach(); }
         internal IEnumerable<ButtonBarItem> All { get { return _items; } }
@@ -63,8 +61,6 @@ namespace Janus.Windows.ButtonBar
         private readonly List<ButtonBarGroup> _groups = new List<ButtonBarGroup>();
         private readonly ButtonBar _bar;
         internal ButtonBarGroupCollection(ButtonBar bar) { _bar = bar; }
-        public int Count { get { return _groups.Count; } }
-        public ButtonBarGroup this[int index] { get { return _groups[index]; } }
         public ButtonBarGroup this[string key] { get { return _groups.Find(g => g.Key == key); } }
 
         public void AddRange(ButtonBarGroup[] groups)

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace Janus.Windows.CalendarCombo
 {
-    public enum DateFormat { Short, Long, Time, Custom }
+    public enum DateFormat { Short, Time, Custom }
     public enum EditStyle { DropDownCalendar, Free, Buttons, Spin }
     public enum VisualStyle { Office2003, Office2007, VS2005 }
 
@@ -41,7 +41,7 @@ namespace Janus.Windows.CalendarCombo
             set
             {
                 _dateFormat = value;
-                Format = value == DateFormat.Custom ? DateTimePickerFormat.Custom : value == DateFormat.Time ? DateTimePickerFormat.Time : value == DateFormat.Long ? DateTimePickerFormat.Long : DateTimePickerFormat.Short;
+                Format = value == DateFormat.Custom ? DateTimePickerFormat.Custom : value == DateFormat.Time ? DateTimePickerFormat.Time : DateTimePickerFormat.Short;
             }
         }
 

@@ -12,19 +12,19 @@ namespace Janus.Windows.GridEX
     public enum ColumnBoundMode { Bound, Unbound }
     public enum ConditionOperator { Equal }
     public enum SortOrder { Ascending, Descending }
-    public enum SelectionMode { SingleSelection, MultipleSelection }
-    public enum ScrollBars { None, Horizontal, Vertical, Both }
-    public enum Appearance { Raised, Flat }
+    public enum SelectionMode { SingleSelection }
+    public enum ScrollBars { Both, Vertical }
+    public enum Appearance { Flat }
     public enum View { Table }
-    public enum HideSelection { HighlightInactive, Highlight }
-    public enum GridLines { Both, Horizontal, Vertical, None }
-    public enum GridLineStyle { Solid, Dotted }
+    public enum HideSelection { Highlight }
+    public enum GridLines { Both, Horizontal }
+    public enum GridLineStyle { Solid }
     public enum GroupMode { Expanded, Collapsed }
-    public enum EditMode { EditOff, EditOn, Always }
-    public enum UpdateMode { RowUpdate, CellUpdate }
-    public enum GroupTotals { Never, Always, Inline }
-    public enum IncrementalSearchMode { FirstCharacter, WholeWordSearch }
+    public enum EditMode { Always }
+    public enum UpdateMode { CellUpdate }
+    public enum GroupTotals { Always, Inline }
+    public enum IncrementalSearchMode { WholeWordSearch }
     public enum FormatMode { UseIFormattable, Custom }
     [Flags]
-    public enum ThemedArea { None = 0, GridCells = 1, Headers = 2, ScrollBars = 4, GroupRows = 8, All = 15 }
+    public enum ThemedArea { GridCells = 1, All = 15 }
 }

@@ -234,7 +234,7 @@ namespace Janus.Windows.GridEX
         }
 
         /// <summary>Reads the bound list again and rebuilds the rows: sorted by the group columns then the sort keys, grouped, formatted.</summary>
-        public void Refetch()
+        internal void Refetch()
         {
             if (_initCount > 0 || _rootTable == null || _writing)
                 return;
@@ -420,10 +420,9 @@ namespace Janus.Windows.GridEX
         {
             _view.ColumnHeadersVisible = ColumnHeaders != InheritableBoolean.False;
             _view.RowHeadersVisible = RowHeaders == InheritableBoolean.True;
-            _view.MultiSelect = SelectionMode == SelectionMode.MultipleSelection;
-            _view.ScrollBars = (System.Windows.Forms.ScrollBars)(int)ScrollBars;
+            _view.ScrollBars = ScrollBars == ScrollBars.Vertical ? System.Windows.Forms.ScrollBars.Vertical : System.Windows.Forms.ScrollBars.Both;
             _view.AutoSizeColumnsMode = ColumnAutoResize ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
-            _view.CellBorderStyle = GridLines == GridLines.Horizontal ? DataGridViewCellBorderStyle.SingleHorizontal : GridLines == GridLines.Vertical ? DataGridViewCellBorderStyle.SingleVertical : GridLines == GridLines.None ? DataGridViewCellBorderStyle.None : DataGridViewCellBorderStyle.Single;
+            _view.CellBorderStyle = GridLines == GridLines.Horizontal ? DataGridViewCellBorderStyle.SingleHorizontal : DataGridViewCellBorderStyle.Single;
             if (_rootTable.RowHeight > 0)
                 _view.RowTemplate.Height = _rootTable.RowHeight;
             _view.BackgroundColor = BackColor;
@@ -495,7 +494,7 @@ namespace Janus.Windows.GridEX
         {
             GridEXRow row = GetRow(e.RowIndex);
             if (row != null)
-                RowDoubleClick?.Invoke(this, new RowActionEventArgs(row));
+                RowDoubleClick?.Invoke(this, new RowActionEventArgs());
         }
 
         private void View_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
@@ -536,7 +535,7 @@ namespace Janus.Windows.GridEX
                 PropertyDescriptor property = list == null || column.DataMember.Length == 0 ? null : ListBindingHelper.GetListItemProperties(list).Find(column.DataMember, true);
                 if (property != null)
                     property.SetValue(row.DataRow, value ?? DBNull.Value);
-                CellValueChanged?.Invoke(this, new ColumnActionEventArgs(column));
+                CellValueChanged?.Invoke(this, new ColumnActionEventArgs());
                 if (row.DataRow is IEditableObject)
                     ((IEditableObject)row.DataRow).EndEdit();
                 RecordUpdated?.Invoke(this, EventArgs.Empty);

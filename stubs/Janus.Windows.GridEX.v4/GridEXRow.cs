@@ -82,14 +82,10 @@ namespace Janus.Windows.GridEX
 
     public class ColumnActionEventArgs : EventArgs
     {
-        public ColumnActionEventArgs(GridEXColumn column) { Column = column; }
-        public GridEXColumn Column { get; private set; }
     }
 
     public class RowActionEventArgs : EventArgs
     {
-        public RowActionEventArgs(GridEXRow row) { Row = row; }
-        public GridEXRow Row { get; private set; }
     }
 
     public class RowLoadEventArgs : EventArgs

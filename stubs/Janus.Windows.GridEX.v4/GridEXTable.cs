@@ -60,7 +60,7 @@ namespace Janus.Windows.GridEX
             CheckBoxFalseValue = false;
         }
 
-        public string Key { get; private set; }
+        internal string Key { get; private set; }
         public string Caption { get { return _caption; } set { _caption = value ?? string.Empty; Changed(); } }
         public string DataMember { get { return _dataMember; } set { _dataMember = value ?? string.Empty; Changed(); } }
         public string FormatString { get { return _formatString; } set { _formatString = value ?? string.Empty; Changed(); } }
@@ -109,8 +109,7 @@ namespace Janus.Windows.GridEX
         internal GridEXColumnCollection(GridEXTable table) { _table = table; }
         internal GridEXColumnCollection(GridEXDropDown dropDown) { _dropDown = dropDown; }
 
-        public int Count { get { return _items.Count; } }
-        public GridEXColumn this[int index] { get { return _items[index]; } }
+        internal int Count { get { return _items.Count; } }
         public GridEXColumn this[string key] { get { return _items.Find(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase)); } }
         public bool Contains(string key) { return this[key] != null; }
 
@@ -133,7 +132,7 @@ namespace Janus.Windows.GridEX
         public GridEXGroup(GridEXColumn column) : this(column, SortOrder.Ascending) { }
         public GridEXGroup(GridEXColumn column, SortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
         public GridEXColumn Column { get; private set; }
-        public SortOrder SortOrder { get; set; }
+        internal SortOrder SortOrder { get; private set; }
     }
 
     public class GridEXGroupCollection
@@ -150,8 +149,8 @@ namespace Janus.Windows.GridEX
     public class GridEXSortKey
     {
         public GridEXSortKey(GridEXColumn column, SortOrder sortOrder) { Column = column; SortOrder = sortOrder; }
-        public GridEXColumn Column { get; private set; }
-        public SortOrder SortOrder { get; set; }
+        internal GridEXColumn Column { get; private set; }
+        internal SortOrder SortOrder { get; private set; }
     }
 
     public class GridEXSortKeyCollection : IEnumerable<GridEXSortKey>
@@ -159,8 +158,8 @@ namespace Janus.Windows.GridEX
         private readonly List<GridEXSortKey> _items = new List<GridEXSortKey>();
         private readonly GridEXTable _table;
         internal GridEXSortKeyCollection(GridEXTable table) { _table = table; }
-        public int Count { get { return _items.Count; } }
-        public GridEXSortKey this[int index] { get { return _items[index]; } }
+        internal int Count { get { return _items.Count; } }
+        internal GridEXSortKey this[int index] { get { return _items[index]; } }
         public void Add(GridEXSortKey key) { _items.Add(key); _table.Changed(); }
         public void Add(string columnKey) { Add(new GridEXSortKey(_table.Columns[columnKey], SortOrder.Ascending)); }
         public void Clear() { _items.Clear(); _table.Changed(); }
@@ -173,12 +172,10 @@ namespace Janus.Windows.GridEX
         public GridEXFilterCondition(GridEXColumn column, ConditionOperator conditionOperator, object value1)
         {
             Column = column;
-            ConditionOperator = conditionOperator;
             Value1 = value1;
         }
-        public GridEXColumn Column { get; private set; }
-        public ConditionOperator ConditionOperator { get; private set; }
-        public object Value1 { get; private set; }
+        internal GridEXColumn Column { get; private set; }
+        private object Value1 { get; set; }
 
         internal bool Matches(object value)
         {
@@ -196,9 +193,8 @@ namespace Janus.Windows.GridEX
         private object _dataSource;
         private GridEXFilterCondition _filter;
 
-        internal GridEXDropDown(string key) { Key = key; Columns = new GridEXColumnCollection(this); }
+        internal GridEXDropDown() { Columns = new GridEXColumnCollection(this); }
 
-        public string Key { get; private set; }
         public GridEXColumnCollection Columns { get; private set; }
         public object DataSource { get { return _dataSource; } set { _dataSource = value; if (Table != null) Table.Changed(); } }
         public string DisplayMember { get; set; }
@@ -234,17 +230,12 @@ namespace Janus.Windows.GridEX
 
     public class GridEXDropDownCollection
     {
-        private readonly List<GridEXDropDown> _items = new List<GridEXDropDown>();
         private readonly GridEX _grid;
         internal GridEXDropDownCollection(GridEX grid) { _grid = grid; }
-        public int Count { get { return _items.Count; } }
-        public GridEXDropDown this[string key] { get { return _items.Find(d => d.Key == key); } }
 
         public GridEXDropDown Add(string key)
         {
-            GridEXDropDown dropDown = new GridEXDropDown(key) { Table = _grid.RootTable };
-            _items.Add(dropDown);
-            return dropDown;
+            return new GridEXDropDown { Table = _grid.RootTable };
         }
     }
 

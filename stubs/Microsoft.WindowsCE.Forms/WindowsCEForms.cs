@@ -11,10 +11,6 @@ namespace Microsoft.WindowsCE.Forms
     {
         private bool _enabled;
 
-        public InputPanel()
-        {
-        }
-
         public InputPanel(IContainer container)
         {
             container.Add(this);
@@ -44,11 +40,6 @@ namespace Microsoft.WindowsCE.Forms
         public Rectangle Bounds
         {
             get { return Rectangle.Empty; }
-        }
-
-        public Rectangle VisibleDesktop
-        {
-            get { return System.Windows.Forms.Screen.PrimaryScreen.WorkingArea; }
         }
     }
 

@@ -12,15 +12,13 @@ namespace Microsoft.WindowsMobile.Forms
             FileName = "";
         }
 
-        public string FileName { get; set; }
-
-        public string Title { get; set; }
+        public string FileName { get; private set; }
 
         public DialogResult ShowDialog()
         {
             using (OpenFileDialog dialog = new OpenFileDialog())
             {
-                dialog.Title = Title ?? "Picture";
+                dialog.Title = "Picture";
                 dialog.Filter = "Pictures (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp";
                 DialogResult result = dialog.ShowDialog();
                 FileName = result == DialogResult.OK ? dialog.FileName : "";

@@ -6,16 +6,15 @@ using Ninject.Planning.Bindings;
 
 namespace Ninject.Activation
 {
-    /// <summary>One resolution: the service asked for, the binding chosen and the resolution that asked for it.</summary>
+    /// <summary>One resolution: the binding chosen and the resolution that asked for it.</summary>
     public interface IContext
     {
         IKernel Kernel { get; }
-        Type Service { get; }
         IBinding Binding { get; }
         IContext Parent { get; }
     }
 
-    public class Context : IContext
+    internal class Context : IContext
     {
         public Context(IKernel kernel, Type service, IContext parent)
         {
@@ -42,7 +41,7 @@ namespace Ninject.Activation.Caching
     }
 
     /// <summary>Instances per scope object, held only as long as the scope object lives.</summary>
-    public class Cache : ICache
+    internal class Cache : ICache
     {
         private readonly ConditionalWeakTable<object, Dictionary<IBinding, object>> _entries = new ConditionalWeakTable<object, Dictionary<IBinding, object>>();
 
@@ -86,7 +85,7 @@ namespace Ninject.Components
         T Get<T>();
     }
 
-    public class ComponentContainer : IComponentContainer
+    internal class ComponentContainer : IComponentContainer
     {
         private readonly Dictionary<Type, object> _components = new Dictionary<Type, object>();
 

@@ -23,7 +23,7 @@ namespace Ninject.Planning.Bindings
         IList<Func<IContext, object, object>> ActivationActions { get; }
     }
 
-    public class Binding : IBinding
+    internal class Binding : IBinding
     {
         public Binding(Type service)
         {
@@ -42,7 +42,7 @@ namespace Ninject.Planning.Bindings
         public IList<Func<IContext, object, object>> ActivationActions { get; private set; }
     }
 
-    public class BindingBuilder<T> : IBindingToSyntax<T>, IBindingWhenInNamedWithOrOnSyntax<T>
+    internal class BindingBuilder<T> : IBindingToSyntax<T>, IBindingWhenInNamedWithOrOnSyntax<T>
     {
         public BindingBuilder(IBinding binding)
         {

@@ -9,24 +9,14 @@ namespace OpenNETCF.Drawing.Imaging
 {
     public enum InterpolationHint
     {
-        InterpolationHintDefault,
-        InterpolationHintNearestNeighbor,
-        InterpolationHintBilinear,
-        InterpolationHintAveraging,
-        InterpolationHintBicubic
+        InterpolationHintDefault
     }
 
     public struct ImageInfo
     {
-        public Guid RawDataFormat;
         public System.Drawing.Imaging.PixelFormat PixelFormat;
         public uint Width;
         public uint Height;
-        public uint TileWidth;
-        public uint TileHeight;
-        public double Xdpi;
-        public double Ydpi;
-        public uint Flags;
     }
 
     /// <summary>A Windows RECT: left, top, right, bottom.</summary>
@@ -50,17 +40,7 @@ namespace OpenNETCF.Drawing.Imaging
         {
         }
 
-        public int Width
-        {
-            get { return right - left; }
-        }
-
-        public int Height
-        {
-            get { return bottom - top; }
-        }
-
-        public Rectangle ToRectangle()
+        internal Rectangle ToRectangle()
         {
             return Rectangle.FromLTRB(left, top, right, bottom);
         }
@@ -76,7 +56,6 @@ namespace OpenNETCF.Drawing.Imaging
 
     public interface IBitmapImage
     {
-        uint GetSize(out Size size);
     }
 
     public interface IImagingFactory
@@ -89,7 +68,7 @@ namespace OpenNETCF.Drawing.Imaging
     }
 
     /// <summary>An image held as a System.Drawing bitmap; it is both IImage and IBitmapImage.</summary>
-    public class GdiImage : IImage, IBitmapImage
+    internal class GdiImage : IImage, IBitmapImage
     {
         public GdiImage(Bitmap bitmap)
         {
@@ -104,8 +83,6 @@ namespace OpenNETCF.Drawing.Imaging
             info.Width = (uint)Bitmap.Width;
             info.Height = (uint)Bitmap.Height;
             info.PixelFormat = Bitmap.PixelFormat;
-            info.Xdpi = Bitmap.HorizontalResolution;
-            info.Ydpi = Bitmap.VerticalResolution;
             return 0;
         }
 
@@ -116,12 +93,6 @@ namespace OpenNETCF.Drawing.Imaging
             {
                 g.DrawImage(Bitmap, dstRect.ToRectangle(), src, GraphicsUnit.Pixel);
             }
-            return 0;
-        }
-
-        public uint GetSize(out Size size)
-        {
-            size = Bitmap.Size;
             return 0;
         }
     }

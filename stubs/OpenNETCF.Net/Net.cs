@@ -10,17 +10,14 @@ namespace OpenNETCF.Net
 {
     public enum ConnectionStatus
     {
-        Unknown = 0,
         Connected = 0x10,
-        Disconnected = 0x20,
-        WaitingConnection = 0x40
+        Disconnected = 0x20
     }
 
     public enum ConnectionMode
     {
         AutoSelect,
-        Synchronous,
-        Asynchronous
+        Synchronous
     }
 
     /// <summary>
@@ -95,11 +92,7 @@ namespace OpenNETCF.Net.NetworkInformation
     {
         Open = 0,
         Shared = 1,
-        AutoSwitch = 2,
-        WPA = 3,
         WPAPSK = 4,
-        WPANone = 5,
-        WPA2 = 6,
         WPA2PSK = 7
     }
 
@@ -107,7 +100,6 @@ namespace OpenNETCF.Net.NetworkInformation
     {
         WEPEnabled = 0,
         WEPDisabled = 1,
-        TKIPEnabled = 4,
         AESEnabled = 6
     }
 

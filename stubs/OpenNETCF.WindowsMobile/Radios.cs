@@ -1,5 +1,5 @@
-// Stands in for OpenNETCF.WindowsMobile.dll's radios: the radios of this machine as Linux rfkill lists them
-// (/sys/class/rfkill); switching one writes its soft block, which needs the right to do so.
+// Stands in for OpenNETCF.WindowsMobile.dll's radios: the wireless LAN radios of this machine as Linux rfkill lists
+// them (/sys/class/rfkill); switching one writes its soft block, which needs the right to do so.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -56,22 +56,6 @@ namespace OpenNETCF.WindowsMobile
         }
     }
 
-    public class BluetoothRadio : Radio
-    {
-        internal BluetoothRadio(string path)
-            : base(path)
-        {
-        }
-    }
-
-    public class PhoneRadio : Radio
-    {
-        internal PhoneRadio(string path)
-            : base(path)
-        {
-        }
-    }
-
     public class Radios : List<IRadio>
     {
         public static Radios GetRadios()
@@ -82,17 +66,9 @@ namespace OpenNETCF.WindowsMobile
             {
                 foreach (string dir in Directory.GetDirectories(rfkill))
                 {
-                    switch (File.ReadAllText(Path.Combine(dir, "type")).Trim())
+                    if (File.ReadAllText(Path.Combine(dir, "type")).Trim() == "wlan")
                     {
-                        case "wlan":
-                            radios.Add(new WiFiRadio(dir));
-                            break;
-                        case "bluetooth":
-                            radios.Add(new BluetoothRadio(dir));
-                            break;
-                        case "wwan":
-                            radios.Add(new PhoneRadio(dir));
-                            break;
+                        radios.Add(new WiFiRadio(dir));
                     }
                 }
             }

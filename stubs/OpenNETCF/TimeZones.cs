@@ -35,11 +35,6 @@ namespace OpenNETCF.WindowsCE
             get { return Zone.StandardName; }
         }
 
-        public string DaylightName
-        {
-            get { return Zone.DaylightName; }
-        }
-
         internal void CopyFrom(TimeZoneInformation other)
         {
             Zone = other.Zone;

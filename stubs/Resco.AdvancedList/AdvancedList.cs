@@ -237,7 +237,7 @@ namespace Resco.Controls.AdvancedList
 			bool click = _mouseDownY >= 0 && !_dragged;
 			_mouseDownY = -1;
 			if (click)
-				ClickRow(RowAt(e.Y), e.X);
+				ClickRow(RowAt(e.Y));
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)
@@ -246,29 +246,16 @@ namespace Resco.Controls.AdvancedList
 			ScrollTo(Offset - e.Delta / 120 * Math.Max(1, RowHeightOf(0)));
 		}
 
-		/// <summary>A tap on a row: it becomes active, then CellClick (for the cell under x) and RowEntered are raised.</summary>
-		private void ClickRow(int rowIndex, int x)
+		/// <summary>A tap on a row: it becomes active, then CellClick and RowEntered are raised.</summary>
+		private void ClickRow(int rowIndex)
 		{
 			if (rowIndex < 0)
 				return;
 			ActiveRowIndex = rowIndex;
 			if (CellClick != null)
-			{
-				int cellIndex = -1;
-				RowTemplate template = TemplateFor(rowIndex);
-				for (int c = 0; template != null && c < template.CellTemplates.Count; c++)
-				{
-					Cell cell = template.CellTemplates[c];
-					if (x >= cell.Location.X && x < cell.Location.X + cell.Size.Width)
-					{
-						cellIndex = c;
-						break;
-					}
-				}
-				CellClick(this, new CellEventArgs(DataRows[rowIndex], rowIndex, cellIndex));
-			}
+				CellClick(this, new CellEventArgs(DataRows[rowIndex]));
 			if (RowEntered != null)
-				RowEntered(this, new RowEnteredEventArgs(rowIndex));
+				RowEntered(this, new RowEnteredEventArgs());
 		}
 
 		protected override bool IsInputKey(Keys keyData)
@@ -288,7 +275,7 @@ namespace Resco.Controls.AdvancedList
 			else if (e.KeyCode == Keys.Up)
 				ActiveRowIndex = Math.Max(0, _activeRowIndex - 1);
 			else if (e.KeyCode == Keys.Enter && _activeRowIndex >= 0 && RowEntered != null)
-				RowEntered(this, new RowEnteredEventArgs(_activeRowIndex));
+				RowEntered(this, new RowEnteredEventArgs());
 		}
 	}
 }

@@ -82,27 +82,11 @@ namespace Resco.Controls.AdvancedList
 
 	public class TextCell : Cell
 	{
-		public TextCell()
-		{
-		}
-
-		public TextCell(TextCell cell) : base(cell)
-		{
-			TextFont = cell.TextFont;
-			ForeColor = cell.ForeColor;
-			BackColor = cell.BackColor;
-		}
-
 		public Font TextFont { get; set; }
 
 		public Color ForeColor { get; set; }
 
 		public Color BackColor { get; set; }
-
-		public override Cell Clone()
-		{
-			return new TextCell(this);
-		}
 
 		protected internal override void Draw(Graphics g, Rectangle bounds, object data, RowTemplate template, Font font)
 		{
@@ -143,11 +127,6 @@ namespace Resco.Controls.AdvancedList
 		public bool AutoResize { get; set; }
 
 		public BorderType Border { get; set; }
-
-		public override Cell Clone()
-		{
-			return new ImageCell(this);
-		}
 
 		protected virtual Image GetImage(object data)
 		{

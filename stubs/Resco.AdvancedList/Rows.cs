@@ -17,7 +17,7 @@ namespace Resco.Controls.AdvancedList
 		internal AdvancedList Owner;
 
 		/// <summary>A row over the public properties of source; a field is read from it when first asked for.</summary>
-		public Row(object source)
+		internal Row(object source)
 		{
 			_source = source;
 			List<PropertyInfo> properties = new List<PropertyInfo>();
@@ -70,7 +70,7 @@ namespace Resco.Controls.AdvancedList
 			return count;
 		}
 
-		public object this[int index]
+		internal object this[int index]
 		{
 			get { return Value(index); }
 			set
@@ -123,7 +123,7 @@ namespace Resco.Controls.AdvancedList
 			get { return _rows[index]; }
 		}
 
-		public void Add(Row row)
+		internal void Add(Row row)
 		{
 			row.Owner = _owner;
 			_rows.Add(row);
@@ -149,28 +149,16 @@ namespace Resco.Controls.AdvancedList
 
 	public class RowEnteredEventArgs : EventArgs
 	{
-		public RowEnteredEventArgs(int rowIndex)
-		{
-			RowIndex = rowIndex;
-		}
-
-		public int RowIndex { get; private set; }
 	}
 
 	public class CellEventArgs : EventArgs
 	{
-		public CellEventArgs(Row dataRow, int rowIndex, int cellIndex)
+		public CellEventArgs(Row dataRow)
 		{
 			DataRow = dataRow;
-			RowIndex = rowIndex;
-			CellIndex = cellIndex;
 		}
 
 		public Row DataRow { get; private set; }
-
-		public int RowIndex { get; private set; }
-
-		public int CellIndex { get; private set; }
 	}
 
 	public delegate void RowEnteredEventHandler(object sender, RowEnteredEventArgs e);

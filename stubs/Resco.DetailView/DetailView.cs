@@ -31,7 +31,6 @@ namespace Resco.Controls.DetailView
 
 	public enum RescoComboBoxStyle
 	{
-		DropDown,
 		DropDownList
 	}
 
@@ -77,11 +76,6 @@ namespace Resco.Controls.DetailView
 		public int Count
 		{
 			get { return _items.Count; }
-		}
-
-		public Item this[int index]
-		{
-			get { return _items[index]; }
 		}
 
 		/// <summary>The item with this name, or null.</summary>

@@ -2,6 +2,7 @@
 // an editor control (text box, check box, combo box, date picker, link) and keeps its value in step with it.
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 namespace Resco.Controls.DetailView
@@ -327,7 +328,7 @@ namespace Resco.Controls.DetailView
 		protected override Control CreateEditor()
 		{
 			_box = new ComboBox();
-			_box.DropDownStyle = DropDownStyle == RescoComboBoxStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
+			_box.DropDownStyle = ComboBoxStyle.DropDownList;
 			_box.SelectedIndexChanged += delegate
 			{
 				if (IsUpdating)
@@ -402,7 +403,7 @@ namespace Resco.Controls.DetailView
 			_picker = new DateTimePicker();
 			_picker.ShowUpDown = ShowTimeUpDown;
 			_picker.Format = DateTimeStyle == RescoDateTimePickerStyle.Shortdate ? DateTimePickerFormat.Short : DateTimePickerFormat.Custom;
-			_picker.CustomFormat = "g";
+			_picker.CustomFormat = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
 			_picker.ValueChanged += delegate
 			{
 				if (IsUpdating)

@@ -9,32 +9,21 @@ namespace Resco.Controls.OutlookControls
 {
 	public enum FillDirection
 	{
-		Horizontal,
-		Vertical
+		Horizontal
 	}
 
 	public enum DateTimePickerFormat
 	{
 		Long,
-		Short,
-		Time,
 		Custom
 	}
 
+	/// <summary>A calendar background gradient; the WinForms calendar draws none, so it is not kept.</summary>
 	public class GradientColor
 	{
 		public GradientColor(Color startColor, Color endColor, FillDirection fillDirection)
 		{
-			StartColor = startColor;
-			EndColor = endColor;
-			FillDirection = fillDirection;
 		}
-
-		public Color StartColor { get; private set; }
-
-		public Color EndColor { get; private set; }
-
-		public FillDirection FillDirection { get; private set; }
 	}
 
 	/// <summary>A month calendar with one selected day, Value; ValueChanged is raised when it changes.</summary>
@@ -118,21 +107,7 @@ namespace Resco.Controls.OutlookControls
 			set
 			{
 				_format = value;
-				switch (value)
-				{
-					case DateTimePickerFormat.Short:
-						base.Format = System.Windows.Forms.DateTimePickerFormat.Short;
-						break;
-					case DateTimePickerFormat.Time:
-						base.Format = System.Windows.Forms.DateTimePickerFormat.Time;
-						break;
-					case DateTimePickerFormat.Custom:
-						base.Format = System.Windows.Forms.DateTimePickerFormat.Custom;
-						break;
-					default:
-						base.Format = System.Windows.Forms.DateTimePickerFormat.Long;
-						break;
-				}
+				base.Format = value == DateTimePickerFormat.Custom ? System.Windows.Forms.DateTimePickerFormat.Custom : System.Windows.Forms.DateTimePickerFormat.Long;
 			}
 		}
 

@@ -13,10 +13,10 @@ namespace System.Data.SqlServerCe
 {
     public class SqlCeException : DbException
     {
-        public const int TableNotFound = -2147217865;
-        public const int OlderVersion = 25138;
+        private const int TableNotFound = -2147217865;
+        private const int OlderVersion = 25138;
 
-        public SqlCeException(string message, int hresult, int nativeError, Exception inner)
+        internal SqlCeException(string message, int hresult, int nativeError, Exception inner)
             : base(message, inner)
         {
             HResult = hresult;
@@ -73,11 +73,8 @@ namespace System.Data.SqlServerCe
 
         public SqlCeConnection(string connectionString)
         {
-            ConnectionString = connectionString;
             Inner = new SqliteConnection(SqlCeConnectionString.ToSqlite(connectionString, true));
         }
-
-        public string ConnectionString { get; private set; }
 
         public ConnectionState State
         {
@@ -151,7 +148,7 @@ namespace System.Data.SqlServerCe
             Value = value;
         }
 
-        public string ParameterName { get; set; }
+        internal string ParameterName { get; private set; }
 
         public object Value { get; set; }
     }

@@ -15,6 +15,7 @@ namespace AppCore.Tests
 		public static readonly string SyncCenter = Path.Combine(MitaTo, "SyncCenter");
 
 		private readonly bool _mitaToExisted;
+		private readonly bool _logsExisted = Directory.Exists(Path.Combine(MitaTo, "Logs"));
 		private readonly string _backup;
 
 		public DataFolder()
@@ -44,6 +45,8 @@ namespace AppCore.Tests
 			}
 			if (Directory.Exists(SyncCenter))
 				Directory.Delete(SyncCenter, true);
+			if (!_logsExisted && Directory.Exists(Path.Combine(MitaTo, "Logs")))
+				Directory.Delete(Path.Combine(MitaTo, "Logs"), true);
 			if (_backup != null)
 				Directory.Move(_backup, SyncCenter);
 		}

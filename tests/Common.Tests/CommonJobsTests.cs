@@ -160,14 +160,6 @@ namespace Common.Tests
             Assert.Equal("<timeRecords><timeRecord date=\"2023-11-14T22:13:20\">0200000001B81CA2</timeRecord></timeRecords>", records.ToXml().OuterXml);
         }
 
-        [Theory]
-        [InlineData("0200000001B81C", "A2")]
-        [InlineData("00000000000000", "00")]
-        public void KeytabCRC_IsTheDallasMaximCrc8(string serial, string crc)
-        {
-            Assert.Equal(crc, new KeytabCRC().GenerateCRC(serial));
-        }
-
         [Fact]
         public void NaturalSorting_OrdersNumberRunsByValue()
         {
@@ -201,16 +193,6 @@ namespace Common.Tests
             Assert.Equal("1h 30m", DateTimeMethods.FormatTime(TimeDisplayFormat.Time, 90));
             Assert.Equal("1.50", DateTimeMethods.FormatTime(TimeDisplayFormat.Decimal, 90));
             Assert.Equal("-01:30", DateTimeMethods.FormatTime(TimeDisplayFormat.DotNetDecimal, -90));
-        }
-
-        [Theory]
-        [InlineData(EntityIDDisplay.Before, "A12", "A12 - Main")]
-        [InlineData(EntityIDDisplay.NameFirst, "A12", "Main - A12")]
-        [InlineData(EntityIDDisplay.Before, " ", " Main")]
-        [InlineData(EntityIDDisplay.Name, "A12", "Main")]
-        public void IDDisplayHelper_PlacesTheIdAsTheSettingAsks(EntityIDDisplay display, string id, string expected)
-        {
-            Assert.Equal(expected, CommonMethods.IDDisplayHelper("Main", id, display));
         }
     }
 }

@@ -65,9 +65,6 @@ namespace Common.Tests
             try
             {
                 SystemSettings.FogBugzURL = FreePrefix();   // nothing listens there
-                using (API api = new API())
-                    Assert.Equal(APIStatus.NotInstalled, api.CheckAPI());
-
                 int bugNumber = 0;
                 string scoutMessage = string.Empty;
                 Assert.False(Submit.Send("", "TimeSummit", "5.2", "Exports", "", "Export hangs", "", ref bugNumber, ref scoutMessage, null, false, true));

@@ -23,7 +23,8 @@ namespace Foundation.Tests
             string syncCenter = Path.Combine(mitaTo, "SyncCenter");
             string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
             string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter);
+            string logs = Path.Combine(mitaTo, "Logs");
+            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter), hadLogs = Directory.Exists(logs);
             if (hadSyncCenter) Directory.Move(syncCenter, aside);
             try
             {
@@ -74,7 +75,11 @@ namespace Foundation.Tests
             {
                 if (Directory.Exists(work)) Directory.Delete(work, true);
                 if (!hadMitaTo) Directory.Delete(mitaTo, true);
-                else if (Directory.Exists(syncCenter)) Directory.Delete(syncCenter, true);
+                else
+                {
+                    if (Directory.Exists(syncCenter)) Directory.Delete(syncCenter, true);
+                    if (!hadLogs && Directory.Exists(logs)) Directory.Delete(logs, true);
+                }
                 if (hadSyncCenter) Directory.Move(aside, syncCenter);
             }
         }

@@ -18,6 +18,9 @@ namespace SyncCenter.Tests
 
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "SyncCenterTests-" + Guid.NewGuid().ToString("N"));
         private readonly string _path;
+        // Setup also creates %ProgramData%/MitaTo/Logs; the test removes what it made there.
+        private static readonly string MitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
+        private readonly bool _hadMitaTo = Directory.Exists(MitaTo), _hadLogs = Directory.Exists(Path.Combine(MitaTo, "Logs"));
 
         public LogFileTests()
         {
@@ -28,6 +31,8 @@ namespace SyncCenter.Tests
         public void Dispose()
         {
             Directory.Delete(_dir, true);
+            if (!_hadMitaTo && Directory.Exists(MitaTo)) Directory.Delete(MitaTo, true);
+            else if (!_hadLogs && Directory.Exists(Path.Combine(MitaTo, "Logs"))) Directory.Delete(Path.Combine(MitaTo, "Logs"), true);
         }
 
         [Fact]
