@@ -13,8 +13,9 @@ namespace Foundation.Tests
         private const string CoreGuid = "483F90BF-77D0-4E10-AFD1-826CE46B5DB3";
 
         /// <summary>
-        /// AppUpdater works in CommonApplicationData (/usr/share under Mono, which no variable moves), so an existing
-        /// MitaTo/SyncCenter folder is set aside for the run and put back after.
+        /// AppUpdater runs where the build places it, beside SyncCenter.exe in 029's output, whose App folder is set aside
+        /// for the run and put back after. It works in CommonApplicationData (/usr/share under Mono, which no variable
+        /// moves), so an existing MitaTo/SyncCenter folder is set aside too.
         /// </summary>
         [Fact]
         public void UpdateZipReplacesAppMovesPipelineAndClearsTheUpdateFlag()
@@ -22,16 +23,18 @@ namespace Foundation.Tests
             string mitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
             string syncCenter = Path.Combine(mitaTo, "SyncCenter");
             string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
-            string work = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            DirectoryInfo bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            string work = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "029_SyncCenter", "bin", bin.Name);
+            string builtApp = Path.Combine(work, "App"), builtAside = builtApp + ".test-" + Guid.NewGuid().ToString("N");
             string logs = Path.Combine(mitaTo, "Logs");
             bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter), hadLogs = Directory.Exists(logs);
+            bool hadApp = Directory.Exists(builtApp);
             if (hadSyncCenter) Directory.Move(syncCenter, aside);
+            if (hadApp) Directory.Move(builtApp, builtAside);
             try
             {
                 Directory.CreateDirectory(Path.Combine(work, "App"));
                 File.WriteAllText(Path.Combine(work, "App", "old.dll"), "old");
-                foreach (string file in new[] { "AppUpdater.exe", "DotNetZip.dll" })
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(work, file));
 
                 Directory.CreateDirectory(Path.Combine(syncCenter, "Updates"));
                 Directory.CreateDirectory(Path.Combine(syncCenter, "Pipeline", "AddInViews"));
@@ -73,7 +76,8 @@ namespace Foundation.Tests
             }
             finally
             {
-                if (Directory.Exists(work)) Directory.Delete(work, true);
+                if (Directory.Exists(builtApp)) Directory.Delete(builtApp, true);
+                if (hadApp) Directory.Move(builtAside, builtApp);
                 if (!hadMitaTo) Directory.Delete(mitaTo, true);
                 else
                 {
