@@ -76,8 +76,9 @@ namespace garsaTra.CF.JobClock
 		public DateTime ForwardDateTime
 		{
 			get { return _forwardTime; }
-			// Seconds and sub-second ticks are dropped, so times are kept at minute resolution.
-			set { _forwardTime = new DateTime(
+			// Seconds and sub-second ticks are dropped, so times are kept at minute resolution; the disabled time
+			// (POSIX DisabledTime, 2106-02-07 06:28:15) is kept whole, so that it stays disabled and is sent as such.
+			set { _forwardTime = value == POSIX.FromPOSIX(DisabledTime) ? value : new DateTime(
 					value.Year, value.Month, value.Day,
 					value.Hour, value.Minute, 0); }
 		}
@@ -99,7 +100,7 @@ namespace garsaTra.CF.JobClock
 		public DateTime BackwardDateTime
 		{
 			get { return _backwardTime; }
-			set { _backwardTime = new DateTime(
+			set { _backwardTime = value == POSIX.FromPOSIX(DisabledTime) ? value : new DateTime(
 					value.Year, value.Month, value.Day,
 					value.Hour, value.Minute, 0); }
 		}

@@ -110,9 +110,10 @@ namespace MobileComm.Tests
 			Assert.True(read.BackwardTimeEnabled);
 
 			CF.SetDaylightSavingTime write = read;
+			Assert.False(write.ForwardTimeEnabled);
 			byte[] sent = write.Send();
 			Assert.Equal(0x0F, sent[0]);
-			Assert.Equal(reply.Skip(5), sent.Skip(5));
+			Assert.Equal(reply.Skip(1), sent.Skip(1));
 		}
 
 		[Fact]
