@@ -116,7 +116,7 @@ namespace SyncCenter
 			try
 			{
 				// Create request
-				HttpWebRequest request = WebRequest.Create(String.Format("{0}/Version4.xml", GetUrl())) as HttpWebRequest;
+				HttpWebRequest request = WebRequest.Create(String.Format("{0}Version4.xml", GetUrl())) as HttpWebRequest;
 				request.Timeout = 10*1000; // 10 seconds
 				request.AllowWriteStreamBuffering = false;
 				

@@ -28,7 +28,7 @@ namespace AppCore.Tests
 			{
 				var releases = new UpdateHelper().GetReleaseList();
 
-				Assert.Equal("GET http://downloads.example/SyncCenter//Version4.xml HTTP/1.1", proxy.Requests.Single().Item1);
+				Assert.Equal("GET http://downloads.example/SyncCenter/Version4.xml HTTP/1.1", proxy.Requests.Single().Item1);
 				Assert.Equal(2, releases.Count);
 				ReleaseInfo ft = releases[1];
 				Assert.Equal(new Guid("3C014252-FA99-49AE-A7C1-62429A2DAA51"), ft.Guid);
