@@ -12,6 +12,7 @@ using garsaTra.DataLayer;
 
 namespace garsaTra.Policies
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public class PolicyErrorChecker : IProcess
     {
         private System.Threading.Timer _processTimer;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace garsaTra.Policies
 {
+	using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
 	/// <summary>
 	/// Holds one time record's hours split into regular and the two overtime buckets, plus the
 	/// record's dates reduced to whole days.

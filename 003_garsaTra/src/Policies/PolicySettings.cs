@@ -3,6 +3,7 @@ using System.Collections;
 using System.Windows.Forms;
 
 using garsaTra.Policies.DataLayer;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies
 {
@@ -237,8 +238,8 @@ namespace garsaTra.Policies
             // rows.
             if ((grdxRules.GetRow() != null) && (grdxRules.GetRow().DataRow != null))
             {
-                DataLayer.dsPoliciesAndGroups.PolicyRow poldr =
-                    ((DataLayer.dsPoliciesAndGroups.PolicyRow)((System.Data.DataRowView)grdxRules.GetRow().DataRow).Row);
+                dsPoliciesAndGroups.PolicyRow poldr =
+                    ((dsPoliciesAndGroups.PolicyRow)((System.Data.DataRowView)grdxRules.GetRow().DataRow).Row);
 
                 // Reading the rule through the indexer loads it if needed, so toggling Active
                 // creates the rule and its settings control.
@@ -346,8 +347,8 @@ namespace garsaTra.Policies
             Logging.Log.Verbose("OvertimeSettings Form clbRules_SelectedIndexChanged Start");
             if ((grdxRules.GetRow() != null) && (grdxRules.GetRow().RowType == Janus.Windows.GridEX.RowType.Record))
             {
-                DataLayer.dsPoliciesAndGroups.PolicyRow poldr =
-                    ((DataLayer.dsPoliciesAndGroups.PolicyRow)((System.Data.DataRowView)grdxRules.GetRow().DataRow).Row);
+                dsPoliciesAndGroups.PolicyRow poldr =
+                    ((dsPoliciesAndGroups.PolicyRow)((System.Data.DataRowView)grdxRules.GetRow().DataRow).Row);
 
                 // Each rule keeps one settings control, so switching back to a policy shows the
                 // same control with its unsaved values.

@@ -5,6 +5,7 @@ using System.Data;
 using System.Windows.Forms;
 using garsaTra.Policies.DataLayer;
 using garsaTra.Common;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies
 {
@@ -50,11 +51,11 @@ namespace garsaTra.Policies
 
         public abstract void Calculate(DataView dv, string EmployeeIDColumn, string HoursWorkedColumn, string WorkDateColumn, string PolicyGroupID, DateTime Start, DateTime End, DataView EmployeeList, string EmpListEmpIDCol);
 
-        public garsaTra.Policies.DataLayer.dsPoliciesAndGroups.PolicyValueDataTable Values
+        public dsPoliciesAndGroups.PolicyValueDataTable Values
         {
             get
             {
-                garsaTra.Policies.DataLayer.dsPoliciesAndGroups.PolicyValueDataTable vals = new DataLayer.dsPoliciesAndGroups.PolicyValueDataTable();
+                dsPoliciesAndGroups.PolicyValueDataTable vals = new dsPoliciesAndGroups.PolicyValueDataTable();
 
                 // Never returns null; without loaded values this is a new empty table.
                 if (_policyValues != null)

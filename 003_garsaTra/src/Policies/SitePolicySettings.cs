@@ -8,7 +8,8 @@ using System.Windows.Forms;
 using garsaTra.Common;
 using garsaTra.Logging;
 using garsaTra.Policies.DataLayer;
-using garsaTra.Policies.DataLayer.dsPoliciesAndGroupsTableAdapters;
+using garsaTra.DataLayer.Policies.dsPoliciesAndGroupsTableAdapters;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies
 {

@@ -3,6 +3,7 @@ using garsaTra.EntityFramework.Entities;
 
 namespace garsaTra.Policies
 {
+	using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
 	public class TimeRecordBuilder
 	{
 		private const short 	RoundDownTimeRecordTypeId 	= 7;

@@ -10,6 +10,7 @@ using garsaTra.Policies.QueryClasses;
 
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public abstract class AdvancedAutoLunch : Rule<AdvancedAutoLunchConfig>
     {
         #region Constructors

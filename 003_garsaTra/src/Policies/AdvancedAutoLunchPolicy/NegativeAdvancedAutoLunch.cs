@@ -9,6 +9,7 @@ using garsaTra.Policies.QueryClasses;
 
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public class NegativeAdvancedAutoLunch : AdvancedAutoLunch
     {
         public NegativeAdvancedAutoLunch()

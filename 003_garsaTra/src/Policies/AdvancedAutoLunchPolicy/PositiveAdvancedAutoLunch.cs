@@ -13,6 +13,7 @@ using System.Linq.Expressions;
 
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public class PositiveAdvancedAutoLunch : AdvancedAutoLunch
     {
         public PositiveAdvancedAutoLunch()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.ConsecutiveDayPolicy
 {
@@ -298,7 +299,7 @@ namespace garsaTra.Policies.ConsecutiveDayPolicy
       private void GenerateInDayOfWeekString()
       {
          StringBuilder builder = new StringBuilder();
-         foreach (garsaTra.Policies.DataLayer.dsPoliciesAndGroups.PolicyValueRow pvr in Values)
+         foreach (dsPoliciesAndGroups.PolicyValueRow pvr in Values)
          {
             if (pvr.Value[0] == 't')
             {

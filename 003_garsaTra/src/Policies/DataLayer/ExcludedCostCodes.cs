@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Xml;
 using System.Data.SqlTypes;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.DataLayer
 {
@@ -46,7 +47,7 @@ namespace garsaTra.Policies.DataLayer
 
         public static dsPoliciesAndGroups.ExcludedCostCodesDataTable Items(Guid PolicyGroupPolicyGUID)
         {
-            using (dsPoliciesAndGroupsTableAdapters.ExcludedCostCodesTableAdapter ta = new dsPoliciesAndGroupsTableAdapters.ExcludedCostCodesTableAdapter())
+            using (garsaTra.DataLayer.Policies.dsPoliciesAndGroupsTableAdapters.ExcludedCostCodesTableAdapter ta = new garsaTra.DataLayer.Policies.dsPoliciesAndGroupsTableAdapters.ExcludedCostCodesTableAdapter())
             {
                 // The adapter's designer connection string is replaced so reads use the same
                 // database as the processing calls.

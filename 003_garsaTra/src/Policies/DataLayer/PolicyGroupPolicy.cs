@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using garsaTra.Logging;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.DataLayer
 {
@@ -23,7 +24,7 @@ namespace garsaTra.Policies.DataLayer
 		#region Constructors
 		public PolicyGroupPolicy()
 		{
-			_connection = garsaTra.DataLayer.Connection.DefaultConnection;
+			_connection = Connection.DefaultConnection;
 		}
 
 		/// <summary>
@@ -33,7 +34,7 @@ namespace garsaTra.Policies.DataLayer
 		public PolicyGroupPolicy(string PolicyGroupID, string PolicyID )
 		{
 			garsaTra.Logging.Log.Verbose("PolicyGroupPolicy Constructor, PolicyGroupID: {0}, PolicyID: {1}, Start", PolicyGroupID, PolicyID);
-			_connection = garsaTra.DataLayer.Connection.DefaultConnection;
+			_connection = Connection.DefaultConnection;
 			garsaTra.Logging.Log.Information("PolicyGroupPolicy Constructor, connection set");
 			_policyGroupID = PolicyGroupID;
 			_policyID = PolicyID;

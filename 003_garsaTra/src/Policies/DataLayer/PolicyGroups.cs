@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using garsaTra.Logging;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.DataLayer
 {
@@ -22,7 +23,7 @@ namespace garsaTra.Policies.DataLayer
 			_policyGroupID = g.ToString();
 
 			garsaTra.Logging.Log.Verbose("PolicyGroups Constructor Start");
-			_connection = garsaTra.DataLayer.Connection.DefaultConnection;
+			_connection = Connection.DefaultConnection;
 			garsaTra.Logging.Log.Information("PolicyGroups Constructor Connection set");
 			_dt = new dsPoliciesAndGroups.PolicyGroupDataTable();
 			this.Load();

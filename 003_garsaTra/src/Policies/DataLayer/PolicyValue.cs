@@ -1,6 +1,7 @@
 using System.Data;
 using System.Data.SqlClient;
 using garsaTra.Logging;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.DataLayer
 {
@@ -25,7 +26,7 @@ namespace garsaTra.Policies.DataLayer
         public PolicyValue(string Name, string PolicyGroupPolicyID )
 		{
 			garsaTra.Logging.Log.Verbose("PolicyValue Constructor Start, Name: {0}, PolicyGroupPolicyID: {1}", Name, PolicyGroupPolicyID );
-			_connection = garsaTra.DataLayer.Connection.DefaultConnection;
+			_connection = Connection.DefaultConnection;
 			garsaTra.Logging.Log.Information("PolicyValue Constructor Connection set");
 			_policyGroupPolicyID = PolicyGroupPolicyID;
 			_name = Name;

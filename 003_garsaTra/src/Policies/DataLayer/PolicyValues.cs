@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using garsaTra.Logging;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.DataLayer
 {
@@ -21,7 +22,7 @@ namespace garsaTra.Policies.DataLayer
 		{
 			garsaTra.Logging.Log.Verbose("PolicyValues Constructor Start");
 			_PolicyGroupPolicyID = PolicyGroupPolicyID;
-			_connection = garsaTra.DataLayer.Connection.DefaultConnection;
+			_connection = Connection.DefaultConnection;
 			garsaTra.Logging.Log.Information("PolicyValues Constructor Connection set"); 
 			_dt = new dsPoliciesAndGroups.PolicyValueDataTable();
 			this.Load();

@@ -18,7 +18,7 @@ namespace garsaTra.Policies.DataLayer
         /// <param name="EmployeeList">an Xml document which will be a list of the employeeids</param>
         public static void RoundValues(DateTime StartDate, DateTime StopDate, long PolicyMask, XmlDocument EmployeeList)
         {
-            using (SqlConnection cn = new SqlConnection(garsaTra.DataLayer.Connection.DefaultConnection))
+            using (SqlConnection cn = new SqlConnection(Connection.DefaultConnection))
             {
                 using (SqlCommand cmd = new SqlCommand("usp_PolicyShiftRounding", cn))
                 {

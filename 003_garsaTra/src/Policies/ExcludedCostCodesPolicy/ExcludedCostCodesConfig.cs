@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using garsaTra.Common;
 using garsaTra.Logging;
 using garsaTra.Policies.DataLayer;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.ExcludedCostCodesPolicy
 {

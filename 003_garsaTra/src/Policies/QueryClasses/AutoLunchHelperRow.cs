@@ -4,6 +4,7 @@ using garsaTra.Policies.DataLayer.AdvancedAutoLunch;
 
 namespace garsaTra.Policies.QueryClasses
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     /// <summary>
     /// Working row for auto lunch calculations: carries rounded times and the time record it came
     /// from.

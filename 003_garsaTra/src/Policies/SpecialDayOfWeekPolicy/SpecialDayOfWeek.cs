@@ -4,6 +4,7 @@ using System.Data;
 using System.Text;
 using garsaTra.Policies.DataLayer;
 using garsaTra.Logging;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 
 namespace garsaTra.Policies.SpecialDayOfWeekPolicy

@@ -7,6 +7,7 @@ using MitaTo.DependencyResolution;
 
 namespace garsaTra.Policies.CalloutPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public class ApplyCalloutPolicy
     {
         private readonly CreateCalloutAdjustmentTimeRecords _createCallAdjustmentTimeRecords;

@@ -6,6 +6,7 @@ using garsaTra.EntityFramework.QueryRepository;
 
 namespace garsaTra.Policies.CalloutPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public class CreateCalloutAdjustmentTimeRecords
     {
         public const string RegularTimeType = "Regular";

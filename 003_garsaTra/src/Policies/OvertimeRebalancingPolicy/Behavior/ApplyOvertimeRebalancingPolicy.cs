@@ -12,6 +12,7 @@ using MitaTo.DependencyResolution;
 
 namespace garsaTra.Policies.OvertimeRebalancingPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     /// <summary>
     /// Applies the employee's overtime rebalancing rule to time records in a date range and saves
     /// the adjusted regular and overtime hours.

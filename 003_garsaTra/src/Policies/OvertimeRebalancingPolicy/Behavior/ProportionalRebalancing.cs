@@ -8,6 +8,7 @@ using garsaTra.Policies.OvertimeRebalancingPolicy.Models;
 
 namespace garsaTra.Policies.OvertimeRebalancingPolicy.Behavior
 {
+	using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
 	public class ProportionalRebalancing
 	{
 		[UsedImplicitly] private OvertimeRebalancingRuleValues _policyRuleValues;

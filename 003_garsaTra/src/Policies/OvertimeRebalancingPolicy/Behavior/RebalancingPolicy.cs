@@ -4,6 +4,7 @@ using System.Linq;
 
 namespace garsaTra.Policies.OvertimeRebalancingPolicy.Behavior
 {
+	using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
 	/// <summary>
 	/// Brings the regular, OT1 and OT2 totals of a set of time records back to the totals they had
 	/// before a policy ran, by trimming or adding hours on individual records.

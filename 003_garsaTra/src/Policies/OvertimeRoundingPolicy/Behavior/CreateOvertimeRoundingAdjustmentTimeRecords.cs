@@ -8,6 +8,7 @@ using garsaTra.Policies.OvertimeRoundingPolicy.Models;
 
 namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     /// <summary>
     /// Builds the single add or take record that brings a day's total overtime to the RoundsTo
     /// value of the matching rule.

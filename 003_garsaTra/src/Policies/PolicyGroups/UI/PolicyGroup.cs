@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using garsaTra.Common;
 using garsaTra.Policies.DataLayer;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.PolicyGroups.UI
 {

@@ -11,6 +11,8 @@ using Janus.Windows.GridEX;
 using garsaTra.AddIns;
 using garsaTra.Common;
 using garsaTra.Policies.DataLayer;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
+using EmployeePolicyGroup = garsaTra.DataLayer.Policies.EmployeePolicyGroup.EmployeePolicyGroup;
 
 namespace garsaTra.Policies.PolicyGroups.UI
 {
@@ -18,7 +20,7 @@ namespace garsaTra.Policies.PolicyGroups.UI
     {
         private Guid _employeeGUID = Guid.Empty;
         private EmployeePolicyGroups _employeePolicyGroups = new EmployeePolicyGroups();
-        private garsaTra.Policies.PolicyGroups.PolicyGroups _policyGroups = new garsaTra.Policies.PolicyGroups.PolicyGroups();
+        private DataLayer.PolicyGroups _policyGroups = new DataLayer.PolicyGroups();
 
         // searching
         private string _lastSearch = string.Empty;

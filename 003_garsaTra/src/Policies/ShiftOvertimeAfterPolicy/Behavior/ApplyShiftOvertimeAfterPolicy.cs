@@ -9,6 +9,7 @@ using MitaTo.DependencyResolution;
 
 namespace garsaTra.Policies.ShiftOvertimeAfterPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     /// <summary>
     /// Moves a shift's worked hours from Regular into Ot1 and Ot2 once the clock passes the rule's
     /// OT1After and OT2After times, for each time record of one employee in a date range.

@@ -5,8 +5,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using garsaTra.Common;
 using garsaTra.Policies.DataLayer;
-using garsaTra.Policies.DataLayer.dsPoliciesAndGroupsTableAdapters;
+using garsaTra.DataLayer.Policies.dsPoliciesAndGroupsTableAdapters;
 using garsaTra.Policies.ShiftRoundingPolicy;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.ShiftRondingPolicy.UI
 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using garsaTra.Resources;
 
 using garsaTra.Common;
+using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.ShiftRondingPolicy.UI
 {
@@ -15,7 +16,7 @@ namespace garsaTra.Policies.ShiftRondingPolicy.UI
 	/// </summary>
 	public class ShiftRoundingForm : System.Windows.Forms.Form
 	{
-		private garsaTra.Policies.DataLayer.dsPoliciesAndGroups.PolicyValueDataTable _shift;
+		private dsPoliciesAndGroups.PolicyValueDataTable _shift;
 		private string _namedGroup = string.Empty;
 		private string _policyGroupPolicyID = string.Empty;
 
@@ -46,7 +47,7 @@ namespace garsaTra.Policies.ShiftRondingPolicy.UI
 		private System.Windows.Forms.ToolTip toolTip1;
 		private System.Windows.Forms.ErrorProvider errorProvider1;
 
-		public ShiftRoundingForm( string policyGroupPolicyID, string shiftName, garsaTra.Policies.DataLayer.dsPoliciesAndGroups.PolicyValueDataTable shift )
+		public ShiftRoundingForm( string policyGroupPolicyID, string shiftName, dsPoliciesAndGroups.PolicyValueDataTable shift )
 		{
 			// Required for Windows Form Designer support
 			InitializeComponent();

@@ -9,6 +9,7 @@ using MitaTo.DependencyResolution;
 
 namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public class ApplyShiftVarianceAdjustmentsPolicy
     {
         private readonly CreateShiftVarianceAdjustmentsTimeRecords _createShiftVarianceAdjustmentsTimeRecords;

@@ -6,6 +6,7 @@ using garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Models;
 
 namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     /// <summary>
     /// Builds the adjustment records for one shift on one day. The start is judged against the
     /// earliest record and the stop against the latest.

@@ -7,6 +7,7 @@ using MitaTo.DependencyResolution;
 
 namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Behavior
 {
+	using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
 	/// <summary>
 	/// Removes the time records that applying the variance adjustment policy created, so it can be
 	/// rerun over the same dates.
