@@ -11,13 +11,14 @@ namespace garsaTra.Common
 		TimeStamp = 4,
 		PositiveAdvancedAutoLunch = 5,
 		NegativeAdvancedAutoLunch = 6,
-		// Names the policies use; 7 to 9 are taken by 012 TimeRecordTypes
+		// Names the policies use. The overtime rounding records are 8 (added) and 7 (taken), as
+		// TimeRecordBuilder writes them; 9 to 11 are its callout and shift variance records.
 		Normal = TimeRecord,
-		InOut = 10,
-		Lunch = 11,
+		InOut = TimeRecord,
+		Lunch = PositiveAdvancedAutoLunch,
 		OK_noTimeChange = 12,
-		OvertimeRoundingAdd = 13,
-		OvertimeRoundingTake = 14,
+		OvertimeRoundingAdd = 8,
+		OvertimeRoundingTake = 7,
 		Punch = 15
 	}
 }

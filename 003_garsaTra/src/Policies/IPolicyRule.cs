@@ -26,6 +26,16 @@ namespace garsaTra.Policies
         ConsecutiveDay = 256,
         ExcludedCostCodes = 512,
         TortevelDaily = 1024,
+        // The newer rules' bits: OvertimeRounding, Callout and ShiftVarianceAdjustment as
+        // TimeRecordBuilder stores them on their records; the others fill the free bits.
+        OvertimeRebalancing = 2048,
+        OvertimeRounding = 4096,
+        ShiftOvertimeAfter = 8192,
+        Callout = 16384,
+        ShiftDoubleOver = 32768,
+        SiteDailyOvertime = 65536,
+        ShiftVarianceAdjustment = 131072,
+        ShiftDailyOvertime = 262144,
         /// <summary>
         /// This is 2^62, the highest positive single bit of a long, so it never overlaps the lower
         /// policy bits.

@@ -472,14 +472,14 @@ namespace garsaTra.Policies
                      .FirstOrDefault() : 
                      new Guid("65025E84-A037-43FC-9687-CEB66B5487BB"),
               (pg, e) => new { pg, e })
-               .Where(a => a.pg.PolicyGroupPolicy
+               .Where(a => a.pg.PolicyGroupPolicies
                              .Where(pgp => pgp.PolicyID == SpecialDayOfWeekRuleID &&
                                            pgp.Enabled == true)
                              .Count() > 0)
                .Select(s => new
                {
                  s.e.EmployeeGUID,
-                 ExcludedDays = s.pg.PolicyGroupPolicy
+                 ExcludedDays = s.pg.PolicyGroupPolicies
                                 .Where(pgp => pgp.PolicyID == SpecialDayOfWeekRuleID && pgp.Enabled == true)
                                 .SelectMany(p =>
                                   p.PolicyGroupValue

@@ -205,7 +205,14 @@ namespace garsaTra.Policies
         }
 
         #region IPolicyRule Members
-        public abstract void Calculate(DataView dataView, string employeeIDColumn, string hoursWorkedColumn, string workDateColumn, string policyGroupID, DateTime start, DateTime end, DataView employeeList, string empListEmpIDCol);
+        /// <summary>
+        /// The newer rules calculate per employee and date range instead; this DataView form stays
+        /// for the IPolicyRule interface and is not offered unless a rule overrides it.
+        /// </summary>
+        public virtual void Calculate(DataView dataView, string employeeIDColumn, string hoursWorkedColumn, string workDateColumn, string policyGroupID, DateTime start, DateTime end, DataView employeeList, string empListEmpIDCol)
+        {
+            throw new NotSupportedException();
+        }
 
 
 

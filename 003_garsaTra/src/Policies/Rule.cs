@@ -184,7 +184,7 @@ namespace garsaTra.Policies
             // Any later use of Enabled or Settings builds a fresh control from the stored policy.
             if (_config != null)
             {
-                _config.Dispose();
+                ((IDisposable)_config).Dispose();
                 _config = null;
             }
             if (_policyValues != null)

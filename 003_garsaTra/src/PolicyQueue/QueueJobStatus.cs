@@ -1,8 +1,6 @@
 using garsaTra.EntityFramework.Entities;
 using garsaTra.Logging;
 using garsaTra.EntityFramework;
-using garsaTra.Data;
-using garsaTra.PolicyEngine;
 
 namespace garsaTra.PolicyQueue
 {

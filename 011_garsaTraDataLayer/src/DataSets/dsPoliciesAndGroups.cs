@@ -40,6 +40,9 @@ namespace garsaTra.DataLayer.Policies
             internal ExcludedCostCodesRow(DataRowBuilder builder) : base(builder) { }
             public Guid ActivityGUID { get => Get<Guid>(); set => Set(value); }
             public bool Selected { get => Get<bool>(); set => Set(value); }
+            public string Description { get => Get<string>(); set => Set(value); }
+            public string ActivityNumber { get => Get<string>(); set => Set(value); }
+            public int Color { get => Get<int>(); set => Set(value); }
         }
 
         public partial class PolicyDataTable : TypedTable<PolicyRow>
@@ -52,6 +55,10 @@ namespace garsaTra.DataLayer.Policies
             internal PolicyRow(DataRowBuilder builder) : base(builder) { }
             public string PolicyGroupID { get => Get<string>(); set => Set(value); }
             public string PolicyID { get => Get<string>(); set => Set(value); }
+            public bool Enabled { get => Get<bool>(); set => Set(value); }
+            public string Description { get => Get<string>(); set => Set(value); }
+            public string UIGroupName { get => Get<string>(); set => Set(value); }
+            public int Sequence { get => Get<int>(); set => Set(value); }
         }
 
         public partial class PolicyGroupDataTable : TypedTable<PolicyGroupRow>
@@ -123,5 +130,22 @@ namespace garsaTra.DataLayer.Policies
             public DateTime End { get => Get<DateTime>(); set => Set(value); }
             public DateTime Time { get => Get<DateTime>(); set => Set(value); }
         }
+    }
+}
+
+namespace garsaTra.DataLayer.Policies.dsPoliciesAndGroupsTableAdapters
+{
+    /// <summary>
+    /// Active cost codes, each marked Selected when the policy group policy holds a value naming it
+    /// (the excluded cost codes of that policy).
+    /// </summary>
+    public class ExcludedCostCodesTableAdapter : TableAdapterBase
+    {
+        public dsPoliciesAndGroups.ExcludedCostCodesDataTable GetData(Guid PolicyGroupPolicyGUID) =>
+            Fill(new dsPoliciesAndGroups.ExcludedCostCodesDataTable(),
+                "SELECT a.ActivityGUID, CAST(CASE WHEN EXISTS (SELECT 1 FROM tb_PolicyGroupValue v WHERE v.PolicyGroupPolicyId = @PolicyGroupPolicyGUID " +
+                "AND v.Value = CAST(a.ActivityGUID AS varchar(36))) THEN 1 ELSE 0 END AS bit) AS Selected, a.Description, a.ActivityNumber, a.Color " +
+                "FROM tb_Activity a WHERE a.Status = 1 ORDER BY a.ActivityNumber",
+                Parameter("@PolicyGroupPolicyGUID", SqlDbType.UniqueIdentifier, PolicyGroupPolicyGUID));
     }
 }

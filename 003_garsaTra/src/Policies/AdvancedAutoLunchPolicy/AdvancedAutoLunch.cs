@@ -7,6 +7,7 @@ using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Logging;
 using garsaTra.Policies.DataLayer.AdvancedAutoLunch;
 using garsaTra.Policies.QueryClasses;
+using BreakType = garsaTra.Common.BreakType;
 
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 {
@@ -140,26 +141,26 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 
         public void SetTimeRecordValues(TimeRecord RecordToUpdate, TimeRecord RecordToUse, Guid EmployeeGUID, DateTime StartTime, int TimeSpan, string Description)
         {
-            RecordToUpdate.EmployeeGUID = EmployeeGUID;
-            RecordToUpdate.StartSiteGUID = RecordToUse.StartSiteGUID;
-            RecordToUpdate.StartActivityGUID = RecordToUse.StartActivityGUID;
+            RecordToUpdate.EmployeeGuid = EmployeeGUID;
+            RecordToUpdate.StartSiteGuid = RecordToUse.StartSiteGuid;
+            RecordToUpdate.StartActivityGuid = RecordToUse.StartActivityGuid;
             RecordToUpdate.StartClockDate = StartTime;
             RecordToUpdate.TimeSpan = TimeSpan;
             RecordToUpdate.WorkDate = StartTime.Date;
             RecordToUpdate.StartDate = StartTime;
-            RecordToUpdate.StartDateTypeID = (short)StartDateType.Adjusted;
-            RecordToUpdate.StopSiteGUID = RecordToUse.StopSiteGUID;
-            RecordToUpdate.StopActivityGUID = RecordToUse.StopActivityGUID;
+            RecordToUpdate.StartDateTypeId = (short)StartDateType.Adjusted;
+            RecordToUpdate.StopSiteGuid = RecordToUse.StopSiteGuid;
+            RecordToUpdate.StopActivityGuid = RecordToUse.StopActivityGuid;
             RecordToUpdate.StopClockDate = StartTime.AddMinutes(TimeSpan);
             RecordToUpdate.StopDate = StartTime.AddMinutes(TimeSpan);
-            RecordToUpdate.StopDateTypeID = (short)StopDateType.Adjusted;
+            RecordToUpdate.StopDateTypeId = (short)StopDateType.Adjusted;
             RecordToUpdate.Comments = string.Format("Advanced Auto Lunch \"{0}\" policy generated record", Description);
             RecordToUpdate.TimeSpanMultiplier = 1;
             RecordToUpdate.PolicyStatus = (long)this.PolicyStatusMask;
             RecordToUpdate.Status = 1;
             RecordToUpdate.Regular = 0;
-            RecordToUpdate.OT1 = 0;
-            RecordToUpdate.OT2 = 0;
+            RecordToUpdate.Ot1 = 0;
+            RecordToUpdate.Ot2 = 0;
         }
 
         public void SetTimeRecordValues(TimeRecord RecordToUpdate, Guid EmployeeGUID, ParsedAutoLunchHelperRows ParsedRows, int I)
@@ -453,8 +454,8 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                                where TimeRecord.Exported == false
                                     && Start <= TimeRecord.WorkDate
                                     && TimeRecord.WorkDate <= End
-                                    && TimeRecord.StartDateTypeID == (int)StartDateType.Adjusted
-                                    && TimeRecord.StopDateTypeID == (int)StopDateType.Adjusted
+                                    && TimeRecord.StartDateTypeId == (int)StartDateType.Adjusted
+                                    && TimeRecord.StopDateTypeId == (int)StopDateType.Adjusted
                                select TimeRecord;
             return records;
         }

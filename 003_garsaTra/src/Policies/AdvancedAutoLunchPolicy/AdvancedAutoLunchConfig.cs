@@ -10,7 +10,6 @@ using VTC = garsaTra.Policies.DataLayer;
 using Vts = garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.EntityFramework;
-using garsaTra.Data;
 using garsaTra.Logging;
 
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
@@ -253,7 +252,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                         // are assigned.
                         foreach (Vts.PolicyGroupValue pgv in policyRow.ConvertToPolicyGroupValues())
                         {
-                            Vts.PolicyGroupValue gridPolicyGroupValue = _policyQueryRepo.GetById<Vts.PolicyGroupValue>(pgv.PolicyGroupPolicyID, pgv.Name, pgv.NamedGroup);
+                            Vts.PolicyGroupValue gridPolicyGroupValue = _policyQueryRepo.GetById<Vts.PolicyGroupValue>(pgv.PolicyGroupPolicyId, pgv.Name, pgv.NamedGroup);
 
                             if (gridPolicyGroupValue != null && gridPolicyGroupValue.Value != pgv.Value)
                             {
@@ -399,7 +398,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                 // Each one is looked up by policy id, name and group, and removed.
                 foreach (Vts.PolicyGroupValue pgv in policyRow.ConvertToPolicyGroupValues())
                 {
-                    Vts.PolicyGroupValue gridPolicyGroupValue = _policyQueryRepo.GetById<Vts.PolicyGroupValue>(pgv.PolicyGroupPolicyID, pgv.Name, pgv.NamedGroup);
+                    Vts.PolicyGroupValue gridPolicyGroupValue = _policyQueryRepo.GetById<Vts.PolicyGroupValue>(pgv.PolicyGroupPolicyId, pgv.Name, pgv.NamedGroup);
                     _policyQueryRepo.Delete(gridPolicyGroupValue);
                 }
                 //Update the 'Order' on the other rows

@@ -30,7 +30,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
         public override IQueryable<TimeRecord> GetTimeRecordsToBeDeleted(IQueryable<TimeRecord> TimeRecords, DateTime Start, DateTime End)
         {
             // Of the records the base selects, only adjustment-time entries are deleted.
-            IQueryable<TimeRecord> timeRecords = base.GetTimeRecordsToBeDeleted(TimeRecords, Start, End).Where(TimeRecord => TimeRecord.TimeRecordTypeID == (short)TimeRecordTypes.AdjustmentTime);
+            IQueryable<TimeRecord> timeRecords = base.GetTimeRecordsToBeDeleted(TimeRecords, Start, End).Where(TimeRecord => TimeRecord.TimeRecordTypeId == (short)TimeRecordTypes.AdjustmentTime);
             return timeRecords;
         }
 
@@ -50,7 +50,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 
                 SetTimeRecordValues(timeRecord, EmployeeGUID, ParsedRows, I);
 
-                timeRecord.TimeRecordTypeID = (short)TimeRecordTypes.AdjustmentTime;
+                timeRecord.TimeRecordTypeId = (short)TimeRecordTypes.AdjustmentTime;
 
                 // Both the sign and the multiplier are flipped, so a span of 30 becomes -30 and
                 // the entry deducts.

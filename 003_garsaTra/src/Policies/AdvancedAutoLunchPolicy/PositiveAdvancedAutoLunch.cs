@@ -39,7 +39,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
             // The base query returns both lunches and punches. This rule only ever creates lunch
             // records, so only lunches are cleared before recalculation and existing punches are
             // left in place.
-            tempTimeRecords = tempTimeRecords.Where(TimeRecord => TimeRecord.TimeRecordTypeID == (int)TimeRecordType.Lunch); //But since we are positive we only want lunches
+            tempTimeRecords = tempTimeRecords.Where(TimeRecord => TimeRecord.TimeRecordTypeId == (int)TimeRecordType.Lunch); //But since we are positive we only want lunches
 
             return tempTimeRecords;
         }
@@ -71,7 +71,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 
                 SetTimeRecordValues(TimeRecord, EmployeeGUID, ParsedRows, I);
 
-                TimeRecord.TimeRecordTypeID = (short)TimeRecordType.Lunch;
+                TimeRecord.TimeRecordTypeId = (short)TimeRecordType.Lunch;
                 // This must come after the helper, because it prefixes the Comments the helper has
                 // already filled in.
                 TimeRecord.Comments = "Positive " + TimeRecord.Comments;
@@ -93,10 +93,10 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                     TimeRecord.Regular = MealTime;
 
                 if (MealRateToUse == MealRate.Overtime1)
-                    TimeRecord.OT1 = MealTime;
+                    TimeRecord.Ot1 = MealTime;
 
                 if (MealRateToUse == MealRate.Overtime2)
-                    TimeRecord.OT2 = MealTime;
+                    TimeRecord.Ot2 = MealTime;
             }
         }
     }

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using garsaTra.Timesheets;
 using garsaTra.Common;
 using DevExpress.XtraGrid.Columns;
-using garsaTra.Enumerators;
 
 namespace garsaTra.Policies.Controls
 {

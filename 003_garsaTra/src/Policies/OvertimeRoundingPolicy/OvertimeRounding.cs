@@ -1,7 +1,6 @@
 using System;
 using garsaTra.EntityFramework;
 using garsaTra.EntityFramework.QueryRepository;
-using garsaTra.EntityFramework.Repositories;
 using garsaTra.Logging;
 
 namespace garsaTra.Policies.OvertimeRoundingPolicy

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using garsaTra.EntityFramework.Entities;
-using garsaTra.EntityFramework.Repositories;
 using garsaTra.Policies.OvertimeRoundingPolicy.Models;
 using garsaTra.EntityFramework.QueryRepository;
 

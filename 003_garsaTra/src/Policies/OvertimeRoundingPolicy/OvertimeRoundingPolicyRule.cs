@@ -1,8 +1,6 @@
 using System;
 using garsaTra.EntityFramework;
 using garsaTra.EntityFramework.QueryRepository;
-using garsaTra.EntityFramework.Repositories;
-using garsaTra.IoC;
 using garsaTra.Policies.OvertimeRoundingPolicy.Behavior;
 using garsaTra.Policies.OvertimeRoundingPolicy.UI;
 

@@ -1,12 +1,9 @@
 using System;
-using garsaTra.Controls.Grids;
 using System.Linq;
 using DevExpress.XtraGrid.Views.Layout.ViewInfo;
-using garsaTra.Controls.Pages.Policies.PolicyGroupPoliciesPage;
 using garsaTra.EntityFramework;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
-using garsaTra.EntityFramework.Wrappers;
 using garsaTra.Logging;
 
 namespace garsaTra.Policies.ShiftDoubleOverPolicy

@@ -75,7 +75,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
         {
             List<PolicyGroupValue> list = new List<PolicyGroupValue>();
             PolicyGroupValue val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Order";
             val.Value = Order.ToString();
@@ -83,7 +83,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Description";
             val.Value = Description;
@@ -91,7 +91,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Minutes W/O Break";
             val.Value = MinutesWOBreak.ToString();
@@ -99,7 +99,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Shift Length";
             val.Value = ShiftLengthMinutes.ToString();
@@ -107,7 +107,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Meal Length";
             val.Value = MealLengthMinutes.ToString();
@@ -115,7 +115,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Minutes to Constitute a Break";
             val.Value = MinutesToConstituteBreak.ToString();
@@ -123,7 +123,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Break Type";
             val.Value = ((int)BreakType).ToString();

@@ -39,7 +39,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             PolicyGroupValue val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Deduct Time";
             val.Value = DeductTime.ToString();

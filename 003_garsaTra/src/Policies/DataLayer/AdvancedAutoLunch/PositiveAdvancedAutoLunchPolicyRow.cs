@@ -46,7 +46,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
         {
             var list= base.ConvertToPolicyGroupValues();
             PolicyGroupValue val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Break Taken Meal Rate";
             val.Value = ((int)BreakTakenMealRate).ToString();
@@ -54,7 +54,7 @@ namespace garsaTra.Policies.DataLayer.AdvancedAutoLunch
 
 
             val = new PolicyGroupValue();
-            val.PolicyGroupPolicyID = PolicyGroupPolicyID;
+            val.PolicyGroupPolicyId = PolicyGroupPolicyID;
             val.NamedGroup = NamedGroup;
             val.Name = "Break Not Taken Meal Rate";
             val.Value = ((int)BreakNotTakenMealRate).ToString();

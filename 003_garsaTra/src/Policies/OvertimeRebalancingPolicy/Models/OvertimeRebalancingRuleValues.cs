@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using garsaTra.Utility.Interfaces;
 using garsaTra.Logging;
 using System.Globalization;
 using garsaTra.DataLayer;

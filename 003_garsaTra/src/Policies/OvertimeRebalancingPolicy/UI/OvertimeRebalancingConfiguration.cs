@@ -9,7 +9,6 @@ using garsaTra.Policies.OvertimeRebalancingPolicy.Models;
 using garsaTra.Resources;
 using garsaTra.Resources.Icons;
 using garsaTra.Controls;
-using garsaTra.GUIUtils;
 
 namespace garsaTra.Policies.OvertimeRebalancingPolicy.UI
 {

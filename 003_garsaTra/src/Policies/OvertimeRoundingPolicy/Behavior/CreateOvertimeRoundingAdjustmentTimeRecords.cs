@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using garsaTra.Data;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Policies.OvertimeRoundingPolicy.Behavior;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using garsaTra.Data;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Policies.OvertimeRoundingPolicy.Models;
 

@@ -1,6 +1,5 @@
 using garsaTra.EntityFramework.QueryRepository;
 using DevExpress.XtraPrinting.Native;
-using garsaTra.PolicyPal.Services;
 using System;
 using System.Windows.Forms;
 using garsaTra.EntityFramework.Entities;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Windows.Forms;
-using garsaTra.Time.Policies.UserInterface;
 
 namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.UI
 {

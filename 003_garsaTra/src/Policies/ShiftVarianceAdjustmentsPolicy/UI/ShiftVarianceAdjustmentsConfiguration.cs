@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
-using garsaTra.Time.Policies.UserInterface;
 
 namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.UI
 {
