@@ -445,4 +445,15 @@ namespace garsaTra.Common
             }
         }
     } // DateTimeMethods
+
+    /// <summary>
+    /// SetDateToDayOfWeek called on the week's start day, as the policy error checker calls it.
+    /// </summary>
+    public static class DayOfWeekExtensions
+    {
+        public static DateTime SetDateToDayOfWeek(this DayOfWeek start, DateTime date, int increment, bool endDate)
+        {
+            return DateTimeMethods.SetDateToDayOfWeek(start, date, increment, endDate);
+        }
+    }
 } // garsaTra.Common

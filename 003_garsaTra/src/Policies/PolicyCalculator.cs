@@ -482,7 +482,7 @@ namespace garsaTra.Policies
                  ExcludedDays = s.pg.PolicyGroupPolicies
                                 .Where(pgp => pgp.PolicyID == SpecialDayOfWeekRuleID && pgp.Enabled == true)
                                 .SelectMany(p =>
-                                  p.PolicyGroupValue
+                                  p.PolicyGroupValues
                                    .Where(pgv => pgv.Name.Contains("Exclude") && pgv.Value == "true")
                                    .Select(pgv => pgv.Name.Replace("Exclude", "")))
                }).ToDictionary(ky => ky.EmployeeGUID,

@@ -5,12 +5,12 @@ using garsaTra.EntityFramework.Entities;
 
 namespace garsaTra.Policies
 {
-    public class SharedPolicyBehavior
+    public static class SharedPolicyBehavior
     {
         /// <summary>
         /// Get the employee's group guid
         /// </summary>
-        public static Guid GetEmployeePolicyGroupGuid(Guid employeeGuid, GenericQueryRepository genericQueryRepository)
+        public static Guid GetEmployeePolicyGroupGuid(this Guid employeeGuid, GenericQueryRepository genericQueryRepository)
         {
             var policyGroupGuid = new Guid(PolicyCalculator.DefaultPolicyGroupID);
             // Takes the first matching row; an employee with several group rows gets whichever the

@@ -171,7 +171,7 @@ namespace garsaTra.PolicyQueue
             // Queues one job per week. The next pass starts the day after this week's stop date.
             while (fromDate <= stopDate.Date)
             {
-                DateTime fromDt = DateTimeMethods.SetDateToDayOfWeek(startOfWeek, fromDate, -1).Date;
+                DateTime fromDt = DateTimeMethods.SetDateToDayOfWeek(startOfWeek, fromDate, -1, false).Date;
                 DateTime toDt;
                 toDt = DateTimeMethods.SetDateToDayOfWeek(startOfWeek, fromDate, 1, true).AddDays(-1).Date;
 
@@ -211,7 +211,7 @@ namespace garsaTra.PolicyQueue
 
         public static void Enqueue(Guid employeeGuid, DayOfWeek startOfWeek, DateTime workDate)
         {
-            DateTime fromDt = DateTimeMethods.SetDateToDayOfWeek(startOfWeek, workDate, -1).Date;
+            DateTime fromDt = DateTimeMethods.SetDateToDayOfWeek(startOfWeek, workDate, -1, false).Date;
             DateTime toDt = DateTimeMethods.SetDateToDayOfWeek(startOfWeek, workDate.AddDays(1), 1, true).AddDays(-1).Date;
 
             Enqueue(employeeGuid, startOfWeek, fromDt, toDt);

@@ -36,7 +36,7 @@ namespace garsaTra.PolicyQueue
 			using (PolicyQueueRepository ctx = new PolicyQueueRepository())
 			{
 				// Sets status, time and notes on the job whose Id matches. No Save call follows.
-				ctx.Update(job => job.Id == jobId, updatedJob => new PolicyQueueJob
+				ctx.Update<PolicyQueueJob>(job => job.Id == jobId, updatedJob => new PolicyQueueJob
 					{
 						Status = (short)QueueJobStatus.Complete,
 						ModifiedOn = DateTime.UtcNow,

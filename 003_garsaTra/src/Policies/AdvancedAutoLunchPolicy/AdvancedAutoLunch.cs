@@ -386,7 +386,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                                where Start <= tr.WorkDate && tr.WorkDate <= End
                                    && tr.Status != (short)TimeRecordStatus.Nothing
                                    && (tr.PolicyStatus & (long)PolicyMask.AutoLunch) != (long)PolicyMask.AutoLunch
-                               group tr by new { WorkDate = tr.WorkDate.Value, tr.EmployeeGUID } into g
+                               group tr by new { WorkDate = tr.WorkDate.Value, tr.EmployeeGuid } into g
                                select new EmployeeHours
                                {
                                    HoursTotal = g.Sum(tr => tr.TimeSpan).Value,
@@ -500,7 +500,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                            where StartSpan <= tr.WorkDate && tr.WorkDate <= EndSpan
                                 && tr.Status != (int)TimeRecordStatus.Nothing
                                 && (tr.PolicyStatus & (int)PolicyMask.AutoLunch) != (int)PolicyMask.AutoLunch
-                           group tr by new { tr.EmployeeGUID, WorkDate = tr.WorkDate.Value } into g
+                           group tr by new { tr.EmployeeGuid, WorkDate = tr.WorkDate.Value } into g
                            select new ExportedCount
                            {
                                WorkDate = g.Key.WorkDate,

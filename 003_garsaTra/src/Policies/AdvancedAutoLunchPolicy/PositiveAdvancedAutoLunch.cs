@@ -14,6 +14,7 @@ using System.Linq.Expressions;
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 {
     using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
+    using TimeRecordType = garsaTra.Common.TimeRecordType;
     public class PositiveAdvancedAutoLunch : AdvancedAutoLunch
     {
         public PositiveAdvancedAutoLunch()

@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using garsaTra.Common;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.AddIns;
-using garsaTra.Common.Extensions;
 using garsaTra.Logging;
 using garsaTra.Policies.DataLayer;
+using Policy = garsaTra.Policies.DataLayer.Policy;
 
 namespace garsaTra.Policies.AutoLunchPolicy
 {
@@ -77,7 +77,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
         {
             // Lunch punches are generated for the whole Start to End range. The employee list is
             // passed as XML and the AutoLunch mask as a long.
-            DataLayer.AutoLunch.GenerateLunchPunches(Start, End, (long)PolicyMask.AutoLunch, EmployeeList.GenerateEmployeeXML(EmpListEmpIDCol));
+            DataLayer.AutoLunch.GenerateLunchPunches(Start, End, (long)PolicyMask.AutoLunch, XML.GenerateEmployeeXML(EmployeeList, EmpListEmpIDCol));
         }
 
         /// <summary>

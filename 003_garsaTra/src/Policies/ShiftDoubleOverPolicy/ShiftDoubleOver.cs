@@ -7,6 +7,7 @@ using garsaTra.EntityFramework.QueryRepository;
 namespace garsaTra.Policies.ShiftDoubleOverPolicy
 {
     using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
+    using TimeRecordType = garsaTra.Common.TimeRecordType;
     /// <summary>
     /// Finds where a day's work reaches twice the shift length and marks later time with a
     /// double-over pay code.

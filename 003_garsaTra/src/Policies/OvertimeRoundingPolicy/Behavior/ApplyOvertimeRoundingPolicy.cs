@@ -9,6 +9,7 @@ using MitaTo.DependencyResolution;
 namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
 {
     using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
+    using TimeRecordType = garsaTra.Common.TimeRecordType;
     /// <summary>
     /// Applies overtime rounding for one employee across a date range, adding at most one
     /// adjustment record per day that has qualifying records.

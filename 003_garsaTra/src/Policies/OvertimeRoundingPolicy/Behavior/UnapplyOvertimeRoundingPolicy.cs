@@ -8,6 +8,7 @@ using MitaTo.DependencyResolution;
 namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
 {
     using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
+    using TimeRecordType = garsaTra.Common.TimeRecordType;
     /// <summary>
     /// Removes the overtime rounding add and take records so that the policy can be applied again
     /// without stacking adjustments.

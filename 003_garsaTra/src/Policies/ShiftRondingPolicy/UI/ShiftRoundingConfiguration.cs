@@ -7,6 +7,7 @@ using garsaTra.Common;
 using garsaTra.Policies.DataLayer;
 using garsaTra.DataLayer.Policies.dsPoliciesAndGroupsTableAdapters;
 using garsaTra.Policies.ShiftRoundingPolicy;
+using ShiftRounding = garsaTra.Policies.ShiftRoundingPolicy.ShiftRounding;
 using dsPoliciesAndGroups = garsaTra.DataLayer.Policies.dsPoliciesAndGroups;
 
 namespace garsaTra.Policies.ShiftRondingPolicy.UI
