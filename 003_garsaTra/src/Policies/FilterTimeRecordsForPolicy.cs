@@ -18,13 +18,13 @@ namespace garsaTra.Policies
         private static readonly Guid ExcludedCostCodesPolicyGuid = new Guid("57B2BC7D-4E2E-45A9-A24E-BFB5E9A64F7A");
         private static readonly Guid SpecialDayOfWeekPolicyGuid = new Guid("95184AD0-25AA-457C-9FA7-6AF4E0DFBF4C");
 
-        public virtual List<TimeRecord> WithoutExcludedCostCodes(Guid employeeGuid, GenericQueryRepository genericQueryRepository, IEnumerable<TimeRecord> timeRecords)
+        public virtual IQueryable<TimeRecord> WithoutExcludedCostCodes(Guid employeeGuid, GenericQueryRepository genericQueryRepository, IEnumerable<TimeRecord> timeRecords)
         {
             var excludedCostCodes = EnabledPolicyValues(employeeGuid, ExcludedCostCodesPolicyGuid, genericQueryRepository)
                 .Select(value => value.Value.ToUpperInvariant()).ToList();
 
             return timeRecords.Where(timeRecord => !timeRecord.StartActivityGuid.HasValue ||
-                                                   !excludedCostCodes.Contains(timeRecord.StartActivityGuid.Value.ToString().ToUpperInvariant())).ToList();
+                                                   !excludedCostCodes.Contains(timeRecord.StartActivityGuid.Value.ToString().ToUpperInvariant())).ToList().AsQueryable();
         }
 
         public virtual List<TimeRecord> WithExcludedCostCodeAndSpecialDay(Guid employeeGuid, GenericQueryRepository genericQueryRepository, IEnumerable<TimeRecord> timeRecords)

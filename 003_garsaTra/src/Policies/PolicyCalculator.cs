@@ -586,6 +586,25 @@ namespace garsaTra.Policies
 
 
     /// <summary>
+    /// Week number of a work date, as CalculateWeekNumbersAndConsecutiveDays numbers it: when the
+    /// year of lastWorkDate does not begin on the start day, its week 1 counts as the last week of
+    /// the previous year. Weeks of a new year after weekOneNumber's year count on from that year's
+    /// last week, so the numbers keep their order across the year end.
+    /// </summary>
+    public static int CalculateWeekNumber(DateTime workDate, DayOfWeek StartDay, int weekOneNumber, DateTime lastWorkDate)
+    {
+      bool LastWeekNumberCorrection = new DateTime(lastWorkDate.Year, 1, 1).DayOfWeek != StartDay;
+      int lastWeekLastYear = new DateTime(lastWorkDate.AddYears(-1).Year, 12, 31).GetWeekNumber(StartDay);
+
+      int weekNumber = workDate.GetWeekNumber(StartDay);
+      if (LastWeekNumberCorrection && weekNumber == 1)
+        weekNumber = lastWeekLastYear;
+      if (weekNumber < weekOneNumber)
+        weekNumber += lastWeekLastYear;
+      return weekNumber;
+    }
+
+    /// <summary>
     /// Adds and fills WeekNumber, the "week - employee" DistinctValue key, and ConsecutiveDayCount.
     /// It runs once until _weekNumbersCalculated is reset.
     /// </summary>

@@ -169,6 +169,29 @@ namespace garsaTra.EntityFramework.QueryRepository
                 .FirstOrDefault();
         }
 
+        /// <summary>
+        /// The shift whose policy group holds the given policy group policy, or null.
+        /// </summary>
+        public virtual Shift GetShiftByPolicyGroupPolicyId(Guid policyGroupPolicyId)
+        {
+            return (from policyGroupPolicy in GetAll<PolicyGroupPolicy>(x => x.PolicyGroupPolicyID == policyGroupPolicyId)
+                    join shiftPolicyGroup in GetAll<ShiftPolicyGroup>() on policyGroupPolicy.PolicyGroupID equals shiftPolicyGroup.PolicyGroupGuid
+                    join shift in GetAll<Shift>() on shiftPolicyGroup.ShiftGuid equals shift.ShiftGuid
+                    select shift).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// A setting of one policy in the shift's policy group, or null when the shift has no such
+        /// policy or value.
+        /// </summary>
+        public virtual string GetShiftPolicyValue(Shift shift, Guid policyId, string name)
+        {
+            return (from shiftPolicyGroup in GetAll<ShiftPolicyGroup>(x => x.ShiftGuid == shift.ShiftGuid)
+                    join policyGroupPolicy in GetAll<PolicyGroupPolicy>(x => x.PolicyID == policyId) on shiftPolicyGroup.PolicyGroupGuid equals policyGroupPolicy.PolicyGroupID
+                    join value in GetAll<PolicyGroupValue>(x => x.Name == name) on policyGroupPolicy.PolicyGroupPolicyID equals value.PolicyGroupPolicyId
+                    select value.Value).FirstOrDefault();
+        }
+
         public Category GetAnEmployeesActiveCategory(Guid employeeGuid)
         {
             // A holder with no UnassignedDate is still assigned. Returns null if no active

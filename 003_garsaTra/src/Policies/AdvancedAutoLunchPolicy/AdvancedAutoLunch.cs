@@ -58,6 +58,15 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
         }
 
         /// <summary>
+        /// The advanced auto lunch rules calculate through EFCalculate; the DataView form is not
+        /// offered.
+        /// </summary>
+        public override void Calculate(DataView dv, string EmployeeIDColumn, string HoursWorkedColumn, string WorkDateColumn, string PolicyGroupID, DateTime Start, DateTime End, DataView EmployeeList, string EmpListEmpIDCol)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Generates break records for each day, then marks the range's records with this policy's
         /// status bit and saves once.
         /// </summary>
@@ -391,7 +400,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                                {
                                    HoursTotal = g.Sum(tr => tr.TimeSpan).Value,
                                    RecordsSummarized = g.Count(),
-                                   EmployeeGUID = g.Key.EmployeeGUID,
+                                   EmployeeGUID = g.Key.EmployeeGuid,
                                    WorkDate = g.Key.WorkDate
                                };
             

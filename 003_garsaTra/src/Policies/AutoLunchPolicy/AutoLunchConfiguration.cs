@@ -23,13 +23,13 @@ namespace garsaTra.Policies.AutoLunchPolicy
         private Label lblError;
         private Label label7;
         private Label lblBeginRoundTo;
-        private Controls.Header hdrDeductionSettings;
+        private garsaTra.Controls.Header hdrDeductionSettings;
         private Label lblMinHours;
-        private Controls.TimeDurationBox tdbMinHours;
-        private Controls.TimeDurationBox tdbLunchMinutes;
-        private Controls.Header header1;
+        private garsaTra.Controls.TimeDurationBox tdbMinHours;
+        private garsaTra.Controls.TimeDurationBox tdbLunchMinutes;
+        private garsaTra.Controls.Header header1;
         private System.Windows.Forms.CheckBox chkPunchAtEOD;
-        private Controls.Header header2;
+        private garsaTra.Controls.Header header2;
         private System.Windows.Forms.CheckBox chkSpecifyPunchActivity;
         private Janus.Windows.CalendarCombo.CalendarCombo jccPunchStartTime;
         private System.Windows.Forms.ComboBox cmbPunchActivityGUID;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using garsaTra.Policies.DailyOvertimePolicy.UI;
 using garsaTra.Logging;
 using garsaTra.Policies.DataLayer;
 

@@ -32,7 +32,35 @@ namespace garsaTra.Policies.DailyOvertimePolicy
             _changed = false;
         }
 
+        /// <summary>
+        /// The settings panel of the shift and site daily overtime rules: the same limits, each
+        /// entered only while it is enabled.
+        /// </summary>
+        public DailyRuleConfiguration(DailyOvertimeBase Daily)
+        {
+            InitializeComponent();
+
+            tdbRegularMax.Value = (int)(Daily.RegularMax * 60);
+            tdbOvertimeMax.Value = (int)(Daily.OvertimeMax * 60);
+            RegularMaxEnabled = Daily.RegularMaxEnabled;
+            OvertimeMaxEnabled = Daily.OvertimeMaxEnabled;
+
+            _changed = false;
+        }
+
         #region Public Properties
+
+        public bool RegularMaxEnabled
+        {
+            get { return tdbRegularMax.Enabled; }
+            set { tdbRegularMax.Enabled = value; }
+        }
+
+        public bool OvertimeMaxEnabled
+        {
+            get { return tdbOvertimeMax.Enabled; }
+            set { tdbOvertimeMax.Enabled = value; }
+        }
 
         public Decimal OvertimeMax
         {

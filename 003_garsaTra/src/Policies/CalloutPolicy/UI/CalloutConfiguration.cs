@@ -12,6 +12,7 @@ using PolicyGroupValue = garsaTra.EntityFramework.Entities.PolicyGroupValue;
 
 namespace garsaTra.Policies.CalloutPolicy.UI
 {
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
     public partial class CalloutConfiguration : UserControl, IPolicyRuleConfigurationControl
     {
         /// <summary>

@@ -9,6 +9,7 @@ using garsaTra.Policies.OvertimeRebalancingPolicy.Models;
 using garsaTra.Resources;
 using garsaTra.Resources.Icons;
 using garsaTra.Controls;
+using Icon = garsaTra.Resources.Icons.Icon;
 
 namespace garsaTra.Policies.OvertimeRebalancingPolicy.UI
 {

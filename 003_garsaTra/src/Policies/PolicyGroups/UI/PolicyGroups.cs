@@ -181,7 +181,7 @@ namespace garsaTra.Policies.PolicyGroups.UI
 
         private void SelectRow()
         {
-            GridEx.Select(this.grid, true, "EmployeeGUID", this._employeeGUID.ToString());
+            GridEx.Select(this.grid, true, "EmployeeGUID", this._employeeGUID.ToString(), null);
         }
 
         public void Initialize() { }

@@ -306,12 +306,12 @@ namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.UI
     }
     #endregion
 
-    private Controls.Header uiShiftStartVarianceHeader;
+    private garsaTra.Controls.Header uiShiftStartVarianceHeader;
     private Label lblBeginBetween;
     private Label label1;
     private Label label5;
     private Label label4;
-    private Controls.Header uiShiftStopVarianceHeader;
+    private garsaTra.Controls.Header uiShiftStopVarianceHeader;
     private Label label7;
     private Label label6;
     private Label label3;
