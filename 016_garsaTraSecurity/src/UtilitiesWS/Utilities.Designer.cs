@@ -125,3 +125,8 @@ namespace garsaTra.Security.UtilitiesWS {
         }
     }
 }
+
+namespace garsaTra.Security.UtilitiesWS {
+    // The tail of the generated proxy file (cut off): the handler of GetServerTimeCompleted.
+    public delegate void GetServerTimeCompletedEventHandler(object sender, GetServerTimeCompletedEventArgs e);
+}
