@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 
-using Av = garsaTra.Common.App.AppVar;
 using Common = garsaTra.Common;
 using DAL = garsaTra.DataLayer;
 using dt = garsaTra.DataLayer.garsaTraDataSet;

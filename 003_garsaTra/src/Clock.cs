@@ -1,6 +1,5 @@
 using System;
 
-using Av = garsaTra.Common.App.AppVar;
 using Common = garsaTra.Common;
 using DAL = garsaTra.DataLayer;
 using dt = garsaTra.DataLayer.garsaTraDataSet;

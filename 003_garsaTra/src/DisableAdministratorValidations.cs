@@ -3,6 +3,7 @@ using System.Linq;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Security;
+using SecurityRoleHolder = garsaTra.EntityFramework.Entities.SecurityRoleHolder;
 
 namespace garsaTra
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using garsaTra.DataLayer;
-using garsaTra.DataLayer.VKDDataSetTableAdapters;
 using garsaTra.Common;
 
 namespace garsaTra

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
-
-using garsaTra.DataLayer.VKDDataSetTableAdapters;
+using garsaTra.DataLayer;
 using garsaTra.Common;
 
 namespace garsaTra

@@ -9,6 +9,7 @@ using garsaTra.Security.DataLayer.securityDataSetTableAdapters;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Security.DataLayer;
+using SecurityOptions = garsaTra.Security.SecurityOptions;
 
 namespace garsaTra
 {

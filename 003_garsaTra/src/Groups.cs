@@ -11,7 +11,7 @@ namespace garsaTra
     /// Cached groups table. Columns are used by position: 0 Status, 1 GroupGuid, 2 Name, 4
     /// ListPosition.
     /// </summary>
-    public class Groups : IXmlEntity {
+    public class Groups : IXmlEntity, IDisposable {
 		private garsaTraDataSet.GroupsDataTable _groups;
 		public garsaTraDataSet.GroupsDataTable Items{
 			get {

@@ -1,5 +1,4 @@
 using System;
-using HIDKeytabReader;
 using garsaTra.DataLayer;
 using garsaTra.Common;
 

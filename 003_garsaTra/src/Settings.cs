@@ -964,6 +964,12 @@ namespace garsaTra
 			DataLayer.Common.MergeSettingsXml(doc, "usp_SettingsGetXML", "/settings", "/jobClockNET/packet/settings", new SqlParameter[0]);
 			return doc;
 			}
+
+		// Settings only travel out in packets (CollectXml); no packet brings settings back to process.
+		bool IXmlEntity.ProcessXML(bool remoteLinx, Guid packetGUID, XmlDocument doc, CollectorType deviceType, string deviceName, string appName, string version)
+			{
+			return true;
+			}
 		#endregion
 		}
     }

@@ -3,7 +3,6 @@ using System.Data;
 using garsaTra.Logging;
 using garsaTra.Common;
 using garsaTra.DataLayer;
-using garsaTra.DataLayer.Mapping;
 using garsaTra.EntityFramework;
 
 namespace garsaTra

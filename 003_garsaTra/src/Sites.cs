@@ -9,7 +9,6 @@ using garsaTra.DataLayer;
 using garsaTra.EntityFramework.QueryRepository;
 using System.Xml;
 using garsaTra.DataLayer.garsaTraDataSetTableAdapters;
-using garsaTra.EntityFramework.Extensions;
 
 namespace garsaTra
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using garsaTra.DataLayer;
-using garsaTra.DataLayer.udfDataSet;
+using static garsaTra.DataLayer.udfDataSet;
 using garsaTra.Common;
 
 namespace garsaTra

@@ -8,7 +8,7 @@ using System.Configuration;
 using garsaTra.Common;
 using garsaTra.DataLayer;
 using garsaTra.DataLayer.garsaTraDataSetTableAdapters;
-using garsaTra.DataLayer.garsaTraDataSet;
+using static garsaTra.DataLayer.garsaTraDataSet;
 using garsaTra.Logging;
 using garsaTra.AddIns;
 

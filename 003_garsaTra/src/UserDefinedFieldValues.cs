@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using garsaTra.DataLayer;
-using garsaTra.DataLayer.udfDataSet;
+using static garsaTra.DataLayer.udfDataSet;
 
 namespace garsaTra
 {

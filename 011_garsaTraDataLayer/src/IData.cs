@@ -25,3 +25,15 @@ namespace garsaTra.DataLayer
         DataRow DataRow { get; }
     }
 }
+
+namespace garsaTra.DataLayer
+{
+    /// <summary>
+    /// An object that tracks its own edits: Changed until ClearChanged.
+    /// </summary>
+    public interface IChangedClear
+    {
+        bool Changed { get; }
+        void ClearChanged();
+    }
+}

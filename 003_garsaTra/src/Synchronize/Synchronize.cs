@@ -1,5 +1,4 @@
 using System;
-using garsaTra.PeripheralCore;
 using garsaTra.Logging;
 using System.Net.NetworkInformation;
 
