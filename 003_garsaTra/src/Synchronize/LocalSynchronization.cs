@@ -8,6 +8,7 @@ using garsaTra.Policies;
 using System.Threading;
 using System.Data.SqlClient;
 using garsaTra.Logging;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra.Synchronize
 {
@@ -426,7 +427,7 @@ namespace garsaTra.Synchronize
                         }
                         catch (RecordNotFound)
                         {
-                            CommonMethods.ParseName(_row.KeytabName, ref _first, ref _last, ref _number);
+                            CommonMethods.ParseName(_row.KeytabName, out _first, out _last, out _number);
                             try
                             {
                                 _employee.Load(_first, _last);
@@ -675,7 +676,7 @@ namespace garsaTra.Synchronize
                                 {
                                     // Any recognised special-event keytab on this row marks it
                                     // special. On the following row, only the Default kind does.
-                                    isSpecialEvent = (JobClock.SpecialEvent.IsSpecialEvent(_row.KeytabSerialNumber) != JobClock.TouchSpecialEvent.Unknown);
+                                    isSpecialEvent = (Common.JobClock.SpecialEvent.IsSpecialEvent(_row.KeytabSerialNumber) != Common.JobClock.TouchSpecialEvent.Unknown);
                                     if (isSpecialEvent == false)
                                     {
                                         // A special event is touched after the clock, so the next
@@ -685,7 +686,7 @@ namespace garsaTra.Synchronize
                                         int _previous = _idx + 1; // Special event was touched after clock was touched.
                                         if (_previous < _raws.Items.Count) // Check on last item in list, special event was not last touched.
                                         {
-                                            isSpecialEvent = (JobClock.SpecialEvent.IsSpecialEvent(_raws.Items[_previous].KeytabSerialNumber) == JobClock.TouchSpecialEvent.Default);    
+                                            isSpecialEvent = (Common.JobClock.SpecialEvent.IsSpecialEvent(_raws.Items[_previous].KeytabSerialNumber) == Common.JobClock.TouchSpecialEvent.Default);    
                                         }
                                     }
                                     if (isSpecialEvent == false)

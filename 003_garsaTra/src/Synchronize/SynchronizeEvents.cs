@@ -14,6 +14,7 @@ namespace garsaTra.Synchronize
         NoData,
         Successful,
         Unsuccessful,
-        Canceled
+        Canceled,
+        Completed
     }
 }

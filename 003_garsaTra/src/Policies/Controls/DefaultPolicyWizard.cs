@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using garsaTra.Messages;
 using garsaTra.Policies.DailyOvertimePolicy;
 using garsaTra.Policies.PolicyGroups.UI;
 using garsaTra.Policies.WeeklyOvertimePolicy;
