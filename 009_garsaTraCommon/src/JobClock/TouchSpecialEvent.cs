@@ -17,6 +17,9 @@ namespace garsaTra.Common.JobClock
         NewTime = 5,
         BluetoothClosed = 6,
         ClockReset = 7,
-        None = 0
+        None = 0,
+        // Names LocalSynchronization compares with: Unknown is a keytab that is no special event.
+        Unknown = No,
+        Default = 8
     }
 }
