@@ -599,8 +599,9 @@ namespace garsaTra.Policies
       int weekNumber = workDate.GetWeekNumber(StartDay);
       if (LastWeekNumberCorrection && weekNumber == 1)
         weekNumber = lastWeekLastYear;
+      // A corrected year's week 2 follows the last week of the previous year directly.
       if (weekNumber < weekOneNumber)
-        weekNumber += lastWeekLastYear;
+        weekNumber += LastWeekNumberCorrection ? lastWeekLastYear - 1 : lastWeekLastYear;
       return weekNumber;
     }
 

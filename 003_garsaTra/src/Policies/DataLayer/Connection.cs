@@ -7,15 +7,15 @@ namespace garsaTra.Policies.DataLayer
 	{
 
 		/// <summary>
-		/// Static and shared by every data class. It must be set before any query runs, because
-		/// every SqlConnection here is built from it.
+		/// Static and shared by every data class. Until PolicyCalculator(string) sets it, it is the
+		/// data layer's current connection (garsaTra.DataLayer.Connections).
 		/// </summary>
 		private static string _ConnectionString = string.Empty;
 
 		public static string DefaultConnection
 		{
 			set { _ConnectionString = value; }
-			get { return _ConnectionString; }
+			get { return _ConnectionString.Length > 0 ? _ConnectionString : garsaTra.DataLayer.Connections.CurrentConnection; }
 		}
 
         public Connection()

@@ -10,13 +10,11 @@ namespace garsaTra.Policies.DataLayer
     /// </summary>
     public class Policy : IDisposable
     {
-        string _connection;
         string _policyGroupPolicyID;
         bool _enabled = false;
 
         public Policy(string PolicyGroupPolicyID)
         {
-            _connection = Connection.DefaultConnection;
             _policyGroupPolicyID = PolicyGroupPolicyID;
             Load();
         }
@@ -33,7 +31,7 @@ namespace garsaTra.Policies.DataLayer
             if (!Guid.TryParse(_policyGroupPolicyID, out id) || id == Guid.Empty)
                 return;
 
-            using (SqlConnection cn = new SqlConnection(_connection))
+            using (SqlConnection cn = new SqlConnection(Connection.DefaultConnection))
             using (SqlCommand cmd = new SqlCommand("SELECT Enabled FROM tb_PolicyGroupPolicy WHERE PolicyGroupPolicyID = @PolicyGroupPolicyID", cn))
             {
                 cmd.Parameters.Add("@PolicyGroupPolicyID", SqlDbType.UniqueIdentifier).Value = id;
@@ -45,7 +43,7 @@ namespace garsaTra.Policies.DataLayer
 
         public void Update()
         {
-            using (SqlConnection cn = new SqlConnection(_connection))
+            using (SqlConnection cn = new SqlConnection(Connection.DefaultConnection))
             using (SqlCommand cmd = new SqlCommand("usp_PolicyUpdateByPolicyGroupPolicyID", cn))
             {
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -58,7 +56,7 @@ namespace garsaTra.Policies.DataLayer
 
         public bool Exists(Guid PolicyID)
         {
-            using (SqlConnection cn = new SqlConnection(_connection))
+            using (SqlConnection cn = new SqlConnection(Connection.DefaultConnection))
             using (SqlCommand cmd = new SqlCommand("SELECT COUNT(*) FROM tb_Policy WHERE PolicyID = @PolicyID", cn))
             {
                 cmd.Parameters.Add("@PolicyID", SqlDbType.UniqueIdentifier).Value = PolicyID;
