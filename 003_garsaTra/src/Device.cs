@@ -413,9 +413,9 @@ namespace garsaTra
 			issuedDate = new DateTime();
 
 		    activityGUID = m_iDevice.GetCurrentAssignmentInformation(serialNumber, 
-																		ref type,
-																		ref currentActivity,
-																		ref issuedDate);
+																		out type,
+																		out currentActivity,
+																		out issuedDate);
 			if (activityGUID != Guid.Empty)
 			{
 				// Holder type code "E" means employee; any other code means site.
@@ -444,7 +444,7 @@ namespace garsaTra
 			Guid holderGUID = Guid.Empty;
 			string typeCode = string.Empty;
 
-			holderGUID = m_iDevice.GetCurrentHolder(serialNumber, ref typeCode);
+			holderGUID = m_iDevice.GetCurrentHolder(serialNumber, out typeCode);
 
 			if (holderGUID != Guid.Empty)
 			{

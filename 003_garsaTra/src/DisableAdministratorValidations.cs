@@ -46,9 +46,9 @@ namespace garsaTra
         /// Counts only employees with status 1, a non-empty password and a non-zero login type, so
         /// administrators who cannot log in do not count.
         /// </summary>
-        private IQueryable<Employee> GetAllEmployeesExceptFor(Guid employeeGuid)
+        private IQueryable<EntityFramework.Entities.Employee> GetAllEmployeesExceptFor(Guid employeeGuid)
         {
-            return _repository.GetAll<Employee>()
+            return _repository.GetAll<EntityFramework.Entities.Employee>()
                 .Where(employee => employee.Status == 1
                 && employee.EmployeeGUID != employeeGuid
                 && employee.Password.Length != 0

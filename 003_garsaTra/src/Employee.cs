@@ -556,7 +556,7 @@ namespace garsaTra
 
         static garsaTraDataSet.EmployeeRow ConvertToEmployeeRow(Employee p)
         {
-            garsaTraDataSet.EmployeeDataTable dt = Employees.NewDataTable();
+            garsaTraDataSet.EmployeeDataTable dt = DataLayer.Employees.NewDataTable();
             garsaTraDataSet.EmployeeRow dr = null;
             try
             {
@@ -780,11 +780,11 @@ namespace garsaTra
         {
             Clear();
             garsaTraDataSet.EmployeeDataTable dt = null;
-            Employees dbEmployee = null;
+            DataLayer.Employees dbEmployee = null;
             try
             {
                 password = Encryption.OneWayHash(password);
-                dbEmployee = new Employees();
+                dbEmployee = new DataLayer.Employees();
                 dt = dbEmployee.LoadByLoginPassword(UserSettings.LastNameFirst, login, password);
                 if (dt.Rows.Count > 0)
                 {
@@ -825,10 +825,10 @@ namespace garsaTra
         {
             Clear();
             garsaTraDataSet.EmployeeDataTable dt = null;
-            Employees dbEmployee = null;
+            DataLayer.Employees dbEmployee = null;
             try
             {
-                dbEmployee = new Employees();
+                dbEmployee = new DataLayer.Employees();
                 dt = dbEmployee.LoadByPIN(UserSettings.LastNameFirst, pin);
                 if (dt.Rows.Count > 0)
                 {
@@ -869,10 +869,10 @@ namespace garsaTra
         {
             Clear();
             garsaTraDataSet.EmployeeDataTable dt = null;
-            Employees dbEmployee = null;
+            DataLayer.Employees dbEmployee = null;
             try
             {
-                dbEmployee = new Employees();
+                dbEmployee = new DataLayer.Employees();
                 dt = dbEmployee.LoadByEmailAddressPIN(UserSettings.LastNameFirst, emailAddress, pin);
                 if (dt.Rows.Count > 0)
                 {
@@ -935,10 +935,10 @@ namespace garsaTra
         public void Load()
         {
             garsaTraDataSet.EmployeeDataTable dt = null;
-            Employees dbEmployee = null;
+            DataLayer.Employees dbEmployee = null;
             try
             {
-                dbEmployee = new Employees();
+                dbEmployee = new DataLayer.Employees();
                 if (_employeeGUID == Guid.Empty)
                 {
                     if (this._displayName.Length == 0)

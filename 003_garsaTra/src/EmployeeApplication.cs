@@ -312,7 +312,7 @@ namespace garsaTra
             Total = 0;
             InUse = 0;
             garsaTra.DataLayer.EmployeeApplication oEmployeeApplication = new garsaTra.DataLayer.EmployeeApplication();
-            oEmployeeApplication.GetUsage(Application, ref Total, ref InUse);
+            oEmployeeApplication.GetUsage(Application, out Total, out InUse);
             oEmployeeApplication = null;
         }
         #endregion

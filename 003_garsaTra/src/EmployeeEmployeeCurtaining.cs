@@ -26,7 +26,7 @@ namespace garsaTra
             return new EmployeeEmployeeCurtainingQueryRepository();
         }
 
-		public List<Employee> GetEmployees(bool CurtainList, Guid LoggedInUser)
+		public List<EntityFramework.Entities.Employee> GetEmployees(bool CurtainList, Guid LoggedInUser)
         {
             return _repo.GetEmployees(CurtainList, LoggedInUser);
         }
@@ -34,9 +34,9 @@ namespace garsaTra
         /// <summary>
         /// Lists visible employees with those already curtained to EmployeeId marked Selected.
         /// </summary>
-        public List<SelectableEntity<Employee>> GetSelectableEmployeesList(bool CurtainList, Guid EmployeeId)
+        public List<SelectableEntity<EntityFramework.Entities.Employee>> GetSelectableEmployeesList(bool CurtainList, Guid EmployeeId)
         {
-            List<SelectableEntity<Employee>> retVal = new List<SelectableEntity<Employee>>();
+            List<SelectableEntity<EntityFramework.Entities.Employee>> retVal = new List<SelectableEntity<EntityFramework.Entities.Employee>>();
 
             // The candidate list is scoped to the logged-in user, not to EmployeeId.
             var EmployeeList = GetEmployees(CurtainList, GetLoggedInUser());
@@ -45,7 +45,7 @@ namespace garsaTra
 
             foreach (var employee in EmployeeList)
             {
-                var selectEmployee = new SelectableEntity<Employee>(employee, false);
+                var selectEmployee = new SelectableEntity<EntityFramework.Entities.Employee>(employee, false);
                 selectEmployee.Selected = curtained.Contains(employee.EmployeeGUID);
                 // Employees without status 1 stay only while selected, so an existing link to one
                 // can still be seen and removed.

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using garsaTra.DataLayer;
+using garsaTra.Common;
 
 namespace garsaTra
 {

@@ -10,6 +10,9 @@ using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Security.DataLayer;
 using SecurityOptions = garsaTra.Security.SecurityOptions;
+using SecurityRole = garsaTra.Security.SecurityRole;
+using SecurityRoleHolder = garsaTra.Security.SecurityRoleHolder;
+using EmployeeStatusType = garsaTra.Common.Status;
 
 namespace garsaTra
 {
@@ -96,7 +99,7 @@ namespace garsaTra
 				{
 					adminSecHolder.Load();
 					var roleHolders = adminSecHolder.Items.AsQueryable();
-					var employees = qr.GetAll<Employee>(e => e.Status == (int)EmployeeStatusType.Active).ToList();
+					var employees = qr.GetAll<EntityFramework.Entities.Employee>(e => e.Status == (int)EmployeeStatusType.Active).ToList();
 					// The join runs in memory over the loaded role holders and active employees
 					// rather than in one database query.
 					var auth = from s in roleHolders
@@ -137,7 +140,7 @@ namespace garsaTra
 				{
 					adminSecHolder.Load();
 					var roleHolders = adminSecHolder.Items.AsQueryable();
-					var employees = qr.GetAll<Employee>(e=> e.Status == (int)EmployeeStatusType.Active).ToList();
+					var employees = qr.GetAll<EntityFramework.Entities.Employee>(e=> e.Status == (int)EmployeeStatusType.Active).ToList();
 					var auth = from s in roleHolders
 							join e in employees on s.EmployeeGUID equals e.EmployeeGUID
 							where s.SecurityRoleGUID == SecurityRole.TimeSummit_AdministratorRoleGuid

@@ -39,7 +39,7 @@ namespace garsaTra
 
 		    string who = string.Format("{0}\\{1}", Environment.MachineName, Environment.UserName);
             var li = new garsaTra.DataLayer.License();
-            string hash = garsaTra.Security.Encryption.OneWayHash(who, _key + who + application);
+            string hash = garsaTra.Common.Encryption.OneWayHash(who, _key + who + application);
 		    added = li.Add(application, who, hash);
 
             if (added && LicenseLimitation.HasLimitations)
@@ -82,7 +82,7 @@ namespace garsaTra
 					garsaTraDataSet.LicenseRow dr = (garsaTraDataSet.LicenseRow)lic.Rows[0];
 					// Valid only if the stored hash matches one recomputed from this machine, user
 					// and application, so a row copied to another user fails.
-					valid = (dr.Hash == garsaTra.Security.Encryption.OneWayHash(who, _key + who + application));
+					valid = (dr.Hash == garsaTra.Common.Encryption.OneWayHash(who, _key + who + application));
 				}
 		    }
 		    return (valid || !OEM.UsesLicenses);

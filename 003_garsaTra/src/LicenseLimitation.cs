@@ -1,6 +1,7 @@
 using System.Linq;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra
 {

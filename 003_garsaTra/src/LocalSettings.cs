@@ -4,6 +4,7 @@ using System.Timers;
 using System.Xml;
 
 using Microsoft.Win32;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra
 {	

@@ -23,17 +23,17 @@ namespace garsaTra
         /// <summary>
         /// Lists all cost codes, marking those assigned to LocationId as Selected.
         /// </summary>
-        public List<SelectableEntity<Activity>> GetCurtainedCostCodeList(Guid LocationId)
+        public List<SelectableEntity<EntityFramework.Entities.Activity>> GetCurtainedCostCodeList(Guid LocationId)
         {
-            List<SelectableEntity<Activity>> retVal = new List<SelectableEntity<Activity>>();
+            List<SelectableEntity<EntityFramework.Entities.Activity>> retVal = new List<SelectableEntity<EntityFramework.Entities.Activity>>();
 
             var CostCodeList = _repo.GetCostCodes();
 
             var CurtainedCostCodes = _repo.GetCurtainedCostCodes(LocationId);
 
-            foreach (Activity CostCode in CostCodeList)
+            foreach (EntityFramework.Entities.Activity CostCode in CostCodeList)
             {
-                var selectableCostCode = new SelectableEntity<Activity>(CostCode, false);
+                var selectableCostCode = new SelectableEntity<EntityFramework.Entities.Activity>(CostCode, false);
                 // Linear scan per cost code, so the cost grows with cost codes times assigned
                 // codes; GetCurtainedCostCodes gives a HashSet alternative.
                 bool Selected = CheckCurtainedCostCodesForCostCode(CurtainedCostCodes, CostCode);
@@ -59,10 +59,10 @@ namespace garsaTra
         /// <summary>
         /// Returns false for an empty list; stops at the first matching ActivityGUID.
         /// </summary>
-        private static bool CheckCurtainedCostCodesForCostCode(List<Activity> CurtainedCostCodes, Activity CostCode)
+        private static bool CheckCurtainedCostCodesForCostCode(List<EntityFramework.Entities.Activity> CurtainedCostCodes, EntityFramework.Entities.Activity CostCode)
         {
             bool Selected = false;
-            foreach (Activity CurtainedCostCode in CurtainedCostCodes)
+            foreach (EntityFramework.Entities.Activity CurtainedCostCode in CurtainedCostCodes)
             {
                 Selected = (CurtainedCostCode.ActivityGUID == CostCode.ActivityGUID);
                 if (Selected) 

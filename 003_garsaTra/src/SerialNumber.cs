@@ -7,6 +7,7 @@ using garsaTra.Common;
 using System.Linq;
 using System.Xml.XPath;
 using garsaTra.Common.ExtensionMethods;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra
 {
@@ -130,7 +131,7 @@ namespace garsaTra
 						// A changed user count or serial in the database makes the hash differ, so
 						// the row fails.
 						isvalid = (isvalid && garsaTra.Security.SerialNumber.IsValid(applicationName, r.SerialNumber) &&
-							garsaTra.Security.Encryption.OneWayHash(r.SerialNumber, _key + r.SerialNumber + r.Users.ToString()) == r.Hash);
+							garsaTra.Common.Encryption.OneWayHash(r.SerialNumber, _key + r.SerialNumber + r.Users.ToString()) == r.Hash);
 						if (!isvalid)
 						{
 							break;
@@ -162,7 +163,7 @@ namespace garsaTra
 							foreach (garsaTraDataSet.SerialNumbersRow r in dt.Rows)
 							{
 								isvalid = (isvalid && garsaTra.Security.SerialNumber.IsValid(_applicationName, r.SerialNumber) &&
-									garsaTra.Security.Encryption.OneWayHash(r.SerialNumber, _key + r.SerialNumber + r.Users.ToString()) == r.Hash);
+									garsaTra.Common.Encryption.OneWayHash(r.SerialNumber, _key + r.SerialNumber + r.Users.ToString()) == r.Hash);
 								if (!isvalid)
 								{
 									break;
@@ -221,7 +222,7 @@ namespace garsaTra
 				if (add)
 				{
 					// The stored hash binds serial and user count, which IsValid recomputes later.
-					sn.Add(serialNumber, ssn[0], users, garsaTra.Security.Encryption.OneWayHash(serialNumber, _key + serialNumber + users.ToString()), sequence);
+					sn.Add(serialNumber, ssn[0], users, garsaTra.Common.Encryption.OneWayHash(serialNumber, _key + serialNumber + users.ToString()), sequence);
 				}
 			}
 			return isvalid;

@@ -28,7 +28,7 @@ namespace garsaTra
             , string clockHardwareVersion
             )
         {
-            Sessions session = new Sessions();
+            DataLayer.Session session = new DataLayer.Session();
             session.Add(sessionGUID
                 , sessionGroupID
                 , sessionDate

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using garsaTra.Logging;
 using garsaTra.AddIns;
 using garsaTra.EntityFramework;
@@ -299,9 +300,9 @@ namespace garsaTra
         {
             using (garsaTra.DataLayer.Sites emp = new garsaTra.DataLayer.Sites())
             {
-                emp.AddSitesXml(doc);
+                emp.AddSitesXml(doc, emp.Load().Select(s => new Guid(s.SiteGUID)).ToList());
             }
-            using (garsaTra.EntityFramework.QueryRepository.CurtainingQueryRepository curtain = new CurtainingQueryRepository())
+            using (LocationCostCodeCurtainingQueryRepository curtain = new LocationCostCodeCurtainingQueryRepository())
             {
                 doc = curtain.AddCurtaining(doc.ToXDocument()).ToXmlDocument();
             }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml;
 using System.Net.NetworkInformation;
 using System.IO;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra
 {
@@ -139,7 +140,7 @@ namespace garsaTra
             {
                 // The encrypted bytes are stored as Base64 so the file holds text; LoadFromFile
                 // reverses this.
-                xml = Convert.ToBase64String(Security.Encryption.Encrypt(xml, SupportKey));
+                xml = Convert.ToBase64String(garsaTra.Common.Encryption.Encrypt(xml, SupportKey));
 
                 try
                 {
@@ -174,7 +175,7 @@ namespace garsaTra
                     xml = reader.ReadToEnd();
                 }
 
-                xml = Security.Encryption.Decrypt(Convert.FromBase64String(xml), SupportKey);
+                xml = garsaTra.Common.Encryption.Decrypt(Convert.FromBase64String(xml), SupportKey);
                 doc.LoadXml(xml);
             }
             catch (Exception ex)

@@ -638,7 +638,7 @@ namespace garsaTra
         {
             //Delete this record
             garsaTra.DataLayer.TimeRecord tr = new garsaTra.DataLayer.TimeRecord();
-            tr.Delete(_TimeRecordGUID);
+            tr.Delete(this);
             tr = null;
             // Only the changed flag is reset. The fields keep their values, so calling Update
             // afterwards would take the update path with the old GUID.

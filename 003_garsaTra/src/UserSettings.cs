@@ -6,6 +6,7 @@ using System.Threading;
 using System.Xml;
 using System.Security.Principal;
 using garsaTra.Common;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra
 {
@@ -46,7 +47,7 @@ namespace garsaTra
                 // The document is loaded from the path CheckForUserFile returns for this file
                 // name. That path is not necessarily _Settings, so the file read and the file Save
                 // writes can differ.
-                _DOM.Load(garsaTra.ApplicationSettings.CheckForUserFile(_FileName));
+                _DOM.Load(garsaTra.Common.SystemSettings.CheckForUserFile(_FileName));
             }
         }
 

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using garsaTra.Common;
 using garsaTra.Logging;
 using garsaTra.DataLayer;
+using garsaTra.Classes;
 
 namespace garsaTra {
     /// <summary>

@@ -177,6 +177,16 @@ namespace garsaTra.Common
             }
         }
 
+        /// <summary>
+        /// Path of a user settings file in UserDataPath; a missing file is first copied there from
+        /// the defaults embedded in garsaTra.Resources.
+        /// </summary>
+        public static string CheckForUserFile(string fileName)
+        {
+            garsaTra.Resources.Initialize.WriteXML(UserDataPath, fileName);
+            return Path.Combine(UserDataPath, fileName);
+        }
+
         // This is the application name for serial mapping
         private static string _serialAppName = string.Empty;
         public static string SerialApplicationName

@@ -310,6 +310,14 @@ namespace garsaTra.DataLayer
             return ds;
         }
         
+        // The loads that the business objects call, on GetAllEmployees and GetEmployee.
+        public garsaTraDataSet.EmployeeDataTable Load(bool LastNameFirst) => GetAllEmployees(LastNameFirst, false, false);
+        public garsaTraDataSet.EmployeeDataTable LoadActiveOnly(bool LastNameFirst) => GetAllEmployees(LastNameFirst, false, true);
+        public garsaTraDataSet.EmployeeDataTable LoadSelectionList(bool LastNameFirst) => GetAllEmployees(LastNameFirst, true, true);
+        public garsaTraDataSet.EmployeeDataTable Load(bool LastNameFirst, Guid EmployeeGuid) => GetEmployee(LastNameFirst, false, string.Empty, string.Empty, string.Empty, false, EmployeeGuid);
+        public garsaTraDataSet.EmployeeDataTable Load(bool LastNameFirst, string DisplayName) => GetEmployee(LastNameFirst, false, string.Empty, string.Empty, DisplayName, false, Guid.Empty);
+        public garsaTraDataSet.EmployeeDataTable Load(bool LastNameFirst, string FirstName, string LastName) => GetEmployee(LastNameFirst, false, FirstName, LastName, string.Empty, false, Guid.Empty);
+
         public garsaTraDataSet.EmployeeDataTable GetAllEmployees(bool LastNameFirst, bool AddALL, bool ActiveOnly)
         {
             garsaTraDataSet.EmployeeDataTable ds = new garsaTraDataSet.EmployeeDataTable();

@@ -266,6 +266,27 @@ namespace garsaTra.DataLayer
 			}
 		}
 
+		/// <summary>
+		/// Moves raw events from one import status to another through usp_RawEventsChangeImportStatus
+		/// (up to EndDate when one is given).
+		/// </summary>
+		public void ChangeImportStatus(int From, int To, bool IgnoreError, DateTime? EndDate = null)
+		{
+			using (SqlConnection cn = new SqlConnection(_Connection))
+			using (SqlCommand cm = new SqlCommand("usp_RawEventsChangeImportStatus", cn))
+			{
+				cm.CommandTimeout = 240;
+				cm.CommandType = CommandType.StoredProcedure;
+				cm.Parameters.Add("@FromImportStatus", SqlDbType.SmallInt).Value = From;
+				cm.Parameters.Add("@ToImportStatus", SqlDbType.SmallInt).Value = To;
+				cm.Parameters.Add("@IgnoreError", SqlDbType.Bit).Value = IgnoreError;
+				if (EndDate != null)
+					cm.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = EndDate;
+				cn.Open();
+				cm.ExecuteNonQuery();
+			}
+		}
+
 		public void DeleteDuplicates()
 		{
 			SqlConnection cn = new SqlConnection(_Connection);

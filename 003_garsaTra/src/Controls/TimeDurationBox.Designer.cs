@@ -36,24 +36,24 @@ namespace garsaTra.Controls
             }
             set
             {
-                this.Text = Common.CommonMethods.FormatMinutes (value);
+                this.Text = CommonMethods.FormatMinutes (value);
             }
         }
 
         private int ParseValue ()
         {
-            int result = Common.CommonMethods.StringToInt (this.Text, 0) * 60;
+            int result = CommonMethods.StringToInt (this.Text, 0) * 60;
         
             if (this.Text.IndexOf (".") != -1)
-                result = System.Convert.ToInt32 (Common.CommonMethods.StringToDouble (this.Text, -1) * 60);
+                result = System.Convert.ToInt32 (CommonMethods.StringToDouble (this.Text, -1) * 60);
             else if (this.Text.IndexOf (":") != -1)
             {
                 int i = this.Text.IndexOf (":");
 
                 if (i > 0)
-                    result = Common.CommonMethods.StringToInt (this.Text.Substring (0, i), 0) * 60;
+                    result = CommonMethods.StringToInt (this.Text.Substring (0, i), 0) * 60;
 
-                result += Common.CommonMethods.StringToInt (this.Text.Substring (i + 1), 0);
+                result += CommonMethods.StringToInt (this.Text.Substring (i + 1), 0);
             }
             else
             {
@@ -61,12 +61,12 @@ namespace garsaTra.Controls
                 int h = j;
 
                 if (j > 0)
-                    result = Common.CommonMethods.StringToInt (this.Text.Substring (0, j), 0) * 60;
+                    result = CommonMethods.StringToInt (this.Text.Substring (0, j), 0) * 60;
 
                 j = this.Text.ToUpper ().IndexOf ("M");
 
                 if (j > 0)
-                    result += Common.CommonMethods.StringToInt (this.Text.Substring (h + 1, j - h - 1), 0);
+                    result += CommonMethods.StringToInt (this.Text.Substring (h + 1, j - h - 1), 0);
             }
 
             return result;

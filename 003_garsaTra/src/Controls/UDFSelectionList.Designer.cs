@@ -22,8 +22,8 @@ namespace garsaTra.Controls
             {
                 SetLabelText();
 
-                garsaTra.Common.UserDefinedFieldValues userDefinedFieldValues =
-                    new garsaTra.Common.UserDefinedFieldValues();
+                garsaTra.UserDefinedFieldValues userDefinedFieldValues =
+                    new garsaTra.UserDefinedFieldValues();
                 userDefinedFieldValues.UserDefinedFieldGUID = this._UDFGuid;
                 this.DataBind(userDefinedFieldValues, 
                     this._showDataField ? "DisplayName" : "Description", 
@@ -37,7 +37,7 @@ namespace garsaTra.Controls
             // only set the label once a user defined field has been chosen
             if (this._UDFGuid != System.Guid.Empty)
             {
-                using (garsaTra.Common.UserDefinedField field = new garsaTra.Common.UserDefinedField())
+                using (garsaTra.UserDefinedField field = new garsaTra.UserDefinedField())
                 {
                     field.Load(this._UDFGuid);
                     if (this.LabelText.Length == 0 || this.LabelText == "label1")

@@ -304,13 +304,13 @@ namespace garsaTra.SMO
                 // runs in the login's default database.
                 if (_Database != null)
                 {
-                    this._Server.ConnectionContext.InfoMessage +=new System.Data.SqlClient.SqlInfoMessageEventHandler(ConnectionContext_InfoMessage);
+                    this._Server.ConnectionContext.InfoMessage +=new Microsoft.Data.SqlClient.SqlInfoMessageEventHandler(ConnectionContext_InfoMessage);
                     this._Server.ConnectionContext.ServerMessage += new ServerMessageEventHandler(ConnectionContext_ServerMessage);
                     _Database.ExecuteNonQuery(sql);
                 }
                 else
                 {
-                    this._Server.ConnectionContext.InfoMessage += new System.Data.SqlClient.SqlInfoMessageEventHandler(ConnectionContext_InfoMessage);
+                    this._Server.ConnectionContext.InfoMessage += new Microsoft.Data.SqlClient.SqlInfoMessageEventHandler(ConnectionContext_InfoMessage);
                     this._Server.ConnectionContext.ServerMessage += new ServerMessageEventHandler(ConnectionContext_ServerMessage);
                     _Server.ConnectionContext.ExecuteNonQuery(sql);
                 }
@@ -352,7 +352,7 @@ namespace garsaTra.SMO
         /// Informational output from the server, such as PRINT text, is forwarded to Status
         /// listeners.
         /// </summary>
-        private void ConnectionContext_InfoMessage(object sender, System.Data.SqlClient.SqlInfoMessageEventArgs e)
+        private void ConnectionContext_InfoMessage(object sender, Microsoft.Data.SqlClient.SqlInfoMessageEventArgs e)
         {
             RaiseStatusEvent("Server Message", e.Message);
         }

@@ -347,8 +347,8 @@ namespace garsaTra.SMO
                     // user must confirm the restore because the upgrade cannot be undone.
                     strMsg = string.Format(
                         "You are about to restore a {0} database to a {1} server.\nYou will not be able to backup this database and restore it to a {0} server after this operation!\nDo you wish to continue?",
-                        garsaTra.Common.PrettySQLServerVersion(DatabaseVersion, false),
-                        garsaTra.Common.PrettySQLServerVersion(Server.VersionString, false));
+                        garsaTra.SMO.Common.PrettySQLServerVersion(DatabaseVersion, false),
+                        garsaTra.SMO.Common.PrettySQLServerVersion(Server.VersionString, false));
 
 
                     if (MessageBox.Show(strMsg, "Restore Database",
@@ -437,7 +437,7 @@ namespace garsaTra.SMO
                     // The copied restore file is removed whether the restore succeeded or failed.
                     // A SmoException is already cleaned up above, so the same files may be deleted
                     // twice.
-                    if (garsaTra.Common.FileCleanup(runtimeLocation))
+                    if (garsaTra.SMO.Common.FileCleanup(runtimeLocation))
                         RaiseStatusEvent("Delete Temporary File", "Delete Temporary Restore file successful.");
                     else
                         RaiseStatusEvent("Delete Temporary File", "Delete Temporary Restore file failed.");
@@ -445,7 +445,7 @@ namespace garsaTra.SMO
                     // The user's own backup file is never deleted. Only a separate extracted copy
                     // is removed.
                     if (((runtimeFile != null) && (runtimeFile.Length > 0)) && (runtimeFile != _restoreFrom))
-                        if (garsaTra.Common.FileCleanup(runtimeFile))
+                        if (garsaTra.SMO.Common.FileCleanup(runtimeFile))
                             RaiseStatusEvent("Delete Extract File", "Delete extract file successful.");
                         else
                             RaiseStatusEvent("Delete Extract File", "Delete extract file failed.");
@@ -464,12 +464,12 @@ namespace garsaTra.SMO
 
         private void WorkingFilesCleanup(string RestoreLocation, string UnzipFile)
         {
-            garsaTra.Common.FileCleanup(RestoreLocation);
+            garsaTra.SMO.Common.FileCleanup(RestoreLocation);
 
             // The comparison with _restoreFrom protects the source file when Unzip returned it
             // unchanged because it was not an archive.
             if (((UnzipFile != null) && (UnzipFile.Length > 0)) && (UnzipFile != _restoreFrom))
-                garsaTra.Common.FileCleanup(UnzipFile);
+                garsaTra.SMO.Common.FileCleanup(UnzipFile);
         }
 
         private string Unzip(string file)

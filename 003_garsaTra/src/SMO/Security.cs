@@ -6,6 +6,7 @@ using System.Data.SqlClient;
 
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
+using LoginType = Microsoft.SqlServer.Management.Smo.LoginType;
 
 using garsaTra.Common;
 using garsaTra.Resources;

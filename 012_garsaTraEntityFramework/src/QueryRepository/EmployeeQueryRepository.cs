@@ -9,6 +9,8 @@ using garsaTra.DataLayer.Policies;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
 using Employee = garsaTra.EntityFramework.Entities.Employee;
+using Category = garsaTra.EntityFramework.Entities.Category;
+using CategoryHolder = garsaTra.EntityFramework.Entities.CategoryHolder;
 
 namespace garsaTra.EntityFramework.QueryRepository
 {

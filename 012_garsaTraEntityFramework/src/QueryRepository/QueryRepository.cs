@@ -5,6 +5,7 @@ using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
 using Activity = garsaTra.EntityFramework.Entities.Activity;
 using Site = garsaTra.EntityFramework.Entities.Site;
+using Category = garsaTra.EntityFramework.Entities.Category;
 using Employee = garsaTra.EntityFramework.Entities.Employee;
 using RawEvents = garsaTra.EntityFramework.Entities.RawEvents;
 using System.Linq.Expressions;

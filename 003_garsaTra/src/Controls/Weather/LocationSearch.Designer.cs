@@ -27,7 +27,7 @@ namespace garsaTra.Controls.Weather
             this.InitializeComponent();
 
             this._weather.GetWeatherCSZCompleted += new garsaTra.WeatherWS.GetWeatherCSZCompletedEventHandler(_weather_GetWeatherCSZCompleted);
-            this._weather.Url = garsaTra.ApplicationSettings.JobClockNETApplicationsURL + "Weather.asmx";
+            this._weather.Url = garsaTra.Common.SystemSettings.JobClockNETApplicationsURL + "Weather.asmx";
             this._weather.Proxy = System.Net.WebRequest.DefaultWebProxy;
             this._weather.Proxy.Credentials = System.Net.CredentialCache.DefaultCredentials;
         }

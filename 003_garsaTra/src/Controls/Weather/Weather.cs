@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Xml;
 using System.IO;
+using ApplicationSettings = garsaTra.Common.SystemSettings;
 
 namespace garsaTra.Controls.Weather
 {
@@ -130,7 +131,7 @@ namespace garsaTra.Controls.Weather
 
         public void GetWeather()
         {
-            _locationID = garsaTra.Settings.WeatherSettings.LocationID;
+            _locationID = WeatherSettings.LocationID;
             // Cleared so a location ID result is saved without a postcode suffix.
             _zipcode = string.Empty;
             try
@@ -306,7 +307,7 @@ namespace garsaTra.Controls.Weather
                     if (_saveAsDefaultLocation)
                     {
                         _locationID = city.Attributes["Id"].Value;
-                        Settings.WeatherSettings.LocationID = _locationID.Trim();
+                        WeatherSettings.LocationID = _locationID.Trim();
                     }
                     StringBuilder cityname = new StringBuilder(city.Attributes["Name"].Value);
                     XmlAttribute state = city.Attributes["StateAbbr"];
@@ -325,7 +326,7 @@ namespace garsaTra.Controls.Weather
                     }
                     lnkLocation.Text = cityname.ToString();
 
-                    bool fahrenheit = Settings.UserSettings.UseFahrenheit;
+                    bool fahrenheit = UserSettings.UseFahrenheit;
 
                     // hTemp holds the low attribute name and lTemp the high. The Low label reads
                     // hTemp and the High label reads lTemp.
