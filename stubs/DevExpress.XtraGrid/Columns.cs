@@ -45,6 +45,8 @@ namespace DevExpress.XtraGrid.Columns
     public class OptionsColumn
     {
         public bool AllowEdit { get; set; } = true;
+        public bool AllowFocus { get; set; } = true;
+        public bool AllowShowHide { get; set; } = true;
         public DefaultBoolean AllowSort { get; set; } = DefaultBoolean.Default;
         public DefaultBoolean AllowGroup { get; set; } = DefaultBoolean.Default;
         public DefaultBoolean AllowMerge { get; set; } = DefaultBoolean.Default;
@@ -86,6 +88,7 @@ namespace DevExpress.XtraGrid.Columns
         public string GetTextCaption() { return string.IsNullOrEmpty(_caption) ? _fieldName : _caption; }
 
         public int Width { get { return _width; } set { _width = value; Changed(false); } }
+        public int MinWidth { get; set; } = 20;
         public OptionsColumn OptionsColumn { get; private set; }
         public OptionsColumnFilter OptionsFilter { get; private set; }
         public AppearanceObject AppearanceCell { get; } = new AppearanceObject();

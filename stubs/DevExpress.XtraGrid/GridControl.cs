@@ -35,6 +35,9 @@ namespace DevExpress.XtraGrid
         private IBindingList _boundList;
         private bool _syncing;
 
+        /// <summary>True while a cell's new value is being written to the row.</summary>
+        internal bool Pushing { get; private set; }
+
         public GridControl()
         {
             Grid = new DataGridView
@@ -223,7 +226,9 @@ namespace DevExpress.XtraGrid
                 c.Name = string.IsNullOrEmpty(column.Name) ? column.FieldName : column.Name;
                 c.HeaderText = column.OptionsColumn.ShowCaption ? column.GetTextCaption() : string.Empty;
                 c.SortMode = DataGridViewColumnSortMode.Programmatic;
-                c.ReadOnly = !(view.OptionsBehavior.Editable && !view.OptionsBehavior.ReadOnly && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly);
+                c.ReadOnly = !(view.OptionsBehavior.Editable && !view.OptionsBehavior.ReadOnly && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly
+                    && (column.ColumnEdit == null || !column.ColumnEdit.ReadOnly));
+                c.MinimumWidth = Math.Max(2, column.MinWidth);
                 c.Resizable = column.OptionsColumn.AllowSize ? DataGridViewTriState.True : DataGridViewTriState.False;
                 if (autoWidth && !column.OptionsColumn.FixedWidth)
                 {
@@ -248,6 +253,7 @@ namespace DevExpress.XtraGrid
                     ? (gridView.OptionsView.ShowVerticalLines == DefaultBoolean.False ? DataGridViewCellBorderStyle.None : DataGridViewCellBorderStyle.SingleVertical)
                     : (gridView.OptionsView.ShowVerticalLines == DefaultBoolean.False ? DataGridViewCellBorderStyle.SingleHorizontal : DataGridViewCellBorderStyle.Single);
                 Grid.AllowUserToOrderColumns = gridView.OptionsCustomization.AllowColumnMoving;
+                Grid.AllowUserToResizeColumns = gridView.OptionsCustomization.AllowColumnResizing;
                 Grid.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.None;
             }
         }
@@ -365,14 +371,14 @@ namespace DevExpress.XtraGrid
             var view = MainView as ColumnView;
             var column = ColumnAt(e.ColumnIndex);
             if (view == null || column == null) return;
-            _syncing = true;
+            _syncing = Pushing = true;
             try { view.SetRowCellValue(e.RowIndex, column, e.Value); }
             catch (Exception ex) when (view is GridView && !(ex is OutOfMemoryException))
             {
-                _syncing = false;
+                _syncing = Pushing = false;
                 ((GridView)view).RaiseInvalidRowException(e.RowIndex, ex);
             }
-            finally { _syncing = false; }
+            finally { _syncing = Pushing = false; }
             Grid.InvalidateRow(e.RowIndex);
         }
 

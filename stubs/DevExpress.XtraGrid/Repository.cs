@@ -120,6 +120,7 @@ namespace DevExpress.XtraEditors.Repository
         public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel();
         public bool AutoHeight { get; set; } = true;
         public string NullText { get; set; } = string.Empty;
+        public bool ReadOnly { get; set; }
 
         public event EventHandler EditValueChanged;
         public event ChangingEventHandler EditValueChanging;
@@ -266,6 +267,11 @@ namespace DevExpress.XtraEditors.Repository
         public string DisplayValueGrayed { get; set; } = string.Empty;
         public StyleIndeterminate NullStyle { get; set; } = StyleIndeterminate.Grayed;
 
+        /// <summary>Raised when a check box of this item is ticked or cleared.</summary>
+        public event EventHandler CheckedChanged;
+
+        internal void RaiseCheckedChanged() { CheckedChanged?.Invoke(this, EventArgs.Empty); }
+
         public override BaseEditViewInfo CreateViewInfo() { return new CheckEditViewInfo(this); }
         public override BaseEditPainter CreatePainter() { return new CheckEditPainter(); }
 
@@ -282,6 +288,7 @@ namespace DevExpress.XtraEditors.Repository
 
     public class RepositoryItemPictureEdit : RepositoryItem
     {
+        public bool ShowMenu { get; set; } = true;
     }
 
     /// <summary>The repository items of a grid, found by name.</summary>

@@ -123,6 +123,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool EnableAppearanceFocusedRow { get; set; } = true;
         public bool EnableAppearanceHideSelection { get; set; } = true;
         public bool MultiSelect { get; set; }
+        public bool UseIndicatorForSelection { get; set; } = true;
     }
 
     public class ColumnViewOptionsFilter
@@ -205,6 +206,7 @@ namespace DevExpress.XtraGrid.Views.Base
         private Dictionary<int, int> _handleOf;
         private int _focused = GridControl.InvalidRowHandle;
         private string _activeFilter = string.Empty, _findText = string.Empty;
+        private bool _activeFilterEnabled = true;
 
         public ColumnView()
         {
@@ -274,7 +276,7 @@ namespace DevExpress.XtraGrid.Views.Base
             _source = GridControl != null ? GridControl.GetList() : new object[0];
             _handleOf = null;
             IEnumerable<int> rows = Enumerable.Range(0, _source.Count);
-            if (!string.IsNullOrWhiteSpace(_activeFilter))
+            if (_activeFilterEnabled && !string.IsNullOrWhiteSpace(_activeFilter))
             {
                 var filter = _activeFilter;
                 rows = rows.Where(i => Criteria.IsTrue(filter, name => GetListValue(i, name)));
@@ -385,6 +387,13 @@ namespace DevExpress.XtraGrid.Views.Base
             set { _activeFilter = value ?? string.Empty; OnFilterChanged(); }
         }
 
+        /// <summary>False leaves ActiveFilterString unapplied.</summary>
+        public bool ActiveFilterEnabled
+        {
+            get { return _activeFilterEnabled; }
+            set { _activeFilterEnabled = value; OnFilterChanged(); }
+        }
+
         public string FindFilterText
         {
             get { return _findText; }
@@ -408,7 +417,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void CloseEditor() { GridControl?.Grid.EndEdit(); }
 
-        public bool PostEditor() { return GridControl == null || GridControl.Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); }
+        public bool PostEditor() { return GridControl == null || GridControl.Pushing || GridControl.Grid.CommitEdit(DataGridViewDataErrorContexts.Commit); }
 
         public bool UpdateCurrentRow()
         {
@@ -511,6 +520,7 @@ namespace DevExpress.XtraGrid.Views.Base
                 SetFieldValue(_source[listIndex], column.FieldName, value);
             }
             item?.RaiseEditValueChanged();
+            (item as RepositoryItemCheckEdit)?.RaiseCheckedChanged();
         }
 
         /// <summary>The text a cell shows: its lookup text or formatted value, as CustomColumnDisplayText leaves it.</summary>
@@ -588,6 +598,7 @@ namespace DevExpress.XtraGrid.Views.Grid
     public class GridOptionsCustomization
     {
         public bool AllowColumnMoving { get; set; } = true;
+        public bool AllowColumnResizing { get; set; } = true;
         public bool AllowFilter { get; set; } = true;
         public bool AllowGroup { get; set; } = true;
         public bool AllowQuickHideColumns { get; set; } = true;
