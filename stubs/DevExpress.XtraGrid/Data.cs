@@ -196,7 +196,7 @@ namespace DevExpress.Data.Linq
 
         internal event EventHandler Changed;
 
-        public string KeyExpression { get { return _keyExpression; } set { _keyExpression = value; OnChanged(); } }
+        public string KeyExpression { get { return _keyExpression; } set { _keyExpression = value; } }
 
         bool IListSource.ContainsListCollection { get { return false; } }
 

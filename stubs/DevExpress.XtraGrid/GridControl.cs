@@ -38,6 +38,15 @@ namespace DevExpress.XtraGrid
         /// <summary>True while a cell's new value is being written to the row.</summary>
         internal bool Pushing { get; private set; }
 
+        /// <summary>The editor open in a cell.</summary>
+        internal Control ActiveEditor { get; private set; }
+
+        private static bool CanEdit(ColumnView view, GridColumn column)
+        {
+            return view != null && column != null && view.OptionsBehavior.Editable && !view.OptionsBehavior.ReadOnly
+                && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly && (column.ColumnEdit == null || !column.ColumnEdit.ReadOnly);
+        }
+
         public GridControl()
         {
             Grid = new DataGridView
@@ -67,7 +76,9 @@ namespace DevExpress.XtraGrid
             Grid.CellMouseEnter += (s, e) => { if (e.RowIndex >= 0) (MainView as GridView)?.RaiseRowMouseEnter(e.RowIndex); };
             Grid.ColumnHeaderMouseClick += Grid_ColumnHeaderMouseClick;
             Grid.ColumnWidthChanged += (s, e) => { if (!_syncing && e.Column.Tag is GridColumn) { _syncing = true; try { ((GridColumn)e.Column.Tag).Width = e.Column.Width; } finally { _syncing = false; } } };
-            Grid.EditingControlShowing += (s, e) => (MainView as ColumnView)?.RaiseShownEditor();
+            Grid.CellBeginEdit += (s, e) => e.Cancel = !CanEdit(MainView as ColumnView, ColumnAt(e.ColumnIndex));
+            Grid.EditingControlShowing += (s, e) => { ActiveEditor = e.Control; (MainView as ColumnView)?.RaiseShownEditor(); };
+            Grid.CellEndEdit += (s, e) => ActiveEditor = null;
             Grid.DataError += (s, e) => e.ThrowException = false;
             Grid.Click += (s, e) => { OnClick(e); MainView?.RaiseClick(e); };
             Grid.DoubleClick += (s, e) => { OnDoubleClick(e); MainView?.RaiseDoubleClick(e); };
@@ -226,8 +237,6 @@ namespace DevExpress.XtraGrid
                 c.Name = string.IsNullOrEmpty(column.Name) ? column.FieldName : column.Name;
                 c.HeaderText = column.OptionsColumn.ShowCaption ? column.GetTextCaption() : string.Empty;
                 c.SortMode = DataGridViewColumnSortMode.Programmatic;
-                c.ReadOnly = !(view.OptionsBehavior.Editable && !view.OptionsBehavior.ReadOnly && column.OptionsColumn.AllowEdit && !column.OptionsColumn.ReadOnly
-                    && (column.ColumnEdit == null || !column.ColumnEdit.ReadOnly));
                 c.MinimumWidth = Math.Max(2, column.MinWidth);
                 c.Resizable = column.OptionsColumn.AllowSize ? DataGridViewTriState.True : DataGridViewTriState.False;
                 if (autoWidth && !column.OptionsColumn.FixedWidth)
@@ -389,6 +398,7 @@ namespace DevExpress.XtraGrid
             if (view == null || column == null || e.RowIndex < 0) return;
             var row = view.GetRowAppearance(e.RowIndex, Grid.Focused);
             var cell = column.AppearanceCell;
+            if (cell.TextOptions.HAlignment != HorzAlignment.Default) e.CellStyle.Alignment = Alignment(cell.TextOptions.HAlignment);
             var font = cell.Options.UseFont && cell.Font != null ? cell.Font : row.Font;
             if (font != null) e.CellStyle.Font = font;
             if (!row.BackColor.IsEmpty && e.RowIndex != view.FocusedRowHandle) e.CellStyle.BackColor = row.BackColor;

@@ -275,6 +275,8 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             _source = GridControl != null ? GridControl.GetList() : new object[0];
             _handleOf = null;
+            // While the rows are worked out, handles are list indices (callers of the unbound-data event read by handle).
+            _rows = Enumerable.Range(0, _source.Count).ToList();
             IEnumerable<int> rows = Enumerable.Range(0, _source.Count);
             if (_activeFilterEnabled && !string.IsNullOrWhiteSpace(_activeFilter))
             {
@@ -303,6 +305,14 @@ namespace DevExpress.XtraGrid.Views.Base
                     }
                     return 0;
                 })).ToList();
+            }
+            if (GridControl?.DataSource is Data.Linq.LinqSourceBase)
+            {
+                // Server mode: the source hands over its rows already filtered and sorted, so list index and handle agree.
+                var ordered = new ArrayList();
+                foreach (var i in list) ordered.Add(_source[i]);
+                _source = ordered;
+                list = Enumerable.Range(0, ordered.Count).ToList();
             }
             _rows = list;
             _handleOf = new Dictionary<int, int>();
@@ -413,7 +423,7 @@ namespace DevExpress.XtraGrid.Views.Base
         }
 
         /// <summary>The editor open in a cell, if any.</summary>
-        public Control ActiveEditor { get { return GridControl?.Grid.EditingControl; } }
+        public Control ActiveEditor { get { return GridControl?.ActiveEditor; } }
 
         public void CloseEditor() { GridControl?.Grid.EndEdit(); }
 
@@ -426,7 +436,17 @@ namespace DevExpress.XtraGrid.Views.Base
             return true;
         }
 
-        public void BestFitColumns() { GridControl?.Grid.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.DisplayedCells); }
+        /// <summary>Widens each shown column to its content (once the grid is on screen; before that there is nothing to measure).</summary>
+        public void BestFitColumns()
+        {
+            var grid = GridControl?.Grid;
+            if (grid == null || !grid.IsHandleCreated) return;
+            foreach (DataGridViewColumn c in grid.Columns)
+            {
+                var column = c.Tag as GridColumn;
+                if (column != null) column.Width = c.GetPreferredWidth(DataGridViewAutoSizeColumnMode.DisplayedCells, true);
+            }
+        }
 
         internal int HandleOf(int listIndex)
         {
@@ -439,6 +459,7 @@ namespace DevExpress.XtraGrid.Views.Base
         {
             if (listIndex < 0 || listIndex >= _source.Count || string.IsNullOrEmpty(fieldName)) return null;
             var column = Columns.ColumnByFieldName(fieldName);
+            object value;
             if (column != null && column.IsUnbound)
             {
                 if (!string.IsNullOrEmpty(column.UnboundExpression))
@@ -447,6 +468,8 @@ namespace DevExpress.XtraGrid.Views.Base
                     return Criteria.Evaluate(column.UnboundExpression, n => n.Equals(self.FieldName, StringComparison.OrdinalIgnoreCase)
                         ? GetFieldValue(_source[listIndex], n) : GetListValue(listIndex, n));
                 }
+                // An unbound column named after a field of the rows shows that field.
+                if (TryGetFieldValue(_source[listIndex], fieldName, out value)) return value;
                 var e = new CustomColumnDataEventArgs(column, listIndex, HandleOf(listIndex), null, true);
                 CustomUnboundColumnData?.Invoke(this, e);
                 return e.Value;
@@ -456,20 +479,32 @@ namespace DevExpress.XtraGrid.Views.Base
 
         internal static object GetFieldValue(object row, string fieldName)
         {
-            if (row == null || string.IsNullOrEmpty(fieldName)) return null;
+            object value;
+            TryGetFieldValue(row, fieldName, out value);
+            return value;
+        }
+
+        /// <summary>The value of a field (a DataRow column or a property) of a row; false when the row has no such field.</summary>
+        internal static bool TryGetFieldValue(object row, string fieldName, out object value)
+        {
+            value = null;
+            if (row == null || string.IsNullOrEmpty(fieldName)) return false;
             var proxy = row as ReadonlyThreadSafeProxyForObjectFromAnotherThread;
             if (proxy != null) row = proxy.OriginalRow;
             if (row is DataRowView) row = ((DataRowView)row).Row;
             var dataRow = row as DataRow;
             if (dataRow != null)
             {
-                if (dataRow.RowState == DataRowState.Deleted || dataRow.RowState == DataRowState.Detached && dataRow.Table == null) return null;
-                if (!dataRow.Table.Columns.Contains(fieldName)) return null;
+                if (!dataRow.Table.Columns.Contains(fieldName)) return false;
+                if (dataRow.RowState == DataRowState.Deleted) return true;
                 var v = dataRow[fieldName];
-                return v is DBNull ? null : v;
+                value = v is DBNull ? null : v;
+                return true;
             }
             var property = TypeDescriptor.GetProperties(row).Find(fieldName, true);
-            return property == null ? null : property.GetValue(row);
+            if (property == null) return false;
+            value = property.GetValue(row);
+            return true;
         }
 
         internal static void SetFieldValue(object row, string fieldName, object value)
@@ -510,7 +545,8 @@ namespace DevExpress.XtraGrid.Views.Base
                 if (changing.Cancel) return;
                 value = changing.NewValue;
             }
-            if (column.IsUnbound)
+            object current;
+            if (column.IsUnbound && !TryGetFieldValue(_source[listIndex], column.FieldName, out current))
             {
                 if (string.IsNullOrEmpty(column.UnboundExpression))
                     CustomUnboundColumnData?.Invoke(this, new CustomColumnDataEventArgs(column, listIndex, rowHandle, value, false));
