@@ -77,12 +77,16 @@ namespace DevExpress.XtraEditors
             return value == null || value is DBNull ? _properties.NullText : Convert.ToString(value);
         }
 
+        /// <summary>The text shown for the edit value.</summary>
+        internal string DisplayText { get; private set; } = string.Empty;
+
         internal void ShowDisplayText()
         {
             var e = new CustomDisplayTextEventArgs(_editValue, FormatDisplayText(_editValue));
             CustomDisplayText?.Invoke(this, e);
+            DisplayText = e.DisplayText ?? string.Empty;
             _showing = true;
-            try { Box.Text = e.DisplayText ?? string.Empty; }
+            try { Box.Text = DisplayText; }
             finally { _showing = false; }
         }
 
@@ -139,8 +143,8 @@ namespace DevExpress.XtraEditors
                 var button = new Button
                 {
                     FlatStyle = FlatStyle.Flat, TabStop = false, Dock = eb.IsLeft ? DockStyle.Left : DockStyle.Right,
-                    Width = eb.Width > 0 ? eb.Width : 18, Image = eb.Image,
-                    Text = eb.Kind == ButtonPredefines.Combo || eb.Kind == ButtonPredefines.DropDown ? "\u25BE" : eb.Caption
+                    Width = eb.Width > 0 ? eb.Width : 18, Text = eb.Caption,
+                    Image = eb.Image ?? (eb.Kind == ButtonPredefines.Combo || eb.Kind == ButtonPredefines.DropDown ? DropDownArrow : null)
                 };
                 button.FlatAppearance.BorderSize = 0;
                 button.Click += (s, e) => OnButtonClick(eb);
@@ -152,12 +156,26 @@ namespace DevExpress.XtraEditors
             Box.BringToFront();
         }
 
+        private static Bitmap _dropDownArrow;
+
+        /// <summary>The down arrow of a combo button.</summary>
+        private static Bitmap DropDownArrow
+        {
+            get
+            {
+                if (_dropDownArrow != null) return _dropDownArrow;
+                var b = new Bitmap(9, 5);
+                using (var g = Graphics.FromImage(b)) g.FillPolygon(SystemBrushes.ControlText, new[] { new Point(0, 0), new Point(9, 0), new Point(4, 5) });
+                return _dropDownArrow = b;
+            }
+        }
+
         private void Button_Changed(object sender, EventArgs e)
         {
             var index = Properties.Buttons.IndexOf((EditorButton)sender);
             if (index < 0 || index >= _buttons.Count) return;
             _buttons[index].Image = ((EditorButton)sender).Image;
-            if (((EditorButton)sender).Kind != ButtonPredefines.Combo) _buttons[index].Text = ((EditorButton)sender).Caption;
+            _buttons[index].Text = ((EditorButton)sender).Caption;
         }
 
         protected virtual void OnButtonClick(EditorButton button) { }
@@ -167,6 +185,7 @@ namespace DevExpress.XtraEditors
     public class PopupBaseEdit : ButtonEdit, IPopupControl
     {
         private PopupBaseForm _popup;
+        private DateTime _closedAt;
 
         public PopupBaseEdit()
         {
@@ -193,8 +212,8 @@ namespace DevExpress.XtraEditors
         {
             base.OnButtonClick(button);
             if (button.Kind != ButtonPredefines.Combo && button.Kind != ButtonPredefines.DropDown && !button.IsDefaultButton) return;
-            if (_popup == null) ShowPopup();
-            else ClosePopup(PopupCloseMode.ButtonClick);
+            if (_popup != null) ClosePopup(PopupCloseMode.ButtonClick);
+            else if ((DateTime.Now - _closedAt).TotalMilliseconds > 300) ShowPopup(); // a click on the button that just closed it
         }
 
         public void ShowPopup()
@@ -222,6 +241,7 @@ namespace DevExpress.XtraEditors
             var e = new CloseUpEventArgs(accept ? popup.ResultValue : EditValue, accept, mode);
             CloseUp?.Invoke(this, e);
             _popup = null;
+            _closedAt = DateTime.Now;
             popup.ReleasePopup();
             popup.Close();
             popup.Dispose();

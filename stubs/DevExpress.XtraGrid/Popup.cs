@@ -73,7 +73,32 @@ namespace DevExpress.XtraEditors.Popup
             _grid = ownerEdit.Properties.PopupGrid;
             _grid.Dock = DockStyle.Fill;
             _grid.Grid.CellMouseClick += Grid_CellMouseClick;
+            _grid.Grid.KeyPress += Grid_KeyPress;
             Controls.Add(_grid);
+        }
+
+        private string _search = string.Empty;
+
+        /// <summary>Incremental search: typed letters focus the first row whose text starts with them.</summary>
+        private void Grid_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            if (char.IsControl(e.KeyChar) || View == null || !View.OptionsBehavior.AllowIncrementalSearch) return;
+            if (FocusRowStartingWith(_search + e.KeyChar)) _search += e.KeyChar;
+            e.Handled = true;
+        }
+
+        private bool FocusRowStartingWith(string text)
+        {
+            var field = string.IsNullOrEmpty(LookUp.Properties.DisplayMember) ? LookUp.Properties.ValueMember : LookUp.Properties.DisplayMember;
+            for (var h = 0; h < View.RowCount; h++)
+            {
+                if (Convert.ToString(View.GetRowCellValue(h, field)).StartsWith(text, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    View.FocusedRowHandle = h;
+                    return true;
+                }
+            }
+            return false;
         }
 
         protected GridLookUpEditBase LookUp { get { return (GridLookUpEditBase)OwnerEdit; } }
@@ -100,6 +125,8 @@ namespace DevExpress.XtraEditors.Popup
                 var handle = view.LocateByValue(LookUp.Properties.ValueMember, value);
                 if (handle >= 0) view.FocusedRowHandle = handle;
             }
+            var typed = OwnerEdit.Text;
+            if (view.OptionsBehavior.AllowIncrementalSearch && typed.Length > 0 && typed != OwnerEdit.DisplayText && FocusRowStartingWith(typed)) _search = typed;
             _grid.Grid.Focus();
         }
 
