@@ -656,8 +656,8 @@ namespace garsaTra.Policies
             }
             dr["WeekNumber"] = newWeek;
             dr["DistinctValue"] = dr["WeekNumber"] + " - " + dr[EmployeeIDColumn];
-            // A new week or a new employee restarts the count at 1. A next-day row adds 1, and
-            // rows on the same date keep the count.
+            // A new week, a new employee or a day off restarts the count at 1. A next-day row adds
+            // 1, and rows on the same date keep the count.
             if (weekNumber != newWeek || dr[EmployeeIDColumn].ToString() != employeeID)
             {
               sumday = 1;
@@ -665,6 +665,10 @@ namespace garsaTra.Policies
             else if (((DateTime)dr[WorkDateColumn]).Subtract(lastDate).Days == 1)
             {
               sumday += 1;
+            }
+            else if (((DateTime)dr[WorkDateColumn]).Subtract(lastDate).Days > 1)
+            {
+              sumday = 1;
             }
 
             lastDate = (DateTime)dr[WorkDateColumn];

@@ -27,6 +27,11 @@ namespace garsaTra.Policies.Controls
             grdValues.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             grdValues.CellValueChanged += (sender, e) => _changed = true;
             grdValues.UserDeletedRow += (sender, e) => _changed = true;
+            grdValues.DataBindingComplete += (sender, e) =>
+            {
+                foreach (DataGridViewColumn column in grdValues.Columns)
+                    column.Visible = column.DataPropertyName == "NamedGroup" || column.DataPropertyName == "Name" || column.DataPropertyName == "Value";
+            };
             Controls.Add(grdValues);
             Controls.Add(lblError);
         }
@@ -48,8 +53,6 @@ namespace garsaTra.Policies.Controls
                 DataView view = new DataView(Values);
                 grdValues.AutoGenerateColumns = true;
                 grdValues.DataSource = view;
-                foreach (DataGridViewColumn column in grdValues.Columns)
-                    column.Visible = column.DataPropertyName == "NamedGroup" || column.DataPropertyName == "Name" || column.DataPropertyName == "Value";
                 view.Table.TableNewRow += (sender, e) => e.Row["PolicyGroupPolicyID"] = PolicyGroupPolicyID;
                 _changed = false;
             }
