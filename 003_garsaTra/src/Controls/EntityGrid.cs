@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Base;
 using garsaTra.Common;
@@ -16,9 +16,9 @@ using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Logging;
-using garsaTra.Security.UI;
 using Activity = garsaTra.EntityFramework.Entities.Activity;
 using Site = garsaTra.EntityFramework.Entities.Site;
+using Application = System.Windows.Forms.Application;
 
 namespace garsaTra.Controls
 {

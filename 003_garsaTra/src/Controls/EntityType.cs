@@ -9,7 +9,12 @@ namespace garsaTra.Controls
     {
         Employee,
         Site,
-        Activity
+        Activity,
+        // Members EntityGrid uses (another version of this enum)
+        Equipment,
+        EmployeeCategory,
+        SiteCategory,
+        ActivityCategory
     }
 
     public enum EntityTypeDisplay

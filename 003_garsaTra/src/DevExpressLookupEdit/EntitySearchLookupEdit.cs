@@ -18,6 +18,8 @@ using garsaTra.Controls;
 using garsaTra.EntityFramework;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
+using EntityType = garsaTra.Common.EntityType;
+using Settings = garsaTra.Settings;
 
 namespace DevExpressLookupEdit
 {
