@@ -100,12 +100,15 @@ namespace garsaTra.Policies.DataLayer
         /// </summary>
         public void CreateUnassignedSiteGroups()
         {
-            PolicyQueryRepository repository = new PolicyQueryRepository();
-            Guid[] sites = repository.GetAll<garsaTra.EntityFramework.Entities.Site>()
-                .Where(site => !repository.GetAll<garsaTra.EntityFramework.Entities.SitePolicyGroup>().Any(group => group.SiteID == site.SiteGUID))
-                .Select(site => site.SiteGUID).ToArray();
-            foreach (Guid site in sites)
-                repository.CreateSitePolicyGroup(site);
+            using (PolicyQueryRepository repository = new PolicyQueryRepository())
+            {
+                var siteGroups = repository.GetAll<garsaTra.EntityFramework.Entities.SitePolicyGroup>();
+                Guid[] sites = repository.GetAll<garsaTra.EntityFramework.Entities.Site>()
+                    .Where(site => !siteGroups.Any(group => group.SiteID == site.SiteGUID))
+                    .Select(site => site.SiteGUID).ToArray();
+                foreach (Guid site in sites)
+                    repository.CreateSitePolicyGroup(site);
+            }
         }
 
         private void CheckDuplicate()
