@@ -79,14 +79,18 @@ namespace garsaTra.Policies.DataLayer
         }
 
         /// <summary>
-        /// Adds the group as an employee policy group with every employee policy, disabled.
+        /// Adds the group as an employee policy group with every employee policy, disabled, and the
+        /// policies' default values (as PolicyQueryRepository.CreateSitePolicyGroup sets up a site).
         /// </summary>
         public void Insert()
         {
             CheckDuplicate();
             Execute("INSERT INTO tb_PolicyGroup (PolicyGroupID, Description, PolicyGroupTypeID) VALUES (@ID, @Description, @Type); " +
                 "INSERT INTO tb_PolicyGroupPolicy (PolicyGroupPolicyID, PolicyGroupID, PolicyID, Enabled) " +
-                "SELECT NEWID(), @ID, PolicyID, 0 FROM tb_Policy WHERE (PolicyTypeID & @Type) <> 0");
+                "SELECT NEWID(), @ID, PolicyID, 0 FROM tb_Policy WHERE (PolicyTypeID & @Type) <> 0; " +
+                "INSERT INTO tb_PolicyGroupValue (PolicyGroupPolicyId, Name, Value, NamedGroup) " +
+                "SELECT pgp.PolicyGroupPolicyID, d.Name, d.Value, 'Default' FROM tb_PolicyGroupPolicy pgp " +
+                "INNER JOIN tb_PolicyDefaultValue d ON d.PolicyID = pgp.PolicyID WHERE pgp.PolicyGroupID = @ID");
         }
 
         public void Update()
