@@ -1,5 +1,5 @@
 // Web-service proxy written by hand (its generated Reference.cs is missing): the three calls the Weather
-// control and LocationSearch make, their Completed events, and the event-argument classes that the
+// control and LocationSearch make (a forecast comes back as the Cities element itself), their Completed events, and the event-argument classes that the
 // delegates in Weather35.cs name and WeatherWebSvc.cs lacks.
 namespace garsaTra.WeatherWS {
     using System.ComponentModel;
@@ -23,6 +23,7 @@ namespace garsaTra.WeatherWS {
         public event GetWeatherCSZCompletedEventHandler GetWeatherCSZCompleted;
 
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("https://www.timeservices.example/GetWeather2", RequestNamespace="https://www.timeservices.example/", ResponseNamespace="https://www.timeservices.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [return: System.Xml.Serialization.XmlAnyElementAttribute()]
         public System.Xml.XmlNode GetWeather2(string zipcode, string city, string state, decimal latitude, decimal longitude, string airportCode) {
             object[] results = this.Invoke("GetWeather2", new object[] { zipcode, city, state, latitude, longitude, airportCode });
             return ((System.Xml.XmlNode)(results[0]));
@@ -43,6 +44,7 @@ namespace garsaTra.WeatherWS {
         }
 
         [System.Web.Services.Protocols.SoapDocumentMethodAttribute("https://www.timeservices.example/GetWeatherByLocationID", RequestNamespace="https://www.timeservices.example/", ResponseNamespace="https://www.timeservices.example/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+        [return: System.Xml.Serialization.XmlAnyElementAttribute()]
         public System.Xml.XmlNode GetWeatherByLocationID(string locationID) {
             object[] results = this.Invoke("GetWeatherByLocationID", new object[] { locationID });
             return ((System.Xml.XmlNode)(results[0]));

@@ -78,7 +78,7 @@ namespace garsaTra.Controls.Weather
             lblDay7.Text = now.AddDays(6).DayOfWeek.ToString().Substring(0,3);
 
             // Under CommonApplicationData, so all users of the machine share one cache.
-            _path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"MitaTo\Weather");
+            _path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", "Weather");
         }
 
         private void _weather_GetWeather2Completed(object sender, WeatherWS.GetWeather2CompletedEventArgs e)
