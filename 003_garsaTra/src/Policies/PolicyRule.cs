@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace garsaTra.Policies
 {
+	using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
 	/// <summary>
 	/// Holds one time record's hours split into regular and the two overtime buckets, plus the
 	/// record's dates reduced to whole days.
@@ -204,7 +205,14 @@ namespace garsaTra.Policies
         }
 
         #region IPolicyRule Members
-        public abstract void Calculate(DataView dataView, string employeeIDColumn, string hoursWorkedColumn, string workDateColumn, string policyGroupID, DateTime start, DateTime end, DataView employeeList, string empListEmpIDCol);
+        /// <summary>
+        /// The newer rules calculate per employee and date range instead; this DataView form stays
+        /// for the IPolicyRule interface and is not offered unless a rule overrides it.
+        /// </summary>
+        public virtual void Calculate(DataView dataView, string employeeIDColumn, string hoursWorkedColumn, string workDateColumn, string policyGroupID, DateTime start, DateTime end, DataView employeeList, string empListEmpIDCol)
+        {
+            throw new NotSupportedException();
+        }
 
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using garsaTra.Data;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Policies.OvertimeRoundingPolicy.Behavior;
@@ -8,6 +7,7 @@ using garsaTra.Policies.OvertimeRoundingPolicy.Models;
 
 namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     /// <summary>
     /// Builds the single add or take record that brings a day's total overtime to the RoundsTo
     /// value of the matching rule.
