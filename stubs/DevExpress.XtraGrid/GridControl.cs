@@ -187,11 +187,7 @@ namespace DevExpress.XtraGrid
             {
                 if (layout || Grid.ColumnCount != view.VisibleColumns.Count) BuildColumns(view);
                 var count = view.RowCount;
-                if (Grid.ColumnCount > 0)
-                {
-                    Grid.RowCount = 0;
-                    Grid.RowCount = count;
-                }
+                if (Grid.ColumnCount > 0 && Grid.RowCount != count) Grid.RowCount = count;
                 ShowFocusCore(view);
                 ShowFindPanelCore();
                 Grid.Invalidate();
@@ -531,8 +527,6 @@ namespace DevExpress.XtraGrid
             foreach (var c in view.Columns) c.SetSort(-1, ColumnSortOrder.None);
             column.SortOrder = order;
             view.EndUpdate();
-            BuildColumns(view);
-            ShowView(view, false);
         }
     }
 }

@@ -182,15 +182,18 @@ namespace DevExpress.XtraGrid.Views.Base
         internal void RaiseKeyDown(KeyEventArgs e) { KeyDown?.Invoke(this, e); }
 
         public virtual void BeginInit() { Initializing = true; }
-        public virtual void EndInit() { Initializing = false; RefreshData(); }
+        public virtual void EndInit() { Initializing = false; RefreshLayout(); }
 
         public void BeginUpdate() { UpdateCount++; }
 
         public void EndUpdate()
         {
             if (UpdateCount > 0) UpdateCount--;
-            if (UpdateCount == 0) RefreshData();
+            if (UpdateCount == 0) RefreshLayout();
         }
+
+        /// <summary>Shows the columns and rows again after a batch of changes.</summary>
+        internal virtual void RefreshLayout() { RefreshData(); }
 
         /// <summary>Reads the rows again from the data source and shows them.</summary>
         public abstract void RefreshData();
@@ -328,6 +331,13 @@ namespace DevExpress.XtraGrid.Views.Base
             _rows = null;
             GridControl?.ResetList();
             if (UpdateCount == 0 && !Initializing) GridControl?.ShowView(this, false);
+        }
+
+        internal override void RefreshLayout()
+        {
+            _rows = null;
+            GridControl?.ResetList();
+            if (UpdateCount == 0 && !Initializing) GridControl?.ShowView(this, true);
         }
 
         internal override void OnDataSourceChanged()
