@@ -24,11 +24,16 @@ namespace DevExpress.XtraGrid
         public string Expression { get; set; }
     }
 
-    public class StyleFormatConditionCollection : Collection<StyleFormatCondition>
+    public class StyleFormatConditionCollection : Utils.ListCollection<StyleFormatCondition>
     {
     }
 
-    public class Collection<T> : System.Collections.ObjectModel.Collection<T>
+}
+
+namespace DevExpress.Utils
+{
+    /// <summary>A list that tells its owner when items come or go.</summary>
+    public class ListCollection<T> : System.Collections.ObjectModel.Collection<T>
     {
         public event EventHandler CollectionChanged;
 

@@ -92,7 +92,7 @@ namespace DevExpress.XtraEditors.Controls
         public AppearanceObject Appearance { get; } = new AppearanceObject();
     }
 
-    public class EditorButtonCollection : XtraGrid.Collection<EditorButton>
+    public class EditorButtonCollection : Utils.ListCollection<EditorButton>
     {
     }
 
@@ -103,7 +103,7 @@ namespace DevExpress.XtraEditors.Controls
         public string Caption { get; set; }
     }
 
-    public class LookUpColumnInfoCollection : XtraGrid.Collection<LookUpColumnInfo>
+    public class LookUpColumnInfoCollection : Utils.ListCollection<LookUpColumnInfo>
     {
     }
 }
@@ -292,7 +292,7 @@ namespace DevExpress.XtraEditors.Repository
     }
 
     /// <summary>The repository items of a grid, found by name.</summary>
-    public class RepositoryItemCollection : XtraGrid.Collection<RepositoryItem>
+    public class RepositoryItemCollection : Utils.ListCollection<RepositoryItem>
     {
         public RepositoryItem this[string name] { get { return this.FirstOrDefault(i => i.Name == name); } }
 

@@ -139,7 +139,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public bool ClearFindOnClose { get; set; } = true;
     }
 
-    public class ViewCollection : Collection<BaseView>
+    public class ViewCollection : Utils.ListCollection<BaseView>
     {
     }
 

@@ -47,7 +47,7 @@ namespace DevExpress.XtraWizard
     {
     }
 
-    public class WizardPageCollection : XtraGrid.Collection<BaseWizardPage>
+    public class WizardPageCollection : Utils.ListCollection<BaseWizardPage>
     {
     }
 
