@@ -127,3 +127,14 @@ namespace garsaTra.Common
         Contractor = 2
     }
 }
+
+namespace garsaTra.Common
+{
+    /// <summary>
+    /// Keytab row status; new keytabs are stored active (1), as the XML repository writes them (017).
+    /// </summary>
+    public enum KeytabStatus
+    {
+        Active = 1
+    }
+}

@@ -1,3 +1,4 @@
+using garsaTra.Common;
 using garsaTra.Common.JobClock;
 
 namespace garsaTra.VKD

@@ -7,6 +7,13 @@ using System.Xml.Linq;
 
 namespace garsaTra.VKD.Business
 {
+    // The EF entities, not the same-named garsaTra classes that the enclosing namespaces hold
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
+    using Employee = garsaTra.EntityFramework.Entities.Employee;
+    using Keytab = garsaTra.EntityFramework.Entities.Keytab;
+    using KeytabType = garsaTra.Common.KeytabType;
+    using VKDGroup = garsaTra.EntityFramework.Entities.VKDGroup;
+
     /// <summary>
     /// Storage operations for virtual key devices. Writes are held until Save is called.
     /// </summary>

@@ -12,6 +12,12 @@ using System.Windows.Forms;
 
 namespace garsaTra.VKD.UI
 {
+    // The EF entities, not the same-named garsaTra classes that the enclosing namespaces hold
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
+    using Employee = garsaTra.EntityFramework.Entities.Employee;
+    using Keytab = garsaTra.EntityFramework.Entities.Keytab;
+    using KeytabType = garsaTra.Common.KeytabType;
+
     public partial class AssignEmployee : Form
     {
         private string _VKDName = "FastTrakker";
@@ -133,7 +139,7 @@ namespace garsaTra.VKD.UI
 
             //If the VKD group is not visible, then we are auto-assigning the default group to the employee.
             if (!cbVKDGroup.Visible)
-                tempVKDGuid = VKDGroup.DefaultGroup;
+                tempVKDGuid = garsaTra.VKDGroup.DefaultGroup;
 
             // Bind before setting SelectedValue, since SelectedValue only resolves against
             // ValueMember over a bound list.
@@ -148,7 +154,7 @@ namespace garsaTra.VKD.UI
         {
             //Collector Only is only offered on the newer model.
 
-            garsaTra.EntityFramework.Entities.VKDGroup collectorOnly = _vkdGroups.FirstOrDefault(v => v.VKDGroupGUID == VKDGroup.CollectorOnly);
+            garsaTra.EntityFramework.Entities.VKDGroup collectorOnly = _vkdGroups.FirstOrDefault(v => v.VKDGroupGUID == garsaTra.VKDGroup.CollectorOnly);
 
             if (collectorOnly != null)
             {
@@ -301,7 +307,7 @@ namespace garsaTra.VKD.UI
         {
             // Setting DataSource also raises this, so the note reflects the preselected set on
             // load.
-            lblCollectorOnly.Visible = VKDGroupGUID == VKDGroup.CollectorOnly;
+            lblCollectorOnly.Visible = VKDGroupGUID == garsaTra.VKDGroup.CollectorOnly;
         }
     }
 }

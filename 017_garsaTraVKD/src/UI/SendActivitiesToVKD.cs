@@ -17,6 +17,12 @@ using System.Collections.Generic;
 
 namespace garsaTra.VKD.UI
 {
+    // The EF entities, not the same-named garsaTra classes that the enclosing namespaces hold
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
+    using Employee = garsaTra.EntityFramework.Entities.Employee;
+    using Keytab = garsaTra.EntityFramework.Entities.Keytab;
+    using KeytabType = garsaTra.Common.KeytabType;
+
     public class SendActivitiesToVKD : IDisposable
     {
         public event EventHandler Saved;
@@ -399,7 +405,7 @@ namespace garsaTra.VKD.UI
 
                     task.SetSerialNumber(activitySerialNumber);
 
-                    Guid addedKeytabGuid = VKDGroupAssignment.AddKeytab(fullSerialNumber, Model == ModelNumber.WWSW002 ? KeytabType.Cyclops : KeytabType.Normal);
+                    Guid addedKeytabGuid = VKDGroupAssignment.AddKeytab(fullSerialNumber, Model == ModelNumber.WWSW002 ? KeytabType.VirtualKeytabPro : KeytabType.VirtualKeytab);
 
                     addedKeytabs.Add(new Tuple<Guid, Guid, Guid>(EmployeeGuid, addedKeytabGuid, task.ActivityGUID));
                 }

@@ -10,6 +10,17 @@ using System.Xml.Linq;
 
 namespace garsaTra.VKD.Business.Db
 {
+    // The EF entities, not the same-named garsaTra and garsaTra.DataLayer classes
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
+    using Company = garsaTra.EntityFramework.Entities.Company;
+    using DeviceHolderActivity = garsaTra.EntityFramework.Entities.DeviceHolderActivity;
+    using Employee = garsaTra.EntityFramework.Entities.Employee;
+    using Keytab = garsaTra.EntityFramework.Entities.Keytab;
+    using KeytabType = garsaTra.Common.KeytabType;
+    using NextID = garsaTra.DataLayer.NextID;
+    using Settings = garsaTra.EntityFramework.Entities.Settings;
+    using VKDGroup = garsaTra.EntityFramework.Entities.VKDGroup;
+
     /// <summary>
     /// Entity Framework implementation of IVKDRepository. Queries are returned as IQueryable and
     /// run only when enumerated; Add, Delete and MarkVKDReturned change nothing in the store until
@@ -195,7 +206,7 @@ namespace garsaTra.VKD.Business.Db
             // Disposing ends the HolderActivity's work even if Add throws.
             using (HolderActivity ha = new HolderActivity())
             {
-                ha.Add(HolderType.Employee, EmployeeGuid, DeviceType.Keytab, KeytabGuid, ActivityGuid, IssuedDate);
+                ha.Add(HolderType.Employee, EmployeeGuid, DeviceType.Keytab, GetKeytabs().First(k => k.KeytabGUID == KeytabGuid).SerialNumber, ActivityGuid, IssuedDate);
             }
         }
 

@@ -7,6 +7,13 @@ using JobClockNET.Client.XmlGenerator;
 
 namespace garsaTra.VKD.Business.Xml
 {
+    // The EF entities, not the same-named garsaTra classes that the enclosing namespaces hold
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
+    using Employee = garsaTra.EntityFramework.Entities.Employee;
+    using Keytab = garsaTra.EntityFramework.Entities.Keytab;
+    using KeytabType = garsaTra.Common.KeytabType;
+    using VKDGroup = garsaTra.EntityFramework.Entities.VKDGroup;
+
     /// <summary>
     /// This class implements logic for working with <see cref="XDocument"/> files. 
     /// It provides an abstraction layer for working with <see cref="XDocument"/> files.
