@@ -5,6 +5,8 @@ using garsaTra.Common;
 using garsaTra.Common.JobClock;
 using garsaTra.Communication.JobClock.Bluetooth;
 using garsaTra.Logging;
+// The device's status byte, whose Authenticated bit Authenticate reads, is DeviceStatus.
+using SecurityStatus = garsaTra.Communication.JobClock.DeviceStatus;
 
 namespace garsaTra.Communication.JobClock
 {

@@ -14,6 +14,8 @@ namespace garsaTra.Communication.JobClock
         Configuration,
         ParseTimeRecords,
         Firmware,
+        // Communication.AddTimeRecords reports each line it has sent.
+        Sending,
     }
 
     /// <summary>

@@ -7,6 +7,13 @@ using garsaTra.Resources;
 
 namespace garsaTra.Communication.JobClock.UI
 {
+    // The USB device watcher (013's garsaTra.HID) and the Bluetooth link, not the HID link class and the
+    // JobClock.Bluetooth namespace that the bare names would find first.
+    using Bluetooth = garsaTra.Communication.Bluetooth;
+    using HID = garsaTra.HID;
+    // The application's name stands in 009's SystemSettings.
+    using ApplicationSettings = garsaTra.Common.SystemSettings;
+
     public partial class DiscoverDevices : Form
     {
         long _address;

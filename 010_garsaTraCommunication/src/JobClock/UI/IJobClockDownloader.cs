@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using garsaTra.Forms;
 
 namespace garsaTra.Communication.JobClock.UI
 {

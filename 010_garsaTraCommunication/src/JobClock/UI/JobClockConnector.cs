@@ -4,9 +4,6 @@ using garsaTra.Resources;
 using System.Drawing;
 using garsaTra.Resources.Icons;
 using Janus.Windows.ButtonBar;
-using garsaTra.Collections;
-using garsaTra.Communication.JobClock.Command;
-using garsaTra.Communection.JobClock.Command;
 
 namespace garsaTra.Communication.JobClock.UI
 {
