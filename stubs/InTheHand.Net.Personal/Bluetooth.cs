@@ -1,5 +1,5 @@
-// Stand-in for 32feet.NET InTheHand.Net.Bluetooth (radio, security, services): this machine has no Bluetooth radio,
-// so no radio is listed and pairing fails.
+// Stand-in for 32feet.NET InTheHand.Net.Bluetooth (radio, security, services): a radio is listed only while
+// BLUETOOTH_DEVICES names device stand-ins (see BluetoothDevices); pairing succeeds with a device in range.
 using System;
 
 namespace InTheHand.Net.Bluetooth
@@ -37,7 +37,7 @@ namespace InTheHand.Net.Bluetooth
 
 		public static BluetoothRadio[] AllRadios
 		{
-			get { return new BluetoothRadio[0]; }
+			get { return BluetoothDevices.InRange().Count > 0 ? new[] { new BluetoothRadio { Mode = RadioMode.Connectable } } : new BluetoothRadio[0]; }
 		}
 
 		/// <summary>null when the machine has no radio, as with the real library.</summary>
@@ -63,12 +63,12 @@ namespace InTheHand.Net.Bluetooth
 	{
 		public static bool PairRequest(BluetoothAddress device, string pin)
 		{
-			return false;
+			return BluetoothDevices.InRange().ContainsKey(device.ToInt64());
 		}
 
 		public static bool RemoveDevice(BluetoothAddress device)
 		{
-			return false;
+			return BluetoothDevices.InRange().ContainsKey(device.ToInt64());
 		}
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for 32feet.NET InTheHand.Net.BluetoothAddress / BluetoothEndPoint (no Bluetooth radio on this machine).
+// Stand-in for 32feet.NET InTheHand.Net.BluetoothAddress / BluetoothEndPoint (a device stand-in's address is its port).
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -29,7 +29,10 @@ namespace InTheHand.Net
 	{
 		public BluetoothEndPoint(BluetoothAddress address, Guid service)
 		{
+			Address = address;
 		}
+
+		public BluetoothAddress Address { get; private set; }
 
 		public override AddressFamily AddressFamily
 		{

@@ -1,8 +1,12 @@
-// Stand-in for 32feet.NET InTheHand.Net.Sockets.BluetoothClient / BluetoothDeviceInfo: no Bluetooth radio on this
-// machine, so discovery finds nothing and a connect fails with a SocketException.
+// Stand-in for 32feet.NET InTheHand.Net.Sockets.BluetoothClient / BluetoothDeviceInfo: discovery lists the device
+// stand-ins that BLUETOOTH_DEVICES names, and a serial-port connection to one is a TCP connection to its port on
+// 127.0.0.1. With no radio, discovery finds nothing and a connect fails with a SocketException.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
+using InTheHand.Net.Bluetooth;
 
 namespace InTheHand.Net.Sockets
 {
@@ -16,15 +20,18 @@ namespace InTheHand.Net.Sockets
 	public class BluetoothClient : IDisposable
 	{
 		private NetworkStream _stream;
+		private TcpClient _client;
 
 		public bool Connected
 		{
-			get { return _stream != null; }
+			get { return _stream != null && _client.Connected; }
 		}
 
 		public BluetoothDeviceInfo[] DiscoverDevices(int maxDevices, bool authenticated, bool remembered, bool unknown)
 		{
-			return new BluetoothDeviceInfo[0];
+			return BluetoothDevices.InRange()
+				.Select(d => new BluetoothDeviceInfo { DeviceAddress = new BluetoothAddress(d.Key), DeviceName = d.Value })
+				.Take(maxDevices).ToArray();
 		}
 
 		public IAsyncResult BeginDiscoverDevices(int maxDevices, bool authenticated, bool remembered, bool unknown,
@@ -43,8 +50,15 @@ namespace InTheHand.Net.Sockets
 
 		public void Connect(BluetoothEndPoint remoteEP)
 		{
-			// 10050: WSAENETDOWN, what a stack without a radio reports.
-			throw new SocketException(10050);
+			Dictionary<long, string> devices = BluetoothDevices.InRange();
+			// 10050: WSAENETDOWN, what a stack without a radio reports; 10060: WSAETIMEDOUT, no such device in range.
+			if (devices.Count == 0)
+				throw new SocketException(10050);
+			if (!devices.ContainsKey(remoteEP.Address.ToInt64()))
+				throw new SocketException(10060);
+			_client = new TcpClient();
+			_client.Connect("127.0.0.1", (int)remoteEP.Address.ToInt64());
+			_stream = _client.GetStream();
 		}
 
 		public NetworkStream GetStream()
@@ -60,6 +74,7 @@ namespace InTheHand.Net.Sockets
 			{
 				_stream.Dispose();
 				_stream = null;
+				_client.Close();
 			}
 		}
 
