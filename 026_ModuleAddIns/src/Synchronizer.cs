@@ -34,6 +34,10 @@ namespace ModuleAddIns
 	{
 		#region Attributes
 
+		// The third value of SynchronizerCompleted is the battery code that DeviceSyncControl.UpdateStatus shows
+		// (1 and 2: low); this sync reads no battery level, so it reports "not read", as 025 does.
+		private const int BATTERY_NOT_READ = 3;
+
 		private GetConfiguration _configuration;
 		private VKD _vkd;
 		private readonly SynchronizerDelegate _delegate;
@@ -154,7 +158,7 @@ namespace ModuleAddIns
 					{
 						_delegate.SynchronizerHideWait(waitId);
 						_delegate.SynchronizerCompleted((int) SynCenterModuleIntPtrExchange.SynCenterResultState.SYNC_RESULT_CANCEL, null,
-														(int) SynCenterModuleIntPtrExchange.LogoutLevel.LOGOUT_EVERYTHING, resignAfterSync,
+														Synchronizer.BATTERY_NOT_READ, resignAfterSync,
 														new List<ModuleMessage>());
 						return;
 					}
@@ -322,7 +326,7 @@ namespace ModuleAddIns
 				syncState = (int) SynCenterModuleIntPtrExchange.SynCenterResultState.SYNC_RESULT_FAILURE;
 			}
 
-			_delegate.SynchronizerCompleted(syncState, message, logoutLevel, resignAfterSync, msgs);
+			_delegate.SynchronizerCompleted(syncState, message, Synchronizer.BATTERY_NOT_READ, resignAfterSync, msgs);
 
 			VKD.Working = false;
 		}
@@ -339,7 +343,7 @@ namespace ModuleAddIns
 			{
 				_delegate.SynchronizerHideWait(waitId);
 				_delegate.SynchronizerCompleted((int) SynCenterModuleIntPtrExchange.SynCenterResultState.SYNC_RESULT_CANCEL, null,
-												(int) SynCenterModuleIntPtrExchange.LogoutLevel.LOGOUT_EVERYTHING, resignAfterSync,
+												Synchronizer.BATTERY_NOT_READ, resignAfterSync,
 												new List<ModuleMessage>());
 				success = false;
 			}
