@@ -35,9 +35,9 @@ namespace garsaTra.VKD
             letters.Add((byte)0xe3, (byte)0xeb);
             letters.Add((byte)0xf5, (byte)0xed);
 
-            // Works on single bytes, so this is only correct while the default code page is
-            // single-byte; other characters pass through unchanged.
-            var bytes = System.Text.Encoding.Default.GetBytes(description);
+            // Works on single bytes of the Western code page the table is keyed on; other
+            // characters pass through unchanged.
+            var bytes = System.Text.Encoding.GetEncoding(1252).GetBytes(description);
 
             for (short index = 0; index < bytes.Length; index++)
                 if (letters.ContainsKey(bytes[index]))
@@ -84,7 +84,7 @@ namespace garsaTra.VKD
 
             letters.Clear();
 
-            return System.Text.Encoding.Default.GetString(bytes, 0, length);
+            return System.Text.Encoding.GetEncoding(1252).GetString(bytes, 0, length);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace garsaTra.VKD.Business.Xml
             if (_fullPath.Length == 0)
             {
                 // Runs at most once, creating the folder before the path is used.
-                var basePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo\\SyncCenter");
+                var basePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", "SyncCenter");
                 CreateDirectory(basePath);
                 _fullPath = Path.Combine(basePath, "VKDSettings.xml");
             }
