@@ -20,6 +20,7 @@ using garsaTra.VKD.Business;
 using garsaTra.VKD.UI;
 using MitaTo.DependencyResolution;
 using ModuleAddInViews;
+using TimeRecord = garsaTra.Common.JobClock.TimeRecord; // the collected record, not the EF entity
 
 #endregion
 
