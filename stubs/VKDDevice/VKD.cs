@@ -21,13 +21,17 @@ namespace VKDDevice
 		public DateTime ClockDate;
 		public readonly List<byte[]> Records = new List<byte[]>();
 
-		/// <summary>A touch of the keytab whose serial (hex: family code, then the 6-byte id, then its check code) is given.</summary>
+		/// <summary>
+		/// A touch of the keytab whose serial is given as the host shows it (hex: family code, the 6-byte id high byte
+		/// first, its check code); the record carries the id low byte first, as the keytab sends it.
+		/// </summary>
 		public void AddTouch(DateTime time, string keytabSerialNumber)
 		{
 			byte[] record = new byte[VKD.RecordSize];
 			BitConverter.GetBytes(VKD.ToPOSIX(time)).CopyTo(record, 0);
-			for (int i = 0; i < 7; i++)
-				record[4 + i] = byte.Parse(keytabSerialNumber.Substring(i * 2, 2), NumberStyles.HexNumber);
+			record[4] = byte.Parse(keytabSerialNumber.Substring(0, 2), NumberStyles.HexNumber);
+			for (int i = 0; i < 6; i++)
+				record[10 - i] = byte.Parse(keytabSerialNumber.Substring(2 + i * 2, 2), NumberStyles.HexNumber);
 			Records.Add(record);
 		}
 	}

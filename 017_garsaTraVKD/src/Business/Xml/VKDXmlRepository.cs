@@ -373,7 +373,7 @@ namespace garsaTra.VKD.Business.Xml
                 {
                     KeytabGUID = result,
                     DeviceType = "K",
-                    TypeID = (Int16)Enum.Parse(typeof(garsaTra.Common.KeytabType), FamilyType.Replace(" ", "")),
+                    TypeID = (Int16)(garsaTra.Common.KeytabType)Enum.Parse(typeof(garsaTra.Common.KeytabType), FamilyType.Replace(" ", "")),
                     SerialNumber = SerialNumber,
                     Status = 1,
                     CreatedDate = DateTime.UtcNow
@@ -495,7 +495,7 @@ namespace garsaTra.VKD.Business.Xml
                 {
                     ActivityGUID = Guid.Parse(r.Attribute("guid").Value),
                     ActivityNumber = GetStringElement(r, "number"),
-                    ActivityTypeID = (Int16)Enum.Parse(typeof(garsaTra.Common.ActivityType), r.Attribute("type").Value, true),
+                    ActivityTypeID = (Int16)(garsaTra.Common.ActivityType)Enum.Parse(typeof(garsaTra.Common.ActivityType), r.Attribute("type").Value, true),
                     Status = Int16.Parse(r.Attribute("status").Value),
                     Description = GetStringElement(r, "description"),
                     Color = GetIntElement(r, "color")
