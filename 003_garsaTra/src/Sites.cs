@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using garsaTra.Logging;
 using garsaTra.AddIns;
 using garsaTra.EntityFramework;
@@ -9,7 +10,6 @@ using garsaTra.DataLayer;
 using garsaTra.EntityFramework.QueryRepository;
 using System.Xml;
 using garsaTra.DataLayer.garsaTraDataSetTableAdapters;
-using garsaTra.EntityFramework.Extensions;
 
 namespace garsaTra
 {
@@ -300,9 +300,9 @@ namespace garsaTra
         {
             using (garsaTra.DataLayer.Sites emp = new garsaTra.DataLayer.Sites())
             {
-                emp.AddSitesXml(doc);
+                emp.AddSitesXml(doc, emp.Load().Select(s => new Guid(s.SiteGUID)).ToList());
             }
-            using (garsaTra.EntityFramework.QueryRepository.CurtainingQueryRepository curtain = new CurtainingQueryRepository())
+            using (LocationCostCodeCurtainingQueryRepository curtain = new LocationCostCodeCurtainingQueryRepository())
             {
                 doc = curtain.AddCurtaining(doc.ToXDocument()).ToXmlDocument();
             }
