@@ -295,6 +295,14 @@ namespace garsaTra
             }
         }
 
+        /// <summary>
+        /// The display name with the employee number, as the ID display setting shows them (017's device list).
+        /// </summary>
+        public string IDDisplayName
+        {
+            get { return CommonMethods.IDDisplayHelper(DisplayName, EmployeeNumber, garsaTra.EntityFramework.EntityDisplayNames.IDDisplaySetting(false)); }
+        }
+
         public short DeviceTypeID
         {
             get { return _deviceTypeID; }

@@ -3,6 +3,9 @@ using garsaTra.Common.JobClock;
 
 namespace garsaTra.VKD
 {
+    // The collected records, not 003's garsaTra.TimeRecords
+    using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
     public class GetCollection : Command
     {
         byte _collectionNumber = 0;

@@ -188,6 +188,14 @@ namespace garsaTra.DevXpress
             e.ExceptionMode = DevExpress.XtraEditors.Controls.ExceptionMode.NoAction;
         }
         /// <summary>
+        /// Shows the column's values through a .NET format string (e.g. "X8"); 017's device list calls it.
+        /// </summary>
+        public static void ChangeColumnFormatString(GridColumn column, string FormatString)
+        {
+            column.DisplayFormat.FormatString = FormatString;
+        }
+
+        /// <summary>
         /// Adds a column to the grid and returns column index number
         /// </summary>
         /// <param name="Caption"></param>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using garsaTra.Common;
-using garsaTra.Common.JobClock;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.Logging;
 
@@ -22,7 +21,7 @@ namespace garsaTra.VKD.UI
         private readonly Guid _holderGUID;
         private readonly List<VKDGroupActivity> _vkdGroupActivity;
         private readonly BackgroundWorker _worker = new BackgroundWorker();
-        private readonly TimeRecords _timeRecords = new TimeRecords();
+        private readonly garsaTra.Common.JobClock.TimeRecords _timeRecords = new garsaTra.Common.JobClock.TimeRecords();
         private GetConfiguration _getConfiguration = null;
         private Label lblStatus;
         private ProgressBar progressBar;
@@ -60,7 +59,7 @@ namespace garsaTra.VKD.UI
         /// <summary>
         /// The time records of every session read by GetTimeRecords.
         /// </summary>
-        public TimeRecords TimeRecords
+        public garsaTra.Common.JobClock.TimeRecords TimeRecords
         {
             get { return _timeRecords; }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using garsaTra.Resources;
+using Icons = garsaTra.Resources.Icons;
 
 namespace garsaTra.VKD.UI
 {
@@ -20,7 +21,7 @@ namespace garsaTra.VKD.UI
 
 		private void Options_Load(object sender, EventArgs e)
 		{
-  		using (var settings = new garsaTra.VKD.Settings())
+  		using (var settings = new garsaTra.Settings())
   		{
   			// rbEmployee starts checked, so checking rbCustom here is what unchecks it. False
   			// leaves the designer default in place.
@@ -56,7 +57,7 @@ namespace garsaTra.VKD.UI
 
   	private void btnOK_Click(object sender, EventArgs e)
 		{
-  		using (var settings = new garsaTra.VKD.Settings())
+  		using (var settings = new garsaTra.Settings())
   		{
   			settings.VKDAutoNumber = chkAutoNumber.Checked;
   			settings.VKDCustom = txtCustom.Text;

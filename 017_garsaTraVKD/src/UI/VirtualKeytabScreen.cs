@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using garsaTra.AddIns;
 using garsaTra.Common;
 using garsaTra.DataLayer;
-using garsaTra.DataLayer.VKDDataSetTableAdapters;
 using garsaTra.EntityFramework;
 using garsaTra.Resources;
 using garsaTra.Resources.Icons;
