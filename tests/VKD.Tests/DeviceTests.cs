@@ -116,6 +116,9 @@ namespace VKD.Tests
             {
                 vkd.Status += (sender, e) => statuses.Add(e.Status);
                 vkd.UpdateFirmware(vkd.GetConfiguration());
+                // The device restarts into the new firmware after the last command; the host waits for it, as 026 does.
+                for (int i = 0; i < 50 && !_device.IsPlugged(VKDDevice.VKD.Product); i++)
+                    System.Threading.Thread.Sleep(100);
 
                 Assert.Contains(VKDStatus.BootloaderWriting, statuses);
                 Assert.DoesNotContain(VKDStatus.Error, statuses);

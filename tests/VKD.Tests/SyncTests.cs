@@ -20,7 +20,8 @@ namespace VKD.Tests
     /// <summary>
     /// The device update that SyncCenter's add-in runs: SendActivitiesToVKD.Process over the refresh-XML repository
     /// (VKDXmlDependencyModule, registered as the add-in registers it), against the VKD device stand-in, with the
-    /// computer id served over HTTP on 127.0.0.1 as the sync service's API gives it.
+    /// computer id served over HTTP on 127.0.0.1 as the sync service's API gives it. The VKD settings file (under
+    /// CommonApplicationData) and the user settings file that the run writes are set aside and put back.
     /// </summary>
     public class SyncTests : IDisposable
     {
@@ -34,6 +35,7 @@ namespace VKD.Tests
         private readonly VKDDevice.VKD _device = new VKDDevice.VKD();
         private readonly string _settingsFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", "SyncCenter", "VKDSettings.xml");
         private readonly string _aside;
+        private readonly string _userSettings = Path.Combine(SystemSettings.UserDataPath, "UserSettings.xml");
         private readonly HttpListener _service = new HttpListener();
         private readonly string _serviceUrl;
         private readonly List<string> _requests = new List<string>();
@@ -43,6 +45,7 @@ namespace VKD.Tests
             _device.Start(0, 0);
             _aside = _settingsFile + ".test-" + Guid.NewGuid().ToString("N");
             if (File.Exists(_settingsFile)) File.Move(_settingsFile, _aside);
+            if (File.Exists(_userSettings)) File.Move(_userSettings, _userSettings + ".test");
 
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -61,6 +64,8 @@ namespace VKD.Tests
             _device.Dispose();
             if (File.Exists(_settingsFile)) File.Delete(_settingsFile);
             if (File.Exists(_aside)) File.Move(_aside, _settingsFile);
+            if (File.Exists(_userSettings)) File.Delete(_userSettings);
+            if (File.Exists(_userSettings + ".test")) File.Move(_userSettings + ".test", _userSettings);
         }
 
         /// <summary>Answers a computer-id request with the company's id.</summary>
