@@ -105,8 +105,9 @@ namespace garsaTra.Communication.JobClock
             }
             set
             {
-                // Seconds are dropped, so a set value of 02:00:45 is stored as 02:00:00.
-                this._backwardTime = new System.DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0);
+                // Seconds are dropped, so a set value of 02:00:45 is stored as 02:00:00; the disabled time
+                // (POSIX DisabledTime, 2106-02-07 06:28:15) is kept whole, so that it stays disabled and is sent as such.
+                this._backwardTime = value == POSIX.FromPOSIX(DisabledTime) ? value : new System.DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0);
             }
         }
 
@@ -147,9 +148,9 @@ namespace garsaTra.Communication.JobClock
             }
             set
             {
-                // Seconds are dropped here too, so two values differing only in seconds send the
-                // same bytes.
-                this._forwardTime = new System.DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0);
+                // Seconds are dropped here too (the disabled time aside), so two values differing only in
+                // seconds send the same bytes.
+                this._forwardTime = value == POSIX.FromPOSIX(DisabledTime) ? value : new System.DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0);
             }
         }
 
