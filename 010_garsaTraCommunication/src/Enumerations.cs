@@ -5,7 +5,9 @@ namespace garsaTra.Communication
         IrDA,
         Bluetooth,
         HID,
-        Serial
+        Serial,
+        // The name 028's JobClock reader uses for the USB HID link.
+        Usb = HID
     }
 
     public enum CommunicationStatusType

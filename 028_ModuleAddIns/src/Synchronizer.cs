@@ -179,7 +179,7 @@ namespace ModuleAddIns
                 status = false;
                 // Only this exception type gets its own message; every other failure falls back to
                 // the generic text set after Disconnect.
-                if ( ex is ACKNotReceivedException )
+                if ( ex is garsaTra.Communication.JobClock.ACKNotReceivedException )
                 {
                     message = "Failed to collect from JobClock. Restart the SyncCenter and try again. If the problem continues contact MitaTo Support at 555-555-0100" ;
                 }
