@@ -3,6 +3,9 @@ using garsaTra.Common.JobClock;
 
 namespace garsaTra.Communication
 {
+    // 009's JobClock TimeRecord, not 003's garsaTra.TimeRecord, which the bare name finds first.
+    using TimeRecord = garsaTra.Common.JobClock.TimeRecord;
+
     /// <summary>
     /// Wraps one TimeRecord for real-time status events.
     /// </summary>

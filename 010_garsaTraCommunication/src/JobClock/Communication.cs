@@ -10,6 +10,9 @@ using SecurityStatus = garsaTra.Communication.JobClock.DeviceStatus;
 
 namespace garsaTra.Communication.JobClock
 {
+	// 009's JobClock TimeRecords, not 003's garsaTra.TimeRecords, which the bare name finds first.
+	using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
 	/// <summary>
 	/// Wraps one transport link (IrDA, Bluetooth, HID or serial) and runs device commands over it,
 	/// plus an optional background reader for live status packets on serial links.
@@ -147,7 +150,7 @@ namespace garsaTra.Communication.JobClock
 				switch(_comm.CommunicationType)
 				{
 					case CommunicationType.Bluetooth:
-						connected = _comm.Connect(address, Security.PIN);
+						connected = _comm.Connect(address, Bluetooth.Security.PIN);
 						break;
 					case CommunicationType.Serial:
 						connected = _comm.Connect(address);

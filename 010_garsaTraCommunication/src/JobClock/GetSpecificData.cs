@@ -6,6 +6,9 @@ using garsaTra.Common.JobClock;
 
 namespace garsaTra.Communication.JobClock
 {
+    // 009's JobClock TimeRecords, not 003's garsaTra.TimeRecords, which the bare name finds first.
+    using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
     /// <summary>
     /// Requests time records between two dates with command 6; each record is 11 bytes.
     /// </summary>

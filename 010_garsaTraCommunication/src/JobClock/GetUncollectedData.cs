@@ -2,6 +2,9 @@ using garsaTra.Common.JobClock;
 
 namespace garsaTra.Communication.JobClock
 {
+    // 009's JobClock TimeRecords, not 003's garsaTra.TimeRecords, which the bare name finds first.
+    using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
     /// <summary>
     /// Fetches the records not yet collected using command 4; each record is 11 bytes.
     /// </summary>

@@ -4,6 +4,9 @@ using garsaTra.Common.JobClock;
 
 namespace garsaTra.Communication.JobClock
 {
+	// 009's JobClock TimeRecords, not 003's garsaTra.TimeRecords, which the bare name finds first.
+	using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
 	/// <summary>
 	/// Sends 2 bytes: the opcode, then 1 to lock or 0 to unlock.
 	/// </summary>

@@ -4,6 +4,10 @@ using garsaTra.Common.JobClock;
 
 namespace garsaTra.Communication.JobClock.UI
 {
+    // 009's JobClock record types, not 003's garsaTra.TimeRecord and TimeRecords, which the bare names find first.
+    using TimeRecord = garsaTra.Common.JobClock.TimeRecord;
+    using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
     /// <summary>
     /// JobClockConnector's Collect panel: downloads the uncollected time records, or those of a date range, from
     /// the JobClock chosen in DiscoverDevices and lists them.

@@ -7,6 +7,9 @@ using garsaTra.Resources;
 
 namespace garsaTra.Communication.JobClock.UI
 {
+    // 009's JobClock TimeRecords, not 003's garsaTra.TimeRecords, which the bare name finds first.
+    using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
     /// <summary>
     /// Connects to the JobClock chosen in DiscoverDevices and runs one command on it (collect time records, set
     /// the time, read the configuration, or update the firmware), showing the device's progress. The dialog closes
