@@ -9,7 +9,8 @@ using garsaTra;
 using garsaTra.Common.JobClock;
 using garsaTra.Communication;
 using garsaTra.Communication.JobClock;
-// The clock's records (009), not 003's garsaTra.TimeRecords.
+// The clock's records (009), not 003's garsaTra.TimeRecord and TimeRecords.
+using TimeRecord = garsaTra.Common.JobClock.TimeRecord;
 using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
 
 namespace ModuleAddIns
