@@ -66,6 +66,17 @@ namespace VKD.Tests
             }
         }
 
+        /// <summary>The screens' command path: UICommands opens the Connect dialog, which reads the device and closes with OK.</summary>
+        [Fact]
+        public void UICommandsReadsTheConfigurationThroughTheConnectDialog()
+        {
+            using (var commands = new UICommands())
+            {
+                Assert.True(commands.Process(null, Commands.GetConfiguration));
+                Assert.Equal(_device.SerialNumber, commands.GetConfiguration.SerialNumber);
+            }
+        }
+
         /// <summary>Sessions come back with their headers, records split over several reports, and are deleted.</summary>
         [Fact]
         public void CollectionsAreReadBackAndDeleted()
