@@ -1,7 +1,11 @@
+using garsaTra.Common;
 using garsaTra.Common.JobClock;
 
 namespace garsaTra.VKD
 {
+    // The collected records, not 003's garsaTra.TimeRecords
+    using TimeRecords = garsaTra.Common.JobClock.TimeRecords;
+
     public class GetCollection : Command
     {
         byte _collectionNumber = 0;

@@ -7,6 +7,13 @@ using JobClockNET.Client.XmlGenerator;
 
 namespace garsaTra.VKD.Business.Xml
 {
+    // The EF entities, not the same-named garsaTra classes that the enclosing namespaces hold
+    using Activity = garsaTra.EntityFramework.Entities.Activity;
+    using Employee = garsaTra.EntityFramework.Entities.Employee;
+    using Keytab = garsaTra.EntityFramework.Entities.Keytab;
+    using KeytabType = garsaTra.Common.KeytabType;
+    using VKDGroup = garsaTra.EntityFramework.Entities.VKDGroup;
+
     /// <summary>
     /// This class implements logic for working with <see cref="XDocument"/> files. 
     /// It provides an abstraction layer for working with <see cref="XDocument"/> files.
@@ -366,7 +373,7 @@ namespace garsaTra.VKD.Business.Xml
                 {
                     KeytabGUID = result,
                     DeviceType = "K",
-                    TypeID = (Int16)Enum.Parse(typeof(garsaTra.Common.KeytabType), FamilyType.Replace(" ", "")),
+                    TypeID = (Int16)(garsaTra.Common.KeytabType)Enum.Parse(typeof(garsaTra.Common.KeytabType), FamilyType.Replace(" ", "")),
                     SerialNumber = SerialNumber,
                     Status = 1,
                     CreatedDate = DateTime.UtcNow
@@ -488,7 +495,7 @@ namespace garsaTra.VKD.Business.Xml
                 {
                     ActivityGUID = Guid.Parse(r.Attribute("guid").Value),
                     ActivityNumber = GetStringElement(r, "number"),
-                    ActivityTypeID = (Int16)Enum.Parse(typeof(garsaTra.Common.ActivityType), r.Attribute("type").Value, true),
+                    ActivityTypeID = (Int16)(garsaTra.Common.ActivityType)Enum.Parse(typeof(garsaTra.Common.ActivityType), r.Attribute("type").Value, true),
                     Status = Int16.Parse(r.Attribute("status").Value),
                     Description = GetStringElement(r, "description"),
                     Color = GetIntElement(r, "color")
