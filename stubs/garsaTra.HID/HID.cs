@@ -1,7 +1,9 @@
 // Stand-in for 013's garsaTra.HID (native USB HID access): one device chosen by vendor and product id, reached as a
 // device stand-in on 127.0.0.1 (see HIDPorts for the port scheme and the framing). With no port set, or nothing
-// listening, the device is not connected, as on a machine with nothing plugged in. OnInserted/OnRemoved are raised
-// when the device stand-in starts or stops listening (checked every half second while a handler is attached).
+// listening, the device is not connected, as on a machine with nothing plugged in. As the native layer kept a device
+// open once it was found, Connected (and Write) open a plugged-in device; Disconnect closes it until then.
+// OnInserted/OnRemoved are raised when the device stand-in starts or stops listening (checked every half second while
+// a handler is attached).
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -41,7 +43,13 @@ namespace garsaTra
 			set { _timeOut = value; }
 		}
 
+		/// <summary>As the native layer, which opened the device once it was plugged in: a present device is opened here.</summary>
 		public bool Connected
+		{
+			get { return IsOpen || Connect(); }
+		}
+
+		private bool IsOpen
 		{
 			get { return _client != null && _client.Connected; }
 		}
@@ -50,7 +58,7 @@ namespace garsaTra
 		{
 			lock (this)
 			{
-				if (Connected)
+				if (IsOpen)
 					return true;
 				Disconnect();
 				TcpClient client = Open();
@@ -87,7 +95,7 @@ namespace garsaTra
 
 		public bool Write(int reportId, byte[] buffer)
 		{
-			NetworkStream stream = _stream;
+			NetworkStream stream = Connected ? _stream : null;
 			if (stream == null)
 				return false;
 			try
@@ -209,7 +217,7 @@ namespace garsaTra
 			bool wanted = _onInserted != null || _onRemoved != null;
 			if (wanted && _watch == null)
 			{
-				_present = Present();
+				_present = Connected;
 				_watch = new Timer(Check, null, 500, 500);
 			}
 			else if (!wanted && _watch != null)
@@ -219,20 +227,9 @@ namespace garsaTra
 			}
 		}
 
-		private bool Present()
-		{
-			if (Connected)
-				return true;
-			TcpClient probe = Open();
-			if (probe == null)
-				return false;
-			probe.Close();
-			return true;
-		}
-
 		private void Check(object state)
 		{
-			bool present = Present();
+			bool present = Connected;
 			if (present == _present)
 				return;
 			_present = present;

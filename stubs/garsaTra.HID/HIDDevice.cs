@@ -87,6 +87,17 @@ namespace garsaTra.HIDStandIn
 		/// </summary>
 		protected abstract IEnumerable<byte[]> Answer(string product, byte[] report);
 
+		/// <summary>Sends an input report that no output report asked for (a device event) to the hosts that have this product id open.</summary>
+		protected void Send(string product, byte[] payload)
+		{
+			byte[] frame = HIDPorts.Frame(0, payload);
+			lock (_listeners)
+				lock (this)
+					foreach (KeyValuePair<string, TcpClient> client in _clients)
+						if (client.Key == product)
+							client.Value.GetStream().Write(frame, 0, frame.Length);
+		}
+
 		public virtual void Dispose()
 		{
 			lock (_listeners)
