@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Xml;
 
@@ -360,6 +361,21 @@ namespace garsaTra
 			}
 
 			return this;
+		}
+
+		/// <summary>
+		/// Loads the employees whose GUIDs are given and returns their table.
+		/// </summary>
+		public garsaTraDataSet.EmployeeDataTable GetEmployees(IEnumerable<Guid> employeeGuids)
+		{
+			Dispose();
+
+			using (DataLayer.Employees empData = new DataLayer.Employees())
+			{
+				this.m_dtEmployee = empData.GetEmployees(employeeGuids);
+			}
+
+			return this.m_dtEmployee;
 		}
 
 		/// <summary>

@@ -852,6 +852,90 @@ namespace garsaTra
 			set { this["SyncServiceMaster"] = value; }
 			}
 
+		/// <summary>
+		/// Minutes between two runs of the policy error checker (15 when not set)
+		/// </summary>
+		public int PolicyErrorCheckerIntervalInMinutes
+			{
+			get
+				{
+				int interval = 15;
+				if (this["PolicyErrorCheckerIntervalInMinutes"].Length != 0)
+					interval = System.Convert.ToInt32(this["PolicyErrorCheckerIntervalInMinutes"]);
+
+				return interval;
+				}
+			}
+
+		/// <summary>
+		/// Weeks back from today that the policy error checker looks for unprocessed records (2 when not set)
+		/// </summary>
+		public int PolicyErrorCheckerTimeSpanInWeeks
+			{
+			get
+				{
+				int weeks = 2;
+				if (this["PolicyErrorCheckerTimeSpanInWeeks"].Length != 0)
+					weeks = System.Convert.ToInt32(this["PolicyErrorCheckerTimeSpanInWeeks"]);
+
+				return weeks;
+				}
+			}
+
+		/// <summary>
+		/// The last time the policy error checker ran
+		/// </summary>
+		public DateTime PolicyErrorCheckerLastRunDate
+			{
+			get { return System.Convert.ToDateTime(this["PolicyErrorCheckerLastRunDate"]); }
+			set { this["PolicyErrorCheckerLastRunDate"] = value.ToString("yyyy-MM-ddTHH:mm:ss"); }
+			}
+
+		/// <summary>
+		/// Did the last run of the policy error checker find records to process again
+		/// </summary>
+		public bool FoundErrorsLastTimeErrorCheckerRan
+			{
+			get
+				{
+				bool foundErrors = false;
+				bool.TryParse(this["FoundErrorsLastTimeErrorCheckerRan"], out foundErrors);
+
+				return foundErrors;
+				}
+			set { this["FoundErrorsLastTimeErrorCheckerRan"] = value.ToString(); }
+			}
+
+		/// <summary>
+		/// Are the policies being calculated right now
+		/// </summary>
+		public bool PoliciesRunning
+			{
+			get
+				{
+				bool running = false;
+				bool.TryParse(this["PoliciesRunning"], out running);
+
+				return running;
+				}
+			}
+
+		/// <summary>
+		/// Minutes by which a day's hours worked may differ from its regular and overtime hours before
+		/// the policy error checker runs its policies again
+		/// </summary>
+		public int TimeSpanDiffAmount
+			{
+			get
+				{
+				int minutes = 0;
+				if (this["TimeSpanDiffAmount"].Length != 0)
+					minutes = System.Convert.ToInt32(this["TimeSpanDiffAmount"]);
+
+				return minutes;
+				}
+			}
+
 		#region IProcessable Members
 
 		/// <summary>

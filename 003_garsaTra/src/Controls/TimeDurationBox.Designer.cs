@@ -40,6 +40,11 @@ namespace garsaTra.Controls
             }
         }
 
+        /// <summary>
+        /// The largest duration in minutes that the box accepts; 0 sets no limit.
+        /// </summary>
+        public int MaxValue { get; set; }
+
         private int ParseValue ()
         {
             int result = CommonMethods.StringToInt (this.Text, 0) * 60;
@@ -85,6 +90,10 @@ namespace garsaTra.Controls
             else if (this.ParseValue () < 0)
             {
                 this.validValue.SetError (this, "The durration must be a positive value.");
+            }
+            else if (this.MaxValue > 0 && this.ParseValue () > this.MaxValue)
+            {
+                this.validValue.SetError (this, "The duration must not be more than " + CommonMethods.FormatMinutes (this.MaxValue) + ".");
             }
             else
             {
