@@ -84,5 +84,31 @@ namespace Policies.Tests
             Assert.Equal(8m, D(friday["Regular"]));
             Assert.Equal((long)PolicyMask.SpecialDayOfWeek, (long)friday["PolicyStatus"] & (long)PolicyMask.SpecialDayOfWeek);
         }
+
+        [Fact]
+        public void ConsecutiveDay_SplitsTheSixthDayInARowAtItsThresholdsAndLeavesTheOtherDays()
+        {
+            DataTable table = New();
+            DataRow[] days = Enumerable.Range(0, 5).Select(d => Add(table, Monday.AddDays(d).AddHours(7), 12m)).ToArray();
+            DataRow morning = Add(table, Monday.AddDays(5).AddHours(6), 6m);
+            DataRow afternoon = Add(table, Monday.AddDays(5).AddHours(13), 6m);
+            foreach (DataRow row in table.Rows)
+                row["Regular"] = row["HoursWorked"];
+            Seams.Call(CalculatorTests.Calculator(table, DayOfWeek.Monday), "CalculateWeekNumbersAndConsecutiveDays", table, DayOfWeek.Monday, "EmployeeGUID", "WorkDate");
+            table.DefaultView.Sort = "WorkDate, TimeRecordTypeID";
+
+            // ConsecutiveDay is internal to the engine; PolicyCalculator builds it the same way.
+            Type type = typeof(PolicyCalculator).Assembly.GetType("garsaTra.Policies.ConsecutiveDayPolicy.ConsecutiveDay");
+            using (IDisposable rule = Seams.WithValues((IDisposable)Activator.CreateInstance(type), "SixthDayOT", "t480", "SixthDayOT2", "t600", "FirstDayOT", "f0"))
+            {
+                Seams.Call(rule, "GenerateInDayOfWeekString");
+                ((IPolicyRule)rule).Calculate(table.DefaultView, "EmployeeGUID", "HoursWorked", "WorkDate", "", new DateTime(0), new DateTime(0), null, string.Empty);
+            }
+
+            Assert.Equal(new[] { 6m, 0m, 0m }, new[] { D(morning["Regular"]), D(morning["OT1"]), D(morning["OT2"]) });
+            Assert.Equal(new[] { 2m, 2m, 2m }, new[] { D(afternoon["Regular"]), D(afternoon["OT1"]), D(afternoon["OT2"]) });
+            Assert.All(days, day => Assert.Equal(new[] { 12m, 0m, 0m }, new[] { D(day["Regular"]), D(day["OT1"]), D(day["OT2"]) }));
+            Assert.Equal((long)PolicyMask.ConsecutiveDay, (long)days[0]["PolicyStatus"] & (long)PolicyMask.ConsecutiveDay);
+        }
     }
 }

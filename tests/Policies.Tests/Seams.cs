@@ -44,7 +44,7 @@ namespace Policies.Tests
             throw new MissingMethodException(target.GetType().Name, method);
         }
 
-        private static void SetField(object target, string name, object value)
+        public static void SetField(object target, string name, object value)
         {
             for (Type type = target.GetType(); type != null; type = type.BaseType)
             {

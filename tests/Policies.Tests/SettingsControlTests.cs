@@ -3,7 +3,9 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using garsaTra.Policies;
+using garsaTra.Controls;
 using garsaTra.Policies.DailyOvertimePolicy;
+using garsaTra.Policies.OvertimeRebalancingPolicy;
 using garsaTra.Policies.TravelPolicy;
 using Xunit;
 
@@ -55,6 +57,40 @@ namespace Policies.Tests
                 DataRow added = rule.Values.NewRow();
                 rule.Values.Rows.Add(added);
                 Assert.Equal(rule.PolicyGroupPolicyID, added["PolicyGroupPolicyID"]);
+            }
+        }
+
+        [Fact]
+        public void OvertimeRebalancingConfiguration_ShowsTheStoredRuleRefusesAThresholdOverADayAndSavesTheEdits()
+        {
+            using (OvertimeRebalancingPolicyRule rule = Seams.WithValues(new OvertimeRebalancingPolicyRule(null),
+                "OvertimeRebalancingThreshold", "600", "OvertimeRebalancingTimeAllocationModel", "1",
+                "OvertimeRebalancingUsePreferredDays", "True", "OvertimeRebalancingPreferredDays", "1,3"))
+            using (Form form = new Form())
+            {
+                Control panel = rule.Settings();
+                rule.Enabled = true;
+                form.Controls.Add(panel);
+                form.Show();
+
+                TimeDurationBox threshold = (TimeDurationBox)panel.Controls.Find("uiOvertimeRebalancingThresholdTimeDurationBox", true).Single();
+                ListBox preferred = (ListBox)panel.Controls.Find("uiPreferredDaysListBox", true).Single();
+                ListBox days = (ListBox)panel.Controls.Find("uiDaysListBox", true).Single();
+                Assert.Equal(600, threshold.Value);
+                Assert.Equal(new object[] { DayOfWeek.Monday, DayOfWeek.Wednesday }, preferred.Items.Cast<object>());
+                Assert.Equal(5, days.Items.Count);
+                Assert.False(((IPolicyRuleConfigurationControl)panel).Changed);
+
+                threshold.Text = "25h";
+                Assert.False(threshold.IsValid);
+                threshold.Text = "9h 30m";
+                Assert.True(threshold.IsValid);
+                ((IPolicyRuleConfigurationControl)panel).Saving();
+
+                Assert.Equal("570", rule.OvertimeRebalancingThreshold);
+                Assert.Equal("1,3", rule.OvertimeRebalancingPreferredDays);
+                Assert.Equal("1", rule.OvertimeRebalancingTimeAllocationModel);
+                Assert.Equal("True", rule.OvertimeRebalancingUsePreferredDays);
             }
         }
     }
