@@ -94,6 +94,14 @@ namespace garsaTra.CF.Controls
 			}
 		}
 		
+		/// <summary>
+		/// A selectable list (the form the older callers use).
+		/// </summary>
+		public void AddRowTemplate(int image, short lineCount, double dpi)
+		{
+			AddRowTemplate(image, lineCount, dpi, true);
+		}
+		
 		public void SetTextCellsToCentered()
 		{
 			for (int i = 0; i < Templates.Count; i++)

@@ -12,6 +12,14 @@ namespace garsaTra.CF.Data
 	/// </summary>
 	public static class Media
 	{
+        /// <summary>
+        /// The Kind of a field note's photo (as MediaKind.FieldNoteAttachment, which the sync sends).
+        /// </summary>
+        public enum MediaType
+        {
+            PhotoBitmap = MediaKind.FieldNoteAttachment
+        }
+
         #region Public methods
 
         /// <summary>

@@ -12,6 +12,9 @@ namespace RalsaTix
 {
     public sealed class AppSettings : ISettings
     {
+        // ApplicationId of the PocketClock/GPS mode (LoginPanel sets it).
+        public const int Productivity = 1;
+
         #region Members
 
         // App

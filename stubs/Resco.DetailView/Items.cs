@@ -29,6 +29,7 @@ namespace Resco.Controls.DetailView
 		public string Label { get; set; }
 
 		public Font LabelFont { get; set; }
+		public HorizontalAlignment LabelAlignment { get; set; }
 
 		public Color LabelForeColor { get; set; }
 
@@ -150,6 +151,8 @@ namespace Resco.Controls.DetailView
 				_labelControl.Text = Label;
 				if (LabelFont != null)
 					_labelControl.Font = LabelFont;
+				_labelControl.TextAlign = LabelAlignment == HorizontalAlignment.Right ? ContentAlignment.MiddleRight
+					: LabelAlignment == HorizontalAlignment.Center ? ContentAlignment.MiddleCenter : ContentAlignment.MiddleLeft;
 				if (!LabelForeColor.IsEmpty)
 					_labelControl.ForeColor = LabelForeColor;
 				_labelControl.Click += delegate { owner.RaiseItemClick(this); };

@@ -14,7 +14,6 @@ using garsaTra.CF.Util;
 using RalsaTix.Forms;
 using garsaTra.CF.Images;
 using garsaTra.CF.Gps;
-using garsaTra.CF.Controls.Dialog;
 using Microsoft.WindowsCE.Forms;
 using System.Threading;
 

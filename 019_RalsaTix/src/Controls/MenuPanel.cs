@@ -7,7 +7,7 @@ namespace RalsaTix.Controls
     /// Start screen offering a choice between collecting from job-site clocks and phone-based GPS
     /// time clock mode.
     /// </summary>
-    public class MenuPanel : garsaTra.CF.Controls.ContentControl
+    public class MenuPanel : ContentControl
     {
         /// <summary>
         /// Fixed identifier returned by GetId for this panel; it must stay constant.
@@ -25,7 +25,7 @@ namespace RalsaTix.Controls
             PocketClock
         }
 
-        private garsaTra.CF.Controls.ContentControlDelegate _delegate;
+        private ContentControlDelegate _delegate;
 
         private MainMenu _mainMenu;
 
@@ -53,7 +53,7 @@ namespace RalsaTix.Controls
         /// Replaces the host menu with Exit and a submenu holding About and Check For Update, then
         /// builds the buttons and shows the panel.
         /// </summary>
-        public override void Start(MainMenu mainMenu, garsaTra.CF.Controls.ContentControlDelegate menuDelegate)
+        public override void Start(MainMenu mainMenu, ContentControlDelegate menuDelegate)
         {
             _mainMenu = mainMenu;
             _delegate = menuDelegate;
@@ -162,11 +162,11 @@ namespace RalsaTix.Controls
             switch (_buttons[e.ButtonIndex])
             {
                 case Buttons.JobClockReader:
-                    garsaTra.CF.Util.AppSettings.Instance.ApplicationMode = 2;
+                    AppSettings.Instance.ApplicationMode = 2;
                     _delegate.ContentControlClosed(this);
                     break;
                 case Buttons.PocketClock:
-                    garsaTra.CF.Util.AppSettings.Instance.ApplicationMode = 1;
+                    AppSettings.Instance.ApplicationMode = 1;
                     _delegate.ContentControlClosed(this);
                     break;
             }

@@ -1,4 +1,3 @@
-using RalsaTix.Properties;
 using System;
 using System.Collections;
 using System.ComponentModel;

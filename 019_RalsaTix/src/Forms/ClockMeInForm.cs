@@ -9,7 +9,6 @@ using System.Threading;
 using System.Text;
 using System.Windows.Forms;
 using Microsoft.WindowsCE.Forms;
-using Resco.Outlook;
 using RalsaTix.Controls;
 using garsaTra.CF.Controls;
 using garsaTra.CF.Data;

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Resco.Controls.AdvancedList;
-using OpenNETCF.Win32;
 using Microsoft.WindowsCE.Forms;
 using RalsaTix;
 using RalsaTix.Forms;

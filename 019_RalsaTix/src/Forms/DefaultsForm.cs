@@ -6,14 +6,10 @@ using System.Drawing.Imaging;
 using OpenNETCF.Net;
 using OpenNETCF.Net.NetworkInformation;
 using RalsaTix;
-using RalsaTix.BusinessObjects;
-using RalsaTix.Conversions;
-using RalsaTix.Utilities;
 using OpenNETCF.Drawing.Imaging;
 using garsaTra.CF.Images;
 using garsaTra.CF.Util;
 using garsaTra.CF.Gps;
-using garsaTra.CF.Gps.Airaware;
 using garsaTra.CF.Data;
 
 namespace RalsaTix.Forms

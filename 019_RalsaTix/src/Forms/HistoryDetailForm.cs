@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Microsoft.WindowsCE.Forms;
-using Resco.Controls.CommonControls;
 using Resco.Controls.DetailView;
 
 using garsaTra.CF.Controls;

@@ -8,12 +8,9 @@ namespace RalsaTix.Forms
     using System.Linq;
     using System.Windows.Forms;
     using RalsaTix.Controls;
-    using RalsaTix.Properties;
-    using RalsaTix.Worker;
     using Microsoft.WindowsCE.Forms;
     using OpenNETCF.Drawing.Imaging;
     using Resco.Controls.OutlookControls;
-    using Resco.Controls.CommonControls;
     using garsaTra.CF.Controls;
     using garsaTra.CF.Util;
     using garsaTra.CF.Images;

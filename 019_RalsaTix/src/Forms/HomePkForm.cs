@@ -186,7 +186,7 @@ namespace RalsaTix.Forms
         /// </summary>
         private void GetButtonSetFromPermissions()
         {
-            List<SecurityOption> list = AppSettings.Instance.EmployeePermissions;
+            EmployeePermissions list = AppSettings.Instance.EmployeePermissions;
 
             _buttonSetPage1 = new List<Buttons>();
             _buttonSetPage2 = new List<Buttons>();
@@ -589,7 +589,7 @@ namespace RalsaTix.Forms
         /// </summary>
         private void OnMenuPopup(object sender, EventArgs e)
         {
-            List<SecurityOption> list = AppSettings.Instance.EmployeePermissions;
+            EmployeePermissions list = AppSettings.Instance.EmployeePermissions;
 
             menuItemMenu.MenuItems.Remove(menuItemGPSStatus);
             menuItemMenu.MenuItems.Remove(menuItemPreferences);

@@ -8,7 +8,6 @@ using garsaTra.CF.Images;
 using garsaTra.CF.Util;
 using RalsaTix.Controls;
 using OpenNETCF.Drawing.Imaging;
-using OpenNETCF.WindowsCE.Notification;
 using Microsoft.WindowsCE.Forms;
 using Draw = garsaTra.CF.Util.Draw;
 

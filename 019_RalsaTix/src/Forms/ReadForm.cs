@@ -11,9 +11,7 @@ namespace RalsaTix.Forms
 	using garsaTra.CF.Util;
 
 	using RalsaTix;
-	using RalsaTix.Data;
 	using OpenNETCF.Net.NetworkInformation;
-	using OpenNETCF.Net.IP;
 
 	/// <summary>
 	/// Lets the owner learn that the user pressed Cancel while a clock is being read.
