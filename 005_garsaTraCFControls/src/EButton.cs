@@ -48,6 +48,17 @@ namespace garsaTra.CF.Controls
         /// Overridden Text Property to get/set the Text on the EButton
         /// </summary>
         public override string Text { get; set; }
+
+        // Mono's X11 driver cannot create a window whose caption is null, which Text is until a label is set.
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                cp.Caption = cp.Caption ?? "";
+                return cp;
+            }
+        }
         
         /// <summary>
         /// Get or set if the Text should be on the bottom of the control

@@ -87,6 +87,7 @@ namespace RalsaTix.Tests
         /// <summary>Clicks the soft key (or menu entry) with that text on the form.</summary>
         public void Click(Form form, string text)
         {
+            WaitFor(() => Run(() => form.Menu != null && MenuItem(form.Menu, text) != null));
             Run(() => MenuItem(form.Menu, text).PerformClick());
         }
 

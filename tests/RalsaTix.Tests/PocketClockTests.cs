@@ -1,0 +1,280 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using garsaTra.CF.Controls;
+using garsaTra.CF.Data;
+using garsaTra.CF.Util;
+using Microsoft.Win32;
+using RalsaTix.Controls;
+using RalsaTix.Forms;
+using Resco.Controls.AdvancedList;
+using Xunit;
+
+namespace RalsaTix.Tests
+{
+    /// <summary>
+    /// PocketClock/GPS, licensed by the flag the test sets: PIN login with an employee inserted here, then the
+    /// screens that employee's permissions open on the home screen.
+    /// </summary>
+    [Collection("RalsaTix")]
+    public class PocketClockTests
+    {
+        private readonly RalsaTixApp _app;
+
+        public PocketClockTests(RalsaTixApp app)
+        {
+            _app = app;
+        }
+
+        private static Employee InsertEmployee(string first, string last, string pin, params int[] options)
+        {
+            Address address = new Address();
+            address.Guid = Guid.NewGuid();
+            Employee employee = Employee.InsertNew(null, first, null, last, null, null, Misc.Base64Encode(pin),
+                DateTime.MinValue, DateTime.MinValue, 0, null, new ContactInformation(), address, null, Guid.Empty, null);
+            foreach (int option in options)
+                employee.Permissions |= 1L << option;
+            employee.Save(null);
+            return employee;
+        }
+
+        /// <summary>Types the PIN on the login panel's keys and taps the keypad's Enter.</summary>
+        private void LogIn(string pin)
+        {
+            _app.StartPocketClock();
+            LoginPanel login = _app.Content<LoginPanel>();
+            Assert.NotNull(login);
+            _app.Run(() =>
+            {
+                foreach (char c in pin)
+                    Key(_app.Menu, Keys.D0 + (c - '0'));
+                RalsaTixApp.Field<Keypad>(login, "keypad").PressKey(NumKey.Enter);
+            });
+            RalsaTixApp.WaitFor(() => _app.Top != null);
+        }
+
+        private static void Key(Control control, Keys key)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(control, new object[] { new KeyEventArgs(key) });
+        }
+
+        /// <summary>A tap on a list row (as the list raises it for a click).</summary>
+        private static void Tap(AdvancedList list, int row)
+        {
+            typeof(AdvancedList).GetMethod("ClickRow", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { row });
+        }
+
+        private static int RowOf(AdvancedList list, Guid guid)
+        {
+            for (int i = 0; i < list.DataRows.Count; i++)
+                if (guid.Equals(EList.GetRowValueForField(list.DataRows[i], "Guid")))
+                    return i;
+            return -1;
+        }
+
+        private static string[] Titles(AdvancedList list)
+        {
+            return Enumerable.Range(0, list.DataRows.Count)
+                .Select(i => (string)EList.GetRowValueForField(list.DataRows[i], "ListTitle")).ToArray();
+        }
+
+        private T WaitForTop<T>() where T : Form
+        {
+            RalsaTixApp.WaitFor(() => _app.Top is T);
+            return (T)_app.Top;
+        }
+
+        private void Choose(Guid guid)
+        {
+            ChooserForm chooser = WaitForTop<ChooserForm>();
+            TapWhenListed(chooser, guid);
+        }
+
+        private void TapWhenListed(Form form, Guid guid)
+        {
+            AdvancedList list = RalsaTixApp.Field<EList>(form, "list");
+            RalsaTixApp.WaitFor(() => _app.Run(() => RowOf(list, guid) >= 0));
+            _app.Run(() => Tap(list, RowOf(list, guid)));
+        }
+
+        [Fact]
+        public void ClockInWithTheGpsPositionAndThePunchIsInHistory()
+        {
+            Address address = new Address();
+            address.Guid = Guid.NewGuid();
+            Jobsite site = Jobsite.InsertNew(null, "Dock 4", null, "D4", null, Guid.Empty, new ContactInformation(), address, null);
+            Activity activity = Activity.InsertNew(null, "Framing", null, null, "F1", null, Guid.Empty);
+            Employee employee = InsertEmployee("Ann", "Lee", "4711", 9);
+            Registry.SetValue(RalsaTixApp.GpsKey, "Position", "45.5231,-122.6765");
+            try
+            {
+                LogIn("4711");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                Assert.Equal(employee.Guid, AppSettings.Instance.EmployeeGuid);
+
+                _app.Run(() => Key(home, Keys.H));
+                ClockMeInForm clock = WaitForTop<ClockMeInForm>();
+                _app.Run(() => RalsaTixApp.Field<ClockButtons>(clock, "clockButtons").PressKey(ClockButton.In));
+                Choose(site.Guid);
+                Choose(activity.Guid);
+
+                KnownEvent punch = null;
+                RalsaTixApp.WaitFor(() => (punch = DataContext.Instance.FetchEntity("KnownEvent").Cast<KnownEvent>()
+                    .FirstOrDefault(k => k.EmployeeGuid == employee.Guid)) != null);
+                Assert.Equal(site.Guid, punch.JobsiteGuid);
+                Assert.Equal(activity.Guid, punch.ActivityGuid);
+                Assert.Equal("<geoCoordinate><latitude>45.5231</latitude><longitude>-122.6765</longitude></geoCoordinate>", punch.Location);
+
+                LogIn("4711");
+                home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.I));
+                HistoryListForm history = WaitForTop<HistoryListForm>();
+                RalsaTixApp.WaitFor(() => _app.Run(() => Titles(RalsaTixApp.Field<EList>(history, "list"))).Contains(employee.ListTitle));
+            }
+            finally
+            {
+                Registry.SetValue(RalsaTixApp.GpsKey, "Position", "");
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
+        public void WhoIsHereListsAnEmployeeClockedIn()
+        {
+            Employee worker = InsertEmployee("Bo", "Ring", "1357");
+            KnownEvent.InsertNew(null, worker.Guid, worker.Guid, Guid.Empty, Guid.NewGuid(), null, DateTime.Now.AddMinutes(-5), null, Guid.Empty);
+            InsertEmployee("Cy", "Foreman", "2468", 11);
+            try
+            {
+                LogIn("2468");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.W));
+                WhoHereForm whoHere = WaitForTop<WhoHereForm>();
+                RalsaTixApp.WaitFor(() => _app.Run(() => Titles(RalsaTixApp.Field<EList>(whoHere, "list"))).Contains(worker.ListTitle));
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
+        public void AnEmployeeEditedInItsDetailFormIsSaved()
+        {
+            Employee employee = InsertEmployee("Dee", "Oldname", "8642", 1, 4);
+            try
+            {
+                LogIn("8642");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.E));
+                EntityListForm employees = WaitForTop<EntityListForm>();
+                TapWhenListed(employees, employee.Guid);
+                EmployeeDetailForm detail = WaitForTop<EmployeeDetailForm>();
+                _app.Click(detail, "Edit");
+                _app.Run(() => RalsaTixApp.Field<EDetailView>(detail, "detailView").Items["lastName"].Text = "Newname");
+                _app.Click(detail, "Save");
+
+                RalsaTixApp.WaitFor(() => !(_app.Top is EmployeeDetailForm));
+                Employee saved = (Employee)DataContext.Instance.FetchEntityWithGuid("Employee", employee.Guid);
+                Assert.Equal("Newname", saved.LastName);
+                Assert.True(saved.IsEdited());
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
+        public void AFieldNoteIsAddedWithAPicture()
+        {
+            Employee employee = InsertEmployee("Eve", "Notes", "9753", 13);
+            string picture = Path.Combine(_app.Folder, "site.png");
+            using (Bitmap bitmap = new Bitmap(64, 48))
+                bitmap.Save(picture, ImageFormat.Png);
+            try
+            {
+                LogIn("9753");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.F));
+                FieldNoteListForm notes = WaitForTop<FieldNoteListForm>();
+                _app.Click(notes, "New");
+                FieldNoteAddForm add = WaitForTop<FieldNoteAddForm>();
+                _app.Run(() => add.GetType().GetMethod("OnButtonEmployeeClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(add, new object[] { null, EventArgs.Empty }));
+                Choose(employee.Guid);
+
+                FieldNoteDetail2Form detail = WaitForTop<FieldNoteDetail2Form>();
+                FieldNote note = RalsaTixApp.Field<FieldNote>(detail, "_fieldNote");
+                Assert.Equal(employee.Guid, note.AssocGuid);
+
+                // The camera stand-in asks for a picture file; its dialog is answered here.
+                _app.Menu.BeginInvoke(new MethodInvoker(() =>
+                    detail.GetType().GetMethod("OnPictureBoxClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(detail, new object[] { null, EventArgs.Empty })));
+                RalsaTixApp.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("Dialog")));
+                Form dialog = Application.OpenForms.Cast<Form>().First(f => f.GetType().Name.Contains("Dialog"));
+                dialog.Invoke(new MethodInvoker(() =>
+                {
+                    Descendants(dialog).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = picture;
+                    Descendants(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+                }));
+
+                RalsaTixApp.WaitFor(() => Media.Get(null, note.Guid, (int)MediaKind.FieldNoteAttachment).Count == 1);
+                Assert.NotNull(DataContext.Instance.FetchEntityWithGuid("FieldNote", note.Guid));
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control inner in Descendants(child))
+                    yield return inner;
+            }
+        }
+
+        [Fact]
+        public void ACrewIsCreatedWithItsMembers()
+        {
+            Employee a = InsertEmployee("Fay", "Crew", "1122");
+            Employee b = InsertEmployee("Gus", "Crew", "3344");
+            InsertEmployee("Hal", "Boss", "5566", 12);
+            try
+            {
+                LogIn("5566");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.R));
+                GroupListForm crews = WaitForTop<GroupListForm>();
+                _app.Click(crews, "New");
+                GroupAddForm name = WaitForTop<GroupAddForm>();
+                _app.Run(() => RalsaTixApp.Field<TextBox>(name, "textBoxName").Text = "Night crew");
+                _app.Click(name, "Next");
+                GroupDetailForm members = WaitForTop<GroupDetailForm>();
+                TapWhenListed(members, a.Guid);
+                TapWhenListed(members, b.Guid);
+                _app.Click(members, "Save");
+
+                Group crew = null;
+                RalsaTixApp.WaitFor(() => (crew = DataContext.Instance.FetchGroupsWithKind(Group.CrewGroupKind).Cast<Group>()
+                    .FirstOrDefault(g => g.Name == "Night crew")) != null);
+                Assert.Equal(new[] { a.Guid, b.Guid }.OrderBy(g => g),
+                    crew.BasicEntities.Cast<IGuid>().Select(e => e.Guid).OrderBy(g => g));
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+    }
+}
