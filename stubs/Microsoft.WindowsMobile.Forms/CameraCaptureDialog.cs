@@ -19,6 +19,8 @@ namespace Microsoft.WindowsMobile.Forms
             using (OpenFileDialog dialog = new OpenFileDialog())
             {
                 dialog.Title = "Picture";
+                // The program's own folder: Mono's dialog refuses to open in a folder that is missing (~/Desktop).
+                dialog.InitialDirectory = Environment.CurrentDirectory;
                 dialog.Filter = "Pictures (*.jpg;*.jpeg;*.png;*.bmp)|*.jpg;*.jpeg;*.png;*.bmp";
                 DialogResult result = dialog.ShowDialog();
                 FileName = result == DialogResult.OK ? dialog.FileName : "";

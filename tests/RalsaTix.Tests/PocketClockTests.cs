@@ -90,9 +90,18 @@ namespace RalsaTix.Tests
             return (T)_app.Top;
         }
 
+        /// <summary>Picks the entity in the chooser on top; where the chooser lists groups first, through "all".</summary>
         private void Choose(Guid guid)
         {
             ChooserForm chooser = WaitForTop<ChooserForm>();
+            AdvancedList list = RalsaTixApp.Field<EList>(chooser, "list");
+            RalsaTixApp.WaitFor(() => _app.Run(() => RowOf(list, guid) >= 0 || RowOf(list, Constants.GUID_ALL) >= 0));
+            if (_app.Run(() => RowOf(list, guid)) < 0)
+            {
+                _app.Run(() => Tap(list, RowOf(list, Constants.GUID_ALL)));
+                RalsaTixApp.WaitFor(() => _app.Top is ChooserForm && _app.Top != chooser);
+                chooser = (ChooserForm)_app.Top;
+            }
             TapWhenListed(chooser, guid);
         }
 
@@ -109,7 +118,11 @@ namespace RalsaTix.Tests
             Address address = new Address();
             address.Guid = Guid.NewGuid();
             Jobsite site = Jobsite.InsertNew(null, "Dock 4", null, "D4", null, Guid.Empty, new ContactInformation(), address, null);
+            address = new Address();
+            address.Guid = Guid.NewGuid();
+            Jobsite.InsertNew(null, "Dock 5", null, "D5", null, Guid.Empty, new ContactInformation(), address, null);
             Activity activity = Activity.InsertNew(null, "Framing", null, null, "F1", null, Guid.Empty);
+            Activity.InsertNew(null, "Roofing", null, null, "R1", null, Guid.Empty);
             Employee employee = InsertEmployee("Ann", "Lee", "4711", 9);
             Registry.SetValue(RalsaTixApp.GpsKey, "Position", "45.5231,-122.6765");
             try
@@ -177,10 +190,14 @@ namespace RalsaTix.Tests
                 TapWhenListed(employees, employee.Guid);
                 EmployeeDetailForm detail = WaitForTop<EmployeeDetailForm>();
                 _app.Click(detail, "Edit");
-                _app.Run(() => RalsaTixApp.Field<EDetailView>(detail, "detailView").Items["lastName"].Text = "Newname");
-                _app.Click(detail, "Save");
+                RalsaTixApp.WaitFor(() => _app.Top is EmployeeDetailForm && _app.Top != detail);
+                EmployeeDetailForm editor = (EmployeeDetailForm)_app.Top;
+                EDetailView view = RalsaTixApp.Field<EDetailView>(editor, "detailView");
+                RalsaTixApp.WaitFor(() => _app.Run(() => view.Items["lastName"] != null && editor.Menu.MenuItems.Count > 0));
+                _app.Run(() => view.Items["lastName"].Text = "Newname");
+                _app.Click(editor, "Save");
 
-                RalsaTixApp.WaitFor(() => !(_app.Top is EmployeeDetailForm));
+                RalsaTixApp.WaitFor(() => _app.Top == detail);
                 Employee saved = (Employee)DataContext.Instance.FetchEntityWithGuid("Employee", employee.Guid);
                 Assert.Equal("Newname", saved.LastName);
                 Assert.True(saved.IsEdited());
@@ -219,9 +236,9 @@ namespace RalsaTix.Tests
                     detail.GetType().GetMethod("OnPictureBoxClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(detail, new object[] { null, EventArgs.Empty })));
                 RalsaTixApp.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name.Contains("Dialog")));
                 Form dialog = Application.OpenForms.Cast<Form>().First(f => f.GetType().Name.Contains("Dialog"));
-                dialog.Invoke(new MethodInvoker(() =>
+                dialog.BeginInvoke(new MethodInvoker(() =>
                 {
-                    Descendants(dialog).OfType<ComboBox>().First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = picture;
+                    Descendants(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = picture;
                     Descendants(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
                 }));
 
