@@ -212,7 +212,8 @@ namespace RalsaTix.Tests
         public void AFieldNoteIsAddedWithAPicture()
         {
             Employee employee = InsertEmployee("Eve", "Notes", "9753", 13);
-            string picture = Path.Combine(_app.Folder, "site.png");
+            // Not in the folder the dialog opens in: Mono's file dialog can deadlock closing while it makes thumbnails.
+            string picture = Path.Combine(Directory.CreateDirectory(Path.Combine(_app.Folder, "camera")).FullName, "site.png");
             using (Bitmap bitmap = new Bitmap(64, 48))
                 bitmap.Save(picture, ImageFormat.Png);
             try
@@ -242,7 +243,9 @@ namespace RalsaTix.Tests
                     Descendants(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
                 }));
 
-                RalsaTixApp.WaitFor(() => Media.Get(null, note.Guid, (int)MediaKind.FieldNoteAttachment).Count == 1);
+                // The photo is stored before the form shows it.
+                RalsaTixApp.WaitFor(() => _app.Run(() => RalsaTixApp.Field<PictureBox>(detail, "pictureBox").Image != null));
+                Assert.Single(Media.Get(null, note.Guid, (int)MediaKind.FieldNoteAttachment));
                 Assert.NotNull(DataContext.Instance.FetchEntityWithGuid("FieldNote", note.Guid));
             }
             finally

@@ -36,7 +36,7 @@ namespace RalsaTix.Tests
             _ui = new Thread(() => main.Invoke(null, null));
             _ui.SetApartmentState(ApartmentState.STA);
             _ui.Start();
-            WaitFor(() => Application.OpenForms.OfType<MenuForm>().Any());
+            WaitFor(() => Application.OpenForms.OfType<MenuForm>().Any() || !_ui.IsAlive);
             Menu = Application.OpenForms.OfType<MenuForm>().Single();
             WaitFor(() => Run(() => Menu.IsHandleCreated && Menu.Controls.Count > 0));
         }
