@@ -46,6 +46,12 @@ namespace RalsaTix.Tests
         /// <summary>Types the PIN on the login panel's keys and taps the keypad's Enter.</summary>
         private void LogIn(string pin)
         {
+            LogInWith(pin);
+            RalsaTixApp.WaitFor(() => _app.Top != null);
+        }
+
+        private void LogInWith(string pin)
+        {
             _app.StartPocketClock();
             LoginPanel login = _app.Content<LoginPanel>();
             Assert.NotNull(login);
@@ -55,7 +61,6 @@ namespace RalsaTix.Tests
                     Key(_app.Menu, Keys.D0 + (c - '0'));
                 RalsaTixApp.Field<Keypad>(login, "keypad").PressKey(NumKey.Enter);
             });
-            RalsaTixApp.WaitFor(() => _app.Top != null);
         }
 
         private static void Key(Control control, Keys key)
@@ -153,6 +158,28 @@ namespace RalsaTix.Tests
             finally
             {
                 Registry.SetValue(RalsaTixApp.GpsKey, "Position", "");
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
+        public void AWrongPinKeepsTheLoginAndAClockOnlyEmployeeGetsTheClockScreen()
+        {
+            Employee employee = InsertEmployee("Ida", "Clock", "7531");
+            try
+            {
+                LogInWith("0000");
+                LoginPanel login = _app.Content<LoginPanel>();
+                RalsaTixApp.WaitFor(() => _app.Run(() => login.Enabled));
+                Assert.Null(_app.Top);
+                Assert.Equal(Guid.Empty, AppSettings.Instance.EmployeeGuid);
+
+                LogIn("7531");
+                WaitForTop<ClockMeInForm>();
+                Assert.Equal(employee.Guid, AppSettings.Instance.EmployeeGuid);
+            }
+            finally
+            {
                 _app.CloseStackedForms();
             }
         }
