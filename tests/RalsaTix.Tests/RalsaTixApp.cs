@@ -106,6 +106,7 @@ namespace RalsaTix.Tests
             CloseStackedForms();
             foreach (string name in new[] { "AckedDriveWarning", "AckedDataUsage", "AckedDateTime", "EnablePocketClock" })
                 Registry.SetValue(PrefsKey, name, 1, RegistryValueKind.DWord);
+            Registry.SetValue(PrefsKey, "EnableJobClockReader", 0, RegistryValueKind.DWord);
             Run(() =>
             {
                 AppSettings.Instance.Read();

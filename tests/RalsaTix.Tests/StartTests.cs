@@ -1,6 +1,7 @@
 using System.IO;
 using System.Windows.Forms;
 using garsaTra.CF.Data;
+using Microsoft.Win32;
 using RalsaTix.Controls;
 using Xunit;
 
@@ -43,6 +44,29 @@ namespace RalsaTix.Tests
             Assert.NotNull(activation);
             Assert.Equal(0, AppSettings.Instance.EnablePocketClock);
             Assert.Equal("Exit", _app.Run(() => _app.Menu.Menu.MenuItems[0].Text));
+        }
+
+        [Fact]
+        public void JobClockReaderModeShowsTheReaderNotConnected()
+        {
+            // The flag the server's licence data sets, written here into the test's own registry.
+            _app.CloseStackedForms();
+            foreach (string name in new[] { "AckedDriveWarning", "AckedDataUsage", "AckedDateTime", "EnableJobClockReader" })
+                Registry.SetValue(RalsaTixApp.PrefsKey, name, 1, RegistryValueKind.DWord);
+            Registry.SetValue(RalsaTixApp.PrefsKey, "EnablePocketClock", 0, RegistryValueKind.DWord);
+            _app.Run(() =>
+            {
+                AppSettings.Instance.Read();
+                _app.Menu.updateDelegateUpdate(null, null);
+            });
+            // Reader mode asks once for the time before collecting.
+            if (_app.Content<ChooseTimeWizard>() != null)
+                _app.Click(_app.Menu, "Yes");
+
+            CollectPanel collect = _app.Content<CollectPanel>();
+            Assert.NotNull(collect);
+            Assert.Equal("JobClock Reader", _app.Run(() => _app.Menu.Text));
+            Assert.StartsWith("Not connected", _app.Run(() => RalsaTixApp.Field<Label>(collect, "labelStatus").Text));
         }
     }
 }
