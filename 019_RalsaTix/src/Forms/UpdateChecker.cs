@@ -44,6 +44,10 @@ namespace RalsaTix.Forms
 				case ServerKind.Development:
 					return "http://downloads.example/WMDev/";
 
+				case ServerKind.Custom:
+					// The folder of the custom sync server's URL.
+					return new Uri(new Uri(AppSettings.Instance.ServerCustomUrl), ".").ToString();
+
 				case ServerKind.Release:
 				default:
 					return "http://downloads.example/WM/";

@@ -75,7 +75,7 @@ namespace RalsaTix.Net
             _errorMessages = new TupleList();
             // MinValue stays as the value when the response has no packet element.
             _packetCreatedDate = DateTime.MinValue;
-            _receiveCounts = new SyncCounts();
+            _receiveCounts = receiveCounts;
         }
         
         #region XPath for packets

@@ -47,7 +47,7 @@ namespace RalsaTix.Net
             _delegate = webDelegate;
 
             // Setup the save paht for the web service response temp file
-            _savePath = String.Format("{0}\\Response.xml", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+            _savePath = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), "Response.xml");
             // A response file left over from an earlier call is removed here, so a failed call
             // cannot leave an older reply on disk under the same name.
             if (File.Exists(_savePath))
