@@ -11,11 +11,14 @@ using System.Xml.Linq;
 using garsaTra.CF.Data;
 using garsaTra.CF.Util;
 using Microsoft.Win32;
+using JobClockDevice;
 using RalsaTix;
+using RalsaTix.Controls;
 using RalsaTix.Forms;
 using RalsaTix.Net;
 using SyncGatewayServer;
 using Xunit;
+using ClockStandIn = JobClockDevice.JobClock;
 
 namespace RalsaTixSync.Tests
 {
@@ -74,7 +77,7 @@ namespace RalsaTixSync.Tests
             settings.DeviceNickname = "Truck 7";
             settings.ServerKind = ServerKind.Custom;
             settings.ServerCustomUrl = Server.ServiceUrl;
-            settings.Write();
+            settings.Verify();
             DataContext.Instance.Start(settings);
         }
 
@@ -264,6 +267,55 @@ namespace RalsaTixSync.Tests
             {
                 File.Delete(Path.Combine(_fixture.DataFolder, "system.xml"));
                 AppSettings.Instance.EnablePocketClock = 0;
+                AppSettings.Instance.Write();
+            }
+        }
+    
+        [Fact]
+        public void ACollectionFromAJobClockBecomesASessionThatTheNextSyncSends()
+        {
+            ClockStandIn clock = new ClockStandIn();
+            clock.AddPunch(DateTime.Today.AddHours(7), "0100000A1B2C3D00");
+            clock.AddPunch(DateTime.Today.AddHours(16), "0100000A1B2C3D00");
+            string devices = Environment.GetEnvironmentVariable(JobClockBluetooth.Setting);
+            try
+            {
+                using (JobClockBluetooth radio = new JobClockBluetooth(clock))
+                {
+                    radio.Start(0);
+                    // Reader mode comes with the refresh's licence, as it does on the device.
+                    WriteData("system.xml", "<system><licenses><license application=\"JobClockReader\" /></licenses></system>");
+                    Assert.Equal(0, Sync());
+                    Assert.Equal(1, AppSettings.Instance.EnableJobClockReader);
+
+                    using (Form form = new Form())
+                    using (MainMenu menu = new MainMenu())
+                    {
+                        CollectPanel panel = new CollectPanel();
+                        form.Controls.Add(panel);
+                        form.Show();
+                        panel.Start(menu, null);
+                        menu.MenuItems[0].PerformClick();
+                        WaitFor(() => clock.Punches.All(p => p.Collected));
+                        WaitFor(() => !(FormStack.Instance.Peek() is ReadForm));
+                    }
+                }
+                Session session = DataContext.Instance.FetchEntity("Session").Cast<Session>().Single(s => s.JobClockSerialNumber == clock.SerialNumber);
+                Assert.Equal(2, session.EventCount);
+                session.Hydrate(null);
+                Assert.Equal(2, session.RawEvents.Count);
+
+                Assert.Equal(0, Sync());
+                Assert.True(Session.Get(session.Guid).IsSent());
+                XElement sent = _fixture.Server.Activity.SelectMany(packet => packet.Descendants("session"))
+                    .Single(e => (string)e.Element("clock").Element("serialNumber") == clock.SerialNumber);
+                Assert.Equal(2, sent.Descendants("rawEvent").Count());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable(JobClockBluetooth.Setting, devices);
+                File.Delete(Path.Combine(_fixture.DataFolder, "system.xml"));
+                AppSettings.Instance.EnableJobClockReader = 0;
                 AppSettings.Instance.Write();
             }
         }

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using garsaTra.CF.Communication;
 using garsaTra.CF.Util;
+using RalsaTix.Forms;
 
 namespace RalsaTix.Controls
 {
@@ -11,7 +12,7 @@ namespace RalsaTix.Controls
     /// Bluetooth, as Preferences' WirelessRead chooses) and the reader's last result. The reader
     /// screens report their results through UpdateStatusLabel and ask CommsOkay before they read.
     /// </summary>
-    public class CollectPanel : ContentControl
+    public class CollectPanel : ContentControl, ReaderThreadDelegate
     {
         public const string Id = "5C1F7A3E-2D84-4B6A-9E07-3A8B1C6D2F94";
 
@@ -37,6 +38,11 @@ namespace RalsaTix.Controls
             _delegate = contentDelegate;
             _mainMenu.MenuItems.Clear();
 
+            MenuItem menuCollect = new MenuItem();
+            menuCollect.Text = "Collect";
+            menuCollect.Click += new EventHandler(OnMenuItemCollectClick);
+            _mainMenu.MenuItems.Add(menuCollect);
+
             MenuItem menuExit = new MenuItem();
             menuExit.Text = "Exit";
             menuExit.Click += new EventHandler(OnMenuItemExitClick);
@@ -55,6 +61,25 @@ namespace RalsaTix.Controls
             {
                 labelStatus.Text = "Not connected: this device has no infrared port and no Bluetooth radio.";
             }
+        }
+
+        private void OnMenuItemCollectClick(object sender, EventArgs e)
+        {
+            if (CommsOkay())
+            {
+                ReaderThread.Show(this, 0, DateTime.MinValue, DateTime.MinValue);
+            }
+        }
+
+        /// <summary>
+        /// Called on the reader thread when a collection ends.
+        /// </summary>
+        public void OnReaderThreadComplete(int responseCode, string message, string jobClockSerialNumber, bool batteryOk, int recordsCollected)
+        {
+            Invoke(new EventHandler(delegate
+            {
+                UpdateStatusLabel(labelStatus, labelBattery, responseCode, message, batteryOk);
+            }));
         }
 
         private void OnMenuItemExitClick(object sender, EventArgs e)
@@ -93,13 +118,13 @@ namespace RalsaTix.Controls
         }
 
         /// <summary>
-        /// Shows a reader result: the message (green for success, code 0, red otherwise) and the
-        /// JobClock's battery state.
+        /// Shows a reader result: the message (green when the clock was read, ReaderThread's codes 1 and
+        /// 2, red for 0, nothing read) and the JobClock's battery state.
         /// </summary>
         public static void UpdateStatusLabel(Label status, Label battery, int responseCode, string message, bool batteryOk)
         {
             status.Text = message;
-            status.ForeColor = responseCode == 0 ? Color.Green : Color.Red;
+            status.ForeColor = responseCode != 0 ? Color.Green : Color.Red;
             battery.Text = batteryOk ? "Battery OK" : "Battery low";
             battery.ForeColor = batteryOk ? Color.Green : Color.Red;
         }
