@@ -16,6 +16,7 @@ using RalsaTix;
 using RalsaTix.Controls;
 using RalsaTix.Forms;
 using RalsaTix.Net;
+using Resco.Controls.AdvancedList;
 using SyncGatewayServer;
 using Xunit;
 using ClockStandIn = JobClockDevice.JobClock;
@@ -237,6 +238,23 @@ namespace RalsaTixSync.Tests
             {
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "employees.xml"), Path.Combine(_fixture.DataFolder, "employees.xml"), true);
             }
+        }
+
+        [Fact]
+        public void TheSyncLogScreensShowEachSync()
+        {
+            Assert.Equal(0, Sync());
+            int syncs = LogItems().Count;
+            LogListForm form = new LogListForm();
+            FormStack.Instance.ShowForm(form);
+            AdvancedList list = form.Controls.OfType<AdvancedList>().Single();
+            WaitFor(() => list.DataRows.Count == syncs);
+
+            // A tap on the entry opens its detail.
+            typeof(AdvancedList).GetMethod("ClickRow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { 0 });
+            Assert.IsType<LogDetailForm>(FormStack.Instance.Peek());
+            FormStack.Instance.Peek().Close();
+            form.Close();
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace RalsaTix.Forms
 		private MainMenu mainMenu;
 		private MenuItem menuItemBack;
 		private MenuItem menuItemSync;
+		private MenuItem menuItemLog;
 		private Label labelLastSync;
 		private Label labelStatus;
 
@@ -93,20 +94,29 @@ namespace RalsaTix.Forms
 			Close();
 		}
 
+		private void OnMenuItemLogClick(object sender, EventArgs e)
+		{
+			FormStack.Instance.ShowForm(new LogListForm());
+		}
+
 		private void InitializeComponent()
 		{
 			this.mainMenu = new System.Windows.Forms.MainMenu();
 			this.menuItemBack = new System.Windows.Forms.MenuItem();
 			this.menuItemSync = new System.Windows.Forms.MenuItem();
+			this.menuItemLog = new System.Windows.Forms.MenuItem();
 			this.labelLastSync = new System.Windows.Forms.Label();
 			this.labelStatus = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			this.mainMenu.MenuItems.Add(this.menuItemBack);
 			this.mainMenu.MenuItems.Add(this.menuItemSync);
+			this.mainMenu.MenuItems.Add(this.menuItemLog);
 			this.menuItemBack.Text = "Back";
 			this.menuItemBack.Click += new System.EventHandler(this.OnMenuItemBackClick);
 			this.menuItemSync.Text = "Sync";
 			this.menuItemSync.Click += new System.EventHandler(this.OnMenuItemSyncClick);
+			this.menuItemLog.Text = "Log";
+			this.menuItemLog.Click += new System.EventHandler(this.OnMenuItemLogClick);
 			this.labelLastSync.Location = new System.Drawing.Point(3, 10);
 			this.labelLastSync.Name = "labelLastSync";
 			this.labelLastSync.Size = new System.Drawing.Size(234, 40);
