@@ -1,5 +1,5 @@
 /* Stands in for coredll.dll, the Windows CE system library, with only the functions that RalsaTix's jobs call.
-   This machine has no other CE windows, no sound device, no idle timer and no right to set the clock; its keyboard
+   This machine has no other CE windows, no sound device, no idle timer, no power manager and no right to set the clock; its keyboard
    is real, and the device ID, platform and model come from this machine.
    Built by .ci/run (cc -shared -fPIC) into bin/libcoredll.so; RalsaTix.exe.config and garsaTra.CF.Util.dll.config map
    coredll.dll to it. */
@@ -25,6 +25,12 @@ int PlaySound(const void *sound, void *hmod, int flags) { return 0; }
 
 /* SystemIdleTimerReset: this machine has no idle timer that would suspend it. */
 void SystemIdleTimerReset(void) { }
+
+/* SetPowerRequirement: no power manager keeps a device lit here; the request is refused (NULL handle). */
+void *SetPowerRequirement(const uint16_t *device, int state, int flags, void *systemState, int stateFlags) { return 0; }
+
+/* ReleasePowerRequirement: nothing was granted, so nothing to release (ERROR_INVALID_PARAMETER). */
+uint32_t ReleasePowerRequirement(void *handle) { return 87; }
 
 /* Copies text into a UTF-16 buffer of size characters. */
 static int CopyWide(const char *text, uint16_t *buffer, unsigned size)
