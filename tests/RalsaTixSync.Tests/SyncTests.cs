@@ -252,8 +252,11 @@ namespace RalsaTixSync.Tests
 
             // A tap on the entry opens its detail.
             typeof(AdvancedList).GetMethod("ClickRow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(list, new object[] { 0 });
-            Assert.IsType<LogDetailForm>(FormStack.Instance.Peek());
-            FormStack.Instance.Peek().Close();
+            LogDetailForm detail = Assert.IsType<LogDetailForm>(FormStack.Instance.Peek());
+            // A worker hands the counts to the UI thread; the form is closed only once they are shown.
+            Control view = detail.Controls.Find("detailView", true).Single();
+            WaitFor(() => view.Visible && view.Controls.Count > 0);
+            detail.Close();
             form.Close();
         }
 
