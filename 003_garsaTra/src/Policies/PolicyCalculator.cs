@@ -472,17 +472,17 @@ namespace garsaTra.Policies
                      .FirstOrDefault() : 
                      new Guid("65025E84-A037-43FC-9687-CEB66B5487BB"),
               (pg, e) => new { pg, e })
-               .Where(a => a.pg.PolicyGroupPolicy
+               .Where(a => a.pg.PolicyGroupPolicies
                              .Where(pgp => pgp.PolicyID == SpecialDayOfWeekRuleID &&
                                            pgp.Enabled == true)
                              .Count() > 0)
                .Select(s => new
                {
                  s.e.EmployeeGUID,
-                 ExcludedDays = s.pg.PolicyGroupPolicy
+                 ExcludedDays = s.pg.PolicyGroupPolicies
                                 .Where(pgp => pgp.PolicyID == SpecialDayOfWeekRuleID && pgp.Enabled == true)
                                 .SelectMany(p =>
-                                  p.PolicyGroupValue
+                                  p.PolicyGroupValues
                                    .Where(pgv => pgv.Name.Contains("Exclude") && pgv.Value == "true")
                                    .Select(pgv => pgv.Name.Replace("Exclude", "")))
                }).ToDictionary(ky => ky.EmployeeGUID,
@@ -586,6 +586,26 @@ namespace garsaTra.Policies
 
 
     /// <summary>
+    /// Week number of a work date, as CalculateWeekNumbersAndConsecutiveDays numbers it: when the
+    /// year of lastWorkDate does not begin on the start day, its week 1 counts as the last week of
+    /// the previous year. Weeks of a new year after weekOneNumber's year count on from that year's
+    /// last week, so the numbers keep their order across the year end.
+    /// </summary>
+    public static int CalculateWeekNumber(DateTime workDate, DayOfWeek StartDay, int weekOneNumber, DateTime lastWorkDate)
+    {
+      bool LastWeekNumberCorrection = new DateTime(lastWorkDate.Year, 1, 1).DayOfWeek != StartDay;
+      int lastWeekLastYear = new DateTime(lastWorkDate.AddYears(-1).Year, 12, 31).GetWeekNumber(StartDay);
+
+      int weekNumber = workDate.GetWeekNumber(StartDay);
+      if (LastWeekNumberCorrection && weekNumber == 1)
+        weekNumber = lastWeekLastYear;
+      // A corrected year's week 2 follows the last week of the previous year directly.
+      if (weekNumber < weekOneNumber)
+        weekNumber += LastWeekNumberCorrection ? lastWeekLastYear - 1 : lastWeekLastYear;
+      return weekNumber;
+    }
+
+    /// <summary>
     /// Adds and fills WeekNumber, the "week - employee" DistinctValue key, and ConsecutiveDayCount.
     /// It runs once until _weekNumbersCalculated is reset.
     /// </summary>
@@ -636,8 +656,8 @@ namespace garsaTra.Policies
             }
             dr["WeekNumber"] = newWeek;
             dr["DistinctValue"] = dr["WeekNumber"] + " - " + dr[EmployeeIDColumn];
-            // A new week or a new employee restarts the count at 1. A next-day row adds 1, and
-            // rows on the same date keep the count.
+            // A new week, a new employee or a day off restarts the count at 1. A next-day row adds
+            // 1, and rows on the same date keep the count.
             if (weekNumber != newWeek || dr[EmployeeIDColumn].ToString() != employeeID)
             {
               sumday = 1;
@@ -645,6 +665,10 @@ namespace garsaTra.Policies
             else if (((DateTime)dr[WorkDateColumn]).Subtract(lastDate).Days == 1)
             {
               sumday += 1;
+            }
+            else if (((DateTime)dr[WorkDateColumn]).Subtract(lastDate).Days > 1)
+            {
+              sumday = 1;
             }
 
             lastDate = (DateTime)dr[WorkDateColumn];

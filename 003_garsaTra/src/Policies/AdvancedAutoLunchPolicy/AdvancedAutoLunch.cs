@@ -7,9 +7,11 @@ using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.Logging;
 using garsaTra.Policies.DataLayer.AdvancedAutoLunch;
 using garsaTra.Policies.QueryClasses;
+using BreakType = garsaTra.Common.BreakType;
 
 namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 {
+    using TimeRecord = garsaTra.EntityFramework.Entities.TimeRecord;
     public abstract class AdvancedAutoLunch : Rule<AdvancedAutoLunchConfig>
     {
         #region Constructors
@@ -53,6 +55,15 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
             DeleteAutoLunchTimeRecords(timeRecords, Start, End, Repository);
 
             Repository.Save();
+        }
+
+        /// <summary>
+        /// The advanced auto lunch rules calculate through EFCalculate; the DataView form is not
+        /// offered.
+        /// </summary>
+        public override void Calculate(DataView dv, string EmployeeIDColumn, string HoursWorkedColumn, string WorkDateColumn, string PolicyGroupID, DateTime Start, DateTime End, DataView EmployeeList, string EmpListEmpIDCol)
+        {
+            throw new NotSupportedException();
         }
 
         /// <summary>
@@ -139,26 +150,26 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
 
         public void SetTimeRecordValues(TimeRecord RecordToUpdate, TimeRecord RecordToUse, Guid EmployeeGUID, DateTime StartTime, int TimeSpan, string Description)
         {
-            RecordToUpdate.EmployeeGUID = EmployeeGUID;
-            RecordToUpdate.StartSiteGUID = RecordToUse.StartSiteGUID;
-            RecordToUpdate.StartActivityGUID = RecordToUse.StartActivityGUID;
+            RecordToUpdate.EmployeeGuid = EmployeeGUID;
+            RecordToUpdate.StartSiteGuid = RecordToUse.StartSiteGuid;
+            RecordToUpdate.StartActivityGuid = RecordToUse.StartActivityGuid;
             RecordToUpdate.StartClockDate = StartTime;
             RecordToUpdate.TimeSpan = TimeSpan;
             RecordToUpdate.WorkDate = StartTime.Date;
             RecordToUpdate.StartDate = StartTime;
-            RecordToUpdate.StartDateTypeID = (short)StartDateType.Adjusted;
-            RecordToUpdate.StopSiteGUID = RecordToUse.StopSiteGUID;
-            RecordToUpdate.StopActivityGUID = RecordToUse.StopActivityGUID;
+            RecordToUpdate.StartDateTypeId = (short)StartDateType.Adjusted;
+            RecordToUpdate.StopSiteGuid = RecordToUse.StopSiteGuid;
+            RecordToUpdate.StopActivityGuid = RecordToUse.StopActivityGuid;
             RecordToUpdate.StopClockDate = StartTime.AddMinutes(TimeSpan);
             RecordToUpdate.StopDate = StartTime.AddMinutes(TimeSpan);
-            RecordToUpdate.StopDateTypeID = (short)StopDateType.Adjusted;
+            RecordToUpdate.StopDateTypeId = (short)StopDateType.Adjusted;
             RecordToUpdate.Comments = string.Format("Advanced Auto Lunch \"{0}\" policy generated record", Description);
             RecordToUpdate.TimeSpanMultiplier = 1;
             RecordToUpdate.PolicyStatus = (long)this.PolicyStatusMask;
             RecordToUpdate.Status = 1;
             RecordToUpdate.Regular = 0;
-            RecordToUpdate.OT1 = 0;
-            RecordToUpdate.OT2 = 0;
+            RecordToUpdate.Ot1 = 0;
+            RecordToUpdate.Ot2 = 0;
         }
 
         public void SetTimeRecordValues(TimeRecord RecordToUpdate, Guid EmployeeGUID, ParsedAutoLunchHelperRows ParsedRows, int I)
@@ -384,12 +395,12 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                                where Start <= tr.WorkDate && tr.WorkDate <= End
                                    && tr.Status != (short)TimeRecordStatus.Nothing
                                    && (tr.PolicyStatus & (long)PolicyMask.AutoLunch) != (long)PolicyMask.AutoLunch
-                               group tr by new { WorkDate = tr.WorkDate.Value, tr.EmployeeGUID } into g
+                               group tr by new { WorkDate = tr.WorkDate.Value, tr.EmployeeGuid } into g
                                select new EmployeeHours
                                {
                                    HoursTotal = g.Sum(tr => tr.TimeSpan).Value,
                                    RecordsSummarized = g.Count(),
-                                   EmployeeGUID = g.Key.EmployeeGUID,
+                                   EmployeeGUID = g.Key.EmployeeGuid,
                                    WorkDate = g.Key.WorkDate
                                };
             
@@ -452,8 +463,8 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                                where TimeRecord.Exported == false
                                     && Start <= TimeRecord.WorkDate
                                     && TimeRecord.WorkDate <= End
-                                    && TimeRecord.StartDateTypeID == (int)StartDateType.Adjusted
-                                    && TimeRecord.StopDateTypeID == (int)StopDateType.Adjusted
+                                    && TimeRecord.StartDateTypeId == (int)StartDateType.Adjusted
+                                    && TimeRecord.StopDateTypeId == (int)StopDateType.Adjusted
                                select TimeRecord;
             return records;
         }
@@ -498,7 +509,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                            where StartSpan <= tr.WorkDate && tr.WorkDate <= EndSpan
                                 && tr.Status != (int)TimeRecordStatus.Nothing
                                 && (tr.PolicyStatus & (int)PolicyMask.AutoLunch) != (int)PolicyMask.AutoLunch
-                           group tr by new { tr.EmployeeGUID, WorkDate = tr.WorkDate.Value } into g
+                           group tr by new { tr.EmployeeGuid, WorkDate = tr.WorkDate.Value } into g
                            select new ExportedCount
                            {
                                WorkDate = g.Key.WorkDate,
