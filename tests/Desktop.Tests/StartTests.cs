@@ -23,8 +23,10 @@ namespace Desktop.Tests
         [Fact]
         public void Start_FindsNoServerAtTheConfiguredAddress_ShowsTheConnectionMessageAndEnds()
         {
-            string settingsKey = $@"Software\MitaTo\{Application}\Database Settings";
+            string applicationKey = $@"Software\MitaTo\{Application}";
+            string settingsKey = applicationKey + @"\Database Settings";
             bool hadMitaTo = Registry.LocalMachine.OpenSubKey(@"Software\MitaTo") != null;
+            bool hadApplicationKey = Registry.LocalMachine.OpenSubKey(applicationKey) != null;
             object oldServer = Registry.LocalMachine.OpenSubKey(settingsKey)?.GetValue("Server");
             string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", Application);
             bool hadDataFolder = Directory.Exists(dataFolder);
@@ -72,8 +74,8 @@ namespace Desktop.Tests
             finally
             {
                 if (oldServer != null) SetServer(settingsKey, oldServer);
-                else if (hadMitaTo) Registry.LocalMachine.DeleteSubKeyTree($@"Software\MitaTo\{Application}", false);
-                else Registry.LocalMachine.DeleteSubKeyTree(@"Software\MitaTo", false);
+                else if (hadApplicationKey) using (RegistryKey key = Registry.LocalMachine.OpenSubKey(settingsKey, true)) key.DeleteValue("Server", false);
+                else Registry.LocalMachine.DeleteSubKeyTree(hadMitaTo ? applicationKey : @"Software\MitaTo", false);
                 if (!hadDataFolder && Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
                 if (oldLog != null) File.WriteAllBytes(logFile, oldLog);
                 else if (File.Exists(logFile)) File.Delete(logFile);
