@@ -65,7 +65,7 @@ namespace Desktop.Tests
                         Thread.Sleep(200);
                     }
                     if (!program.HasExited) program.Kill();
-                    Assert.True(program.WaitForExit(5000) && watch.Elapsed < TimeSpan.FromSeconds(90), $"The program did not end. windows {shown.Count}, logged {failureLogged}: {(File.Exists(logFile) ? ReadShared(logFile) : "")}");
+                    Assert.True(program.WaitForExit(5000) && watch.Elapsed < TimeSpan.FromSeconds(90), $"The program did not end; its log: {(File.Exists(logFile) ? ReadShared(logFile) : "")}");
                 }
                 Assert.True(failureLogged);
                 // The splash, then the connection message.
