@@ -53,7 +53,7 @@ namespace garsaTra.Desktop
             Exception connectionException;
             if (!Connections.ValidConnection(15, out connectionException))
             {
-                Log.Error("Connection to {0} failed: {1}", Connections.Server, connectionException.Message);
+                Log.Error("Connection to {0} failed: {1}", Connections.Server, connectionException?.Message);
                 End(MessageType.CONNECT_FAILED);
                 return;
             }
