@@ -3,12 +3,13 @@ using System.Diagnostics;
 using System.Linq;
 using System.Windows.Forms;
 using garsaTra.Communication;
+using garsaTra.Communication.JobClock;
 using garsaTra.Communication.JobClock.UI;
 using Xunit;
 
 namespace Communication.Tests
 {
-	public class DiscoverDevicesTests
+	public class DialogTests
 	{
 		[Fact]
 		public void ListsTheStandInOverUsbAndBluetoothAndHandsOnTheChosenLink()
@@ -36,6 +37,28 @@ namespace Communication.Tests
 				Application.DoEvents();
 				Assert.Equal(CommunicationType.HID, dialog.CommunicationType);
 				dialog.Close();
+			}
+		}
+	
+		[Fact]
+		public void ConnectDialogCollectsMarksCollectedAndSetsTheClock()
+		{
+			using (StandIn device = new StandIn())
+			{
+				device.Clock.AddPunch(new DateTime(2026, 3, 2, 7, 0, 0), StandIn.Keytab("00000012AB34"));
+				device.Clock.AddPunch(new DateTime(2026, 3, 2, 16, 0, 0), StandIn.Keytab("00000012AB34"));
+				device.Clock.Clock = new DateTime(2001, 1, 1);
+				using (Connect connect = new Connect(CommunicationType.HID, Commands.GetUncollectedData, null, null, true, true, 2, device.Clock.SerialNumber))
+				using (Timer giveUp = new Timer { Interval = 30000 })
+				{
+					giveUp.Tick += (sender, e) => connect.Close();
+					giveUp.Start();
+					Assert.Equal(DialogResult.OK, connect.ShowDialog());
+					Assert.Equal(2, connect.TimeRecords.Count);
+					Assert.Equal("5001E23F", connect.GetConfiguration.SerialNumber);
+					Assert.True(device.Clock.Punches.All(p => p.Collected));
+					Assert.InRange(device.Clock.Clock, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+				}
 			}
 		}
 	}
