@@ -11,7 +11,7 @@ namespace garsaTra.Communication.JobClock.UI
     // JobClock.Bluetooth namespace that the bare names would find first.
     using Bluetooth = garsaTra.Communication.Bluetooth;
     using HID = garsaTra.HID;
-    // The application's name stands in 009's SystemSettings.
+    // ApplicationSettings is 009's SystemSettings under another name.
     using ApplicationSettings = garsaTra.Common.SystemSettings;
 
     public partial class DiscoverDevices : Form
