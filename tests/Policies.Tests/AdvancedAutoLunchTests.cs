@@ -3,14 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.EntityFramework.QueryRepository;
+using garsaTra.Policies;
 using garsaTra.Policies.AdvancedAutoLunchPolicy;
 using Xunit;
 
 namespace Policies.Tests
 {
     /// <summary>
-    /// The positive advanced auto lunch over a day's records, its policy values and new records
-    /// held by a repository that keeps them in memory.
+    /// The advanced auto lunches over a day's records, their policy values and new and deleted
+    /// records held by a repository that keeps them in memory.
     /// </summary>
     public class AdvancedAutoLunchTests
     {
@@ -28,6 +29,7 @@ namespace Policies.Tests
         {
             public readonly List<TimeRecord> Records = new List<TimeRecord>();
             public readonly List<TimeRecord> Created = new List<TimeRecord>();
+            public readonly List<object> Deleted = new List<object>();
 
             public MemoryRepository() : base(null) { }
 
@@ -53,6 +55,8 @@ namespace Policies.Tests
                 Created.Add(record);
                 return record as TEntity;
             }
+
+            public override void Delete<TEntity>(TEntity entity) { Deleted.Add(entity); }
 
             public override int Save() { return 0; }
         }
@@ -84,6 +88,24 @@ namespace Policies.Tests
             MemoryRepository realBreak = Worked(45);
             new Lunch().EFCalculate(realBreak, TimeTable.Employee, Day, Day);
             Assert.Empty(realBreak.Created);
+        }
+
+        [Fact]
+        public void NegativeAdvancedAutoLunch_DeletesItsOwnRecordButNotTheDaysOvertimeRounding()
+        {
+            MemoryRepository day = Worked(10);
+            TimeRecord rounding = TimeRecordBuilder.NewOvertimeRoundingTimeRecord(false, new TimeRecordTimeValues { OT1 = 0.25m }, day.Records[1]);
+            var lunch = new TimeRecord
+            {
+                TimeRecordGuid = Guid.NewGuid(), EmployeeGuid = TimeTable.Employee, WorkDate = Day, Status = 1,
+                TimeRecordTypeId = (short)TimeRecordTypes.AdjustmentTime, StartDateTypeId = 4, StopDateTypeId = 4,
+            };
+            day.Records.Add(rounding);
+            day.Records.Add(lunch);
+
+            new NegativeAdvancedAutoLunch().Delete(day, TimeTable.Employee, Day, Day);
+
+            Assert.Same(lunch, Assert.Single(day.Deleted));
         }
     }
 }

@@ -48,12 +48,14 @@ namespace garsaTra.EntityFramework.Entities
     }
 
     /// <summary>
-    /// TimeRecordTypeID values beyond garsaTra.Common.TimeRecordType (1-6), numbered on.
+    /// TimeRecordTypeID values by the names 003 and 012 use. AdjustmentTime is the record the negative advanced auto
+    /// lunch writes (garsaTra.Common.TimeRecordType.NegativeAdvancedAutoLunch, 6). 7 to 12 and 15 are the policy
+    /// records and punches (overtime rounding, callout, shift variance), so Breaks and Transits are numbered on past 15.
     /// </summary>
     public enum TimeRecordTypes : short
     {
-        AdjustmentTime = 7,
-        Breaks = 8,
-        Transits = 9
+        AdjustmentTime = 6,
+        Breaks = 16,
+        Transits = 17
     }
 }
