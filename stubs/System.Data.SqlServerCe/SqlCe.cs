@@ -235,7 +235,8 @@ namespace System.Data.SqlServerCe
                     {
                         return (int)(long)value;
                     }
-                    return value ?? DBNull.Value;
+                    // No row gives null, as in SQL CE; a NULL value comes back as DBNull.
+                    return value;
                 }
                 catch (SqliteException e)
                 {

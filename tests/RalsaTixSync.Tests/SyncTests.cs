@@ -319,6 +319,8 @@ namespace RalsaTixSync.Tests
                         menu.MenuItems[0].PerformClick();
                         WaitFor(() => clock.Punches.All(p => p.Collected));
                         WaitFor(() => !(FormStack.Instance.Peek() is ReadForm));
+                        // No location has this JobClock assigned: the collection is still reported as a success.
+                        WaitFor(() => panel.Controls["labelStatus"].Text == "2 records collected from JobClock " + clock.SerialNumber);
                     }
                 }
                 Session session = DataContext.Instance.FetchEntity("Session").Cast<Session>().Single(s => s.JobClockSerialNumber == clock.SerialNumber);
