@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using garsaTra.CF.Data;
 using Microsoft.Win32;
 using RalsaTix.Controls;
+using RalsaTix.Forms;
 using Xunit;
 
 namespace RalsaTix.Tests
@@ -46,10 +47,9 @@ namespace RalsaTix.Tests
             Assert.Equal("Exit", _app.Run(() => _app.Menu.Menu.MenuItems[0].Text));
         }
 
-        [Fact]
-        public void JobClockReaderModeShowsTheReaderNotConnected()
+        /// <summary>Reader mode, by the flag the server's licence data sets, written here into the test's own registry.</summary>
+        private CollectPanel StartReader()
         {
-            // The flag the server's licence data sets, written here into the test's own registry.
             _app.CloseStackedForms();
             foreach (string name in new[] { "AckedDriveWarning", "AckedDataUsage", "AckedDateTime", "EnableJobClockReader" })
                 Registry.SetValue(RalsaTixApp.PrefsKey, name, 1, RegistryValueKind.DWord);
@@ -57,16 +57,34 @@ namespace RalsaTix.Tests
             _app.Run(() =>
             {
                 AppSettings.Instance.Read();
+                // The mode the flags give (a PocketClock test before may have left mode 1 in memory).
+                MenuForm.SetAppFromSettings();
                 _app.Menu.updateDelegateUpdate(null, null);
             });
             // Reader mode asks once for the time before collecting.
             if (_app.Content<ChooseTimeWizard>() != null)
                 _app.Click(_app.Menu, "Yes");
+            return _app.Content<CollectPanel>();
+        }
 
-            CollectPanel collect = _app.Content<CollectPanel>();
+        [Fact]
+        public void JobClockReaderModeShowsTheReaderNotConnected()
+        {
+            CollectPanel collect = StartReader();
             Assert.NotNull(collect);
             Assert.Equal("JobClock Reader", _app.Run(() => _app.Menu.Text));
             Assert.StartsWith("Not connected", _app.Run(() => RalsaTixApp.Field<Label>(collect, "labelStatus").Text));
+        }
+
+        [Fact]
+        public void TheReaderMenuOpensTheReaderHomeWhoseBackReturnsToTheReader()
+        {
+            StartReader();
+            _app.Click(_app.Menu, "Home");
+            RalsaTixApp.WaitFor(() => _app.Top is HomeJrForm);
+            _app.Click(_app.Top, "Back");
+            RalsaTixApp.WaitFor(() => _app.Top == null);
+            Assert.NotNull(_app.Content<CollectPanel>());
         }
     }
 }

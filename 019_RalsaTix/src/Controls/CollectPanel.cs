@@ -21,6 +21,7 @@ namespace RalsaTix.Controls
         private Label labelTitle;
         private Label labelStatus;
         private Label labelBattery;
+        private bool _showsResult;
 
         public override string GetId()
         {
@@ -43,16 +44,32 @@ namespace RalsaTix.Controls
             menuCollect.Click += new EventHandler(OnMenuItemCollectClick);
             _mainMenu.MenuItems.Add(menuCollect);
 
+            // The reader's home screen (HomeJrForm) opens from the menu, as the PocketClock login leads to
+            // HomePkForm; its Back returns here.
+            MenuItem menu = new MenuItem();
+            menu.Text = "Menu";
+            _mainMenu.MenuItems.Add(menu);
+
+            MenuItem menuHome = new MenuItem();
+            menuHome.Text = "Home";
+            menuHome.Click += new EventHandler(OnMenuItemHomeClick);
+            menu.MenuItems.Add(menuHome);
+
             MenuItem menuExit = new MenuItem();
             menuExit.Text = "Exit";
             menuExit.Click += new EventHandler(OnMenuItemExitClick);
-            _mainMenu.MenuItems.Add(menuExit);
+            menu.MenuItems.Add(menuExit);
 
             Show();
         }
 
         public override void OnActivated()
         {
+            // The reader's last result stays: closing the read form activates the host again.
+            if (_showsResult)
+            {
+                return;
+            }
             if (HasReader())
             {
                 labelStatus.Text = "Hold the device to the JobClock to collect.";
@@ -79,7 +96,13 @@ namespace RalsaTix.Controls
             Invoke(new EventHandler(delegate
             {
                 UpdateStatusLabel(labelStatus, labelBattery, responseCode, message, batteryOk);
+                _showsResult = true;
             }));
+        }
+
+        private void OnMenuItemHomeClick(object sender, EventArgs e)
+        {
+            FormStack.Instance.ShowForm(new HomeJrForm());
         }
 
         private void OnMenuItemExitClick(object sender, EventArgs e)
