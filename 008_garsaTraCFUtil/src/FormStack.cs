@@ -121,6 +121,10 @@ namespace garsaTra.CF.Util
                 hiddenForm = Peek();
             }
             Push(form);
+            // The handle is made before Show: Mono raises Load before it records the form's thread unless
+            // the handle exists, so a loader thread started in OnLoad would see InvokeRequired false and
+            // build controls off the UI thread.
+            IntPtr handle = form.Handle;
             form.Show();
             if (hiddenForm != null)
             {
