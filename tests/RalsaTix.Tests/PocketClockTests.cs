@@ -184,19 +184,79 @@ namespace RalsaTix.Tests
             }
         }
 
+        /// <summary>A location and a cost code of the test's own, for the chooser's later steps.</summary>
+        private static Jobsite InsertSiteAndActivity(string name, out Activity activity)
+        {
+            Address address = new Address();
+            address.Guid = Guid.NewGuid();
+            activity = Activity.InsertNew(null, name + " work", null, null, null, null, Guid.Empty);
+            return Jobsite.InsertNew(null, name, null, null, null, Guid.Empty, new ContactInformation(), address, null);
+        }
+
         [Fact]
-        public void WhoIsHereListsAnEmployeeClockedIn()
+        public void AnEmployeeClockedInForIsListedInWhoIsHere()
         {
             Employee worker = InsertEmployee("Bo", "Ring", "1357");
-            KnownEvent.InsertNew(null, worker.Guid, worker.Guid, Guid.Empty, Guid.NewGuid(), null, DateTime.Now.AddMinutes(-5), null, Guid.Empty);
-            InsertEmployee("Cy", "Foreman", "2468", 11);
+            // Clocked out earlier: Who's Here must find the newer punch first.
+            KnownEvent.InsertNew(null, worker.Guid, worker.Guid, Guid.Empty, Constants.GUID_CLOCK_OUT, null, DateTime.Now.AddMinutes(-5), null, Guid.Empty);
+            Activity activity;
+            Jobsite site = InsertSiteAndActivity("Gate 9", out activity);
+            InsertEmployee("Cy", "Foreman", "2468", 7, 11);
             try
             {
                 LogIn("2468");
                 HomePkForm home = WaitForTop<HomePkForm>();
-                _app.Run(() => Key(home, Keys.W));
+                _app.Run(() => Key(home, Keys.C));
+                ClockInForForm clockFor = WaitForTop<ClockInForForm>();
+                _app.Run(() => RalsaTixApp.Field<Button>(clockFor, "buttonIn").PerformClick());
+                Choose(worker.Guid);
+                Choose(site.Guid);
+                Choose(activity.Guid);
+                RalsaTixApp.WaitFor(() => _app.Top == clockFor);
+                _app.Click(clockFor, "Back");
+
+                _app.Run(() => Key(WaitForTop<HomePkForm>(), Keys.W));
                 WhoHereForm whoHere = WaitForTop<WhoHereForm>();
                 RalsaTixApp.WaitFor(() => _app.Run(() => Titles(RalsaTixApp.Field<EList>(whoHere, "list"))).Contains(worker.ListTitle));
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
+        public void ClockInForPunchesTheCrewMembersLeftTickedInTheConfirmation()
+        {
+            Employee a = InsertEmployee("Ivy", "Team", "1212");
+            Employee b = InsertEmployee("Jon", "Team", "3434");
+            Group crew = Group.InsertNew(null, "Roof crew", (short)Group.CrewGroupKind, Guid.Empty);
+            Group.ProcessChanges(crew.Guid, new System.Collections.Generic.List<Guid> { a.Guid, b.Guid }, new System.Collections.Generic.List<Guid>());
+            Activity activity;
+            Jobsite site = InsertSiteAndActivity("Gate 10", out activity);
+            InsertEmployee("Kim", "Lead", "5656", 7);
+            try
+            {
+                LogIn("5656");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.C));
+                ClockInForForm clockFor = WaitForTop<ClockInForForm>();
+                _app.Run(() => RalsaTixApp.Field<Button>(clockFor, "buttonIn").PerformClick());
+                ChooserForm crews = WaitForTop<ChooserForm>();
+                TapWhenListed(crews, crew.Guid);
+                RalsaTixApp.WaitFor(() => _app.Top is ChooserForm && _app.Top != crews);
+                TapWhenListed(_app.Top, Constants.GUID_ENTIRE_GROUP);
+                Choose(site.Guid);
+                Choose(activity.Guid);
+
+                CrewConfirmForm confirm = WaitForTop<CrewConfirmForm>();
+                TapWhenListed(confirm, b.Guid);
+                _app.Click(confirm, "Confirm");
+                RalsaTixApp.WaitFor(() => _app.Top == clockFor);
+                KnownEvent[] punches = DataContext.Instance.FetchEntity("KnownEvent").Cast<KnownEvent>()
+                    .Where(k => k.EmployeeGuid == a.Guid || k.EmployeeGuid == b.Guid).ToArray();
+                Assert.Equal(a.Guid, Assert.Single(punches).EmployeeGuid);
+                Assert.Equal(site.Guid, punches[0].JobsiteGuid);
             }
             finally
             {

@@ -9,11 +9,13 @@ namespace RalsaTix.Forms
 	using garsaTra.CF.Util;
 
 	/// <summary>
-	/// Clocks another employee in or out: the employee, location and cost code are picked with the
-	/// chooser, and the punch is recorded with the signed-in employee as its creator.
+	/// Clocks another employee or a whole crew in or out: the employee (or crew), location and cost
+	/// code are picked with the chooser, and the punch is recorded with the signed-in employee as its
+	/// creator. A crew is confirmed member by member first where ShowCrewConfirmation is set.
 	/// </summary>
-	public class ClockInForForm : Form, ChooserDelegate
+	public class ClockInForForm : Form, ChooserDelegate, UpdateDelegate
 	{
+		private ChooserSelection _selection;
 		private MainMenu mainMenu;
 		private MenuItem menuItemBack;
 		private Button buttonIn;
@@ -39,6 +41,7 @@ namespace RalsaTix.Forms
 			chooser.AddStep(AppModule.EMPLOYEE);
 			chooser.AddStep(AppModule.JOBSITE);
 			chooser.AddStep(AppModule.ACTIVITY);
+			chooser.AllowChooseGroup = true;
 			FormStack.Instance.ShowForm(chooser);
 		}
 
@@ -48,25 +51,72 @@ namespace RalsaTix.Forms
 			chooser.Delegate = this;
 			chooser.AddStep(AppModule.EMPLOYEE);
 			chooser.Tag = "Out";
+			chooser.AllowChooseGroup = true;
 			FormStack.Instance.ShowForm(chooser);
 		}
 
 		public void OnChooserSelectionComplete(ChooserSelection selection)
 		{
-			Guid activityGuid = selection.ActivityGuid;
-			if (((string)selection.Tag) == "Out")
+			_selection = selection;
+			if (selection.GroupGuid != Guid.Empty && selection.GroupKind == AppModule.EMPLOYEE)
+			{
+				if (AppSettings.Instance.ShowCrewConfirmation)
+				{
+					FormStack.Instance.ShowForm(new CrewConfirmForm(((string)selection.Tag) != "Out",
+						selection.GroupName, selection.GroupGuid, this));
+				}
+				else
+				{
+					PunchCrew(new ArrayList());
+				}
+				return;
+			}
+			Punch(new ArrayList(new Guid[] { selection.EmployeeGuid }), selection.EmployeeName);
+		}
+
+		/// <summary>
+		/// CrewConfirmForm's result: the crew members left unticked are not punched.
+		/// </summary>
+		public void updateDelegateUpdate(object sender, object obj)
+		{
+			PunchCrew(((CrewConfirmForm.CrewConfirmResult)obj).ExceptionList);
+		}
+
+		private void PunchCrew(ArrayList exceptions)
+		{
+			ArrayList employeeGuids = new ArrayList();
+			foreach (Employee employee in DataContext.Instance.FetchGroupWithGuid(_selection.GroupGuid).BasicEntities)
+			{
+				if (!exceptions.Contains(employee.Guid))
+				{
+					employeeGuids.Add(employee.Guid);
+				}
+			}
+			Punch(employeeGuids, _selection.GroupName);
+		}
+
+		private void Punch(ArrayList employeeGuids, string name)
+		{
+			Guid activityGuid = _selection.ActivityGuid;
+			if (((string)_selection.Tag) == "Out")
 			{
 				activityGuid = Constants.GUID_CLOCK_OUT;
 			}
 			ArrayList equipmentGuids = new ArrayList();
-			if (selection.Equipments != null)
+			if (_selection.Equipments != null)
 			{
-				equipmentGuids.AddRange(selection.Equipments.Keys);
+				equipmentGuids.AddRange(_selection.Equipments.Keys);
 			}
-			KnownEvent.InsertNew(null, AppSettings.Instance.EmployeeGuid, selection.EmployeeGuid,
-				selection.JobsiteGuid, activityGuid, equipmentGuids, DateTime.Now,
-				GpsIntermediateDriver.Instance.GetPositionXml(), Guid.Empty);
-			labelResult.Text = String.Format("{0} clocked {1}", selection.EmployeeName,
+			foreach (Guid employeeGuid in employeeGuids)
+			{
+				KnownEvent.InsertNew(null, AppSettings.Instance.EmployeeGuid, employeeGuid,
+					_selection.JobsiteGuid, activityGuid, equipmentGuids, DateTime.Now,
+					GpsIntermediateDriver.Instance.GetPositionXml(), Guid.Empty);
+			}
+			// Newest first again, as ClockMeInForm keeps the list after its punch: Who's Here reads each
+			// employee's latest event first.
+			DataContext.Instance.SortEntity("KnownEvent");
+			labelResult.Text = String.Format("{0} clocked {1}", name,
 				activityGuid == Constants.GUID_CLOCK_OUT ? "out" : "in");
 		}
 
