@@ -21,6 +21,8 @@ namespace RalsaTix.Forms
 		{
 			InitializeComponent();
 			this.Text = AppSettings.Instance.ApplicationName;
+			// The listed sessions are not hydrated: their punches are read here.
+			session.Hydrate(null);
 			labelTitle.Text = session.ListTitle;
 			labelDetails.Text = String.Format("JobClock {0}\r\nCollected {1}\r\n{2} punches",
 				session.JobClockSerialNumber, DateTimeHelper.NiceDateTime(session.CollectedDate), session.EventCount);

@@ -103,7 +103,7 @@ namespace RalsaTix.Forms
 
 			filename = GetLocalFileName(_info.Filename);
 
-			string path = string.Format("{0}\\{1}", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), filename);
+			string path = Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), filename);
       
 			FileStream fs = null;
       
