@@ -168,7 +168,7 @@ namespace FogBugzServer
 
     public static class Program
     {
-        /// <summary>Usage: FogBugzServer.exe [port] (default 8081); serves http://127.0.0.1:port/ until Enter.</summary>
+        /// <summary>Usage: FogBugzServer.exe [port] (default 8081); serves http://127.0.0.1:port/ until Enter (or, with no input left, until the process is ended).</summary>
         public static void Main(string[] args)
         {
             string prefix = string.Format("http://127.0.0.1:{0}/", args.Length > 0 ? args[0] : "8081");
@@ -176,7 +176,8 @@ namespace FogBugzServer
             {
                 server.Start();
                 Console.WriteLine("Issue tracker stand-in at {0} (appSetting fogbugz); Enter stops it.", prefix);
-                Console.ReadLine();
+                if (Console.ReadLine() == null) // input ended (started with &): serve until the process is ended
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
                 foreach (TrackerCase c in server.Cases)
                     Console.WriteLine("Case {0} x{1}: {2}", c.Number, c.Occurrences, c.Fields.ContainsKey("sTitle") ? c.Fields["sTitle"] : "");
             }

@@ -206,7 +206,7 @@ namespace SyncGatewayServer
     public static class Program
     {
         /// <summary>Usage: SyncGatewayServer.exe [port] [data folder] (default 8082, the current folder);
-        /// serves http://127.0.0.1:port/ until Enter.</summary>
+        /// serves http://127.0.0.1:port/ until Enter (or, with no input left, until the process is ended).</summary>
         public static void Main(string[] args)
         {
             string prefix = string.Format("http://127.0.0.1:{0}/", args.Length > 0 ? args[0] : "8082");
@@ -215,7 +215,8 @@ namespace SyncGatewayServer
             {
                 server.Start();
                 Console.WriteLine("Sync server stand-in at {0} with data from {1}; Enter stops it.", server.ServiceUrl, data);
-                Console.ReadLine();
+                if (Console.ReadLine() == null) // input ended (started with &): serve until the process is ended
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
                 Console.WriteLine("{0} activity packets received.", server.Activity.Count);
             }
         }

@@ -150,7 +150,8 @@ namespace WeatherServer
             {
                 server.Start();
                 Console.WriteLine("Weather service stand-in at {0}Weather.asmx (appSetting applications = {0}); Enter stops it.", prefix);
-                Console.ReadLine();
+                if (Console.ReadLine() == null) // input ended (started with &): serve until the process is ended
+                    System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             }
         }
     }
