@@ -199,7 +199,7 @@ namespace garsaTra
         /// returned instead of throwing.
         /// </summary>
         public string WriteBlobToTempFile(string fileName){
-            string path = System.IO.Path.Combine(System.Environment.GetEnvironmentVariable("temp"), "MitaTo");
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "MitaTo");
             if (!Directory.Exists(path)) {
                 Directory.CreateDirectory(path);
             }

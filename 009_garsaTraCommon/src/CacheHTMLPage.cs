@@ -17,7 +17,7 @@ namespace garsaTra.Common
         private string _fileName = string.Empty;
         private string _url = string.Empty;
         private string _defaultHTML = string.Empty;
-        private string _tmpPath = Path.Combine(Environment.GetEnvironmentVariable("temp"), "MitaTo");
+        private string _tmpPath = Path.Combine(Path.GetTempPath(), "MitaTo");
         Dictionary<string, string> _paths = new Dictionary<string, string>();
 
         public CacheHTMLPage()

@@ -27,7 +27,7 @@ namespace garsaTra.Common.IssueReporting
             }
 
             string logPath = System.IO.Path.Combine(System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo"), "Logs");
-            string tempPath = System.IO.Path.Combine(System.IO.Path.Combine(Environment.ExpandEnvironmentVariables("%temp%"), "MitaTo"), "Logs");
+            string tempPath = System.IO.Path.Combine(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "MitaTo"), "Logs");
             System.IO.FileInfo fileInfo;
 
             try
@@ -68,11 +68,11 @@ namespace garsaTra.Common.IssueReporting
             }
 
             // Look for some other log files that might be helpful...
-            Compression.CompressWildcard(System.Environment.GetEnvironmentVariable("temp"), fileName, "TimeSummit Update Log.txt");
-            Compression.CompressWildcard(System.Environment.GetEnvironmentVariable("temp"), fileName, "RemoteLinx Update Log.txt");
-            Compression.CompressWildcard(System.Environment.GetEnvironmentVariable("temp"), fileName, "SQL2005Install*.log");
+            Compression.CompressWildcard(System.IO.Path.GetTempPath(), fileName, "TimeSummit Update Log.txt");
+            Compression.CompressWildcard(System.IO.Path.GetTempPath(), fileName, "RemoteLinx Update Log.txt");
+            Compression.CompressWildcard(System.IO.Path.GetTempPath(), fileName, "SQL2005Install*.log");
             // NON-ETAPP files
-            Compression.CompressWildcard(System.Environment.GetEnvironmentVariable("temp"), fileName, "JCSInstall.log");
+            Compression.CompressWildcard(System.IO.Path.GetTempPath(), fileName, "JCSInstall.log");
 
             try
             {
