@@ -6,6 +6,7 @@ using garsaTra.Common;
 using garsaTra.DataLayer;
 using garsaTra.Logging;
 using garsaTra.Policies;
+using garsaTra.PolicyQueue;
 using garsaTra.Resources;
 using garsaTra.Splash;
 using garsaTra.VKD.Business;
@@ -17,7 +18,7 @@ namespace garsaTra.Desktop
     /// <summary>
     /// The desktop program's start: crash handlers, log, IoC modules and settings files, then the splash
     /// while the database connection, its version and the seat licence are checked; a failed check shows
-    /// its message and ends the program, otherwise the screen host runs.
+    /// its message and ends the program, otherwise the policy queue client and the screen host run.
     /// </summary>
     public static class Program
     {
@@ -85,6 +86,9 @@ namespace garsaTra.Desktop
                 MessageBox.Show("All licensed seats are in use.", ApplicationSettings.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 return;
             }
+
+            // Works off the jobs that BulkEnqueue and PolicyErrorChecker put on the policy queue.
+            new PolicyQueueClient().Start();
 
             try
             {
