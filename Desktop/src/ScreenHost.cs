@@ -10,6 +10,9 @@ namespace garsaTra.Desktop
     /// <summary>
     /// Shows the screens that UIAddIns.xml lists (&lt;screen name="ScreenName" type="type, assembly" /&gt;), one at a
     /// time, the first one first: its header above, its status below, and another screen when it asks for one.
+    /// The Screens menu lists them all; the shown screen's Menu items follow as menus and its Toolbar items as
+    /// buttons, set anew for each screen, each handed to its ProcessMenuEvent (help items, which no screen handles,
+    /// are left out).
     /// </summary>
     public class ScreenHost : Form
     {
@@ -18,6 +21,9 @@ namespace garsaTra.Desktop
         private readonly Panel _body = new Panel { Name = "body", Dock = DockStyle.Fill };
         private readonly StatusStrip _statusStrip = new StatusStrip();
         private readonly ToolStripStatusLabel _status = new ToolStripStatusLabel { Name = "status" };
+        private readonly MenuStrip _menuStrip = new MenuStrip();
+        private readonly ToolStripMenuItem _screenMenu = new ToolStripMenuItem("Screens") { Name = "screens" };
+        private readonly ToolStrip _toolbar = new ToolStrip { Name = "toolbar" };
         private IScreen _screen;
 
         public ScreenHost(string uiAddInsFile)
@@ -26,8 +32,17 @@ namespace garsaTra.Desktop
             Text = ApplicationSettings.ApplicationName;
             Size = new System.Drawing.Size(900, 600);
             _statusStrip.Items.Add(_status);
+            foreach (XmlElement screen in _screens.SelectNodes("/settings/screen"))
+            {
+                string name = screen.GetAttribute("name");
+                _screenMenu.DropDownItems.Add(name, null, (sender, e) => ShowScreen(name, null));
+            }
+            _menuStrip.Items.Add(_screenMenu);
+            MainMenuStrip = _menuStrip;
             Controls.Add(_body);
             Controls.Add(_header);
+            Controls.Add(_toolbar);
+            Controls.Add(_menuStrip);
             Controls.Add(_statusStrip);
         }
 
@@ -74,11 +89,41 @@ namespace garsaTra.Desktop
             _screen.ConfigXML = configXML;
             _screen.UserControl.Dock = DockStyle.Fill;
             _screen.ParentControl = _body;
+            ShowCommands();
             _screen.Initialize();
             _screen.LoadData();
             _header.Text = _screen.Header;
             _header.Visible = _screen.DisplayMainHeader;
             _status.Text = string.Empty;
+        }
+
+        private void ShowCommands()
+        {
+            while (_menuStrip.Items.Count > 1) _menuStrip.Items.RemoveAt(1);
+            foreach (XmlElement menu in Items(_screen.Menu, "/menus/menu"))
+            {
+                ToolStripMenuItem entry = new ToolStripMenuItem(menu.GetAttribute("name"));
+                foreach (XmlElement item in menu.SelectNodes("items/item[not(@type='help')]")) entry.DropDownItems.Add(Command(item, new ToolStripMenuItem()));
+                _menuStrip.Items.Add(entry);
+            }
+            _toolbar.Items.Clear();
+            foreach (XmlElement item in Items(_screen.Toolbar, "/menus/menu/items/item[not(@type='help')]")) _toolbar.Items.Add(Command(item, new ToolStripButton()));
+        }
+
+        private static XmlNodeList Items(string xml, string path)
+        {
+            XmlDocument document = new XmlDocument();
+            if (!string.IsNullOrEmpty(xml)) document.LoadXml(xml);
+            return document.SelectNodes(path);
+        }
+
+        private ToolStripItem Command(XmlElement item, ToolStripItem command)
+        {
+            string id = item.GetAttribute("id");
+            command.Name = id;
+            command.Text = item["name"].InnerText;
+            command.Click += (sender, e) => _screen.ProcessMenuEvent(id);
+            return command;
         }
 
         // The request comes from inside the screen's own handler: the switch waits until that has returned.

@@ -1,13 +1,20 @@
 using System;
+using System.Data.SqlClient;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using System.Xml;
 using garsaTra.AddIns;
+using garsaTra.DataLayer;
 using garsaTra.Desktop;
 using garsaTra.Resources;
+using garsaTra.VKD.UI;
+using MitaTo.DependencyResolution;
 using Xunit;
 
 namespace Desktop.Tests
@@ -63,6 +70,55 @@ namespace Desktop.Tests
             }
             finally
             {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void Host_OffersTheVKDScreenAndItsCommands_AndItsConnectCommandReadsTheDevice()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<settings><screen name=\"Times\" type=\"Desktop.Tests.TimesScreen, Desktop.Tests\" />" +
+                "<screen name=\"VKD\" type=\"garsaTra.VKD.UI.VirtualKeytabScreen, garsaTra.VKD\" /></settings>");
+            StringWriter log = new StringWriter();
+            TextWriterTraceListener listener = new TextWriterTraceListener(log);
+            Trace.Listeners.Add(listener);
+            try
+            {
+                using (VKDDevice.VKD device = new VKDDevice.VKD())
+                using (ScreenHost host = new ScreenHost(file))
+                {
+                    // The program's data module, with the database at a port of this machine where nothing listens.
+                    IoC.AddModule<TimeSummitDataDependencyModule>();
+                    TcpListener unused = new TcpListener(IPAddress.Loopback, 0);
+                    unused.Start();
+                    Connections.ApplicationsConnection = $"Data Source=127.0.0.1,{((IPEndPoint)unused.LocalEndpoint).Port};Initial Catalog=garsaTra;User ID=garsaTra;Password=none;Connect Timeout=1";
+                    unused.Stop();
+                    // Up-to-date firmware: no update is offered on connecting.
+                    device.Firmware = garsaTra.VKD.Firmware.Version.CyclopsLatestVersion;
+                    device.Start(0, 0);
+                    host.Show();
+                    Application.DoEvents();
+                    ToolStripMenuItem screens = (ToolStripMenuItem)host.MainMenuStrip.Items["screens"];
+                    Assert.Equal(new[] { "Times", "VKD" }, screens.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+
+                    // The screen is shown with its commands, then loads its employees from the database, which is not there.
+                    Assert.Throws<SqlException>(() => screens.DropDownItems[1].PerformClick());
+                    Assert.IsType<VirtualKeytabScreen>(host.Controls["body"].Controls.Cast<Control>().Single());
+                    ToolStripMenuItem tasks = (ToolStripMenuItem)host.MainMenuStrip.Items[1];
+                    Assert.Equal("FastTrakker Tasks", tasks.Text);
+                    Assert.Equal(new[] { "Cost Code Sets", "Connect to FastTrakker", "FastTrakker Options" }, tasks.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                    ToolStrip toolbar = (ToolStrip)host.Controls["toolbar"];
+                    Assert.Equal(new[] { "Assign Cost Code Set", "Cost Code Sets", "Connect to FastTrakker", "FastTrakker Options" }, toolbar.Items.Cast<ToolStripItem>().Select(i => i.Text));
+
+                    // Connect reads the device, then looks its serial up in the database.
+                    Assert.Throws<SqlException>(() => toolbar.Items["VKDSearch"].PerformClick());
+                    Assert.Contains("VKD Connected: " + device.SerialNumber.ToString("X8"), log.ToString());
+                }
+            }
+            finally
+            {
+                Trace.Listeners.Remove(listener);
                 File.Delete(file);
             }
         }
