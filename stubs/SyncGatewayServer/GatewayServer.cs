@@ -1,5 +1,5 @@
 // Stand-in for the sync server that the mobile program talks to: the SOAP 1.1 SyncXml call posted to
-// share/connect.asmx and the update manifest (Version.xml) beside it, on 127.0.0.1. The device's
+// share/connect.asmx and the update files beside it (Version.xml and the cab it names), on 127.0.0.1. The device's
 // jobClockNET request is answered by its command: "Activity" packets are kept (in memory and as files
 // under <data>/Activity); "Refresh" gets a packet built from the section files in the data folder
 // (employees.xml, sites.xml, activities.xml, equipment.xml, groups.xml, settings.xml and any other
@@ -78,8 +78,8 @@ namespace SyncGatewayServer
             try
             {
                 string path = context.Request.Url.AbsolutePath;
-                if (context.Request.HttpMethod == "GET" && path.EndsWith("/Version.xml", StringComparison.OrdinalIgnoreCase))
-                    ServeFile(context.Response, Path.Combine(DataFolder, "Version.xml"));
+                if (context.Request.HttpMethod == "GET" && path.StartsWith("/share/", StringComparison.OrdinalIgnoreCase))
+                    ServeFile(context.Response, Path.Combine(DataFolder, Path.GetFileName(path)));
                 else if (context.Request.HttpMethod == "POST" && path.EndsWith("/connect.asmx", StringComparison.OrdinalIgnoreCase))
                     Write(context.Response, 200, HandleSoap(context.Request));
                 else
@@ -187,16 +187,20 @@ namespace SyncGatewayServer
         private static void ServeFile(HttpListenerResponse response, string file)
         {
             if (File.Exists(file))
-                Write(response, 200, File.ReadAllText(file));
+                Write(response, 200, File.ReadAllBytes(file), file.EndsWith(".xml") ? "text/xml" : "application/octet-stream");
             else
                 Write(response, 404, "Not found");
         }
 
         private static void Write(HttpListenerResponse response, int status, string text)
         {
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            Write(response, status, Encoding.UTF8.GetBytes(text), "text/xml; charset=utf-8");
+        }
+
+        private static void Write(HttpListenerResponse response, int status, byte[] bytes, string contentType)
+        {
             response.StatusCode = status;
-            response.ContentType = "text/xml; charset=utf-8";
+            response.ContentType = contentType;
             response.ContentLength64 = bytes.Length;
             response.OutputStream.Write(bytes, 0, bytes.Length);
             response.Close();

@@ -261,15 +261,30 @@ namespace RalsaTixSync.Tests
         }
 
         [Fact]
-        public void TheUpdateCheckFindsTheNewerVersionOfTheManifest()
+        public void TheUpdateCheckFindsTheNewerVersionOfTheManifestAndInstallDownloadsItsCab()
         {
+            byte[] cab = Enumerable.Range(0, 1024).Select(i => (byte)(i * 7)).ToArray();
+            File.WriteAllBytes(Path.Combine(_fixture.DataFolder, "RalsaTix.cab"), cab);
+            string local = Path.Combine(Path.GetDirectoryName(typeof(UpdateForm).Assembly.Location), "RalsaTix.cab");
             using (Form owner = new Form())
             {
                 owner.Show();
                 new UpdateChecker(true, owner).Go();
                 WaitFor(() => FormStack.Instance.Peek() is UpdateForm);
                 UpdateForm form = (UpdateForm)FormStack.Instance.Peek();
-                form.Close();
+                try
+                {
+                    // Install's download step (the worker then asks to exit and starts the cab installer).
+                    object[] args = { "" };
+                    Assert.True((bool)typeof(UpdateForm).GetMethod("DownloadCab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, args));
+                    Assert.Equal("RalsaTix.cab", args[0]);
+                    Assert.Equal(cab, File.ReadAllBytes(local));
+                }
+                finally
+                {
+                    form.Close();
+                    File.Delete(local);
+                }
             }
         }
 

@@ -235,7 +235,7 @@ namespace RalsaTix.Forms
 			MessageBox.Show("The update was downloaded successfully. Tap OK to exit RalsaTix and install the update.", "RalsaTix");
 
 			ProcessStartInfo psi = new ProcessStartInfo();
-			psi.Arguments = string.Format("\"{0}\\{1}\"", Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), filename);
+			psi.Arguments = string.Format("\"{0}\"", Path.Combine(Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath), filename));
 			psi.FileName = "\\Windows\\wceload.exe";
 
 			Process.Start(psi);
