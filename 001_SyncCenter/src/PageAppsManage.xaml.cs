@@ -118,7 +118,8 @@ namespace SyncCenter
 				FileFetcher fileFetcher = new FileFetcher(moduleGuid, this, url, downloadPath, releaseInfo.FileSize);
 				// The fetcher is registered before FetchSync, which blocks this thread until the
 				// download ends, so Cancel can reach it meanwhile.
-				this._fileFetchers[moduleGuid] = fileFetcher;
+				lock (this._fileFetchers)
+					this._fileFetchers[moduleGuid] = fileFetcher;
 				fileFetcher.FetchSync();
 			}));
 			thread.Name = "FetchThread";
@@ -138,7 +139,8 @@ namespace SyncCenter
 		public void FileFetcherCompleted(Guid moduleGuid, bool success)
 		{
 			LogFile.Instance.Info("Fetch completed:" + moduleGuid + ":" + success);
-			_fileFetchers.Remove(moduleGuid);
+			lock (_fileFetchers)
+				_fileFetchers.Remove(moduleGuid);
 
 			ModuleItem moduleInfoItem = App.ModuleCollection.ItemWithGuid(moduleGuid);
 			// On success a message replaces the buttons. On failure or cancel the buttons return.
@@ -160,8 +162,11 @@ namespace SyncCenter
 		{
 			Guid moduleGuid = (Guid)((Button)sender).Tag;
 			FileFetcher fileFetcher;
+			bool found;
+			lock (_fileFetchers)
+				found = _fileFetchers.TryGetValue(moduleGuid, out fileFetcher);
 			// Cancel does nothing when no download is running for that module.
-			if (_fileFetchers.TryGetValue(moduleGuid, out fileFetcher))
+			if (found)
 				fileFetcher.Cancel();
 		}
 
