@@ -22,6 +22,8 @@ namespace SyncCenter
         {
             InitializeComponent();
 
+            string splashId = null;
+
             try
             {                
                 if (AppSettings.Instance.HasCredentials == false)
@@ -34,7 +36,7 @@ namespace SyncCenter
                 }
 
                 SplashControl splash = new SplashControl();
-                PresentInForeground(splash);
+                splashId = PresentInForeground(splash, Guid.NewGuid().ToString());
             }
             catch (Exception ex)
             {
@@ -49,7 +51,7 @@ namespace SyncCenter
                 this.Dispatcher.Invoke(
                     (Action)(() =>
                     {
-                        DismissForeground();
+                        DismissForeground(splashId);
 
                         if (AppSettings.Instance.ActiveModuleGuid.HasValue)
                         {
