@@ -30,6 +30,7 @@ namespace AppUpdater
             if (File.Exists(updateFile))
             {
                 WriteToLog('I', "Found update for App Core");
+                bool extractFailed = false;
 
                 try
                 {
@@ -99,6 +100,7 @@ namespace AppUpdater
                             }
                             catch (Exception ex)
                             {
+                                extractFailed = true;
                                 WriteToLog('W', ex.ToString());
                             }
                         }
@@ -135,6 +137,7 @@ namespace AppUpdater
                         }
 
                         /**** Update ModuleInfoStore.xml ****/
+                        if (!extractFailed)
                         try
                         {
                             String installedModulesFile = Path.Combine(
