@@ -22,7 +22,7 @@ namespace garsaTra
 
         ~Backup()
         {
-            this.Dispose();
+            this.Dispose(false);
         }
 
         public Backup(string server, string database, string userID, string password, bool sqlAuth, string connectionApp)
@@ -106,13 +106,18 @@ namespace garsaTra
 
         public void Dispose()
         {
-            if (_settings != null)
+            this.Dispose(true);
+            // Stops the finalizer from running after Dispose.
+            GC.SuppressFinalize(this);
+        }
+
+        private void Dispose(bool disposing)
+        {
+            if (disposing && _settings != null)
             {
                 _settings.Save();
                 _settings.Dispose();
             }
-            // Stops the finalizer so that Dispose, and its save, does not run a second time.
-            GC.SuppressFinalize(this);
         }
         #endregion
 
