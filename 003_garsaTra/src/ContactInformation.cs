@@ -93,6 +93,7 @@ namespace garsaTra
         {
             foreach (garsaTraDataSet.ContactInfoRow cir in m_dtContactInfo.Rows)
             {
+                if (cir.RowState == DataRowState.Deleted) continue;
                 // Holder type is stored as its first letter, e.g. COMPANY becomes "C".
                 cir.HolderType = Type.ToString().Substring(0, 1);
                 cir.HolderGUID = HolderGUID.ToString();
