@@ -372,6 +372,13 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public object GetRowCellValue(int rowHandle, GridColumn column) { return GetRowCellValue(rowHandle, column.FieldName); }
 
+        /// <summary>The value of a field in a row of the data source, found by its list index (not its handle).</summary>
+        public object GetListSourceRowCellValue(int listSourceRowIndex, string fieldName)
+        {
+            var rows = Rows;
+            return GetListValue(listSourceRowIndex, fieldName);
+        }
+
         public string GetRowCellDisplayText(int rowHandle, GridColumn column)
         {
             return IsValidRowHandle(rowHandle) ? GetListDisplayText(Rows[rowHandle], column) : string.Empty;

@@ -772,7 +772,7 @@ namespace garsaTra.Controls
                 {
                     // If the GUID cannot be read, the row shows unchecked and a warning is logged
                     // instead of the grid failing.
-                    var guid = gridView.GetRowCellValue(e.ListSourceRowIndex, _entityGuidName).ToString();
+                    var guid = gridView.GetListSourceRowCellValue(e.ListSourceRowIndex, _entityGuidName).ToString();
 
                     e.Value = _selectedGuids.Contains(new Guid(guid));
                 }
@@ -809,8 +809,8 @@ namespace garsaTra.Controls
         {
             // Does nothing for category lists or when the ID column is hidden. ClearSorting
             // removes the designer's default ascending sort on the name column. With Before, the
-            // ID column moves one place left (from 2 to 1, ahead of the name) and becomes the sort
-            // column. Otherwise it moves one place right and the name becomes the sort column.
+            // ID column is placed at 1, ahead of the name, and becomes the sort column. Otherwise
+            // it is placed at 2, after the name, and the name becomes the sort column.
             if (!ShowIDColumn)
             {
                 return;
@@ -822,13 +822,13 @@ namespace garsaTra.Controls
             {
                 if (gridView.Columns[2].VisibleIndex > 0)
                 {
-                    gridView.Columns[2].VisibleIndex -= 1;
+                    gridView.Columns[2].VisibleIndex = 1;
                 }
                 gridView.Columns[2].SortIndex = 0;
             }
             else
             {
-                gridView.Columns[2].VisibleIndex += 1;
+                gridView.Columns[2].VisibleIndex = 2;
                 gridView.Columns[1].SortIndex = 0;
             }
         }
