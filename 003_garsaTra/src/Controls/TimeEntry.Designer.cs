@@ -352,12 +352,17 @@ namespace garsaTra.Controls
             // swallow the exceptions since we are handling another way
             catch (ArgumentOutOfRangeException)
             {
+                goodFormat = false;
             }
             catch (FormatException)
             {
             }
 
-            if ((((DateTime)retval).Ticks == 0) || !goodFormat)
+            if (!goodFormat)
+            {
+                retval = null;
+            }
+            else if (((DateTime)retval).Ticks == 0)
             {
                 retval = this._value;
             }
