@@ -501,7 +501,7 @@ namespace garsaTra.Controls.Weather
                     XmlDocument xmlWeather = new XmlDocument();
                     xmlWeather.XmlResolver = null;
                     xmlWeather.Load(file);
-                    XmlNode xmlCity = xmlWeather.SelectSingleNode(string.Format("/Cities/City[@Name='{0}' and @StateAbbr='{1}']", city, state.ToUpper()));
+                    XmlNode xmlCity = xmlWeather.SelectSingleNode(string.Format("/Cities/City[@Name={0} and @StateAbbr={1}]", XPathLiteral(city), XPathLiteral(state.ToUpper())));
                     if (xmlCity != null)
                     {
                         DateTime now = DateTime.Now;
@@ -522,6 +522,19 @@ namespace garsaTra.Controls.Weather
                 }
             }
             return validFile;
+        }
+
+        private static string XPathLiteral(string value)
+        {
+            if (value.IndexOf('\'') < 0)
+            {
+                return "'" + value + "'";
+            }
+            if (value.IndexOf('"') < 0)
+            {
+                return "\"" + value + "\"";
+            }
+            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         private void CheckDirectory()
