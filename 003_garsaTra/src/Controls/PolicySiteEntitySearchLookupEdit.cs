@@ -14,7 +14,7 @@ namespace garsaTra.Controls
         {
         }
 
-        protected override IQueryable<object> SitesQuery()
+        protected override IQueryable<object> SitesQuery(garsaTra.EntityFramework.Context.GarsaTraContext context)
         {
             // With _addAll every site is listed; otherwise only sites with Status 1.
             if (_addAll == true)
@@ -22,13 +22,13 @@ namespace garsaTra.Controls
                 // PolicyCount counts enabled policies in the first policy group linked to the
                 // site. The subqueries stay inside the projection, so the database computes them.
                 // A site with no group link compares against null and counts 0.
-                return _context.Sites.Select(x => new { 
+                return context.Sites.Select(x => new { 
                     x.SiteGUID, x.Name, x.SiteNumber, 
-                    PolicyCount = _context.PolicyGroupPolicies.Where(yyy => yyy.PolicyGroupID == _context.SitePolicyGroups.FirstOrDefault(xz => xz.SiteID == x.SiteGUID).PolicyGroupID && yyy.Enabled).Count() });
+                    PolicyCount = context.PolicyGroupPolicies.Where(yyy => yyy.PolicyGroupID == context.SitePolicyGroups.FirstOrDefault(xz => xz.SiteID == x.SiteGUID).PolicyGroupID && yyy.Enabled).Count() });
             }
-            return _context.Sites.Where(x => x.Status == 1).Select(x => new { 
+            return context.Sites.Where(x => x.Status == 1).Select(x => new { 
                 x.SiteGUID, x.Name, x.SiteNumber, 
-                PolicyCount = _context.PolicyGroupPolicies.Where(yyy => yyy.PolicyGroupID == _context.SitePolicyGroups.FirstOrDefault(xz => xz.SiteID == x.SiteGUID).PolicyGroupID && yyy.Enabled).Count() });
+                PolicyCount = context.PolicyGroupPolicies.Where(yyy => yyy.PolicyGroupID == context.SitePolicyGroups.FirstOrDefault(xz => xz.SiteID == x.SiteGUID).PolicyGroupID && yyy.Enabled).Count() });
         }
         protected override void LookupEditGridDisplayLoad()
         {

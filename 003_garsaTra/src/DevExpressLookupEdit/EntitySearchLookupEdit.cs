@@ -355,7 +355,7 @@ namespace DevExpressLookupEdit
                     _entityInstantFeedbackSource.KeyExpression = "SiteGUID";
                     _entityServerModeSource.KeyExpression = "SiteGUID";
 
-                    _entityServerModeSource.QueryableSource = SitesQuery();
+                    _entityServerModeSource.QueryableSource = SitesQuery(_context);
 
                     recordCount = _addAll
                         ? _context.Sites.Count()
@@ -595,16 +595,16 @@ namespace DevExpressLookupEdit
             string retVal = string.Empty;
             string idString = string.Empty;
             string nameString = string.Empty;
-            // A new context is opened on every call, and the one it replaces is not disposed here;
+            // A new context is opened on every call and disposed once the lookup is done;
             // this runs on each display text request, so each redraw costs a database query.
-            _context = new GarsaTraContext();
-            _context.Configuration.LazyLoadingEnabled = false;
-            if (grdle.EditValue != null && grdle.EditValue.ToString() != string.Empty && _context != null)
+            var context = new GarsaTraContext();
+            context.Configuration.LazyLoadingEnabled = false;
+            if (grdle.EditValue != null && grdle.EditValue.ToString() != string.Empty && context != null)
             {
                 switch (_entityType)
                 {
                     case EntityType.Site:
-                        var site = _context.Sites.FirstOrDefault(t => t.SiteGUID == (Guid)grdle.EditValue);
+                        var site = context.Sites.FirstOrDefault(t => t.SiteGUID == (Guid)grdle.EditValue);
                         if (site != null)
                         {
                             idString = site.SiteNumber;
@@ -612,7 +612,7 @@ namespace DevExpressLookupEdit
                         }
                         break;
                     case EntityType.Employee:
-                        var employee = _context.Employees.FirstOrDefault(t => t.EmployeeGUID == (Guid)grdle.EditValue);
+                        var employee = context.Employees.FirstOrDefault(t => t.EmployeeGUID == (Guid)grdle.EditValue);
                         if (employee != null)
                         {
                             idString = employee.EmployeeNumber;
@@ -620,7 +620,7 @@ namespace DevExpressLookupEdit
                         }
                         break;
                     case EntityType.Activity:
-                        var activity = _context.Activities.FirstOrDefault(t => t.ActivityGUID == (Guid)grdle.EditValue);
+                        var activity = context.Activities.FirstOrDefault(t => t.ActivityGUID == (Guid)grdle.EditValue);
                         if (activity != null)
                         {
                             idString = activity.ActivityNumber;
@@ -628,7 +628,7 @@ namespace DevExpressLookupEdit
                         }
                         break;
                     case EntityType.Equipment:
-                        var item = _context.EquipmentItems.FirstOrDefault(t => t.EquipmentGUID == (Guid)grdle.EditValue);
+                        var item = context.EquipmentItems.FirstOrDefault(t => t.EquipmentGUID == (Guid)grdle.EditValue);
                         if (item != null)
                         {
                             idString = item.EquipmentNumber;
@@ -637,6 +637,7 @@ namespace DevExpressLookupEdit
                         break;
                 }
             }
+            context.Dispose();
             if (!idString.IsEmpty() || !nameString.IsEmpty())
             {
                 switch (_entityIDDisplay)
@@ -676,40 +677,47 @@ namespace DevExpressLookupEdit
 
         private void EntityInstantFeedbackSourceGetQueryable(object sender, GetQueryableEventArgs e)
         {
+            var context = new GarsaTraContext();
+            context.Configuration.LazyLoadingEnabled = false;
+            e.Tag = context;
             switch (_entityType)
             {
                 case EntityType.Employee:
                     e.QueryableSource = _addAll
-                        ? _context.Employees
-                        : _context.Employees.Where(x => x.Status == 1);
+                        ? context.Employees
+                        : context.Employees.Where(x => x.Status == 1);
                     break;
-                // This query never drops clock-out activities, so with ActivityOutPunchDisplay
-                // false and more than 1000 rows the background list still includes them.
+                // Clock-out activities are dropped when ActivityOutPunchDisplay is false, as in
+                // the server mode query.
                 case EntityType.Activity:
-                    e.QueryableSource = _addAll
-                        ? _context.Activities
-                        : _context.Activities.Where(x => x.Status == 1);
+                    e.QueryableSource = _activityOutPunchDisplay
+                        ? (_addAll
+                            ? context.Activities
+                            : context.Activities.Where(x => x.Status == 1))
+                        : (_addAll
+                            ? context.Activities.Where(x => x.ActivityTypeID != 3)
+                            : context.Activities.Where(x => x.Status == 1 && x.ActivityTypeID != 3));
                     break;
                 case EntityType.Site:
-                    e.QueryableSource = SitesQuery();
+                    e.QueryableSource = SitesQuery(context);
                     break;
                 case EntityType.Equipment:
                     e.QueryableSource = _addAll
-                        ? _context.EquipmentItems
-                        : _context.EquipmentItems.Where(x => x.Status == 1);
+                        ? context.EquipmentItems
+                        : context.EquipmentItems.Where(x => x.Status == 1);
                     break;
             }
         }
 
         /// <summary>
         /// Sites are projected to an anonymous type of GUID, name and number, so the grid only has
-        /// these three fields for sites.
+        /// these three fields for sites. The query runs on the given context.
         /// </summary>
-        protected virtual IQueryable<object> SitesQuery()
+        protected virtual IQueryable<object> SitesQuery(GarsaTraContext context)
         {
             return _addAll
-                ? _context.Sites.Select(x => new {x.SiteGUID, x.Name, x.SiteNumber})
-                : _context.Sites.Where(x => x.Status == 1).Select(i => new {i.SiteGUID, i.Name, i.SiteNumber});
+                ? context.Sites.Select(x => new {x.SiteGUID, x.Name, x.SiteNumber})
+                : context.Sites.Where(x => x.Status == 1).Select(i => new {i.SiteGUID, i.Name, i.SiteNumber});
         }
         
         /// <summary>
