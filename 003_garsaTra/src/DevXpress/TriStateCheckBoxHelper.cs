@@ -79,7 +79,8 @@ namespace garsaTra.DevXpress
                 column.Caption = _checkColumnFieldName;
                 column.OptionsColumn.ShowCaption = false;
                 column.VisibleIndex = 0;
-                edit = view.GridControl.RepositoryItems.Add(_checkColumnFieldName) as RepositoryItemCheckEdit;
+                edit = new RepositoryItemCheckEdit();
+                view.GridControl.RepositoryItems.Add(edit);
                 column.ColumnEdit = edit;
             }
             else
