@@ -843,8 +843,13 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
     public class GridViewInfo : Base.ViewInfo.BaseViewInfo
     {
-        internal GridViewInfo(GridView view) { RowsInfo = new GridRowInfoCollection(view); }
+        private readonly GridView _view;
+
+        internal GridViewInfo(GridView view) { _view = view; RowsInfo = new GridRowInfoCollection(view); }
         public GridRowInfoCollection RowsInfo { get; private set; }
+
+        /// <summary>The drawn state of a row found by its handle, or null when the view has no such row.</summary>
+        public GridRowInfo GetGridRowInfo(int rowHandle) { return _view.IsValidRowHandle(rowHandle) ? RowsInfo[rowHandle] : null; }
     }
 
     public class GridRowInfoCollection

@@ -99,7 +99,14 @@ namespace garsaTra.DevXpress
                 // so it still goes to GetLayout.
                 if (XmlLayoutFile != string.Empty)
                 {
-                    GetLayout(grdView, XmlLayoutFile, displayNames);
+                    try
+                    {
+                        GetLayout(grdView, XmlLayoutFile, displayNames);
+                    }
+                    catch (Exception layoutExc)
+                    {
+                        Logging.Log.Error(layoutExc);
+                    }
                 }
 
                 // These are applied after the layout restore, so the caller's permissions win over
@@ -149,13 +156,17 @@ namespace garsaTra.DevXpress
         /// <param name="e"></param>
         private static void grdView_CustomDrawRowPreview(object sender, RowObjectCustomDrawEventArgs e)
         {
-            // This assumes the sender is a GridView that has been laid out. RowsInfo is read by
-            // row handle, so the handle must be present in the view info.
+            // This assumes the sender is a GridView that has been laid out. The row info is looked
+            // up by row handle, and nothing is changed if the row is not in the view info.
             GridView view = sender as GridView;
             GridViewInfo viewInfo = view.GetViewInfo() as GridViewInfo;
             // The preview's background is copied from its row, so the preview does not take the
             // selected-row colour on its own.
-            e.Appearance.BackColor = viewInfo.RowsInfo[e.RowHandle].Appearance.BackColor;
+            GridRowInfo rowInfo = viewInfo.GetGridRowInfo(e.RowHandle);
+            if (rowInfo != null)
+            {
+                e.Appearance.BackColor = rowInfo.Appearance.BackColor;
+            }
         }
 
         /// <summary>
