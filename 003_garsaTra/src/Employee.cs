@@ -553,6 +553,8 @@ namespace garsaTra
             _login = String.Empty;
             _password = string.Empty;
             _hasEquipment = false;
+            _hasBudget = false;
+            _PocketClock_SecurityRoleGUID = null;
         }
 
         public static implicit operator Employee (garsaTraDataSet.EmployeeRow pr)
