@@ -122,12 +122,12 @@ namespace garsaTra
 
             using (garsaTra.DataLayer.VKDDataSet.EmployeeVKDGroupDataTable dt = new garsaTra.DataLayer.VKDDataSet.EmployeeVKDGroupDataTable())
             {
-                // The fourth argument takes DisplayName, not VKDGroupDisplayName. The enum is
+                // The fourth argument takes VKDGroupDisplayName. The enum is
                 // written as a byte, so the model values must fit in 0–255.
                 row = dt.AddEmployeeVKDGroupRow(p.EmployeeGUID,
                                                 p.DisplayName,
                                                 p.VKDGroupGUID,
-                                                p.DisplayName,
+                                                p.VKDGroupDisplayName,
                                                 p.DeviceSerialNumber,
                                                 (byte)p.ModelNumber);
             }
