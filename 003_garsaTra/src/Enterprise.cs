@@ -349,6 +349,7 @@ namespace garsaTra
 				
 				key.SetValue(SecurityUIGroupGUID.ToString(), saveData, Microsoft.Win32.RegistryValueKind.Binary);
 				LoginSaved = true;
+				ret = true;
 			}
 			catch (Exception ex)
 			{
