@@ -251,7 +251,10 @@ namespace garsaTra
             // The child objects are cleared only when they were already created, so Clear never
             // starts a lazy load.
             if (this._category != null)
+            {
                 this._category.Clear();
+                this._category = null;
+            }
 
             if (this._equipmentItemImages != null)
                 this._equipmentItemImages.Clear();
