@@ -273,15 +273,15 @@ namespace garsaTra
         }
 
         /// <summary>
-        /// Builds a detached row in a throwaway table. Its image column is taken from Image, not
-        /// from Blob, so a document blob set through Blob is not written by this conversion.
+        /// Builds a detached row in a throwaway table. Its image column is taken from Blob, so
+        /// both image and document bytes are written by this conversion.
         /// </summary>
         public garsaTraDataSet.FieldNoteRow ConvertToFieldNoteRow(FieldNote fn) {
             garsaTraDataSet.FieldNoteRow row = null;
             using (garsaTraDataSet.FieldNoteDataTable dt = DataLayer.FieldNotes.NewDataTable()) {
                 try {
                     row = dt.AddFieldNoteRow(fn.FieldNotesGUID, fn.EnteredDate, (short)fn.Type, fn.EntityGUID, string.Empty, fn.Status, fn.Notes,
-                        Images.ConvertImage(fn.Image), fn.CreatedByEmployeeGUID, _entityName, fn.CreatedByEmployeeNumber, fn.MimeType, fn.CreatedDate);
+                        fn.Blob, fn.CreatedByEmployeeGUID, _entityName, fn.CreatedByEmployeeNumber, fn.MimeType, fn.CreatedDate);
                     // Empty GUID and empty MIME type are stored as database nulls, matching how
                     // ConvertFrom reads nulls back as empty.
                     if (fn.CreatedByEmployeeGUID == Guid.Empty)
