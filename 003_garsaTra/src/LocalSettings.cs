@@ -31,14 +31,17 @@ namespace garsaTra
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		private static void LoadData()
 		{
-			// Loaded only once per process; after a failed reload the empty document stays cached,
-			// and the node lookups that follow will throw.
+			// Loaded only once per process; after a failed load nothing is cached, so the next access
+			// tries again, and the node lookups that follow will throw.
 			if (m_xmlDOM == null)
 			{
                 try
                 {
-                    m_xmlDOM = new XmlDocument();
-                    m_xmlDOM.Load(m_strSettings);
+                    if (!File.Exists(m_strSettings))
+                        garsaTra.Resources.Initialize.WriteXML(ApplicationSettings.ApplicationDataPath, "LocalSettings.xml");
+                    XmlDocument dom = new XmlDocument();
+                    dom.Load(m_strSettings);
+                    m_xmlDOM = dom;
                 }
                 catch (XmlException e)
                 {
@@ -50,11 +53,12 @@ namespace garsaTra
                         if (File.Exists(m_strSettings)) File.Delete(m_strSettings);
 
                         garsaTra.Resources.Initialize.WriteXML(ApplicationSettings.ApplicationDataPath, "LocalSettings.xml");
+                        m_xmlDOM = new XmlDocument();
                         m_xmlDOM.Load(m_strSettings);
                     }
                     catch
                     {
-                        ;
+                        m_xmlDOM = null;
                     }
                 }
 			}
