@@ -235,7 +235,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                         rows.Add(HelperRows[j]);
 
                         // Adjusted and TimeSpan
-                        if (NoneAdjustedTimeRecord != null && NoneAdjustedTimeRecord.TimeSpan >= HelperRows[j].TimeSpan)
+                        if (HelperRows[j].AssociatedTimeRecord == null || (NoneAdjustedTimeRecord != null && NoneAdjustedTimeRecord.TimeSpan >= HelperRows[j].TimeSpan))
                         { }
                         else
                             NoneAdjustedTimeRecord = HelperRows[j].AssociatedTimeRecord;
