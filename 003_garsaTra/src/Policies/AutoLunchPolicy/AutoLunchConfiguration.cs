@@ -517,8 +517,8 @@ namespace garsaTra.Policies.AutoLunchPolicy
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Get StartBegin: " + cmbPunchActivityGUID.SelectedValue);
                 // SelectedValue is null when nothing is selected, for example with an empty
-                // activity list, and ToString then throws.
-                return cmbPunchActivityGUID.SelectedValue.ToString();
+                // activity list, and an empty string is returned then.
+                return Convert.ToString(cmbPunchActivityGUID.SelectedValue);
             }
             set
             {
