@@ -31,11 +31,11 @@ namespace garsaTra.Policies.CalloutPolicy.Behavior
 
             foreach (var timeRecord in recordsForDate)
             {
-                // Shift, cost code and start time always come from the first record of the day, so
-                // every record that day is matched and classed by that record.
-                var shiftGuid = recordsForDate.First().ShiftGuid.GetValueOrDefault();
-                var costCode = recordsForDate.First().ActivityGuid.GetValueOrDefault();
-                var timeRecordStart = recordsForDate.First().StartDate.GetValueOrDefault();
+                // Shift, cost code and start time come from each record, so every record is
+                // matched and classed on its own.
+                var shiftGuid = timeRecord.ShiftGuid.GetValueOrDefault();
+                var costCode = timeRecord.ActivityGuid.GetValueOrDefault();
+                var timeRecordStart = timeRecord.StartDate.GetValueOrDefault();
 
                 var matchingRule = _getCalloutRule.For(shiftGuid, costCode, genericQueryRepository);
                 // Records without a rule or without both minimums are skipped and left unchanged.
@@ -108,12 +108,12 @@ namespace garsaTra.Policies.CalloutPolicy.Behavior
             // to 06:00 becomes 22:00 to 06:00 the next day.
             if (calloutEndToday < callOutStartToday)
             {
+                if (timeRecordStart <= calloutEndToday) return true;
                 calloutEndToday = calloutEndToday.AddHours(24);
             }
 
-            // Both ends are inclusive. Starts before midnight but after the window's end on the
-            // previous day are not caught, because the window is always anchored on the start
-            // date.
+            // Both ends are inclusive. Starts after midnight but before the window's end are
+            // caught by the window that began on the previous day.
             if (timeRecordStart >= callOutStartToday && timeRecordStart <= calloutEndToday) return true;
             return false;
         }
