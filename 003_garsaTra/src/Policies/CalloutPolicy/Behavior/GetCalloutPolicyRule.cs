@@ -52,22 +52,22 @@ namespace garsaTra.Policies.CalloutPolicy.Behavior
         private static IEnumerable<Models.CalloutRule> GetFlattenedCalloutRulesFor(
             IEnumerable<PolicyGroupValue> policyGroupValues)
         {
-            // Each NamedGroup of values becomes one rule. Guid.Parse throws when a pay code or
-            // cost code value is missing, because a missing value is returned as an empty string.
+            // Each NamedGroup of values becomes one rule. A missing pay code or cost code value
+            // is returned as an empty string and read as Guid.Empty.
             return policyGroupValues.GroupBy(x => x.NamedGroup)
                 .Select(group =>
                     new Models.CalloutRule
                     {
                         PolicyGroupPolicyGuid = group.First().PolicyGroupPolicyId,
-                        ScheduledShiftPayCodeGuid = Guid.Parse(PolicyGroupValueOrEmptyString("StandardPayCodeGuid", group)),
+                        ScheduledShiftPayCodeGuid = GuidOrEmpty(PolicyGroupValueOrEmptyString("StandardPayCodeGuid", group)),
                         OffShiftStart = PolicyGroupValueOrEmptyString("SpecialStartTime", group),
                         OffShiftEnd = PolicyGroupValueOrEmptyString("SpecialEndTime", group),
-                        CostCodeGuid = Guid.Parse(PolicyGroupValueOrEmptyString("CostCodeGuid", group)),
+                        CostCodeGuid = GuidOrEmpty(PolicyGroupValueOrEmptyString("CostCodeGuid", group)),
                         OffShiftMinimumHours = PolicyGroupValueOrEmptyString("SpecialMinimumHours", group),
                         OffShiftRate = PolicyGroupValueOrEmptyString("SpecialRate", group),
                         ScheduledShiftMinimumHours = PolicyGroupValueOrEmptyString("StandardMinimumHours", group),
                         ScheduledShiftRate = PolicyGroupValueOrEmptyString("StandardRate", group),
-                        OffShiftPayCodeGuid = Guid.Parse(PolicyGroupValueOrEmptyString("SpecialPayCodeGuid", group)),
+                        OffShiftPayCodeGuid = GuidOrEmpty(PolicyGroupValueOrEmptyString("SpecialPayCodeGuid", group)),
                         NamedGroup = group.Key,
                     }).ToList();
         }
@@ -81,6 +81,11 @@ namespace garsaTra.Policies.CalloutPolicy.Behavior
                 return pgv.Value;
             }
             return string.Empty;
+        }
+
+        private static Guid GuidOrEmpty(string value)
+        {
+            return string.IsNullOrEmpty(value) ? Guid.Empty : Guid.Parse(value);
         }
 
 
