@@ -125,9 +125,9 @@ namespace garsaTra.Policies.CalloutPolicy.UI
                         switch (value.Name)
                         {
                             case "CostCodeGuid":
-                                // The "<None>" entry is left out of the match.
+                                // The "<None>" entry can also match a saved id.
                                 uiCostCode.SelectedItem =
-                                    _costCodes.Single(x => x.ActivityGUID == Guid.Parse(value.Value) && x.Description != "<None>");
+                                    _costCodes.Single(x => x.ActivityGUID == Guid.Parse(value.Value));
                                 break;
                             case "StandardPayCodeGuid":
                                 uiStandardPayCode.SelectedItem =
