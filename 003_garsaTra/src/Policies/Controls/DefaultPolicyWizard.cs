@@ -62,7 +62,7 @@ namespace garsaTra.Policies.Controls
         {
             Settings.Parent = ParentContainer;
             Settings.Dock = DockStyle.Fill;
-            Settings.Enabled = _weekly.Enabled;
+            Settings.Enabled = ParentContainer == pnlDaily ? _daily.Enabled : _weekly.Enabled;
             Settings.Show();
             // Passing true also repaints the child controls after they are moved into the panel.
             Settings.Invalidate(true);
