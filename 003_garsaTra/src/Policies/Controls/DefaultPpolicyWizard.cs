@@ -56,7 +56,7 @@ namespace garsaTra.Policies.Controls
         {
             Settings.Parent = ParentContainer;
             Settings.Dock = System.Windows.Forms.DockStyle.Fill;
-            Settings.Enabled = _weekly.Enabled;
+            Settings.Enabled = ParentContainer == this.pnlDaily ? _daily.Enabled : _weekly.Enabled;
             Settings.Show();
             Settings.Invalidate(true);
         }
