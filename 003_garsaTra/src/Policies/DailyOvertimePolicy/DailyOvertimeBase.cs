@@ -78,6 +78,7 @@ namespace garsaTra.Policies.DailyOvertimePolicy {
             }
 
             DateTime day = new DateTime(0);
+            object employee = null;
             // Per-day totals depend on this order. Rows for one employee and day must be adjacent
             // and in time order.
             dataView.Sort = "EmployeeGUID, WOrkDate, Orderdate, TimeRecordTypeID";
@@ -87,11 +88,12 @@ namespace garsaTra.Policies.DailyOvertimePolicy {
 
                 // Rows are sorted by employee and then date, so running totals reset whenever the
                 // work date differs from the previous row's date.
-                if (Convert.ToDateTime(row[workDateColumn]) != day) { 
+                if (Convert.ToDateTime(row[workDateColumn]) != day || !row[employeeIdColumn].Equals(employee)) { 
                     total = 0;
                     ot1 = 0;
                     ot2 = 0;
                     day = Convert.ToDateTime(row[workDateColumn]);
+                    employee = row[employeeIdColumn];
                 }
                 // These values are read before the row's overtime columns are changed, so they
                 // hold the overtime the row carried coming in.
@@ -155,7 +157,7 @@ namespace garsaTra.Policies.DailyOvertimePolicy {
                         );
 
                         //If the ot1 has gone over the max, ignore the rest of the hours - there's no more room
-                        if (this.OvertimeMax != 0 && Convert.ToDecimal(row["Ot1"]) > (this.OvertimeMax - this.RegularMax)) {
+                        if (this.OvertimeMaxEnabled && Convert.ToDecimal(row["Ot1"]) > (this.OvertimeMax - this.RegularMax)) {
                             row["Ot1"] = (this.OvertimeMax - this.RegularMax);
                         }
                         ot1 += Convert.ToDecimal(row["Ot1"]);
