@@ -178,7 +178,7 @@ namespace garsaTra.Policies.DataLayer
 				dsPoliciesAndGroups.PolicyGroupPolicyDataTable dt = new dsPoliciesAndGroups.PolicyGroupPolicyDataTable();
 				// Each read builds a new one-row table, so edits to the returned table never reach
 				// this object.
-				dt.AddPolicyGroupPolicyRow(ConvertToPolicyGroupPolicyRow(this));
+				dt.Rows.Add(ConvertToPolicyGroupPolicyRow(this).ItemArray);
 				return dt;
 			}
 		}
