@@ -145,7 +145,7 @@ namespace garsaTra.Policies.DataLayer
 			{
 				garsaTra.Logging.Log.Verbose("PolicyValue Get DataTable");
 				dsPoliciesAndGroups.PolicyValueDataTable dt = new dsPoliciesAndGroups.PolicyValueDataTable();
-				dt.AddPolicyValueRow(ConvertToPolicyValueRow(this));
+				dt.Rows.Add(ConvertToPolicyValueRow(this).ItemArray);
 				return dt;
 			}
 		}
