@@ -101,7 +101,7 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.Behavior
 								// negative difference the adjustment is positive.
 								// SetTimeRecordRegularHours then recalculates regular hours for
 								// the record.
-								timeRecord.Ot2 += GetAdjustmentValue( timeRecord.Regular ?? 0, AfterPolicyOt2Difference );
+								timeRecord.Ot2 = ( timeRecord.Ot2 ?? 0 ) + GetAdjustmentValue( timeRecord.Regular ?? 0, AfterPolicyOt2Difference );
 								OvertimeRebalancingHelper.SetTimeRecordRegularHours( timeRecord );
 							}
 						}
