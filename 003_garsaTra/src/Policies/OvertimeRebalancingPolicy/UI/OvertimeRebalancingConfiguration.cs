@@ -165,6 +165,7 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.UI
         private void SavePolicyValues()
         {
             //Save time allocation model
+            if (uiOvertimeRebalancingTimeAllocationModelComboBox.SelectedItem != null)
             _rule.OvertimeRebalancingTimeAllocationModel=
                 _ruleValues.SetTimeAllocationModel(uiOvertimeRebalancingTimeAllocationModelComboBox.SelectedItem.ToString());
 
@@ -224,6 +225,7 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.UI
                 // SelectedItem.
                 uiPreferredDaysListBox.Items.Add(uiDaysListBox.SelectedItem);
                 uiDaysListBox.Items.Remove(uiDaysListBox.SelectedItem);
+                _changed = true;
             }
         }
 
@@ -236,6 +238,7 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.UI
                 // day.
                 uiDaysListBox.Items.Add(uiPreferredDaysListBox.SelectedItem);
                 uiPreferredDaysListBox.Items.Remove(uiPreferredDaysListBox.SelectedItem);
+                _changed = true;
             }
         }
 
