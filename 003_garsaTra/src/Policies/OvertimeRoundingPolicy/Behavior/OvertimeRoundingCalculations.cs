@@ -52,7 +52,7 @@ namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
                     adjustmentTimeRecordTimeValues.OT1 = -Math.Round((Math.Abs(totalAdjustmentMinutes) - Math.Abs(adjustmentTimeRecordTimeValues.OT2)), 2);
                 }
             }
-            else if (AdjustmentOT1ExceedsOTMax(originalTimeRecordTimeValues, adjustmentTimeRecordTimeValues, otMax))
+            else if (AdjustmentOT1ExceedsOTMax(originalTimeRecordTimeValues, new TimeRecordTimeValues {OT1 = Math.Round(totalAdjustmentMinutes, 2)}, otMax))
             {
                 // OT1 is raised up to otMax and whatever is left of the adjustment goes onto OT2.
                 adjustmentTimeRecordTimeValues.OT1 = otMax - originalTimeRecordTimeValues.OT1;
