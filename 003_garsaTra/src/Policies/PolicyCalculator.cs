@@ -323,8 +323,10 @@ namespace garsaTra.Policies
         // Save the changes.
         _sqlDataAdapter.Update(_dataTable);
       }
-      catch (Exception) 
+      catch (Exception ex) 
       {
+        Log.Error("OvertimeCalculator Start Error: " + ex.Message);
+        Log.Error(ex);
       }
       finally
       {
