@@ -123,7 +123,12 @@ namespace garsaTra.Policies.PolicyGroups.UI
             // A blank name is never offered for saving, so the dialog closes without asking.
             if (_changed && this.txtPolicyGroup.Text.Trim().Length > 0)
             {
-                if (MessageBox.Show(this, "Do you want to save changes?", "Policy Group", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question) == DialogResult.Yes)
+                DialogResult _answer = MessageBox.Show(this, "Do you want to save changes?", "Policy Group", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                if (_answer == DialogResult.Cancel)
+                {
+                    e.Cancel = true;
+                }
+                else if (_answer == DialogResult.Yes)
                 {
                     // Only a Yes answer saves. If the save fails, the close is cancelled so the
                     // error stays visible and the name can be corrected.
