@@ -308,9 +308,11 @@ namespace garsaTra.Policies
                         }
                         catch (Exception ex)
                         {
-                            // A failure while saving is only logged; the rule still counts as
-                            // saved and the loop continues.
+                            // A failure while saving is logged and stops the save, so the
+                            // changed state is kept.
                             Logging.Log.Error("OvertimeSettings Form btnSave_Click Error: " + ex.Message);
+                            validSave = false;
+                            break;
                         }//catch
                         validSave = true;
                     }
