@@ -48,6 +48,10 @@ namespace garsaTra.Policies.ShiftDoubleOverPolicy
             }
 
             var nextShiftRule = GetNextShiftFor(repository, _primaryShift);
+            if (nextShiftRule == null)
+            {
+                return;
+            }
 
             //Because the Employee is relative to the Shift, for the shift to calculate
             // it must include the devianed shift.
