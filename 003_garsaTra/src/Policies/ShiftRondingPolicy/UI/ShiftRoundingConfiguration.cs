@@ -83,9 +83,8 @@ namespace garsaTra.Policies.ShiftRondingPolicy.UI
 
             btnEdit.Enabled = enabled;
 
-            // Two rows are one shift's Start and End, so Delete stays off to keep at least one
-            // shift. Rows marked Deleted still count toward this number.
-            if (_dt.Rows.Count == 2)
+            // Delete stays off while only one shift is shown, to keep at least one shift.
+            if (ShiftCount() <= 1)
             {
                 btnDelete.Enabled = false;
             }
@@ -326,11 +325,16 @@ namespace garsaTra.Policies.ShiftRondingPolicy.UI
             return namedGroup;
         }
 
+        private int ShiftCount()
+        {
+            return _dt.DefaultView.ToTable(true, "NamedGroup").Rows.Count;
+        }
+
         private void btnDelete_Click(object sender, EventArgs e)
         {
             string namedGroup = GetCurrentNamedGroup();
 
-            if (_dt.Rows.Count == 2)
+            if (ShiftCount() <= 1)
             {
                 MessageBox.Show(this.ParentForm, 
                     "Unable to delete this shift.\r\nYou must have at least one shift defined.", 
