@@ -72,9 +72,8 @@ namespace garsaTra.Policies.ShiftRoundingPolicy.UI
 
             btnEdit.Enabled = setBoth;
             
-            // Two rows are the Start and End pair of a single shift, so delete stays off to keep
-            // at least one shift.
-            if (_dt.Rows.Count == 2)
+            // Delete stays off while only one shift is shown, to keep at least one shift.
+            if (ShiftCount() <= 1)
             {
                 btnDelete.Enabled = false;            
                 return;
@@ -315,12 +314,17 @@ namespace garsaTra.Policies.ShiftRoundingPolicy.UI
             return namedGroup;
         }
 
+        private int ShiftCount()
+        {
+            return _dt.DefaultView.ToTable(true, "NamedGroup").Rows.Count;
+        }
+
         private void btnDelete_Click(object sender, EventArgs e)
         {
             string currentNamedGroup = GetCurrentNamedGroup();
-            // This repeats the two-row rule from grdShift_SelectionChanged, because the button can
+            // This repeats the one-shift rule from grdShift_SelectionChanged, because the button can
             // be clicked before the selection handler has updated it.
-            if (_dt.Rows.Count == 2)
+            if (ShiftCount() <= 1)
             {
                 MessageBox.Show(this.ParentForm, "Unable to delete this shift.\r\nYou must have at least one shift defined.", "Shift Rounding", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
