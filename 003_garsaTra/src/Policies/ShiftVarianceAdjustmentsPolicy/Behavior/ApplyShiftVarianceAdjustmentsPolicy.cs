@@ -94,7 +94,8 @@ namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Behavior
                         shiftGuid = a.grouped.Key,
                         shiftTimeRecordStart = a.grouped.Min(timeRecord => timeRecord.StartDate),
                         shiftTimeRecordStop = a.grouped.Max(c => c.StopDate)
-                    });
+                    })
+                    .Where(a => a.shiftTimeRecordStop.HasValue);
 
             var allShifts = genericQueryRepository.GetAll<Shift>();
 
