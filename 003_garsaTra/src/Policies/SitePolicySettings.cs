@@ -360,6 +360,7 @@ namespace garsaTra.Policies
         public bool Save()
         {
             bool validated = true;
+            bool allValid = true;
 
             Log.Verbose("OvertimeSettings Save Start");
 
@@ -367,9 +368,8 @@ namespace garsaTra.Policies
             // _siteRules is null.
             foreach (PolicyRules rules in _siteRules.Values)
             {
-                // Each group starts as not valid and only the last rule checked decides the
-                // result. An invalid rule stops only its own group, so later groups still save and
-                // can reset the flag.
+                // Each group starts as not valid. An invalid rule stops only its own group, so
+                // later groups still save, but any invalid rule or failed save makes the result false.
                 validated = false;
 
                 System.Collections.IDictionaryEnumerator enumerator = rules.Rules.GetEnumerator();
@@ -381,6 +381,7 @@ namespace garsaTra.Policies
                         validated = ((IPolicyRule)enumerator.Value).Valid();
                         if (!validated)
                         {
+                            allValid = false;
                             Log.Warning("OvertimeSettings Save " + ((IPolicyRule)enumerator.Value).DisplayName + " has invalid setting values.");
                             MessageBox.Show(((IPolicyRule)enumerator.Value).DisplayName + " has invalid setting values.\r\nPlease correct the erroneous values and try saving again.",
                                 "Invalid Values", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -389,7 +390,7 @@ namespace garsaTra.Policies
                         else
                         {
                             // Saving runs before Save so the control can push edits into the rule.
-                            // A failed save is only logged and still counts as valid.
+                            // A failed save is logged and makes the result false.
                             try
                             {
                                 ((IPolicyRuleConfigurationControl)((IPolicyRule)enumerator.Value).Settings()).Saving();
@@ -398,6 +399,7 @@ namespace garsaTra.Policies
                             catch (Exception ex)
                             {
                                 Log.Error("OvertimeSettings Form btnSave_Click Error: " + ex.Message);
+                                allValid = false;
                             }
 
                             validated = true;
@@ -412,12 +414,12 @@ namespace garsaTra.Policies
 
             Log.Verbose("OvertimeSettings Save End");
 
-            if (validated)
+            if (allValid)
             {
                 _changed = false;
             }
 
-            return validated;
+            return allValid;
         }
         #endregion
 
