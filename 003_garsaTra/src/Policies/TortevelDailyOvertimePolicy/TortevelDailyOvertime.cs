@@ -77,8 +77,10 @@ namespace garsaTra.Policies.TortevelDailyOvertimePolicy
 			DateTime day = new DateTime(0);
 
 			// Totals are running sums, so rows must be processed in time order.
-			dv.Sort = "OrderDate, TimeRecordTypeID";
+			dv.Sort = EmployeeIDColumn + ", OrderDate, TimeRecordTypeID";
 			decimal WeeklyOT1Total = 0;
+			object employee = null;
+			DateTime weekStart = new DateTime(0);
 			Settings s = new Settings();
 			foreach (DataRowView drv in dv)
 			{
@@ -86,7 +88,7 @@ namespace garsaTra.Policies.TortevelDailyOvertimePolicy
 
 				DataMethods.DbNullToZero(dr, HoursWorkedColumn);
 
-				if (Convert.ToDateTime(dr[WorkDateColumn]) != day)
+				if (Convert.ToDateTime(dr[WorkDateColumn]) != day || !dr[EmployeeIDColumn].Equals(employee))
 				{
 					Log.Information("TortevelDailyOvertime CalculateOvertime Switching Day From: {1} To: {0}",
 								  dr[WorkDateColumn].ToString(), day);
@@ -94,12 +96,15 @@ namespace garsaTra.Policies.TortevelDailyOvertimePolicy
 					ot1total = 0;
 					ot2total = 0;
 					day = Convert.ToDateTime(dr[WorkDateColumn]);
-					// The weekly total resets only on a row whose date falls on the pay week's
-					// start day.
-					if (Convert.ToDateTime(dr[WorkDateColumn]).DayOfWeek == s.StartPayWeek)
+					// The weekly total resets when a row falls in a new pay week or belongs to
+					// another employee.
+					DateTime thisWeekStart = day.Date.AddDays(-(((int)day.DayOfWeek - (int)s.StartPayWeek + 7) % 7));
+					if (thisWeekStart != weekStart || !dr[EmployeeIDColumn].Equals(employee))
 					{
 						WeeklyOT1Total = 0;
+						weekStart = thisWeekStart;
 					}
+					employee = dr[EmployeeIDColumn];
 				}
 
 
@@ -165,7 +170,7 @@ namespace garsaTra.Policies.TortevelDailyOvertimePolicy
 						// Ot1 is the day's excess over RegularMax that is not yet classified,
 						// capped by the weekly limit. With RegularMax 8, WeeklyOT1Max 4 and 2
 						// already used this week, a 13h day (excess 5) gives Ot1 = 4 - 2 = 2.
-						dr["Ot1"] = ((WeeklyOT1Total >= WeeklyOT1Max) && (WeeklyOT1Max != 0)) ? 0 : (((total - RegularMax - ot1total - ot2total) >= WeeklyOT1Max) && (WeeklyOT1Max != 0)) ? (WeeklyOT1Max - WeeklyOT1Total) : (total - RegularMax - ot1total - ot2total);
+						dr["Ot1"] = ((WeeklyOT1Total >= WeeklyOT1Max) && (WeeklyOT1Max != 0)) ? 0 : (((total - RegularMax - ot1total - ot2total) >= (WeeklyOT1Max - WeeklyOT1Total)) && (WeeklyOT1Max != 0)) ? (WeeklyOT1Max - WeeklyOT1Total) : (total - RegularMax - ot1total - ot2total);
 
 						ot1total = ot1total + Convert.ToDecimal(dr["Ot1"]);
 						WeeklyOT1Total = WeeklyOT1Total + Convert.ToDecimal(dr["Ot1"]);
