@@ -113,8 +113,9 @@ namespace garsaTra.Policies.WeeklyOvertimePolicy
                         {
                             dr["Ot2"] = (decimal)dr["OT2"] + (_overtimeMax - past);
                             cutoffOvertime = false;
-                            remaining = remaining - (decimal)dr["Ot2"];
+                            remaining = remaining - (_overtimeMax - past);
                             remnant = remaining;
+                            past = _overtimeMax;
                         }
                         else
                         {
@@ -126,7 +127,7 @@ namespace garsaTra.Policies.WeeklyOvertimePolicy
                     if (cutoffDoubletime)
                         if (remaining < 0)
                         {
-                            if (Math.Abs(hoursWorked) >= past - _regularMax)
+                            if (Math.Abs(remaining) >= past - _regularMax)
                             {
                                 dr["Ot1"] = (decimal)dr["OT1"] + (_regularMax - past);
                                 cutoffDoubletime = false;
