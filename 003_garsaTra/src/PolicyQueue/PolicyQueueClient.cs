@@ -40,15 +40,30 @@ namespace garsaTra.PolicyQueue
                 catch (Exception ex)
                 {
                     Log.Error(string.Empty, ex);
+                    justDoIt = false;
                 }
                 finally
                 {
-                    CleanUp();
-                    EnqueueDuplicatesThatWereSkipped();
+                    try
+                    {
+                        CleanUp();
+                        EnqueueDuplicatesThatWereSkipped();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(string.Empty, ex);
+                    }
                 }
 
                 if (justDoIt) continue;
-                CleanUp();
+                try
+                {
+                    CleanUp();
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(string.Empty, ex);
+                }
                 Thread.Sleep(1000);
             }
             //ReSharper disable once FunctionNeverReturns
