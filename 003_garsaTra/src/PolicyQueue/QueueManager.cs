@@ -117,9 +117,8 @@ namespace garsaTra.PolicyQueue
 		{
 			if (workDate != null)
 			{
-				// The window is measured from workDate, not from now. For a workDate of 10:00:30,
-				// jobs modified after 10:00:00 count.
-				var completedAfterThreshold = workDate.Value.AddSeconds(-30);
+				// The window is measured from now. Jobs modified in the last 30 seconds count.
+				var completedAfterThreshold = DateTime.UtcNow.AddSeconds(-30);
 				return ctx.GetAll<PolicyQueueJob>().ForEmployeeAndDate(employeeGuid, workDate)
 					.Where(x => (QueueJobStatus)x.Status == QueueJobStatus.Complete)
 					.Where(job => job.ModifiedOn != null && job.ModifiedOn > completedAfterThreshold)
