@@ -139,10 +139,10 @@ namespace garsaTra.SMO
                     // Any exception while looking up the database user or its roles leaves
                     // permissionGranted false. The catch only reports it, and BackupExecute then
                     // throws.
-                    User sqlUser = new User(this.Server.Databases[this.DatabaseName], this.UserID);
+                    User sqlUser = this.Server.Databases[this.DatabaseName].Users[userName];
 
                     //'Show the Login has Db_Owner or Db_BackupOperator
-                    if (sqlUser.IsMember("db_owner") || sqlUser.IsMember("db_backupoperator") || sqlUser.IsMember("sysadmin") || this.Server.Logins[this.UserID].IsMember("sysadmin"))
+                    if (sqlUser.IsMember("db_owner") || sqlUser.IsMember("db_backupoperator") || sqlUser.IsMember("sysadmin") || this.Server.Logins[userName].IsMember("sysadmin"))
                     {
                         permissionGranted = true;
                     }
@@ -284,10 +284,10 @@ namespace garsaTra.SMO
 
 
                 // The ".DTB" extension is stripped and the server version appended. For example,
-                // "Daily.DTB" on version "11.0.2100.60" becomes "Daily_11.0.2100.60.DTB", and an
-                // empty name becomes "_11.0.2100.60.DTB". After this the name is never empty, so
-                // GetLocalFile combines it with a non-empty _backupFilePath.
-                _backupFileName = string.Format("{0}_{1}.DTB", _backupFileName.Replace(".DTB", ""), this.Server.VersionString);
+                // "Daily.DTB" on version "11.0.2100.60" becomes "Daily_11.0.2100.60.DTB". An
+                // empty name stays empty, so GetLocalFile then uses the server file's name.
+                if (!string.IsNullOrEmpty(_backupFileName))
+                    _backupFileName = string.Format("{0}_{1}.DTB", _backupFileName.Replace(".DTB", ""), this.Server.VersionString);
 
 
                 // This path is resolved on, and written by, the server.
@@ -462,13 +462,14 @@ namespace garsaTra.SMO
                                 {
 
                                     //Compression routine for the backup file
-                                    string compressedFile = Zip(backupFile);
+                                    string compressedFile = backupFile;
 
-                                    // Zip runs before this try. An exception it throws therefore
-                                    // reaches the outer catch blocks, and the whole call ends in
-                                    // an exception even though the backup itself succeeded.
+                                    // Zip runs inside this try, so an exception it throws is
+                                    // handled by the compression catch blocks below.
                                     try
                                     {
+                                        compressedFile = Zip(backupFile);
+
                                         if (compressedFile.Length > 0)
                                         {
 
