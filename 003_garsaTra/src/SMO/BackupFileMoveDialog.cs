@@ -204,7 +204,7 @@ namespace garsaTra.SMO
 
         private void ShowOpenDialog()
         {
-            ofDialog.Filter = "Database Backup (*.DTB,*.BAK)|*.DTB,*.BAK";
+            ofDialog.Filter = "Database Backup (*.DTB,*.BAK)|*.DTB;*.BAK";
             ofDialog.RestoreDirectory = true;
             ofDialog.Multiselect = false;
             // Browse can only pick an existing file, which the caller then moves.
