@@ -72,14 +72,14 @@ namespace garsaTra.SMO
 
                         connectionFound = true;
 
-                        // stop at the connection used by this server context
+                        // skip the connection used by this server context
                         if (referrencedConnection && Convert.ToInt32(_activeSpid) == server.ConnectionContext.ProcessID)
                         {
 
                             exludedConneciton = true;
-                            // This break leaves the row loop itself, so sessions listed after this
-                            // one are not returned either.
-                            break;
+                            // Only this row is skipped; sessions listed after this one are still
+                            // returned.
+                            continue;
 
                         }
                         else if (excludedPrograms.Length > 0)
