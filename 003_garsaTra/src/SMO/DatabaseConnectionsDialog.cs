@@ -318,10 +318,20 @@ namespace garsaTra.SMO
         {
             btnRefresh.Enabled = false;
             this.Cursor = Cursors.WaitCursor;
-            GetConnectionsList();
-            this.Refresh();
-            btnRefresh.Enabled = true;
-            this.Cursor = Cursors.Default;
+            try
+            {
+                GetConnectionsList();
+                this.Refresh();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Database In Use", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            finally
+            {
+                btnRefresh.Enabled = true;
+                this.Cursor = Cursors.Default;
+            }
         }
     }
 }
