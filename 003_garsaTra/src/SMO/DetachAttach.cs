@@ -257,6 +257,11 @@ namespace garsaTra.SMO
             // result.
             StringBuilder adMsg = new StringBuilder();
 
+            if (!DatabaseExistsCheck(Server, _adDatabase))
+            {
+                return "Database does not exists!";
+            }
+
             //detach database
             if (Server.Databases[_adDatabase].IsDatabaseSnapshotBase)
             {
@@ -275,7 +280,7 @@ namespace garsaTra.SMO
                 adMsg.Append("Database is a mirrored database and can not be detached!");
                 adErrors = true;
             }
-            if (Server.Databases[_adDatabase].ActiveConnections > 0)
+            if (!adErrors && Server.Databases[_adDatabase].ActiveConnections > 0)
             {
                 try
                 {
@@ -314,8 +319,9 @@ namespace garsaTra.SMO
                     //run one of the scripts to update the server catalog. If the description mentions 
                     //drop from cache, the spreadsheet listing is a second step on the appropriate batch file.
 
+                    string dataFile = Server.Databases[_adDatabase].FileGroups[0].Files[0].FileName;
                     Server.DetachDatabase(_adDatabase, true, false);
-                    DataTable dbinfo = Server.DetachedDatabaseInfo(_adDatabase);
+                    DataTable dbinfo = Server.DetachedDatabaseInfo(dataFile);
                     // Each column of each info row is appended as a line "name: value".
                     foreach (DataRow row in dbinfo.Rows)
                     {
