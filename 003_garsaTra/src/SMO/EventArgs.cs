@@ -69,8 +69,8 @@ namespace garsaTra.SMO
         public ErrorEventArgs(System.Exception Error, string ErrorDescription)
         {
             _error = Error;
-            // The stored description comes from Error.Message, so Error must not be null.
-            _errorDescription = _error.Message;
+            // The stored description is the one the caller passed.
+            _errorDescription = ErrorDescription;
         }
 
         /// <summary>
