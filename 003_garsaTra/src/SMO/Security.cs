@@ -531,7 +531,7 @@ namespace garsaTra.SMO
             {
                 try
                 {
-                    if (sp.ToUpper() == Server.Databases[_database].StoredProcedures[sp].Name.ToUpper() && Server.Databases[_database].StoredProcedures[sp].IsSystemObject == false)
+                    if (Server.Databases[_database].StoredProcedures.Contains(sp) && sp.ToUpper() == Server.Databases[_database].StoredProcedures[sp].Name.ToUpper() && Server.Databases[_database].StoredProcedures[sp].IsSystemObject == false)
                     {
                         Server.Databases[_database].StoredProcedures[sp].Grant(ConvertPermissions(permissions), _userLogin);
                         RaiseStatusEvent("Stored Procedures permissions", string.Format("Permissions for stored procedure: {0} completed successfully.", sp));
