@@ -269,10 +269,9 @@ namespace garsaTra
 		public decimal JobClockVoltageIsLow
 			{
 			// The setting is stored in hundredths of a volt, so a stored 350 reads as 3.50. The
-			// setter writes a different setting name and does not divide, so a value set here is
-			// not read back by this getter.
+			// setter multiplies by 100 and writes the same setting name that the getter reads.
 			get { return System.Convert.ToDecimal(this["JobClockVoltageIsLow"]) / 100; }
-			set { this["BatteryLevel"] = value.ToString(); }
+			set { this["JobClockVoltageIsLow"] = Math.Round(value * 100).ToString(); }
 			}
 
 		/// <summary>
@@ -282,7 +281,7 @@ namespace garsaTra
 			{
 			// The value is stored in hundredths of a volt, as in the JobClock thresholds above.
 			get { return System.Convert.ToDecimal(this["HornetVoltageIsLow"]) / 100; }
-			set { this["HornetVoltage"] = value.ToString(); }
+			set { this["HornetVoltageIsLow"] = Math.Round(value * 100).ToString(); }
 			}
 
 		/// <summary>
@@ -291,7 +290,7 @@ namespace garsaTra
 		public decimal JobClockVoltageIsCritical
 			{
 			get { return System.Convert.ToDecimal(this["JobClockVoltageIsCritical"]) / 100; }
-			set { this["BatteryLevel"] = value.ToString(); }
+			set { this["JobClockVoltageIsCritical"] = Math.Round(value * 100).ToString(); }
 			}
 
 		/// <summary>
@@ -300,7 +299,7 @@ namespace garsaTra
 		public decimal HornetVoltageIsCritical
 			{
 			get { return System.Convert.ToDecimal(this["HornetVoltageIsCritical"]) / 100; }
-			set { this["HornetVoltage"] = value.ToString(); }
+			set { this["HornetVoltageIsCritical"] = Math.Round(value * 100).ToString(); }
 			}
 
 		/// <summary>
