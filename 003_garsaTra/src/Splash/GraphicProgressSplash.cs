@@ -181,11 +181,22 @@ namespace garsaTra.Splash
 
                 // Update the form with the new image
 
-                this.BackgroundImage = progress;
+                MethodInvoker update = delegate
+                {
+                    this.BackgroundImage = progress;
 
-                //Force form to redraw with new background image
+                    //Force form to redraw with new background image
 
-                this.Invalidate();
+                    this.Invalidate();
+                };
+                if (this.InvokeRequired)
+                {
+                    this.Invoke(update);
+                }
+                else
+                {
+                    update();
+                }
 
             }
             catch (Exception ex)
