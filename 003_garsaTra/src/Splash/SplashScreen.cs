@@ -90,6 +90,9 @@ namespace garsaTra.Splash
         /// </summary>
         void SplashScreen_Paint(object sender, PaintEventArgs e)
         {
+            if (_background == null)
+                return;
+
             Bitmap bit = new Bitmap(_background);
 
             e.Graphics.DrawImage(bit, new RectangleF(0, 0, this.Width, this.Height));
@@ -306,6 +309,10 @@ namespace garsaTra.Splash
         {
             if (_SplashScreen != null)
             {
+                while (!_SplashScreen.IsHandleCreated && !_SplashScreen.IsDisposed)
+                {
+                    System.Threading.Thread.Sleep(10);
+                }
                 MethodInvoker mi = new MethodInvoker(_SplashScreen.Close);
                 if (_SplashScreen.InvokeRequired)
                 {
@@ -384,7 +391,7 @@ namespace garsaTra.Splash
                 BringFront BF = new BringFront(_FormToFront.BringToFront);
                 if (_FormToFront.InvokeRequired)
                 {
-                    _SplashScreen.Invoke(BF);
+                    _FormToFront.BeginInvoke(BF);
                 }
                 else
                 {
