@@ -69,6 +69,7 @@ namespace garsaTra.Synchronize
             this.pbCurrent.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
             this.pbCurrent.Location = new System.Drawing.Point(8, 51);
+            this.pbCurrent.Maximum = 0;
             this.pbCurrent.Name = "pbCurrent";
             this.pbCurrent.Size = new System.Drawing.Size(256, 16);
             this.pbCurrent.TabIndex = 3;
