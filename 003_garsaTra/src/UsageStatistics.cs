@@ -198,7 +198,7 @@ namespace garsaTra
                                     // Stored rows are cleared and the timestamp advanced only
                                     // after the service reports success, so a failed upload loses
                                     // nothing.
-                                    q.DeleteAllRows<UsageStatistics>();
+                                    q.DeleteAllRows<garsaTra.EntityFramework.Entities.UsageStatistics>();
 
                                     set.UsageStatistics = DateTime.Now;
                                     set.Save();
