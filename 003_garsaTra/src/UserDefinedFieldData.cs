@@ -179,7 +179,9 @@ namespace garsaTra
         public static void Update(UDFDataRow udfDataRow)
         {
             UserDefinedFieldData dataLayer = new UserDefinedFieldData();
+            dataLayer._dataTable = (UDFDataDataTable)udfDataRow.Table;
             dataLayer.Update();
+            dataLayer._dataTable = null;
             dataLayer.Dispose();
         }
 
