@@ -72,6 +72,7 @@ namespace garsaTra.CF.Communication.JobClock
         public void Clear()
         {
             _items.Clear();
+            _timeRecordCount = 0;
         }
 
         public int TimeRecordCount
