@@ -74,7 +74,26 @@ namespace garsaTra.CF.Controls
         /// <summary>
         /// Get or set if the Border for the control should be a boldface border
         /// </summary>
-        public bool BoldFrame { get; set; }
+        public bool BoldFrame
+        {
+            get
+            {
+                return _boldFrame;
+            }
+            set
+            {
+                _boldFrame = value;
+                double accurateLineWidth = CurrentAutoScaleDimensions.Height / 96;
+                if (_boldFrame)
+                {
+                    accurateLineWidth *= 2;
+                }
+                _lineWidth = (int)accurateLineWidth;
+                _pen = new Pen(_borderColor, (float)_lineWidth);
+                ResetImages();
+            }
+        }
+        private bool _boldFrame;
         
         /// <summary>
         /// Get or set if the control should draw a border.
@@ -102,7 +121,7 @@ namespace garsaTra.CF.Controls
             }
             set
             {
-                // The pen is rebuilt so the new colour is used, keeping the constructor's line
+                // The pen is rebuilt so the new colour is used, keeping the current line
                 // width. The cached bitmaps are not cleared here.
                 _borderColor = value;
                 _pen = new Pen(_borderColor, (float)_lineWidth);
