@@ -14,6 +14,8 @@ namespace garsaTra.CF.Controls
     {
         private System.ComponentModel.IContainer components;
 
+        private Control paintParent;
+
         /// <summary>
         /// Dispose this TransparentLabel
         /// </summary>
@@ -48,7 +50,15 @@ namespace garsaTra.CF.Controls
             // instead, so whatever the parent has drawn underneath stays visible around the
             // letters.
             this.Visible = false;
-            Parent.Paint += new PaintEventHandler(DrawLabel);
+            if (paintParent != null)
+            {
+                paintParent.Paint -= new PaintEventHandler(DrawLabel);
+            }
+            paintParent = Parent;
+            if (paintParent != null)
+            {
+                paintParent.Paint += new PaintEventHandler(DrawLabel);
+            }
             base.OnParentChanged(e);
         }
 
@@ -75,8 +85,8 @@ namespace garsaTra.CF.Controls
             {
                 bool isTruncated = false;
                 // Characters are dropped one at a time until the text plus "..." plus 3 px fits
-                // the width. The ellipsis is added only when at least one character was cut.
-                while (e.Graphics.MeasureString(String.Format("{0}...", remainingText.Trim()), this.Font).Width + 3 > this.Width)
+                // the width, or none are left. The ellipsis is added only when at least one character was cut.
+                while (remainingText.Length > 0 && e.Graphics.MeasureString(String.Format("{0}...", remainingText.Trim()), this.Font).Width + 3 > this.Width)
                 {
                     // Truncate the string.
                     remainingText = remainingText.Substring(0, remainingText.Length - 1).Trim();
@@ -108,10 +118,12 @@ namespace garsaTra.CF.Controls
                     // not split across lines.
                     if (currentLength < totalLength)
                     {
-                        while(origText.Substring(currentLength-1,1) != " ")
+                        int fitLength = currentLength;
+                        while(currentLength > 0 && origText.Substring(currentLength-1,1) != " ")
                         {
                             --currentLength;
                         }
+                        if (currentLength == 0) currentLength = Math.Max(fitLength, 1);
                     }
                     lines.Add(origText.Substring(0, currentLength).Trim());
                     // The loop ends once the whole remainder fits on one line, which is when
@@ -141,9 +153,9 @@ namespace garsaTra.CF.Controls
                 }
                 else
                 {
-                    min = (int)(this.Width - (e.Graphics.MeasureString(printLine, this.Font).Width / 2.0));
+                    min = (int)(this.Width - e.Graphics.MeasureString(printLine, this.Font).Width);
                 }
-                e.Graphics.DrawString(printLine, this.Font, new SolidBrush(ForeColor), min, max);
+                e.Graphics.DrawString(printLine, this.Font, new SolidBrush(ForeColor), this.Bounds.X + min, max);
                 max += fontHeight;
             }
         }
