@@ -322,7 +322,7 @@ namespace garsaTra.CF.Controls
                     DrawBackground(g, Color.White);
 
                     if (m_Picture != null)
-                        drawImage(g, m_Picture, BackColor);
+                        drawImage(g, m_Picture, Color.White);
                 }
                 if (m_PressedBitmap == null)
                 {
