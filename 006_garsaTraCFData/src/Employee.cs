@@ -623,7 +623,7 @@ namespace garsaTra.CF.Data
             for (int idx = 0; idx < array.Count; idx++)
             {
                 Employee emp = (Employee)array[idx];
-                if ((emp.FirstName.ToLower() == firstName.ToLower()) && (emp.LastName.ToLower() == lastName.ToLower()))
+                if ((string.Compare(emp.FirstName, firstName, true) == 0) && (string.Compare(emp.LastName, lastName, true) == 0))
                 {
                     employee = emp;
                     break;
