@@ -599,7 +599,7 @@ namespace garsaTra.CF.Data
 			if (createdByGuid != Guid.Empty)
 				sb.Append(string.Format(" createdByGuid=\"{0}\"", createdByGuid));
 			if (!double.IsNaN(rate))
-				sb.Append(string.Format(" rate=\"{0}\"", rate));
+				sb.Append(string.Format(" rate=\"{0}\"", rate.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 			sb.Append(">");
 			sb.Append(string.Format("<name>{0}</name>", FormatXml.EncodeValue(name)));
 			if (idNumber != null)
