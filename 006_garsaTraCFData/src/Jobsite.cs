@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Data.SqlServerCe;
+using System.Globalization;
 using garsaTra.CF.Util;
 
 namespace garsaTra.CF.Data
@@ -163,7 +164,8 @@ namespace garsaTra.CF.Data
             // itself.
             AssignedDevice.Set(conn, assignedDevices, newSite.Guid);
 
-            newSite.Address.Radius = 0.4023368046725;
+            if (newSite.Address != null)
+                newSite.Address.Radius = 0.4023368046725;
             // Location is taken from the address after its radius is set and before saving, so the
             // stored row carries the derived latitude and longitude.
             newSite.UpdateLatLongFromAddress();
@@ -195,8 +197,8 @@ namespace garsaTra.CF.Data
             sql.Append( String.Format(@"Name = {0},", FormatSql.StringToSql(this.Name)) );
             sql.Append( String.Format(@"ContactName = {0},", FormatSql.StringToSql(this.ContactName)) );
             sql.Append( String.Format(@"Flags = {0},", this.FollowsDst) );
-            sql.Append( String.Format(@"Latitude = {0},", this.Latitude) );
-            sql.Append( String.Format(@"Longitude = {0},", this.Longitude) );
+            sql.Append( String.Format(CultureInfo.InvariantCulture, @"Latitude = {0},", this.Latitude) );
+            sql.Append( String.Format(CultureInfo.InvariantCulture, @"Longitude = {0},", this.Longitude) );
             sql.Append( String.Format(@"CreatedDate = {0},", FormatSql.DateTimeToSql(this.CreatedDate)) );
             sql.Append( String.Format(@"ModifiedDate = {0},", FormatSql.DateTimeToSql(this.ModifiedDate)) );
             sql.Append( String.Format(@"CreatedByGuid = {0}", FormatSql.GuidToSql(this.CreatedByGuid)) );
@@ -254,9 +256,9 @@ namespace garsaTra.CF.Data
             sql.Append(@",");
             sql.Append(this.FollowsDst);
             sql.Append(@",");
-            sql.Append(this.Latitude);
+            sql.Append(this.Latitude.ToString(CultureInfo.InvariantCulture));
             sql.Append(@",");
-            sql.Append(this.Longitude);
+            sql.Append(this.Longitude.ToString(CultureInfo.InvariantCulture));
             sql.Append(@",");
             sql.Append(FormatSql.DateTimeToSql(this.CreatedDate));
             sql.Append(@",");
