@@ -113,6 +113,10 @@ namespace garsaTra.CF.Data
                             DataContext.Instance.CreateTable("Media", conn);
                             cmd.ExecuteNonQuery();
                         }
+                        else
+                        {
+                            throw;
+                        }
                     }
                 }
                 if (items != null)
