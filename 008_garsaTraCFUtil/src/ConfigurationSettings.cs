@@ -45,8 +45,12 @@ namespace garsaTra.CF.Util
                 {
                     foreach (XmlNode node in rootNode.ChildNodes)
                     {
-                        // Every child of appSettings must carry key and value attributes; a
-                        // comment node or a missing attribute throws here.
+                        // Children of appSettings without key and value attributes, such as
+                        // comment nodes, are skipped.
+                        if (node.Attributes == null || node.Attributes["key"] == null || node.Attributes["value"] == null)
+                        {
+                            continue;
+                        }
                         AppSettings.Add(((XmlNode)node.Attributes["key"]).Value,((XmlNode)node.Attributes["value"]).Value);
                     }
                 }
