@@ -29,9 +29,8 @@ namespace garsaTra.CF.Util
         }
 
         /// <summary>
-        /// Reads at most length bytes and returns after one Receive call, so a reply split across
-        /// packets arrives short. The timeout argument is not consulted, and the byte count is not
-        /// checked. This method always reports dapiNone.
+        /// Reads exactly length bytes, gathering a reply split across packets. It reports
+        /// dapiTimeout when timeout milliseconds pass first, and dapiBadReceive when the peer closes.
         /// </summary>
         public rc DakotaAPI_Read(ref Byte[] buf, int length, int timeout)
         {
@@ -41,12 +40,17 @@ namespace garsaTra.CF.Util
 
             startTime = DateTime.Now.Ticks;
             breceived = false;
+            int received = 0;
             while (!breceived)
             {
-                // The poll result is ignored, so Receive still blocks when no data is waiting.
-                sock.Poll(1000, SelectMode.SelectRead);
-                Int32 bytes = sock.Receive(buf, 0, length, SocketFlags.None);
-                break;
+                remainingTimeout = timeout - (int)((DateTime.Now.Ticks - startTime) / TimeSpan.TicksPerMillisecond);
+                if (remainingTimeout <= 0 || !sock.Poll(remainingTimeout * 1000, SelectMode.SelectRead))
+                    return rc.dapiTimeout;
+                Int32 bytes = sock.Receive(buf, received, length - received, SocketFlags.None);
+                if (bytes == 0)
+                    return rc.dapiBadReceive;
+                received += bytes;
+                breceived = (received >= length);
             }
             return rc.dapiNone;
         }
@@ -409,9 +413,10 @@ namespace garsaTra.CF.Util
                     case rc.dapiTimeout:
                         pProgress(100, "Timeout in readEvents");
                         return result;
+                    default:
+                        return result;
                 }
-                // This is checked even when the read was not dapiNone, so it then tests stale
-                // bytes from the previous record.
+                // This is reached only after a complete record was read.
                 if (inBuffer[4] != 0x01)
                 {
                     bEOD = true;
@@ -428,7 +433,7 @@ namespace garsaTra.CF.Util
         /// <summary>
         /// Connects and then logs in. securitycode must hold at least 8 hex digits, one byte per
         /// digit, and is sent as 00 followed by those 8 bytes. A bad digit or a short code throws
-        /// and returns dapiError. When connect fails, nothing is sent and dapiNone is still
+        /// and returns dapiError. When connect fails, nothing is sent and dapiPortNotOpen is
         /// returned, with the reason in lastErrorDescription.
         /// </summary>
         public rc authenticate(string securitycode, ref Dakota_AuthInfo authinfo)
@@ -461,7 +466,7 @@ namespace garsaTra.CF.Util
                     {
                         pProgress(50, "Prior to reading");
                     }
-                    DakotaAPI_Read(ref inBuffer, 9, 11);
+                    DakotaAPI_Read(ref inBuffer, 9, 1000);
                     if (debugLevel == 1)
                     {
                         pProgress(50, "after reading");
@@ -473,6 +478,10 @@ namespace garsaTra.CF.Util
                         return rc.dapiBadReceive;
                     }
                     authinfo.Parse(TrimAck(inBuffer));
+                }
+                else
+                {
+                    return rc.dapiPortNotOpen;
                 }
             }
             catch (Exception exception)
