@@ -61,7 +61,7 @@ namespace garsaTra.CF.Util
             if (sizef.Width < width)
                 return str;
 
-            while (g.MeasureString(str.Trim() + "...", font).Width > width)
+            while (str.Length > 0 && g.MeasureString(str.Trim() + "...", font).Width > width)
                 str = str.Substring(0, str.Length - 1).Trim();
 
             return str + "...";
@@ -225,6 +225,7 @@ namespace garsaTra.CF.Util
         {
             MemoryStream buff = new MemoryStream();
             buff.Write(BMPArray, 0, BMPArray.Length);
+            buff.Position = 0;
             Bitmap bitmap = new Bitmap(buff);
 
             return bitmap;
@@ -254,9 +255,8 @@ namespace garsaTra.CF.Util
 
             Bitmap newBitmap = new Bitmap(newWidth, newHeight);
             Graphics g = Graphics.FromImage(newBitmap);
-            // The source is drawn at 1:1 without scaling, so a smaller target shows only the
-            // top-left crop.
-            g.DrawImage(bitmap, 0, 0);
+            // The whole source is drawn stretched into the target size.
+            g.DrawImage(bitmap, new Rectangle(0, 0, newWidth, newHeight), new Rectangle(0, 0, bitmap.Width, bitmap.Height), GraphicsUnit.Pixel);
 
             return newBitmap;
         }
