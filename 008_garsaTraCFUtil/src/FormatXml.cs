@@ -120,10 +120,10 @@ namespace garsaTra.CF.Util
                 // and the catch returns false.
                 string latString = value.Substring(latStart, latEnd - latStart).Trim();
                 string longString = value.Substring(longStart, longEnd - longStart).Trim();
-                // Parsing follows the current culture, so a decimal comma setting would reject
-                // "51.5".
-                double lat = Double.Parse(latString);
-                double lon = Double.Parse(longString);
+                // Parsing uses the invariant culture, so dot-decimal values such as "51.5" are
+                // read the same under any device setting.
+                double lat = Double.Parse(latString, System.Globalization.CultureInfo.InvariantCulture);
+                double lon = Double.Parse(longString, System.Globalization.CultureInfo.InvariantCulture);
 
                 latitude = lat;
                 longitude = lon;
