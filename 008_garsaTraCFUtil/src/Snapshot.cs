@@ -16,6 +16,7 @@ namespace garsaTra.CF.Util
             Bitmap bmpCap = new Bitmap(rect.Width, rect.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
 
             Graphics gxCap = Graphics.FromImage(bmpCap);
+            IntPtr hdcSrc = gx.GetHdc();
 
 			// The source coordinates come from rect while the destination always starts at 0,0, so
 			// the capture is the rect area only.
@@ -23,11 +24,12 @@ namespace garsaTra.CF.Util
                     0, 
                     0, 
                     rect.Width, rect.Height, 
-                    gx.GetHdc(), 
+                    hdcSrc, 
                     rect.Left, rect.Top, 
                     0xCC0020); // 0x00CC0020 is the copy source rop code 
 
-			// The device context taken from gx is not released here.
+			// The device context taken from gx is released here.
+			gx.ReleaseHdc(hdcSrc);
 			gxCap.Dispose();
 
 			return bmpCap;
