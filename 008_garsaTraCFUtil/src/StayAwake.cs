@@ -82,9 +82,12 @@ namespace garsaTra.CF.Util
         {
             // Once past the stop time the timer disposes itself and is not re-armed; StayLit, if
             // started, keeps running until Stop.
+            Timer timer = _timer;
+            if (timer == null)
+                return;
             if (DateTime.Now > _stopTime)
             {
-                _timer.Dispose();
+                timer.Dispose();
                 _timer = null;
                 return;
             }
@@ -101,7 +104,14 @@ namespace garsaTra.CF.Util
 
             // Re-arming for another 30 seconds keeps the reset calls well inside typical idle
             // timeouts.
-            _timer.Change(30 * 1000, Timeout.Infinite);
+            try
+            {
+                timer.Change(30 * 1000, Timeout.Infinite);
+            }
+            catch (ObjectDisposedException)
+            {
+                // Stop disposed the timer while this tick was running.
+            }
         }
 
     }
