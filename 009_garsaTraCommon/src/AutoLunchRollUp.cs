@@ -199,14 +199,15 @@ namespace garsaTra.Common
             if (Convert.ToInt32(TargetRow["PolicyStatus"]) == 0)
             {
                 //If non normal the distrubution pool is all work hrs and based off special policy hours added.
+                decimal priorHours = AutoLunchRegular;
                 TargetRow["HoursWorked"] = ProcessAutoLunchColumnValue( Convert.ToDecimal(TargetRow["HoursWorked"]), Convert.ToDecimal(AutoLunchRow["HoursWorked"]), ref AutoLunchRegular);
 
                 if (_rollUpStopDate == true)
                 {
-                    // Moves StopDate by the amount just absorbed, which is the lunch hours minus
-                    // what is still owed (a negative number). The rows' lunch hours value is
-                    // assumed equal to the Regular balance.
-                    TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(Convert.ToDecimal(AutoLunchRow["HoursWorked"]) - AutoLunchRegular));
+                    // Moves StopDate by the amount just absorbed, which is the balance owed before
+                    // this row minus what is still owed (a negative number). The hours balance is
+                    // kept in the Regular balance.
+                    TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(priorHours - AutoLunchRegular));
                 }
             }
             else
@@ -217,29 +218,32 @@ namespace garsaTra.Common
                 {
                     //assuming if hrs worked is 0 and only min hrs worked then the record is already 0
                     //condition check was added for special only scenarios.
+                    decimal priorRegular = AutoLunchRegular;
                     TargetRow["Regular"] = ProcessAutoLunchColumnValue(Convert.ToDecimal(TargetRow["Regular"]), Convert.ToDecimal(AutoLunchRow["Regular"]), ref AutoLunchRegular);
                     if (_rollUpStopDate == true)
                     {
-                        TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(Convert.ToDecimal(AutoLunchRow["Regular"]) - AutoLunchRegular));
+                        TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(priorRegular - AutoLunchRegular));
                     }
                 }
 
                 //Changed rule to make sure an OT value of 0 results in no add back to the Auto Lunch.
                 if (AutoLunchOT1 < (decimal)0.0)
                 {
+                    decimal priorOT1 = AutoLunchOT1;
                     TargetRow["OT1"] = ProcessAutoLunchColumnValue(Convert.ToDecimal(TargetRow["OT1"]), Convert.ToDecimal(AutoLunchRow["OT1"]), ref AutoLunchOT1);
                     if (_rollUpStopDate == true)
                     {
-                        TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(Convert.ToDecimal(AutoLunchRow["OT1"]) - AutoLunchOT1));
+                        TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(priorOT1 - AutoLunchOT1));
                     }
                 }
                 //Changed rule to make sure an OT value of 0 results in no add back to the Auto Lunch.
                 if (AutoLunchOT2 < (decimal)0.0)
                 {
+                    decimal priorOT2 = AutoLunchOT2;
                     TargetRow["OT2"] = ProcessAutoLunchColumnValue(Convert.ToDecimal(TargetRow["OT2"]), Convert.ToDecimal(AutoLunchRow["OT2"]), ref AutoLunchOT2);
                     if (_rollUpStopDate == true)
                     {
-                        TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(Convert.ToDecimal(AutoLunchRow["OT2"]) - AutoLunchOT2));
+                        TargetRow["StopDate"] = Convert.ToDateTime(TargetRow["StopDate"]).AddHours(Convert.ToDouble(priorOT2 - AutoLunchOT2));
                     }
                 }
 
