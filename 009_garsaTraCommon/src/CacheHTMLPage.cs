@@ -240,7 +240,7 @@ namespace garsaTra.Common
         /// </summary>
         private string GetFromURL(string html)
         {
-            string webDoc = string.Empty;
+            string webDoc = html;
 
             // only try and get if we have an internet connection
             if (NetworkInterface.GetIsNetworkAvailable())
