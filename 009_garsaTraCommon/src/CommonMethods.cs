@@ -55,7 +55,7 @@ namespace garsaTra.Common
                     EmployeeNumber = varMatches[0].Value.Trim();
                     // Replace removes every copy of the matched text, including any found inside
                     // the name.
-                    FullName = FullName.Replace(varMatches[0].Value.Trim(), "");
+                    FullName = FullName.Replace(varMatches[0].Value.Trim(), "").Trim();
                 }
             }
 
