@@ -51,14 +51,14 @@ namespace garsaTra.Common
             Decoder decoder = Encoding.UTF8.GetDecoder();
             char[] chrTemp = new char[Encoding.UTF8.GetMaxCharCount(bytTemp.Length)];
 
+            MemoryStream msOutput = new MemoryStream();
             Stream s = new GZipStream(new MemoryStream(bytInput), CompressionMode.Decompress);
             while (true)
             {
                 int size = s.Read(bytTemp, 0, bytTemp.Length);
                 if (size > 0)
                 {
-                    int charCount = decoder.GetChars(bytTemp, 0, size, chrTemp, 0);
-                    sOutput += new string(chrTemp, 0, charCount);
+                    msOutput.Write(bytTemp, 0, size);
                 }
                 else
                 {
@@ -67,7 +67,7 @@ namespace garsaTra.Common
             }
             s.Close();
 
-            return Encoding.UTF8.GetBytes(sOutput);
+            return msOutput.ToArray();
 
         }
 
@@ -120,7 +120,7 @@ namespace garsaTra.Common
                 {
                     if (System.IO.File.Exists(fileName))
                     {
-                        z.AddFile(fileName, String.Empty);
+                        z.UpdateFile(fileName, String.Empty);
                     }
                 }
 
