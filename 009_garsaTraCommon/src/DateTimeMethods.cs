@@ -353,6 +353,7 @@ namespace garsaTra.Common
             {
                 startDate = startDate.Date;
                 endDate = endDate.Date;
+                biWeekly = biWeekly.Date;
                 
                 if (biWeekly.DayOfWeek != startDayOfWeek)
                 {
