@@ -141,7 +141,7 @@ namespace garsaTra.Common
 
         public static byte[] AESEncryptString(SymmetricAlgorithm symAlg, string inString)
         {
-            byte[] inBlock = ASCIIEncoding.ASCII.GetBytes(inString);
+            byte[] inBlock = Encoding.UTF8.GetBytes(inString);
             ICryptoTransform xfrm = symAlg.CreateEncryptor();
             return xfrm.TransformFinalBlock(inBlock, 0, inBlock.Length);
         }
@@ -150,7 +150,7 @@ namespace garsaTra.Common
         {
             ICryptoTransform xfrm = symAlg.CreateDecryptor();
             byte[] outBlock = xfrm.TransformFinalBlock(inBytes, 0, inBytes.Length);
-            return ASCIIEncoding.ASCII.GetString(outBlock);
+            return Encoding.UTF8.GetString(outBlock);
         }
     }
 }
