@@ -59,6 +59,13 @@ namespace garsaTra.Common.ExtensionMethods
             start = new DateTime(start.Year, start.Month, 1, 0, 0, 0);
             end = new DateTime(end.Year, end.Month, 1, 0, 0, 0);
 
+            if (end < start)
+            {
+                DateTime temp = start;
+                start = end;
+                end = temp;
+            }
+
             while (start != end)
             {
                 result += 1;
