@@ -166,9 +166,9 @@ namespace garsaTra.Common.ExtensionMethods
                 if (bdix >= 0)
                     boundary = boundary.Substring(0, bdix).Trim();
 
-                // Only a delimiter followed by CRLF ends the field's data. If none is found,
-                // endIndex stays 0 and nothing is returned.
-                boundary = string.Format("\r\n--{0}\r\n", boundary);
+                // A delimiter ends the field's data, whether CRLF or the closing dashes follow
+                // it. If none is found, endIndex stays 0 and nothing is returned.
+                boundary = string.Format("\r\n--{0}", boundary);
                 formFieldName = string.Format("form-data; name=\"{0}\"", formFieldName);
 
                 // Reads the whole body from the request's input stream.
