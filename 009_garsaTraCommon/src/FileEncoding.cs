@@ -22,7 +22,7 @@ namespace garsaTra.Common
 
             // A file shorter than five bytes leaves the remaining bytes zero, which matches none
             // of the marks. FileMode.Open throws if the file is missing.
-            fs = new FileStream(srcFile, FileMode.Open);
+            fs = new FileStream(srcFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             fs.Read(bom, 0, 5);
             fs.Close();
 
@@ -33,6 +33,10 @@ namespace garsaTra.Common
                 myResult = System.Text.Encoding.UTF8;
             }
             if ((bom[0] == 0xFE) && (bom[1] == 0xFF))
+            {
+                myResult = System.Text.Encoding.BigEndianUnicode;
+            }
+            if ((bom[0] == 0xFF) && (bom[1] == 0xFE))
             {
                 myResult = System.Text.Encoding.Unicode;
             }
