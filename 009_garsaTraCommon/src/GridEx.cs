@@ -480,7 +480,7 @@ namespace garsaTra.Common
             // table to act on.
             if (grid.RootTable == null)
                 grid.RootTable = new GridEXTable();
-            grid.RootTable.AllowAddNew = InheritableBoolean.False;
+            grid.RootTable.AllowAddNew = AddNew ? InheritableBoolean.True : InheritableBoolean.False;
             grid.RootTable.AllowDelete = Delete ? InheritableBoolean.True : InheritableBoolean.False;
             grid.RootTable.AllowEdit = Edit ? InheritableBoolean.True : InheritableBoolean.False;
             grid.RootTable.AllowRemoveColumns = RemoveColumns ? InheritableBoolean.True : InheritableBoolean.False;
@@ -583,7 +583,9 @@ namespace garsaTra.Common
             // With a delegate and a call from another thread, the selection runs on the grid's UI
             // thread through Invoke. Without a delegate it runs on the calling thread.
             if (select != null && grid.InvokeRequired)
-                selected = (bool)(grid.Invoke(new GridEXSelect(select), grid, DataBound, Column, Data, UnselectWhenNotFound));
+                selected = (bool)(Data == null || Data is string
+                    ? grid.Invoke(new GridEXSelect(select), grid, DataBound, Column, Data, UnselectWhenNotFound)
+                    : grid.Invoke(new Func<bool>(() => SelectDelegate(grid, DataBound, Column, Data, UnselectWhenNotFound))));
             else
                 selected = SelectDelegate(grid, DataBound, Column, Data, UnselectWhenNotFound);
 
