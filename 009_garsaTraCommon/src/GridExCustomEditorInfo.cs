@@ -469,8 +469,8 @@ namespace garsaTra.Common
 		}
 
 		/// <summary>
-		/// Depth-first search by name, ignoring case, matching only leaf controls; a match in an
-		/// earlier branch can be overwritten by a null from a later container sibling.
+		/// Depth-first search by name, ignoring case, matching only leaf controls; the first match
+		/// ends the search.
 		/// </summary>
 		private Control GetEditorValueControl(Control.ControlCollection Controls, string ValueControlName)
 		{
@@ -481,6 +481,11 @@ namespace garsaTra.Common
 				if (c.HasChildren)
 				{
 					controlFound = GetEditorValueControl(c.Controls, ValueControlName);
+
+					if (controlFound != null)
+					{
+						break;
+					}
 				}
 				else
 				{
@@ -529,6 +534,11 @@ namespace garsaTra.Common
 				else if (c.HasChildren)
 				{
 					controlFound = GetRequestedControl(CustomEditorType, c.Controls);
+
+					if (controlFound != null)
+					{
+						break;
+					}
 				}
 			}
 
