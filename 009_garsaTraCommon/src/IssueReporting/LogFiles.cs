@@ -45,9 +45,12 @@ namespace garsaTra.Common.IssueReporting
             }
             catch (Exception)
             {
-                // If the copy fails, the zip is built straight from the live log folder, and that
-                // folder is never deleted.
-                tempPath = logPath;
+                // If the copy fails and the live log folder exists, the zip is built straight from
+                // it, and that folder is never deleted.
+                if (System.IO.Directory.Exists(logPath))
+                {
+                    tempPath = logPath;
+                }
             }
 
             // This code will flush out the loggers.
