@@ -36,14 +36,13 @@ namespace garsaTra.Common
                         if (node.Attributes["visible"] == null || node.Attributes["visible"].Value == "1")
                         {
                             index = menu.DropDownItems.Add(AddMenuBarItem<IL>(node));
-                        }
 
-                        // index still points at the last added item when this node was skipped.
-                        // isDebug is always false here, so any node with a debug attribute hides
-                        // that item.
-                        if (node.Attributes["debug"] != null && !isDebug)
-                        {
-                            menu.DropDownItems[index].Visible = false;
+                            // isDebug is always false here, so any node with a debug attribute hides
+                            // that item.
+                            if (node.Attributes["debug"] != null && !isDebug)
+                            {
+                                menu.DropDownItems[index].Visible = false;
+                            }
                         }
                     }
                 }
