@@ -15,7 +15,7 @@ namespace garsaTra.Common
         /// exception message is returned.</returns>
         public static string Load(string application, string pageID)
         {
-            return Load(application, string.Empty, pageID);
+            return Load(string.Empty, application, pageID);
         }
 
         /// <summary>
