@@ -35,7 +35,7 @@ namespace garsaTra.Common
                 XmlNode node = dom.SelectSingleNode("/DocumentElement/FileDetails/Version");
                 // Version compares each component as a number, so 1.10 is newer than 1.2. A
                 // missing Version node gives false.
-                if (node != null && Assembly.GetExecutingAssembly().GetName().Version < new Version(node.InnerText))
+                if (node != null && Assembly.GetEntryAssembly().GetName().Version < new Version(node.InnerText))
                 {
                     retval = true;
                 }
@@ -53,7 +53,7 @@ namespace garsaTra.Common
         public static bool DownloadUpdate(WebProductID id, string dbVersion, InstallerArgs installerArg)
         {
             bool retval = false;
-            string exe = Path.Combine(Environment.CurrentDirectory, "InstallDownloader.exe");
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstallDownloader.exe");
             try
             {
                 if (File.Exists(exe))
