@@ -163,7 +163,7 @@ namespace garsaTra.Communication
                 {
                     _hid.TimeOut = timeOut;
                     // One HID read returns a whole report, no matter how many bytes were asked
-                    // for, so length only sets the size of the fallback buffer.
+                    // for, so length only sets the size reported in the status message.
                     data = _hid.Read();
                     if (data != null)
                     {
@@ -172,9 +172,8 @@ namespace garsaTra.Communication
                     }
                     else
                     {
-                        // When nothing arrives, a zero-filled buffer of the asked length is
-                        // returned instead of null.
-                        data = new byte[length];
+                        // When nothing arrives before the timeout, the read fails.
+                        throw new NoConnectionException();
                     }
 
 
