@@ -250,9 +250,8 @@ namespace garsaTra.Communication
                         }
                         else
                         {
-                            // A zero-byte read ends the loop and leaves the rest of the buffer
-                            // zeroed.
-                            remaining = 0;
+                            // A zero-byte read means the link closed before all data arrived.
+                            throw new NoConnectionException();
                         }
                     }
 
