@@ -176,9 +176,10 @@ namespace garsaTra.Communication.JobClock
 
             _voltage = buffer[index++];
 
-            // Reads the count in host byte order; index moves by only 1 here, so the returned
-            // index sits one byte short of the end.
-            _records = BitConverter.ToInt16(buffer, index++);
+            // Reads the count in host byte order; index moves past both bytes here, so the returned
+            // index sits at the end.
+            _records = BitConverter.ToInt16(buffer, index);
+            index += 2;
 
             return index;
         }
