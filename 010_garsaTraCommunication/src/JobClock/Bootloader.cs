@@ -52,7 +52,14 @@ namespace garsaTra.Communication.JobClock
 
                     _comm.BootloaderMode = true;
 
-                    updated = ProcessFile(updated);
+                    try
+                    {
+                        updated = ProcessFile(updated);
+                    }
+                    finally
+                    {
+                        _comm.BootloaderMode = false;
+                    }
                 }
                 else
                 {
