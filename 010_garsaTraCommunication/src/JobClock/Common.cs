@@ -21,8 +21,8 @@ namespace garsaTra.Communication.JobClock
         }
 
         /// <summary>
-        /// Copies length bytes into a zeroed array of the given size, then fills the top byte with
-        /// 0xFF if the next-to-top byte has its high bit set.
+        /// Copies length bytes into a zeroed array of the given size, then, for signed values shorter
+        /// than size, fills the top byte with 0xFF if the next-to-top byte has its high bit set.
         /// </summary>
         private static byte[] FromBytes(byte[] buffer, int startIndex, int length, UInt16 size, bool signed)
         {
@@ -33,9 +33,9 @@ namespace garsaTra.Communication.JobClock
                 result[loop] = buffer[startIndex + loop];
             }
 
-            // With 3 bytes in 4 this sign-extends: FF FF FF becomes -1. The same test runs for
-            // unsigned values, regardless of the signed flag.
-            if ((result[result.Length - 2] & 0x80) != 0)
+            // With 3 bytes in 4 this sign-extends: FF FF FF becomes -1. Unsigned values and values
+            // that already fill the whole size are left as read.
+            if (signed && length < size && (result[result.Length - 2] & 0x80) != 0)
             {
                 result[result.Length - 1] = 0xFF;
             }
