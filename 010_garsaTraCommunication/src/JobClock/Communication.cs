@@ -81,7 +81,12 @@ namespace garsaTra.Communication.JobClock
 					{
 						// A status frame is 12 bytes: one marker byte followed by an 11-byte
 						// packet.
-						data = _comm.Read(12);
+						lock(this)
+						{
+							if(_transmitting)
+								continue;
+							data = _comm.Read(12);
+						}
 						if(data[0] == (byte)DataSegment.StatusPacket)
 						{
 							// The marker byte is dropped, so bytes 1 to 11 of the frame become
@@ -341,9 +346,12 @@ namespace garsaTra.Communication.JobClock
 		public GetUncollectedData GetUncollectedData()
 		{
 			GetUncollectedData oGetUncollectedData = new GetUncollectedData();
-			_comm.Write(oGetUncollectedData.Send());
+			lock(this)
+			{
+				_comm.Write(oGetUncollectedData.Send());
 
-			ProcessTimeRecordStream(oGetUncollectedData, true, true);
+				ProcessTimeRecordStream(oGetUncollectedData, true, true);
+			}
 			return oGetUncollectedData;
 		}
 
@@ -376,8 +384,8 @@ namespace garsaTra.Communication.JobClock
 
 			if(!unCollected) timeoutTime = 30000;
 
-			// Set without taking the lock, so it only pauses the status reader; it does not keep
-			// out a concurrent TransmitReceive call.
+			// The callers hold the lock from the write on, which keeps out the status reader and
+			// TransmitReceive; the flag also stops the status reader's polling loop.
 			_transmitting = true;
 			try
 			{
@@ -414,7 +422,10 @@ namespace garsaTra.Communication.JobClock
 						}
 					}
 					if(!done && (_recordCount == 0 || recordsCnt < _recordCount))
+					{
 							data = _comm.Read(command.RecordSize, timeoutTime);
+							done = data.Length == 0;
+					}
 				}
 			}
 			catch(Exception ex)
@@ -455,9 +466,12 @@ namespace garsaTra.Communication.JobClock
 			oGetSpecificData.StartDate = new DateTime(startDate.Year, startDate.Month, startDate.Day, 0, 0,0 );
 			oGetSpecificData.EndDate = new DateTime(endDate.Year, endDate.Month, endDate.Day, 23, 59,59 );
 			Log.Information("GetSpecificData Communication Type: {0}, Start Date: {1}, End Date: {2}", _comm.CommunicationType, startDate, endDate);
-			_comm.Write(oGetSpecificData.Send());
+			lock(this)
+			{
+				_comm.Write(oGetSpecificData.Send());
 			
-			ProcessTimeRecordStream(oGetSpecificData, false, true);
+				ProcessTimeRecordStream(oGetSpecificData, false, true);
+			}
 			return oGetSpecificData;
 		}
 
@@ -569,9 +583,12 @@ namespace garsaTra.Communication.JobClock
 		{
 			ResumeDownload oResumeDownload = new ResumeDownload(timeRecords);
 
-			_comm.Write(oResumeDownload.Send());
+			lock(this)
+			{
+				_comm.Write(oResumeDownload.Send());
 
-			ProcessTimeRecordStream(oResumeDownload, false, false);
+				ProcessTimeRecordStream(oResumeDownload, false, false);
+			}
 			return oResumeDownload;
 		}
 
