@@ -39,9 +39,8 @@ namespace garsaTra.Communication.JobClock
         {
             int index = base.Receive(buffer);
 
-            // The copy stops at buffer index 62, not 62 bytes after the header, so a header
-            // shortens the data copied.
-            for (int loop = index; ((loop < buffer.Length) && (loop < 62)); loop++)
+            // The copy stops 62 bytes after the header, or at the end of the buffer.
+            for (int loop = index; ((loop < buffer.Length) && (loop < index + 62)); loop++)
             {
                 _data[loop - index] = buffer[loop];
             }
