@@ -189,7 +189,10 @@ namespace garsaTra.Communication.JobClock.UI
         /// </summary>
         private void SearchForBluetooth()
         {
-            this.worker.RunWorkerAsync();
+            if (!this.worker.IsBusy)
+            {
+                this.worker.RunWorkerAsync();
+            }
         }
 
         private void DisplayJobClockBlue()
