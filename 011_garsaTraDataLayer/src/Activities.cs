@@ -120,11 +120,12 @@ namespace garsaTra.DataLayer
 		}
 
 		/// <summary>
-		/// This overload does not reset the GUID field, so the result stays filtered to the
-		/// activity from any earlier Load(Guid) call on this instance.
+		/// This overload resets the GUID field, so an earlier Load(Guid) call on this instance
+		/// does not restrict the result.
 		/// </summary>
 		public garsaTraDataSet.ActivityDataTable LoadActiveOnly(Guid? selectedSiteGuid = null)
 		{
+			_ActivityGUID = Guid.Empty;
 			return GetActivity(false, "", false, true, selectedSiteGuid);
 		}
 
