@@ -61,7 +61,7 @@ namespace garsaTra.DataLayer
         {
             // The registry value defaults to "TimeSummit" when missing; the setter trims it before
             // storing.
-            ConnectionApp = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\MitaTo", "ConnectionApp", "TimeSummit").ToString();
+            ConnectionApp = (Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\MitaTo", "ConnectionApp", "TimeSummit") ?? "TimeSummit").ToString();
             return ConnectionApp;
         }
 
