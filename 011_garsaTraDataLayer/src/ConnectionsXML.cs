@@ -16,10 +16,11 @@ namespace garsaTra.DataLayer
     {
         #region Data
         /// <summary>
-        /// A single settings document is shared by every application name; after the first load a
-        /// different name changes only the file path.
+        /// A single settings document is held at a time; a different application name loads that
+        /// application's document in its place.
         /// </summary>
         private static XmlDocument _dom = null;
+        private static string _loadedApplication = null;
         private static string _databasePath = string.Empty;
         private static string _databaseFile = string.Empty;
         #endregion
@@ -29,9 +30,10 @@ namespace garsaTra.DataLayer
         {
             SetDatabasePath(application);
 
-            if (_dom == null)
+            if (_dom == null || _loadedApplication != application)
             {
                 _dom = new XmlDocument();
+                _loadedApplication = application;
                 // The name is misleading: true means "build the default document", and it is
                 // cleared only after a successful load.
                 bool Exists = true;
@@ -112,15 +114,16 @@ namespace garsaTra.DataLayer
         }
 
         /// <summary>
-        /// Not synchronized; clearing _dom here while another thread reads it can give that thread
-        /// a null reference.
+        /// Synchronized with the other members that use _dom.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         internal static void Reload(string application)
         {
             _dom = null;
             LoadData(application);
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         internal static string ReadValue(string application, string name, string defaultValue)
         {
             LoadData(application);
@@ -141,6 +144,7 @@ namespace garsaTra.DataLayer
             return retVal;
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         internal static void WriteValue(string application, string name, string value)
         {
             LoadData(application);
