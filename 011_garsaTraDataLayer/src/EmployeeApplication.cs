@@ -103,15 +103,18 @@ namespace garsaTra.DataLayer
         /// </param>
         public void Delete(Guid EmployeeGUID, string Application)
         {
-            // @Application is added once and stays on the shared DeleteCommand, so later calls
-            // keep the first value and ignore a different Application. A null Application throws
-            // here.
-            if (Application.Trim().Length > 0 && !DeleteCommand.Parameters.Contains("@Application"))
+            // @Application is set afresh on the shared DeleteCommand for each call. A null
+            // Application throws here.
+            if (DeleteCommand.Parameters.Contains("@Application"))
+            {
+                DeleteCommand.Parameters.RemoveAt("@Application");
+            }
+            if (Application.Trim().Length > 0)
             {
                 DeleteCommand.Parameters.Add("@Application", SqlDbType.VarChar, 50).Value = Application;
             }
                 
-            // If @Application was never added, the delete is sent with @EmployeeGUID alone.
+            // If @Application was not added, the delete is sent with @EmployeeGUID alone.
             Delete("@EmployeeGUID", EmployeeGUID);
         }
 
