@@ -78,8 +78,8 @@ namespace garsaTra.DataLayer
         #region INSERT
 
         /// <summary>
-        /// Returns false instead of throwing, and logs the error. Even a NullReferenceException
-        /// from a null mimeType or geoCoordinate becomes false. Optional parameters that are left
+        /// Returns false instead of throwing, and logs the error. A null mimeType or
+        /// geoCoordinate is not sent. Optional parameters that are left
         /// out fall back to the procedure defaults.
         /// </summary>
         public bool Insert(Guid GUID, short typeID, Guid entityGUID, string notes, DateTime enteredDate,
@@ -110,11 +110,11 @@ namespace garsaTra.DataLayer
                         // A mimeType that is blank after trimming is not sent, and the same holds
                         // for geoCoordinate below. The value that is sent keeps its original
                         // untrimmed text.
-                        if (mimeType.Trim().Length > 0)
+                        if (mimeType != null && mimeType.Trim().Length > 0)
                         {
                             cm.Parameters.Add("@MimeType", SqlDbType.VarChar, 50).Value = mimeType;
                         }
-                        if (geoCoordinate.Trim().Length > 0)
+                        if (geoCoordinate != null && geoCoordinate.Trim().Length > 0)
                         {
                             // The geo coordinate is typed as Xml, so text that is not well-formed
                             // XML fails on the server and Insert returns false.
