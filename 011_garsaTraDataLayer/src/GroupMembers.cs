@@ -54,7 +54,7 @@ namespace garsaTra.DataLayer
 		}
 
         /// <summary>
-        /// Exceptions are logged and swallowed, so a caller cannot tell whether the save succeeded.
+        /// Exceptions are logged and rethrown, so a caller can tell whether the save succeeded.
         /// </summary>
         public void	Update(garsaTraDataSet.GroupMembersDataTable	dataTable)
 		{
@@ -69,11 +69,12 @@ namespace garsaTra.DataLayer
             catch (Exception ex)
             {
                 Log.Error(string.Empty, ex);
+                throw;
             }
         }
 
         /// <summary>
-        /// Removes every member of a group. Failures are logged and swallowed, just as in Update.
+        /// Removes every member of a group. Failures are logged and rethrown, just as in Update.
         /// </summary>
         public void	Clear(System.Guid	GroupGUID)
 		{			
@@ -88,6 +89,7 @@ namespace garsaTra.DataLayer
             catch (Exception ex)
             {
                 Log.Error(string.Empty, ex);
+                throw;
             }
         }
     }
