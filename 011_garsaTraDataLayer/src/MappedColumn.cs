@@ -55,7 +55,7 @@ namespace garsaTra.DataLayer
 
 				// Open the connection and execute the query
 				myConnection.Open();
-				add.Parameters["@EntityGUID"].Value = EntityGUID;
+				add.Parameters["@EntityGUID"].Value = EntityGUID.ToString();
 				add.Parameters["@MappedColumnGUID"].Value = MappedColumnGUID;
 				add.Parameters["@Value"].Value = Value;
 				// The enum is sent as its underlying int value.
