@@ -56,9 +56,9 @@ namespace garsaTra.DataLayer
 					Log.Error(string.Empty,sqlException);
 				}
 				
-				// Cleared on every pass, so the throw below can never fire; a failure on the fifth
-				// try ends quietly after logging.
-				lastDeadlockException = null;
+				// Cleared only after a successful pass, so a failure on the fifth try is rethrown
+				// below after logging.
+				if (!deadlock) lastDeadlockException = null;
 			} while (deadlock && deadlockCount < 5);
 			
 			if (lastDeadlockException != null && deadlock) {
