@@ -120,11 +120,13 @@ namespace garsaTra.DataLayer
 
         public garsaTraDataSet.SiteDataTable LoadSelectionList()
         {
+            _SiteGUID = Guid.Empty;
             return GetSite(true, "", true);
         }
 
         public garsaTraDataSet.SiteDataTable LoadActiveOnly()
         {
+            _SiteGUID = Guid.Empty;
             return GetSite(false, "", true);
         }
 
