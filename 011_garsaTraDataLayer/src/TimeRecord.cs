@@ -84,8 +84,8 @@ namespace garsaTra.DataLayer
             cmd.Parameters.Add("@StopSiteGUID", SqlDbType.VarChar, 36, "StopSiteGUID");
             cmd.Parameters.Add("@StopActivityGUID", SqlDbType.VarChar, 36, "StopActivityGUID");
             cmd.Parameters.Add("@StopDate", SqlDbType.SmallDateTime).SourceColumn = "StopDate";
-            // Comments are sent as Text here, while the insert command sends them as NText.
-            cmd.Parameters.Add("@Comments", SqlDbType.Text).SourceColumn = "Comments";
+            // Comments are sent as NText here, as in the insert command.
+            cmd.Parameters.Add("@Comments", SqlDbType.NText).SourceColumn = "Comments";
             cmd.Parameters.Add("@Reconciled", SqlDbType.BigInt).SourceColumn = "Reconciled";
             cmd.Parameters.Add("@Status", SqlDbType.SmallInt).SourceColumn = "Status";
             cmd.Parameters.Add("@Regular", SqlDbType.Int).SourceColumn = "Regular";
