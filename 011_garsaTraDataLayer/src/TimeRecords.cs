@@ -44,8 +44,8 @@ namespace garsaTra.DataLayer
 		}
 
 		/// <summary>
-		/// The employees, StartDate and StopDate arguments are never sent; the procedure runs with
-		/// no parameters. Unlike the other loaders, failures propagate instead of returning null.
+		/// The employees, StartDate and StopDate arguments are sent with hours left unreset.
+		/// Unlike the other loaders, failures propagate instead of returning null.
 		/// </summary>
 		public garsaTraDataSet.TimeRecordDataTable LoadPolicyProcessing(System.Xml.XmlDocument employees, DateTime StartDate, DateTime StopDate)
 		{
@@ -56,6 +56,10 @@ namespace garsaTra.DataLayer
 				{
 					Adapt.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
 					Adapt.SelectCommand.CommandTimeout = 180;
+					Adapt.SelectCommand.Parameters.Add("@EmployeeXML", System.Data.SqlDbType.Text).Value = employees.InnerXml;
+					Adapt.SelectCommand.Parameters.Add("@StartDate", System.Data.SqlDbType.DateTime).Value = StartDate;
+					Adapt.SelectCommand.Parameters.Add("@StopDate", System.Data.SqlDbType.DateTime).Value = StopDate;
+					Adapt.SelectCommand.Parameters.Add("@ResetHours", System.Data.SqlDbType.Bit).Value = false;
 					Adapt.Fill(DataTable);
 				}
 			}
