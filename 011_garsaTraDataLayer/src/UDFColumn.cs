@@ -53,7 +53,7 @@ namespace garsaTra.DataLayer
 				Command = InsertCommand(conn);
 				conn.Open();
 				// Throws FormatException on a malformed GUID string; that lands in the general
-				// catch below and is logged, not rethrown.
+				// catch below and is logged, then rethrown.
 				Command.Parameters["@EntityGUID"].Value = new Guid(EntityGUID);
 				Command.Parameters["@EntityTypeID"].Value = (int)UDFEntityType;
 				Command.Parameters["@UDFGUID"].Value = new Guid(UDFGUID);
@@ -81,8 +81,9 @@ namespace garsaTra.DataLayer
 			}
 			catch (Exception ex)
 			{
-				// Non-SQL errors are logged and swallowed, so the caller sees success.
+				// Non-SQL errors are logged and passed on to the caller.
 				Log.Error("", ex);
+				throw;
 			}
 			finally
 			{
