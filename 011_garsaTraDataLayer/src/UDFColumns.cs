@@ -303,7 +303,7 @@ namespace garsaTra.DataLayer
                     da.SelectCommand.CommandType = CommandType.StoredProcedure;
                     // The group GUID is sent in @EntityGUID as VarChar(36), not as a
                     // uniqueidentifier.
-                    da.SelectCommand.Parameters.Add("@EntityGUID", SqlDbType.VarChar, 36).Value = UDFGroupGUID;
+                    da.SelectCommand.Parameters.Add("@EntityGUID", SqlDbType.VarChar, 36).Value = UDFGroupGUID.ToString();
                     da.SelectCommand.Parameters.Add("@UDFGUID", SqlDbType.UniqueIdentifier).Value = _udfGUID;
                     da.SelectCommand.Parameters.Add("@UDFEntityTypeID", SqlDbType.Int).Value = (int)EntityType;
                 
