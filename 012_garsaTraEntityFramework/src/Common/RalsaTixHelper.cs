@@ -97,10 +97,10 @@ namespace garsaTra.EntityFramework.Common
                                                                                                             from alias in QueryRepository.GetAll<DataTypeItemAlias>().ToList().Where(d => { var entities = QueryRepository.GetAll(dataType.Name).ToList();
                                                                                                                                                                                     // An alias is kept when its DataTypeItemGUID equals
                                                                                                                                                                                     // the first key value of any row in the table named
-                                                                                                                                                                                    // after the data type. The list does not depend on
-                                                                                                                                                                                    // the current item, so every dataItem of a type
-                                                                                                                                                                                    // carries the same aliases.
-                                                                                                                                                                                    return entities.Select(e => QueryRepository.GetEntityKey(e).Values.First()).Contains(d.DataTypeItemGUID);
+                                                                                                                                                                                    // after the data type and it belongs to the current
+                                                                                                                                                                                    // item, so each dataItem carries only its own
+                                                                                                                                                                                    // aliases.
+                                                                                                                                                                                    return d.DataTypeItemGUID == entity.DataTypeItemGUID && entities.Select(e => QueryRepository.GetEntityKey(e).Values.First()).Contains(d.DataTypeItemGUID);
                                                                                                                                                                                   }).ToList()
                                                                                                             select new XElement("alias", new XAttribute("guid", alias.AliasGUID.ToString().ToUpper())))
                                                                                    )
@@ -316,7 +316,7 @@ namespace garsaTra.EntityFramework.Common
             {
                 // Tokens take the form %|Tok:KIND:guid:name|%. After stripping the delimiters,
                 // "%|Tok:ACLX:<guid>:Name|%" splits into four parts.
-                MatchCollection replacementTokens = Regex.Matches(StoryBoard, @"%\|Tok:.+\|%");
+                MatchCollection replacementTokens = Regex.Matches(StoryBoard, @"%\|Tok:.+?\|%");
 
                 foreach (Match currToken in replacementTokens)
                 {
