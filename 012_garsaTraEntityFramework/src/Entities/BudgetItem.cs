@@ -123,7 +123,7 @@ namespace garsaTra.EntityFramework.Entities
 
             AgarsaTraContext context = args[0] as AgarsaTraContext;
 
-            if (this.MaterialGUID.HasValue)
+            if (this.MaterialGUID.HasValue && !this.ActivityGUID.HasValue)
             {
                 theReturnValue = this.Budget.TotalItemUsed(this.MaterialGUID);
             }
