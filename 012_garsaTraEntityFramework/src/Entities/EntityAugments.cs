@@ -823,6 +823,8 @@ namespace garsaTra.EntityFramework.Entities
             this.UDFSiteData = new List<UDFSiteData>();
             this.UDFValues = new List<UDFValues>();
             this.UDFVendorData = new List<UDFVendorData>();
+            this.UDFPayCodeData = new List<UDFPayCodeData>();
+            this.UDFExpenseTypeData = new List<UDFExpenseTypeData>();
         }
 
         public Guid UDFGUID { get; set; }
