@@ -336,7 +336,7 @@ namespace garsaTra.EntityFramework {
                     return formattable.ToString(format, formatProvider);
                 }
 
-                if (arg != null) return arg.ToString();
+                return arg != null ? arg.ToString() : string.Empty;
             }
 
             var tPlural = false;
@@ -389,6 +389,7 @@ namespace garsaTra.EntityFramework {
         /// Only the site terms are mapped back; the other three terms stay as text.
         /// </summary>
         public string ReplaceWithMETATags(string searchString) {
+            LoadData();
             return searchString.Replace(_site, _SiteMETATag).Replace(_site.ToLower(), _siteMETATag).
                     Replace(_sitePlural, _SitePluralMETATag).Replace(_sitePlural.ToLower(), _sitePluralMETATag);
         }
