@@ -6,9 +6,12 @@ namespace garsaTra.EntityFramework.QueryRepository
 {
     public class BudgetQueryRepository : NorneRixGenericQueryRepository
     {
+        private readonly bool _ownsContext;
+
         public BudgetQueryRepository()
         {
             Context = new GarsaTraContext();
+            _ownsContext = true;
         }
 
         public BudgetQueryRepository(AgarsaTraContext context) : base(context)
@@ -47,7 +50,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
         /// <summary>
         /// Counts items since the last save. The 201st add triggers a save, then the count
-        /// restarts. The context is disposed and replaced, so later adds go to a fresh context.
+        /// restarts. A context created by this repository is disposed and replaced, so later adds go to a fresh context.
         /// </summary>
         private int SaveAfter200Items(int count)
         {
@@ -55,8 +58,11 @@ namespace garsaTra.EntityFramework.QueryRepository
             {
                 Save();
                 count = 0;
-                Context.Dispose();
-                Context = new GarsaTraContext();
+                if (_ownsContext)
+                {
+                    Context.Dispose();
+                    Context = new GarsaTraContext();
+                }
 
             }
             return count;
