@@ -276,8 +276,8 @@ namespace garsaTra.EntityFramework.QueryRepository
             Add(newEntity);
             var primaryKey = GetEntityKey(newEntity);
             // Only a single GUID key is generated. An int key is left for the database. When there
-            // are several keys, or autoGenKey is false, each supplied value is written into every
-            // key column, so the last value wins.
+            // are several keys, or autoGenKey is false, the supplied values fill the key columns
+            // in key order.
             if ((primaryKey.Keys.Count == 1) && autoGenKey)
             {
                 //Guid Primary Key
@@ -289,10 +289,9 @@ namespace garsaTra.EntityFramework.QueryRepository
             {
                 // A null keyValue array throws here. The string overload checks for it.
                 if (keyValue.Length > 0)
-                    foreach (string key in primaryKey.Keys)
-                        foreach (object item in keyValue)
-                            //Fills each autogenerating column with the provided value
-                            SetEntityField(newEntity, key, item, false);
+                    for (int i = 0; i < primaryKey.Keys.Count && i < keyValue.Length; i++)
+                        //Fills each autogenerating column with the provided value
+                        SetEntityField(newEntity, primaryKey.Keys.ElementAt(i), keyValue[i], false);
             }
             return newEntity;
         }
@@ -313,10 +312,9 @@ namespace garsaTra.EntityFramework.QueryRepository
             else
             {
                 if (keyValue != null && keyValue.Length > 0)
-                    foreach (string key in primaryKey.Keys)
-                        foreach (object item in keyValue)
-                            //Fills each autogenerating column with the provided value
-                            SetEntityField(newEntity, key, item, false);
+                    for (int i = 0; i < primaryKey.Keys.Count && i < keyValue.Length; i++)
+                        //Fills each autogenerating column with the provided value
+                        SetEntityField(newEntity, primaryKey.Keys.ElementAt(i), keyValue[i], false);
             }
             return newEntity;
         }
@@ -599,7 +597,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
             // Proxy types resolve to the base entity name. Otherwise the full type name is
             // returned, which GetEntityTypeFromString accepts through its second lookup.
-            return _entityTypeList.Contains(entity.GetType().BaseType.Name) ? entity.GetType().ToString() : entity.GetType().BaseType.Name;
+            return _entityTypeList.Contains(entity.GetType().BaseType.Name) ? entity.GetType().BaseType.Name : entity.GetType().ToString();
         }
 
 
