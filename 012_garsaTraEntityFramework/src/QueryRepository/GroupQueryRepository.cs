@@ -226,10 +226,9 @@ namespace garsaTra.EntityFramework.QueryRepository
 			switch (mobileGroupKind)
 			{
 				case MobileGroupKind.Sites:
-					// Only sites whose AlwaysIncludeInGroups equals the argument take part in the
-					// join, so a false argument returns members only from sites with the setting
-					// off.
-					var sites = GetAll<Site>().Where(x => x.AlwaysIncludeInGroups == alwaysIncludeInGroups);
+					// Every site takes part in the join whatever its AlwaysIncludeInGroups
+					// setting, so no group member is dropped because of that setting.
+					var sites = GetAll<Site>();
 					var groupMembersSites = GetAll<GroupMember>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind);
 					var groupMemberGroupSites = GetAll<Group>().Where(x => x.Status == (short)garsaTra.Common.Status.Active && x.Kind == (short)mobileGroupKind && x.CreatedDeviceTypeID == (short)deviceType).Join(groupMembersSites, g => g.GroupGuid, m => m.GroupGuid, (g, m) => new { g, m });
 					result =
