@@ -286,7 +286,7 @@ namespace garsaTra.EntityFramework.QueryRepository
                                      select t).FirstOrDefault<DataTypeItemValue>();
 
 
-                if (dataTypeItem != null && itemValueLocation != null && itemValueName != null)
+                if (dataTypeItem != null)
                 {
                     dataTypeItem.DataTypeItemGUID = Item.DataTypeItemGUID;
                     dataTypeItem.ModifiedByGUID = UserContext.LoggedInUser;
@@ -299,6 +299,11 @@ namespace garsaTra.EntityFramework.QueryRepository
                     {
                         dataTypeItem.Status = Item.DataTypeItem.Status;
                     }
+
+                    if (itemValueName == null)
+                        _context.DataTypeItemValues.Add(itemValueName = new DataTypeItemValue { DataTypeItemGUID = Item.DataTypeItemGUID, DataTypeFieldGUID = AwaNameDataTypeFieldGUID });
+                    if (itemValueLocation == null)
+                        _context.DataTypeItemValues.Add(itemValueLocation = new DataTypeItemValue { DataTypeItemGUID = Item.DataTypeItemGUID, DataTypeFieldGUID = AwaLocationDataTypeFieldGUID });
 
                     //set the data members for value name
                     itemValueName.DataTypeItemGUID = Item.DataTypeItemGUID;
@@ -315,7 +320,7 @@ namespace garsaTra.EntityFramework.QueryRepository
                 }
                 else
                 {
-                    // If the item or either of its two value rows is missing, the whole item is
+                    // If the stored item is missing, the whole item is
                     // added as new using the caller's DataTypeItem unchanged. Audit fields are not
                     // generated for it.
                     Add(Item, false);
@@ -707,6 +712,9 @@ namespace garsaTra.EntityFramework.QueryRepository
                             tmpTimeRecord.EmployeeGuid;
 
                         Employee tmpEmployee = _context.Employees.FirstOrDefault(emp => emp.EmployeeGUID == empGuid);
+
+                        if (tmpEmployee == null || tmpSession == null)
+                            continue;
 
                         // The site falls back to the clock serial, and then to Guid.Empty when
                         // that serial is null. Guid.Empty finds no site, so the description falls
