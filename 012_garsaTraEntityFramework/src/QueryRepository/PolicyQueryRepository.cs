@@ -114,7 +114,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
         public virtual void UpdatePolicyGroupValues(Dictionary<String, String> values, Guid policyGroupPolicyGuid, String namedGroup)
         {
-            foreach (PolicyGroupValue value in GetNamedGroupValues(namedGroup))
+            foreach (PolicyGroupValue value in GetNamedGroupValues(namedGroup).Where(v => v.PolicyGroupPolicyId == policyGroupPolicyGuid))
             {
                 // Every stored name in this named group must be a key in values, or the dictionary
                 // indexer throws KeyNotFoundException partway through and nothing is saved. Extra
