@@ -98,7 +98,7 @@ namespace garsaTra.EntityFramework.QueryRepository
             // Only time records with Status 1 that sit wholly inside the budget window, on the
             // budget's site and for this activity are returned. The left join keeps a record even
             // when no matching employee exists; Employee is then null.
-            return (GetAll<TimeRecord>(tt => tt.StartDate >= budgetStartDate && tt.StopDate <= budget.EndDate && tt.SiteGuid == budget.SiteGUID && tt.Status == 1 && tt.ActivityGuid == ActivityGUID)                    
+            return (GetAll<TimeRecord>(tt => tt.StartDate >= budgetStartDate && tt.StopDate <= (budget.EndDate ?? DateTime.Now) && tt.SiteGuid == budget.SiteGUID && tt.Status == 1 && tt.ActivityGuid == ActivityGUID)                    
                     .GroupJoin(GetAll<Employee>(), time => time.EmployeeGuid, empName => empName.EmployeeGUID, (time, empTmp) => new { time, empTmp })
                     .SelectMany(e => e.empTmp.DefaultIfEmpty(),
                     (e, employeeName)
@@ -457,7 +457,8 @@ namespace garsaTra.EntityFramework.QueryRepository
             {
                 if (usage.Budget != null)
                 {
-                    if (usage.BudgetItem == null)
+                    if (usage.BudgetItem == null
+                        && !GetDbSetLocal<BudgetItem>().Any(b2 => b2.BudgetGUID == usage.Budget.BudgetGUID && b2.MaterialGUID == usage.ItemUsage.MaterialGUID))
                     {
                         // Unbudgeted material gets a zero quantity, which marks it as added during
                         // the job. Its cost comes from the material, or zero when the material is
