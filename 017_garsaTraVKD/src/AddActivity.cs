@@ -54,9 +54,9 @@ namespace garsaTra.VKD
 			int c;
             byte[] sPacket = new byte[58];
 			sPacket[0] = 4;	//Request Command			
-			// Reads the field, not the property, so an activity must have been set first. A
+			// Reads the property, so a default activity is created if none has been set. A
 			// converted description longer than 50 bytes is overwritten by the serial.
-			byte[] vkdDescription = Language.ConvertToVKD(_activity.Description);
+			byte[] vkdDescription = Language.ConvertToVKD(Activity.Description);
 			vkdDescription.CopyTo(sPacket, 1);
 			byte[] bytes = BitConverter.GetBytes(_activity.SerialNumber);
             for (c = 0; c < 6; c++)
