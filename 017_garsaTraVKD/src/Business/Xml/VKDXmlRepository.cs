@@ -234,7 +234,7 @@ namespace garsaTra.VKD.Business.Xml
                     CreatedDate = DateTime.Parse(r.Attribute("createdDate").Value),
                     ModifiedDate = GetDateTimeAttribute(r, "modifiedDate"),
                     Status = Int16.Parse(r.Attribute("status").Value),
-                    EmployeeNumber = GetStringElement(r, "Number"),
+                    EmployeeNumber = GetStringElement(r, "number"),
                     FirstName = GetStringElement(r, "firstName"),
                     MiddleName = GetStringElement(r, "middleName"),
                     LastName = GetStringElement(r, "lastName"),
