@@ -32,10 +32,9 @@ namespace garsaTra.VKD
         {
             int index = base.Receive(buffer);
 
-            // The loop bound compares the absolute buffer position with 62, so fewer than 62 bytes
-            // are copied when index is greater than zero. The returned index does not move past
+            // The loop copies up to 62 bytes starting at index. The returned index does not move past
             // the data.
-            for(int i = index; i < buffer.Length && i < 62; i++)
+            for(int i = index; i < buffer.Length && i < index + 62; i++)
                 _data[i - index] = buffer[i];
 
             return index;
