@@ -163,7 +163,7 @@ namespace garsaTra.VKD
             packet[23] = IdentifierTimer;
             if (_modelNumber == Common.ModelNumber.JobClock)
             {
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < 8 && i < _jobClockSecurityCode.Length; i++)
                     packet[24 + i] = _jobClockSecurityCode[i];
                 packet[32] = _deviceShutdownDelay;
                 // Uses the system default code page, unlike the ASCII used for Back. A text whose
