@@ -141,7 +141,8 @@ namespace garsaTra.VKD.UI
                 }
                 catch (Exception ex)
                 {
-                    System.Diagnostics.Debug.WriteLine(ex.Message);
+                    Log.Error(ex.Message, ex);
+                    records = 0;
                 }
             }
 
