@@ -68,7 +68,7 @@ namespace garsaTra.VKD.UI
 
         void uiGridView_FocusedRowChanged(object sender, DevExpress.XtraGrid.Views.Base.FocusedRowChangedEventArgs e)
         {
-            garsaTra.DataLayer.VKDDataSet.EmployeeVKDGroupRow row = (garsaTra.DataLayer.VKDDataSet.EmployeeVKDGroupRow)((System.Data.DataRowView)uiGridView.GetFocusedRow()).Row;
+            garsaTra.DataLayer.VKDDataSet.EmployeeVKDGroupRow row = uiGridView.GetFocusedRow() == null ? null : (garsaTra.DataLayer.VKDDataSet.EmployeeVKDGroupRow)((System.Data.DataRowView)uiGridView.GetFocusedRow()).Row;
 
             if (row != null)
             {
