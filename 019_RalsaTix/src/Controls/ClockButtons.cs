@@ -51,8 +51,8 @@ namespace RalsaTix.Controls
 
 		/// <summary>
 		/// LoadImages runs before _loadedImageLanguage is set to -1, so the first UpdateLanguage
-		/// call always reloads the images and clears both buffers, even if the language has not
-		/// changed.
+		/// call always reloads the images and redraws any built buffer, even if the language has
+		/// not changed.
 		/// </summary>
 		public ClockButtons()
 		{
@@ -124,8 +124,8 @@ namespace RalsaTix.Controls
 		}
 
 		/// <summary>
-		/// Clearing both buffers after a reload forces OnPaint to rebuild them with the new
-		/// language's images.
+		/// Existing buffers are redrawn after a reload with the new language's images, and the
+		/// control is repainted.
 		/// </summary>
 		public void UpdateLanguage()
 		{
@@ -135,7 +135,9 @@ namespace RalsaTix.Controls
 			if (_loadedImageLanguage != AppSettings.Instance.EmployeeLanguage)
 			{
 				LoadImages();
-				_bitmapNormal = _bitmapPressed = null;
+				if (_bitmapNormal != null) DrawNormalOffscreen();
+				if (_bitmapPressed != null) DrawPressedOffscreen();
+				Invalidate();
 			}
 		}
 
