@@ -242,12 +242,12 @@ namespace RalsaTix.Controls
             // Check how much space we need to draw the buttons?
             this.Height = 0;
             {
-                // Loops once per row (buttons divided by columns, rounded up), but checks the mini
-                // flag of the button at index i, not of the row's first button; with 7 buttons and
-                // 3 columns it looks at buttons 0, 1 and 2.
+                // Loops once per row (buttons divided by columns, rounded up) and checks the mini
+                // flag of the row's first button; with 7 buttons and 3 columns it looks at
+                // buttons 0, 3 and 6.
                 for (int i = 0; i < Math.Ceiling((float)_buttons.Count / (float)ColumnCount); i++)
                 {
-                    if (_buttons[i].MiniButton)
+                    if (_buttons[i * ColumnCount].MiniButton)
                         Height += (int)(_buttonHeight * _miniButtonScaleFactor);
                     else
                         Height += _buttonHeight;
@@ -260,7 +260,7 @@ namespace RalsaTix.Controls
                 this.Height = 0;
                 for (int i = 0; i < Math.Ceiling((float)_buttons.Count / (float)ColumnCount); i++)
                 {
-                    if (_buttons[i].MiniButton)
+                    if (_buttons[i * ColumnCount].MiniButton)
                         Height += (int)(_buttonHeight * _miniButtonScaleFactor);
                     else
                         Height += _buttonHeight;
@@ -419,9 +419,9 @@ namespace RalsaTix.Controls
             }
             else
             {
-                // These offsets use twice the measured line width, unlike the single-line case.
-                float labelOneX = buttonBounds.X + (buttonBounds.Width - buttonRef.Label.LineOneWidth * 2) / 2;
-                float labelTwoX = buttonBounds.X + (buttonBounds.Width - buttonRef.Label.LineTwoWidth * 2) / 2;
+                // These offsets use the measured line width, as in the single-line case.
+                float labelOneX = buttonBounds.X + (buttonBounds.Width - buttonRef.Label.LineOneWidth) / 2;
+                float labelTwoX = buttonBounds.X + (buttonBounds.Width - buttonRef.Label.LineTwoWidth) / 2;
                 float labelOneY = imageY + imageSize + _gutter;
                 float labelTwoY = labelOneY + buttonRef.Label.LineOneHeight;
                 g.DrawString(buttonRef.Label.LineOne, Font, new SolidBrush(textColor), labelOneX, labelOneY);
