@@ -181,7 +181,9 @@ namespace RalsaTix.Controls
         /// </summary>
         protected virtual void OnKeyPressed(KeyPressedArgs e)
         {
-            m_keyPressedDelegate(this, e);
+            KeyPressedHandler handler = m_keyPressedDelegate;
+            if (handler != null)
+                handler(this, e);
         }
 
         protected override void OnPaint(PaintEventArgs e)
