@@ -689,6 +689,7 @@ namespace RalsaTix.Forms
                                 Group stickyGroup = (Group)DataContext.Instance.FetchEntityWithGuid("Group", this.GroupGuid);
                                 if (stickyGroup != null)
                                 {
+                                    this.Title = stickyGroup.Name;
                                     this.labelTitle.Text = stickyGroup.Name;
                                 }
                             }
@@ -727,6 +728,7 @@ namespace RalsaTix.Forms
                                 Group stickyGroup = (Group)DataContext.Instance.FetchEntityWithGuid("Group", this.GroupGuid);
                                 if (stickyGroup != null)
                                 {
+                                    this.Title = stickyGroup.Name;
                                     this.labelTitle.Text = stickyGroup.Name;
                                 }
                             }
@@ -763,6 +765,7 @@ namespace RalsaTix.Forms
                                 Group stickyGroup = (Group)DataContext.Instance.FetchEntityWithGuid("Group", this.GroupGuid);
                                 if (stickyGroup != null)
                                 {
+                                    this.Title = stickyGroup.Name;
                                     this.labelTitle.Text = stickyGroup.Name;
                                 }
                             }
@@ -799,6 +802,7 @@ namespace RalsaTix.Forms
                                 Group stickyGroup = (Group)DataContext.Instance.FetchEntityWithGuid("Group", this.GroupGuid);
                                 if (stickyGroup != null)
                                 {
+                                    this.Title = stickyGroup.Name;
                                     this.labelTitle.Text = stickyGroup.Name;
                                 }
                             }
@@ -830,14 +834,16 @@ namespace RalsaTix.Forms
                     break;
 
                 case AppModule.CHOICE:
-                    // The four kind rows are always built. itemCount reports only the first three
-                    // when the employee mask has no equipment, so the Equipment row then stays out
-                    // of the count.
+                    // The Equipment row is built only when the employee mask has equipment,
+                    // matching the count that itemCount reports.
                     entities = new ArrayList();
                     entities.Add(new EntityItem() { ListTitle = "Employees", Kind = AppModule.EMPLOYEE });
                     entities.Add(new EntityItem() { ListTitle = "Locations", Kind = AppModule.JOBSITE });
                     entities.Add(new EntityItem() { ListTitle = "Cost Codes", Kind = AppModule.ACTIVITY });
-                    entities.Add(new EntityItem() { ListTitle = "Equipment", Kind = AppModule.EQUIPMENT });
+                    if (AppModule.HasEquipment(AppSettings.Instance.EmployeeApplicationMask))
+                    {
+                        entities.Add(new EntityItem() { ListTitle = "Equipment", Kind = AppModule.EQUIPMENT });
+                    }
                     break;
             }
 
