@@ -417,7 +417,7 @@ namespace RalsaTix.Forms
 				pictureBox1.Height = bitmap.Height;
 				pictureBox1.Location = new Point((this.ClientRectangle.Width / 2) - (pictureBox1.Width / 2), pictureBox1.Location.Y);
 				detailView.Location = new Point(0, (pictureBox1.Height));
-				detailView.Size = new Size(detailView.Width, detailView.Height - pictureBox1.Height);
+				detailView.Size = new Size(detailView.Width, panelContent.ClientSize.Height - pictureBox1.Height);
 				pictureBox1.Visible = true;
 			}
 
@@ -602,15 +602,19 @@ namespace RalsaTix.Forms
 			string[] languages = {"English", "Spanish", "French"};
 			detailView.AddComboBoxItem("language", "Language:", languages, this.language, false);
 			
+			detailView.AddTextItem("workPhone", "Work Phone:", this.workPhone, 50, false);
 			detailView.AddTextItem("mobilePhone", "Mobile Phone:", this.mobilePhone, 50, false);
 			detailView.AddTextItem("homePhone", "Home Phone:", this.homePhone, 50, false);
 			detailView.AddTextItem("email", "Email:", this.email, 50, false);
+			detailView.AddTextItem("im", "Im:", this.im, 50, false);
+			detailView.AddTextItem("fax", "Fax:", this.fax, 50, false);
 
 			detailView.AddTextItem("address1", "Address 1:", this.address1, 50, false);
 			detailView.AddTextItem("address2", "Address 2:", this.address2, 50, false);
 			detailView.AddTextItem("city", "City:", this.city, 50, false);
 			detailView.AddTextItem("state", "State:", this.state, 50, false);
 			detailView.AddTextItem("zip", "Zip:", this.zip, 50, false);
+			detailView.AddTextItem("country", "Country:", this.country, 50, false);
 
 			detailView.AddTextItem("comments", "Comments:", comments, 4000, false);
 			detailView.SetTextItemFixedHeight("comments");
