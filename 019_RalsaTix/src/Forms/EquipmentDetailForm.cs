@@ -367,7 +367,7 @@ namespace RalsaTix.Forms
 				pictureBox1.Location = new Point(this.ClientRectangle.Width / 2 - pictureBox1.Width / 2, pictureBox1.Location.Y);
 				
 				detailView.Location = new Point(0, pictureBox1.Height);
-				detailView.Size = new Size(detailView.Width, detailView.Height - pictureBox1.Height);
+				detailView.Size = new Size(detailView.Width, panelContent.Height - pictureBox1.Height);
 				
 				pictureBox1.Visible = true;
 			}
@@ -747,7 +747,7 @@ namespace RalsaTix.Forms
 			if(dr == DialogResult.No)
 				return;
 			
-			Employee.Remove(null, equipment.Guid);
+			Equipment.Remove(null, equipment.Guid);
 			
 			// Guid.Empty tells the caller the record no longer exists.
 			DelegateForm.updateDelegateUpdate(this, Guid.Empty);
