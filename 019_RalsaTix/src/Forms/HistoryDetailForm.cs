@@ -252,20 +252,20 @@ namespace RalsaTix.Forms
 
 			detailView.AddSpacerItem();
 
-			string employeeName = GetEmployeeName();
+			string employeeName = IsAdding() ? "(not known)" : GetEmployeeName();
 			detailView.AddTextItem("employeeName", "Employee:", employeeName, employeeName.Length, true);
 
-			string jobsiteName = GetJobsiteName();
+			string jobsiteName = IsAdding() ? "(not known)" : GetJobsiteName();
 			detailView.AddLinkItem("jobsiteName", "Location:", jobsiteName, false);
 
-			string activityName = GetActivityName();
+			string activityName = IsAdding() ? "(not known)" : GetActivityName();
 			detailView.AddLinkItem("activityName", "Cost Code:", activityName, false);
 
 			// The Equipment row appears only when the employee's application mask includes the
 			// equipment module.
 			if (AppModule.HasEquipment(AppSettings.Instance.EmployeeApplicationMask))
 			{
-				string equipmentName = GetEquipmentName();
+				string equipmentName = IsAdding() ? "None" : GetEquipmentName();
 				detailView.AddLinkItem("equipmentName", "Equipment:", equipmentName, false);
 			}
 
