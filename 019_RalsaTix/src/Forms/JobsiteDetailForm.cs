@@ -225,8 +225,8 @@ namespace RalsaTix.Forms
         public bool IsDataValid()
         {
             // Blank inputs become null, so an empty name fails the check below and blank contact
-            // and address parts are stored as null. Items the editor never creates, such as
-            // workPhone, im, fax and country, are still read here.
+            // and address parts are stored as null. Every item the editor creates, including
+            // workPhone, im, fax and country, is read here.
             name = Misc.NullIfEmpty(detailView.GetTextValueItemValue("name"));
             idNumber = Misc.NullIfEmpty(detailView.GetTextValueItemValue("idNumber"));
             contactName = Misc.NullIfEmpty(detailView.GetTextValueItemValue("contactName"));
@@ -297,6 +297,7 @@ namespace RalsaTix.Forms
             else
             {
                 jobsite.Name = name;
+                jobsite.IdNumber = idNumber;
                 jobsite.ContactName = contactName;
                 jobsite.Comments = comments;
                 jobsite.ContactInformation = newContactInformation;
@@ -498,11 +499,15 @@ namespace RalsaTix.Forms
             detailView.AddTextItem("mobilePhone", "Mobile Phone:", mobilePhone, 50, false);
             detailView.AddTextItem("homePhone", "Home Phone:", homePhone, 50, false);
             detailView.AddTextItem("email", "Email:", email, 50, false);
+            detailView.AddTextItem("im", "Im:", im, 50, false);
+            detailView.AddTextItem("workPhone", "Work Phone:", workPhone, 50, false);
+            detailView.AddTextItem("fax", "Fax:", fax, 50, false);
             detailView.AddTextItem("address1", "Address 1:", address1, 50, false);
             detailView.AddTextItem("address2", "Address 2:", address2, 50, false);
             detailView.AddTextItem("city", "City:", city, 50, false);
             detailView.AddTextItem("state", "State:", state, 50, false);
             detailView.AddTextItem("zip", "Zip:", zip, 50, false);
+            detailView.AddTextItem("country", "Country:", country, 50, false);
             detailView.AddTextItem("comments", "Comments:", comments, 50, false);
             detailView.SetTextItemFixedHeight("comments");
 
