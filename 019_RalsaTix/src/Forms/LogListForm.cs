@@ -151,16 +151,26 @@ namespace RalsaTix.Forms
 		private void PopulateListWorker()
 		{
 			Net.SyncLog syncLog = new Net.SyncLog();
+			var items = syncLog.GetItems();
 			// Control members may only be set on the UI thread, so the binding runs through
 			// Invoke; the check skips it when the list was disposed because the form closed first.
-			if (!list.IsDisposed) Invoke(new MethodInvoker(() =>
-				{
-					list.DataSource = syncLog.GetItems();
-					// Leaves no row active after binding, so OnListRowEntered returns early and no
-					// detail screen opens by itself.
-					list.ActiveRowIndex = -1;
-					list.NoItemsMessage = "There are no log entries";
-				}));
+			try
+			{
+				if (!list.IsDisposed) Invoke(new MethodInvoker(() =>
+					{
+						list.DataSource = items;
+						// Leaves no row active after binding, so OnListRowEntered returns early and no
+						// detail screen opens by itself.
+						list.ActiveRowIndex = -1;
+						list.NoItemsMessage = "There are no log entries";
+					}));
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+			catch (InvalidOperationException)
+			{
+			}
 		}
 
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
