@@ -77,6 +77,17 @@ namespace RalsaTix.Forms
 			// The old assignment's ReturnedDate and the new assignment's IssuedDate share
 			// _issuedDate, so the two assignments neither overlap nor leave a gap.
 			_currentAssignment.ReturnedDate = _issuedDate;
+			// The ended assignment is stored again, flagged edited and unsent, so its returned
+			// date stays on the device and goes out with the old jobsite at the next sync.
+			_currentAssignment.Status = 4;
+			System.Collections.ArrayList assignments = AssignedDevice.Get(null, _currentJobsite.Guid);
+			for (int i = 0; assignments != null && i < assignments.Count; i++)
+			{
+				if (((AssignedDevice)assignments[i]).Guid == _currentAssignment.Guid)
+					assignments[i] = _currentAssignment;
+			}
+			AssignedDevice.Set(null, assignments, _currentJobsite.Guid);
+			_currentJobsite.SetEditedAndUnsent();
 			_currentJobsite.Save(null);
 
 			AssignedDevice newAssignment = new AssignedDevice();
