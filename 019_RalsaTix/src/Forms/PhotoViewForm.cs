@@ -55,6 +55,7 @@ namespace RalsaTix.Forms
 			// pictureBox
 			// 
 			this.pictureBox.Anchor = System.Windows.Forms.AnchorStyles.None;
+			this.pictureBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
 			this.pictureBox.Location = new System.Drawing.Point(0, 3);
 			this.pictureBox.Name = "pictureBox";
 			this.pictureBox.Size = new System.Drawing.Size(240, 127);
