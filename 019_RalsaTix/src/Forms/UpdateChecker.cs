@@ -119,6 +119,14 @@ namespace RalsaTix.Forms
 					message = "Unable to check for an update at this time, try again later";
 					versionInfo.Error = true;
 				}
+				catch (Exception exc)
+				{
+					LogFile.Instance.AddException(exc);
+
+					message = "Unable to check for an update at this time, try again later";
+					versionInfo.Version = null;
+					versionInfo.Error = true;
+				}
 			}
       
 			if (versionInfo.Version != null)
@@ -204,6 +212,9 @@ namespace RalsaTix.Forms
 			{
 				while (reader.Read())
 				{
+					if (reader.NodeType != XmlNodeType.Element)
+						continue;
+
 					switch (reader.Name)
 					{
 						case "release":
