@@ -27,6 +27,11 @@ namespace RalsaTix.Forms
             {
                 components.Dispose();
             }
+            if (disposing && _stayAwake != null)
+            {
+                _stayAwake.Stop();
+                _stayAwake = null;
+            }
             base.Dispose(disposing);
         }
 
@@ -91,7 +96,7 @@ namespace RalsaTix.Forms
 
         /// <summary>
         /// Starts a StayAwake as soon as the form is built, so the device stays awake even before
-        /// the form is shown. CloseNow is what stops it.
+        /// the form is shown. CloseNow, or any close or dispose of the form, stops it.
         /// </summary>
         public WaitForm(string message, string detailMessage, string title)
         {
@@ -151,6 +156,12 @@ namespace RalsaTix.Forms
         protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
         {
             base.OnClosing(e);
+
+            if (!e.Cancel && _stayAwake != null)
+            {
+                _stayAwake.Stop();
+                _stayAwake = null;
+            }
 
             // Takes this form off the shared FormStack whenever it closes, whether through
             // CloseNow or some other way.
