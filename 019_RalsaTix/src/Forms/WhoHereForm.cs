@@ -223,6 +223,9 @@ namespace RalsaTix.Forms
             list.NoItemsMessage = "Loading...";
             list.Refresh();
 
+            _minDateTime = DateTime.MaxValue;
+            _maxDateTime = DateTime.MinValue;
+
             // The Back menu item and the row template are added only on the first reload.
             // Repeating them on every filter change would duplicate the menu item and the
             // template.
@@ -279,11 +282,25 @@ namespace RalsaTix.Forms
 
                         // Filter out any results we aren't interested in.
                         bool skipIt = false;
-                        // A group filter is tested against the employee Guid only, whatever kind
-                        // of group was chosen.
+                        // A group filter is tested against the Guid that matches the kind of
+                        // group chosen.
                         if (group != null)
                         {
-                            if (!group.HasBasicEntity(knownEvent.EmployeeGuid)) skipIt = true;
+                            if (_filterKind == 2) { if (!group.HasBasicEntity(knownEvent.JobsiteGuid)) skipIt = true; }
+                            else if (_filterKind == 3) { if (!group.HasBasicEntity(knownEvent.ActivityGuid)) skipIt = true; }
+                            else if (_filterKind == 4)
+                            {
+                                bool found = false;
+                                if (knownEvent.EquipmentGuids != null)
+                                {
+                                    foreach (Guid guidGroupEquipment in knownEvent.EquipmentGuids)
+                                    {
+                                        if (group.HasBasicEntity(guidGroupEquipment)) found = true;
+                                    }
+                                }
+                                if (!found) skipIt = true;
+                            }
+                            else if (!group.HasBasicEntity(knownEvent.EmployeeGuid)) skipIt = true;
                         }
                         else if (_filterGuid != Constants.GUID_ALL)
                         {
@@ -383,7 +400,7 @@ namespace RalsaTix.Forms
                         listItems.Add(listItem);
 
                         // Reset our struct for the next row (avoids GC)
-                        listItem.TouchDate = DateTime.MinValue;
+                        listItem = new ListItem();
 
                         // Break and fetch next employee.
                         break;
