@@ -49,7 +49,7 @@ namespace RalsaTix.Net
             public const int RAS_MaxIpxAddress = 21;
             public const int MAX_PATH = 260;
             public const int RAS_MaxEntryName = 20;
-            public const int RAS_MaxDeviceName = 32;
+            public const int RAS_MaxDeviceName = 128;
             public const int RAS_MaxCallbackNumber = 48;
             public const int RAS_MaxAreaCode = 10;
             public const int RAS_MaxPadType = 32;
@@ -634,10 +634,10 @@ namespace RalsaTix.Net
             const string key = @"HKEY_LOCAL_MACHINE\Comm\ConnMgr\Providers\{7C4B7A38-5FF7-4bc1-80F6-5DA7870BB1AA}\Connections\Cloud Service";
             short _entryType = 0; //only accept dialups
             short _requirePw = 1;
-            Registry.SetValue(key, "RequirePw", _requirePw);
+            Registry.SetValue(key, "RequirePw", (int)_requirePw);
             // "Enabled" is written with the same value 1 as "RequirePw".
-            Registry.SetValue(key, "Enabled", _requirePw);
-            Registry.SetValue(key, "EntryType", _entryType);
+            Registry.SetValue(key, "Enabled", (int)_requirePw);
+            Registry.SetValue(key, "EntryType", (int)_entryType);
             // Each call makes a new GUID, so running VerifyEntry again replaces the stored
             // ConnectionGUID.
             Guid guid = CeGuid.NewGuid();
