@@ -104,33 +104,49 @@ namespace RalsaTix.Net
 
                 // Write soap content to stream
                 Stream st = webRequest.GetRequestStream();
-                st.Write(bytes, 0, bytes.Length);
-                st.Close();
+                try
+                {
+                    st.Write(bytes, 0, bytes.Length);
+                }
+                finally
+                {
+                    st.Close();
+                }
 
                 // Read out response
                 WebResponse webResponse = webRequest.GetResponse();
-                StreamReader sr = new StreamReader(webResponse.GetResponseStream());
-
-                // Open the file to save the response content
-                FileStream fs = File.Open(_savePath, FileMode.Create);
-                StreamWriter sw = new StreamWriter(fs);
-
-                // The response is copied in 50 KB character chunks (51,200 chars), so a large
-                // reply never has to sit in memory as one string.
-                int bufferSize = 1024 * 50;
-                char[] buffer = new char[bufferSize];
-                while (!sr.EndOfStream)
+                StreamReader sr = null;
+                FileStream fs = null;
+                StreamWriter sw = null;
+                try
                 {
-                    int numRead = sr.Read(buffer, 0, bufferSize);
-                    // Only numRead characters are written, because the last read usually fills the
-                    // buffer only partly.
-                    sw.Write(buffer, 0, numRead);
+                    sr = new StreamReader(webResponse.GetResponseStream());
+
+                    // Open the file to save the response content
+                    fs = File.Open(_savePath, FileMode.Create);
+                    sw = new StreamWriter(fs);
+
+                    // The response is copied in 50 KB character chunks (51,200 chars), so a large
+                    // reply never has to sit in memory as one string.
+                    int bufferSize = 1024 * 50;
+                    char[] buffer = new char[bufferSize];
+                    while (!sr.EndOfStream)
+                    {
+                        int numRead = sr.Read(buffer, 0, bufferSize);
+                        // Only numRead characters are written, because the last read usually fills the
+                        // buffer only partly.
+                        sw.Write(buffer, 0, numRead);
+                    }
                 }
-                // The writer is closed before the completion callback, so the file is flushed and
-                // complete when the delegate opens it.
-                sw.Close();
-                fs.Close();
-                sr.Close();
+                finally
+                {
+                    // The writer is closed before the completion callback, so the file is flushed and
+                    // complete when the delegate opens it.
+                    if (sw != null) sw.Close();
+                    if (fs != null) fs.Close();
+                    if (sr != null) sr.Close();
+                    webResponse.Close();
+                }
 
                 // On success the second argument is the saved file path. On failure it is the
                 // exception text, so the meaning of that argument depends on the code.
