@@ -110,15 +110,24 @@ namespace  RalsaTix.Net.XmlParsers
 							if (reader.IsEmptyElement)
 							{
 								Handler.EndElement(reader.NamespaceURI, reader.LocalName, reader.Name);
+								prefix = (string) prefixStack.Pop();
+								while (prefix != null)
+								{
+									Handler.EndPrefixMapping(prefix);
+									prefix = (string) prefixStack.Pop();
+								}
 							}
 							break;
 						case XmlNodeType.Text:
+						case XmlNodeType.CDATA:
+						case XmlNodeType.SignificantWhitespace:
 							Handler.Characters(reader.Value);
 							break;
 						case XmlNodeType.EndElement:
 							Handler.EndElement(reader.NamespaceURI, reader.LocalName, reader.Name);
-							// Prefix is reset to null each iteration, so this loop does not run
-							// here and popped mappings are not ended.
+							// Pops this element's prefix mappings down to its null marker and
+							// ends each one.
+							prefix = (string) prefixStack.Pop();
 							while (prefix != null)
 							{
 								Handler.EndPrefixMapping(prefix);
