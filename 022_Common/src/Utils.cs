@@ -189,7 +189,7 @@ namespace Common
 		}
 		public static string CreateInstallId()
 		{
-			var timeNow = DateTime.Parse("2013-05-15").Ticks;
+			var timeNow = DateTime.UtcNow.Ticks;
 			// Keeps the value below 2^32 so it fits the four even-position bytes.
 			timeNow = timeNow%4294967295; // make sure it is 32 bits wide
 			

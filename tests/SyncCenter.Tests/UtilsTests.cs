@@ -11,11 +11,15 @@ namespace SyncCenter.Tests
         [Fact]
         public void InstallIdDecodesToTheDateAndRandomPartsItWasMadeFrom()
         {
+            long before = DateTime.UtcNow.Ticks % 4294967295;
             string id = Utils.CreateInstallId();
+            long after = DateTime.UtcNow.Ticks % 4294967295;
 
             Assert.Matches(new Regex("^[ybndrfg8ejkmcpqxot1uwisza345h769]{4}-[ybndrfg8ejkmcpqxot1uwisza345h769]{4}-[ybndrfg8ejkmcpqxot1uwisza345h769]{4}$"), id);
             object[] parts = Utils.DecodeInstallId(id);
-            Assert.Equal(DateTime.Parse("2013-05-15").Ticks % 4294967295, (long)parts[0]);
+            // The time part is the creation time's ticks, modulo 2^32 - 1 (which wraps every 7 minutes).
+            long time = (long)parts[0];
+            Assert.True(before <= after ? time >= before && time <= after : time >= before || time <= after);
             Assert.InRange((long)parts[1], 0L, 0xFFFFFFL);
         }
 
