@@ -257,7 +257,10 @@ namespace garsaTra
             }
 
             if (this._equipmentItemImages != null)
+            {
                 this._equipmentItemImages.Clear();
+                this._equipmentItemImages = null;
+            }
 
             // Changed is left untouched here. Callers that need it reset must do so themselves, as
             // Delete does.
