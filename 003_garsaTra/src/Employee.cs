@@ -519,6 +519,7 @@ namespace garsaTra
             if (_category != null)
             {
                 _category.Clear();
+                _category = null;
             }
             if (_address != null)
             {
