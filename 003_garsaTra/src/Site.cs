@@ -319,7 +319,7 @@ namespace garsaTra
 
         /// <summary>
         /// Child objects are cleared in place rather than dropped, so the instances stay attached
-        /// to this site.
+        /// to this site; the category is dropped, so the next read loads it for the new site.
         /// </summary>
         public void Clear()
         {
@@ -330,6 +330,7 @@ namespace garsaTra
             if ((object)_category != null)
             {
                 _category.Clear();
+                _category = null;
             }
             if ((object)_contactInfo != null)
             {
