@@ -108,6 +108,16 @@ namespace Business.Tests
         }
 
         [Fact]
+        public void LocalSettings_WithoutTheMachineFileAreReadFromTheDefaults()
+        {
+            string file = Path.Combine(SystemSettings.ApplicationDataPath, "LocalSettings.xml");
+            if (File.Exists(file)) File.Delete(file);
+            typeof(LocalSettings).GetField("m_xmlDOM", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            Assert.True(LocalSettings.CheckForNewData);
+            Assert.True(File.Exists(file));
+        }
+
+        [Fact]
         public void Weather_ShowsTheForecastThatTheWeatherServiceReturns()
         {
             string cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", "Weather");
