@@ -118,6 +118,17 @@ namespace Business.Tests
         }
 
         [Fact]
+        public void TimeEntry_AnOutOfRangeTimeIsNoValueRatherThanTheOldOne()
+        {
+            using (garsaTra.Controls.TimeEntry entry = new garsaTra.Controls.TimeEntry())
+            {
+                entry.Value = new DateTime(2020, 1, 6, 10, 0, 0);
+                entry.Text = "25:00";
+                Assert.Null(entry.Value);
+            }
+        }
+
+        [Fact]
         public void Weather_ShowsTheForecastThatTheWeatherServiceReturns()
         {
             string cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo", "Weather");
