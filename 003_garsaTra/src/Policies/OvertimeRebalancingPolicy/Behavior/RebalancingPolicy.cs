@@ -120,7 +120,7 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.Behavior
 						{
 							if ( AfterPolicyOt1Difference != 0 )
 							{
-								timeRecord.Ot1 += GetAdjustmentValue( timeRecord.Regular ?? 0, AfterPolicyOt1Difference );
+								timeRecord.Ot1 = ( timeRecord.Ot1 ?? 0 ) + GetAdjustmentValue( timeRecord.Regular ?? 0, AfterPolicyOt1Difference );
 								OvertimeRebalancingHelper.SetTimeRecordRegularHours( timeRecord );
 							}
 						}
