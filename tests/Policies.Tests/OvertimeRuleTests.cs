@@ -66,6 +66,21 @@ namespace Policies.Tests
         }
 
         [Fact]
+        public void WeeklyOvertime_ADeductionPastBothLimitsTakesOvertimeBackOnlyOnce()
+        {
+            DataTable table = New();
+            Enumerable.Range(0, 5).Select(d => Add(table, Monday.AddDays(d).AddHours(7), 13m)).ToArray();
+            DataRow deduction = Add(table, Monday.AddDays(5).AddHours(7), -30m);
+
+            using (WeeklyOvertime weekly = new WeeklyOvertime { RegularMax = 40m, OvertimeMax = 60m })
+                weekly.Calculate(table.DefaultView, "EmployeeGUID", "HoursWorked", "WorkDate", "", Monday, Monday.AddDays(6), null, "EmployeeGUID");
+
+            // 65 h less 30 h leaves 35 h, all within the regular limit.
+            Assert.Equal(new[] { -5m, -20m, -5m }, new[] { D(deduction["OT2"]), D(deduction["OT1"]), D(deduction["Regular"]) });
+            Assert.Equal(new[] { 35m, 0m, 0m }, new[] { table.AsEnumerable().Sum(r => D(r["Regular"])), table.AsEnumerable().Sum(r => D(r["OT1"])), table.AsEnumerable().Sum(r => D(r["OT2"])) });
+        }
+
+        [Fact]
         public void SpecialDayOfWeek_PaysTheWholeDayAsOvertimeOnADayWithAZeroThreshold()
         {
             DataTable table = New();
