@@ -52,6 +52,15 @@ namespace Policies.Tests
             Assert.Equal(new[] { -0.2m, 0m }, new[] { down.OT2, down.OT1 });
         }
 
+        [Fact]
+        public void OvertimeRounding_PutsTheRoundingPastTheDailyOt1LimitOnOt2()
+        {
+            // 1.75 h of OT1 rounds up to 2.5 h, but only 10 - 8 = 2 h of OT1 are allowed.
+            var day = new TimeRecordTimeValues { Regular = 8m, OT1 = 1.75m };
+            var up = OvertimeRoundingCalculations.CalculateOvertimeValueForAdjustmentTimeRecord(day, new DailyOvertimeValues { RegularMax = 8, OvertimeMax = 10 }, true, 150m);
+            Assert.Equal(new[] { 0.25m, 0.5m }, new[] { up.OT1, up.OT2 });
+        }
+
         private static TimeRecordToRebalance Day(int day, decimal regular, decimal ot1)
         {
             decimal hours = regular + ot1;
