@@ -91,6 +91,25 @@ namespace Policies.Tests
         }
 
         [Fact]
+        public void SortHelperRowsIntoRules_KeepsTheLongestRecordAcrossALongGap()
+        {
+            var records = new List<TimeRecord>();
+            foreach (var span in new[] { new { Start = Day.AddHours(7), Minutes = 120 }, new { Start = Day.AddHours(12), Minutes = 60 } })
+                records.Add(new TimeRecord
+                {
+                    TimeRecordGuid = Guid.NewGuid(), EmployeeGuid = TimeTable.Employee, WorkDate = Day, TimeRecordTypeId = 1, Status = 1,
+                    StartDate = span.Start, StopDate = span.Start.AddMinutes(span.Minutes), TimeSpan = span.Minutes, TimeSpanMultiplier = 1,
+                });
+            var lunch = new Lunch();
+
+            // 07:00-09:00, a 180 minute gap, then 12:00-13:00.
+            var parsed = lunch.SortHelperRowsIntoRules(lunch.CreateHelperRows(records.AsQueryable(), Day),
+                new List<garsaTra.Policies.DataLayer.AdvancedAutoLunch.AdvancedAutoLunchPolicyRow> { new garsaTra.Policies.DataLayer.AdvancedAutoLunch.PositiveAdvancedAutoLunchPolicyRow { ShiftLengthMinutes = 600 } });
+
+            Assert.Same(records[0], Assert.Single(parsed.LargestTimeRecords));
+        }
+
+        [Fact]
         public void NegativeAdvancedAutoLunch_DeletesItsOwnRecordButNotTheDaysOvertimeRounding()
         {
             MemoryRepository day = Worked(10);
