@@ -172,7 +172,7 @@ namespace garsaTra.DataLayer
 
 				// Open the connection and execute the command
 				myConnection.Open();
-				delete.Parameters["@KeytabGUID"].Value = Guid;
+				delete.Parameters["@KeytabGUID"].Value = Guid.ToString();
 				delete.ExecuteNonQuery();
 			}
 			catch (Exception ex)
