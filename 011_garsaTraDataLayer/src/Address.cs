@@ -95,7 +95,7 @@ namespace garsaTra.DataLayer
 
                 // Typed-row getters throw when a column holds DBNull, so any nullable column left
                 // empty fails here before the database is reached.
-                cmd.Parameters["@AddressGUID"].Value = drAddress.AddressGUID;
+                cmd.Parameters["@AddressGUID"].Value = drAddress.AddressGUID.ToString();
                 cmd.Parameters["@Address1"].Value = drAddress.Address1;
                 cmd.Parameters["@Address2"].Value = drAddress.Address2;
                 cmd.Parameters["@City"].Value = drAddress.City;
@@ -149,7 +149,7 @@ namespace garsaTra.DataLayer
                 cmd.Parameters["@CountryID"].Value = drAddress.CountryID;
                 cmd.Parameters["@Latitude"].Value = drAddress.Latitude;
                 cmd.Parameters["@Longitude"].Value = drAddress.Longitude;
-                cmd.Parameters["@AddressGUID"].Value = drAddress.AddressGUID;
+                cmd.Parameters["@AddressGUID"].Value = drAddress.AddressGUID.ToString();
                 cmd.Parameters["@Radius"].Value = drAddress.Radius;
 
                 cmd.ExecuteNonQuery();
