@@ -79,5 +79,42 @@ namespace DataLayer.Tests
                 if (Directory.GetFileSystemEntries(parent).Length == 0) Directory.Delete(parent);
             }
         }
+
+        /// <summary>
+        /// Each application reads its own DatabaseSettings.xml, and a save writes that application's
+        /// settings to its own file, not another's.
+        /// </summary>
+        [Fact]
+        public void EachApplicationReadsAndSavesItsOwnSettingsXml()
+        {
+            string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
+            string first = "DataLayerTests" + Guid.NewGuid().ToString("N"), second = "DataLayerTests" + Guid.NewGuid().ToString("N");
+            try
+            {
+                foreach (string application in new[] { first, second })
+                {
+                    Directory.CreateDirectory(Path.Combine(root, application));
+                    File.WriteAllText(Path.Combine(root, application, "DatabaseSettings.xml"),
+                        "<?xml version=\"1.0\" encoding=\"utf-8\" ?><databaseSettings><Server>" + application + "</Server><UID /><Password /><Database /><Integrated /></databaseSettings>");
+                }
+                Connections.ConnectionType = ConnectionType.XML;
+                Connections.Application = first;
+                Assert.Equal(first, Connections.Server);
+
+                Connections.Application = second;
+                Assert.Equal(second, Connections.Server);
+                Connections.Save();
+                Assert.Contains("<Server>" + second + "</Server>", File.ReadAllText(Path.Combine(root, second, "DatabaseSettings.xml")));
+            }
+            finally
+            {
+                Connections.ConnectionType = ConnectionType.Registry;
+                foreach (string application in new[] { first, second })
+                {
+                    if (Directory.Exists(Path.Combine(root, application))) Directory.Delete(Path.Combine(root, application), true);
+                }
+                if (Directory.Exists(root) && Directory.GetFileSystemEntries(root).Length == 0) Directory.Delete(root);
+            }
+        }
     }
 }
