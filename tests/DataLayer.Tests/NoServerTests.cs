@@ -66,6 +66,19 @@ namespace DataLayer.Tests
             Assert.Equal("<jobClockNET><packet><sites schemaID=\"100\" count=\"1\" /></packet></jobClockNET>", doc.OuterXml);
         }
 
+        /// <summary>
+        /// A group-member save or clear that cannot reach the server reports it, so the caller does
+        /// not take the edit as saved.
+        /// </summary>
+        [Fact]
+        public void GroupMemberSaveAndClearReportTheSqlException()
+        {
+            garsaTraDataSet.GroupMembersDataTable members = new garsaTraDataSet.GroupMembersDataTable();
+            members.AddGroupMembersRow((short)1, Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(), (short)GroupKind.Employee, string.Empty, null, string.Empty, 1);
+            Assert.Throws<SqlException>(() => new GroupMembers().Update(members));
+            Assert.Throws<SqlException>(() => new GroupMembers().Clear(Guid.NewGuid()));
+        }
+
         [Fact]
         public void ActivityListLogsTheSqlExceptionAndComesBackEmpty()
         {
