@@ -275,9 +275,9 @@ namespace garsaTra.EntityFramework.Common
                                                                                                                                             : QueryRepository.GetEntityFieldValue(entity, dtf.Name))),
                                                                                                         new XElement("aliases",
                                                                                                             from alias in QueryRepository.GetAll<DataTypeItemAlias>().ToList().Where(d => { var entities = QueryRepository.GetAll(dataType.Name).ToList();
-                                                                                                                                                                                    // Same alias rule as XmlGetDataTypeItems: the list
-                                                                                                                                                                                    // is identical for every dataItem of the type.
-                                                                                                                                                                                    return entities.Select(e => QueryRepository.GetEntityKey(e).Values.First()).Contains(d.DataTypeItemGUID); }).ToList()
+                                                                                                                                                                                    // Same alias rule as XmlGetDataTypeItems: each
+                                                                                                                                                                                    // dataItem carries only its own aliases.
+                                                                                                                                                                                    return d.DataTypeItemGUID.Equals(QueryRepository.GetEntityKey(entity).Values.First()) && entities.Select(e => QueryRepository.GetEntityKey(e).Values.First()).Contains(d.DataTypeItemGUID); }).ToList()
                                                                                                             select new XElement("alias", new XAttribute("guid", alias.AliasGUID.ToString().ToUpper())))
                                                                                    )
                                               )
