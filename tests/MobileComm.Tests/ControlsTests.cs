@@ -65,6 +65,19 @@ namespace MobileComm.Tests
 		}
 
 		[Fact]
+		public void TransparentLabelPaintsTextWiderThanItself()
+		{
+			// A word longer than a multiline label's width, and a single-line label too narrow for any character.
+			using (Panel panel = new Panel { Width = 240, Height = 100 })
+			{
+				panel.Controls.Add(new TransparentLabel { Multiline = true, Width = 60, Height = 40, Text = "Supercalifragilistic" });
+				panel.Controls.Add(new TransparentLabel { Location = new Point(0, 50), Width = 5, Height = 20, Text = "Employee" });
+				using (Bitmap bitmap = new Bitmap(240, 100))
+					panel.DrawToBitmap(bitmap, new Rectangle(0, 0, 240, 100));
+			}
+		}
+
+		[Fact]
 		public void DetailTextRefusesNewLinesUntilFixedHeight()
 		{
 			using (EDetailView view = new EDetailView { Width = 240, Height = 200 })
