@@ -55,6 +55,17 @@ namespace MobileComm.Tests
 			Assert.Equal("Bluetooth Started", SpecialEvent.GetDescription(special.SpecialEvent));
 		}
 
+		[Fact]
+		public void ClearedTimeRecordsCountTouchesFromZero()
+		{
+			TimeRecords records = new TimeRecords();
+			records.Add(Record(100, 0x01, 1, 2, 3, 4, 5, 6));
+			records.Clear();
+			records.Add(Record(200, 0x01, 1, 2, 3, 4, 5, 7));
+
+			Assert.Equal(1, records.TimeRecordCount);
+		}
+
 		[Theory]
 		[InlineData("0200000001B81CA2", TouchSpecialEvent.None)]
 		[InlineData("not hex", TouchSpecialEvent.None)]
