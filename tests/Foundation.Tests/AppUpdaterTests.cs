@@ -87,5 +87,62 @@ namespace Foundation.Tests
                 if (hadSyncCenter) Directory.Move(aside, syncCenter);
             }
         }
+
+        /// <summary>
+        /// A zip entry that cannot be extracted (here a file already beside AppUpdater.exe, which DotNetZip will not
+        /// overwrite) leaves the core marked as needing its update, so it is offered again.
+        /// </summary>
+        [Fact]
+        public void FailedExtractionKeepsTheUpdateFlag()
+        {
+            string mitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
+            string syncCenter = Path.Combine(mitaTo, "SyncCenter"), logs = Path.Combine(mitaTo, "Logs");
+            string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
+            DirectoryInfo bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            string work = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "029_SyncCenter", "bin", bin.Name);
+            string builtApp = Path.Combine(work, "App"), builtAside = builtApp + ".test-" + Guid.NewGuid().ToString("N");
+            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter), hadLogs = Directory.Exists(logs);
+            bool hadApp = Directory.Exists(builtApp);
+            if (hadSyncCenter) Directory.Move(syncCenter, aside);
+            if (hadApp) Directory.Move(builtApp, builtAside);
+            try
+            {
+                Directory.CreateDirectory(builtApp);
+                Directory.CreateDirectory(Path.Combine(syncCenter, "Updates"));
+                string store = Path.Combine(syncCenter, "ModuleInfoStore.xml");
+                File.WriteAllText(store, "<modules><module guid=\"" + CoreGuid + "\" updateAvailable=\"true\" /></modules>");
+                using (var zip = new ZipFile())
+                {
+                    zip.AddEntry("App/AppCore.dll", "new");
+                    zip.AddEntry("AppUpdater.exe", "new");
+                    zip.Save(Path.Combine(syncCenter, "Updates", CoreGuid + ".zip"));
+                }
+
+                string exe = Path.Combine(work, "AppUpdater.exe");
+                bool mono = Type.GetType("Mono.Runtime") != null;
+                var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "") { UseShellExecute = false, RedirectStandardOutput = true };
+                using (Process updater = Process.Start(start))
+                {
+                    updater.StandardOutput.ReadToEnd();
+                    Assert.True(updater.WaitForExit(60000));
+                }
+
+                var modules = new XmlDocument();
+                modules.Load(store);
+                Assert.Equal("true", modules.SelectSingleNode("//module/@updateAvailable").Value);
+            }
+            finally
+            {
+                if (Directory.Exists(builtApp)) Directory.Delete(builtApp, true);
+                if (hadApp) Directory.Move(builtAside, builtApp);
+                if (!hadMitaTo) Directory.Delete(mitaTo, true);
+                else
+                {
+                    if (Directory.Exists(syncCenter)) Directory.Delete(syncCenter, true);
+                    if (!hadLogs && Directory.Exists(logs)) Directory.Delete(logs, true);
+                }
+                if (hadSyncCenter) Directory.Move(aside, syncCenter);
+            }
+        }
     }
 }
