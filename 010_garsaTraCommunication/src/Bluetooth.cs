@@ -288,9 +288,8 @@ namespace garsaTra.Communication
                         }
                         else
                         {
-                            // A zero-byte read means the stream ended; the loop stops and the
-                            // unfilled tail stays zero.
-                            remaining = 0;
+                            // A zero-byte read means the link closed before all data arrived.
+                            throw new NoConnectionException();
                         }
                     }
 
