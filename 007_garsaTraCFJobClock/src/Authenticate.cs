@@ -95,8 +95,9 @@ namespace garsaTra.CF.JobClock
 
 			_voltage = buffer[index++];
 
-			// Reads two bytes but advances the index by one only.
-			_records = BitConverter.ToInt16(buffer, index++);
+			// Reads two bytes and advances the index past both.
+			_records = BitConverter.ToInt16(buffer, index);
+			index += 2;
 
 			return index;
 		}
