@@ -119,6 +119,31 @@ namespace Communication.Tests
 		}
 
 		[Fact]
+		public void ReadsBackAWholeCustomBlock()
+		{
+			byte[] data = Enumerable.Range(1, 62).Select(i => (byte)i).ToArray();
+			using (StandIn device = new StandIn())
+			using (JobClockSession session = Open(device, CommunicationType.HID))
+			{
+				session.SetCustomConfiguration(3, data);
+				Assert.Equal(data, session.GetCustomConfiguration(3).Data);
+			}
+		}
+
+		[Fact]
+		public void ReadsBackTheLargestKeytabStopRange()
+		{
+			using (StandIn device = new StandIn())
+			using (JobClockSession session = Open(device, CommunicationType.HID))
+			{
+				SetConfiguration2 configuration = session.GetConfiguration2();
+				configuration.SetMaxKeytabStopRange();
+				session.SetConfiguration2(configuration);
+				Assert.Equal(0xFFFFFFFFFFFFFFUL, session.GetConfiguration2().KeytabStopRange);
+			}
+		}
+
+		[Fact]
 		public void SetsTheTimeAndReadsItBack()
 		{
 			using (StandIn device = new StandIn())
