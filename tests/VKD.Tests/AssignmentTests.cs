@@ -65,5 +65,17 @@ namespace VKD.Tests
             Assert.Equal(0x1001, repository.GetComputerId("user", "secret"));
             Assert.Equal(2, service.Calls);
         }
+
+        /// <summary>An employee's number comes from the packet's number element.</summary>
+        [Fact]
+        public void EmployeesCarryTheirNumberFromTheRefreshPacket()
+        {
+            var refresh = new XDocument(new XElement("jobClockNET", new XElement("packet", new XElement("employees",
+                new XElement("employee", new XAttribute("guid", Guid.NewGuid()), new XAttribute("createdDate", "2025-01-01T00:00:00"), new XAttribute("status", "1"),
+                    new XElement("number", "E100"), new XElement("firstName", "Ann"))))));
+            var repository = new VKDXmlRepository(refresh, new MemorySettings(), new ServiceComputerId());
+
+            Assert.Equal("E100", Assert.Single(repository.GetEmployees()).EmployeeNumber);
+        }
     }
 }

@@ -164,5 +164,17 @@ namespace VKD.Tests
                 Assert.Equal(0x81, group.Flags);
             }
         }
+
+        /// <summary>A custom block is read back whole, all 62 bytes.</summary>
+        [Fact]
+        public void CustomBlockIsReadBackWhole()
+        {
+            byte[] data = Enumerable.Range(1, 62).Select(i => (byte)i).ToArray();
+            using (var vkd = new garsaTra.VKD.VKD(ModelNumber.FastTrakker))
+            {
+                vkd.SetCustomConfiguration(3, data);
+                Assert.Equal(data, vkd.GetCustomConfiguration(3).Data);
+            }
+        }
     }
 }
