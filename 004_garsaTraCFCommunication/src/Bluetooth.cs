@@ -395,7 +395,7 @@ namespace garsaTra.CF.Communication
 						if (blockLength > 0)
 							decreasingLength -= blockLength;
 						else
-							decreasingLength = 0;
+							throw new NoConnectionException(); // link closed before all data arrived
 					}
 					if (m != null)
 						m(this, new CommunicationStatusEventArgs(CommunicationStatusType.Receiving, 100, String.Format("Received: {0}", BitConverter.ToString(buffer))));
