@@ -296,6 +296,82 @@ namespace RalsaTix.Tests
         }
 
         [Fact]
+        public void AnEmployeeEditedInItsDetailFormKeepsItsWorkPhoneFaxAndCountry()
+        {
+            Employee employee = InsertEmployee("Eve", "Oldname", "9642", 1, 4);
+            employee.ContactInformation.SetContact(Contact.TYPE_WORK, new Contact("555-0100"));
+            employee.ContactInformation.SetContact(Contact.TYPE_FAX, new Contact("555-0101"));
+            employee.Address.Country = "Canada";
+            employee.Save(null);
+            try
+            {
+                LogIn("9642");
+                HomePkForm home = WaitForTop<HomePkForm>();
+                _app.Run(() => Key(home, Keys.E));
+                TapWhenListed(WaitForTop<EntityListForm>(), employee.Guid);
+                EmployeeDetailForm detail = WaitForTop<EmployeeDetailForm>();
+                _app.Click(detail, "Edit");
+                RalsaTixApp.WaitFor(() => _app.Top is EmployeeDetailForm && _app.Top != detail);
+                EmployeeDetailForm editor = (EmployeeDetailForm)_app.Top;
+                EDetailView view = RalsaTixApp.Field<EDetailView>(editor, "detailView");
+                RalsaTixApp.WaitFor(() => _app.Run(() => view.Items["lastName"] != null && editor.Menu.MenuItems.Count > 0));
+                _app.Run(() => view.Items["lastName"].Text = "Newname");
+                _app.Click(editor, "Save");
+
+                RalsaTixApp.WaitFor(() => _app.Top == detail);
+                Employee saved = (Employee)DataContext.Instance.FetchEntityWithGuid("Employee", employee.Guid);
+                saved.Hydrate(null);
+                Assert.Equal("Newname", saved.LastName);
+                Assert.Equal("555-0100", saved.ContactInformation.GetContact(Contact.TYPE_WORK).Info);
+                Assert.Equal("555-0101", saved.ContactInformation.GetContact(Contact.TYPE_FAX).Info);
+                Assert.Equal("Canada", saved.Address.Country);
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
+        public void ALocationEditedInItsDetailFormSavesItsNumberAndKeepsItsWorkPhone()
+        {
+            Address address = new Address();
+            address.Guid = Guid.NewGuid();
+            address.Country = "Canada";
+            ContactInformation contact = new ContactInformation();
+            contact.SetContact(Contact.TYPE_WORK, new Contact("555-0200"));
+            Jobsite site = Jobsite.InsertNew(null, "Pier 7", null, "P7", null, Guid.Empty, contact, address, null);
+            InsertEmployee("Flo", "Sites", "8520", 2, 5);
+            try
+            {
+                LogIn("8520");
+                WaitForTop<HomePkForm>();
+                // What the Locations button opens (its shortcut J is also the keypad's action key).
+                _app.Run(() => FormStack.Instance.ShowForm(new EntityListForm(2, AppSettings.Instance.DefaultJobsite)));
+                TapWhenListed(WaitForTop<EntityListForm>(), site.Guid);
+                JobsiteDetailForm detail = WaitForTop<JobsiteDetailForm>();
+                _app.Click(detail, "Edit");
+                RalsaTixApp.WaitFor(() => _app.Top is JobsiteDetailForm && _app.Top != detail);
+                JobsiteDetailForm editor = (JobsiteDetailForm)_app.Top;
+                EDetailView view = RalsaTixApp.Field<EDetailView>(editor, "detailView");
+                RalsaTixApp.WaitFor(() => _app.Run(() => view.Items["idNumber"] != null && editor.Menu.MenuItems.Count > 0));
+                _app.Run(() => view.Items["idNumber"].Text = "P8");
+                _app.Click(editor, "Save");
+
+                RalsaTixApp.WaitFor(() => _app.Top == detail);
+                Jobsite saved = (Jobsite)DataContext.Instance.FetchEntityWithGuid("Jobsite", site.Guid);
+                saved.Hydrate(null);
+                Assert.Equal("P8", saved.IdNumber);
+                Assert.Equal("555-0200", saved.ContactInformation.GetContact(Contact.TYPE_WORK).Info);
+                Assert.Equal("Canada", saved.Address.Country);
+            }
+            finally
+            {
+                _app.CloseStackedForms();
+            }
+        }
+
+        [Fact]
         public void AFieldNoteIsAddedWithAPicture()
         {
             Employee employee = InsertEmployee("Eve", "Notes", "9753", 13);
