@@ -289,6 +289,16 @@ namespace RalsaTixSync.Tests
         }
 
         [Fact]
+        public void AManifestWhoseReleaseHasAnEndTagIsRead()
+        {
+            object[] args = { "<?xml version=\"1.0\" encoding=\"utf-8\"?><versions><release version=\"9.9.0.0\" minversion=\"0.0.0.0\" maxversion=\"99.0.0.0\" filesize=\"1024\" filename=\"RalsaTix.cab\"></release></versions>", new VersionInfo() };
+            typeof(UpdateChecker).GetMethod("ParseXml", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, args);
+            VersionInfo info = (VersionInfo)args[1];
+            Assert.Equal(new Version(9, 9, 0, 0), info.Version);
+            Assert.Equal("RalsaTix.cab", info.Filename);
+        }
+
+        [Fact]
         public void ALicenceInTheRefreshTurnsItsModeOn()
         {
             WriteData("system.xml", "<system><licenses><license application=\"PocketClock\" /><license application=\"Equipment\" /></licenses></system>");
