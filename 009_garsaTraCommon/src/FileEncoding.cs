@@ -42,7 +42,7 @@ namespace garsaTra.Common
             }
             if (((bom[0] == 0x00) && (bom[1] == 0x00) && (bom[2] == 0xFE)) && (bom[3] == 0xFF))
             {
-                myResult = System.Text.Encoding.UTF32;
+                myResult = new System.Text.UTF32Encoding(true, true);
             }
             if ((bom[0] == 0x2B) && (bom[1] == 0x2F) && (bom[2] == 0x76))
             {
