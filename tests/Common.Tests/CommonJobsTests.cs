@@ -194,5 +194,32 @@ namespace Common.Tests
             Assert.Equal("1.50", DateTimeMethods.FormatTime(TimeDisplayFormat.Decimal, 90));
             Assert.Equal("-01:30", DateTimeMethods.FormatTime(TimeDisplayFormat.DotNetDecimal, -90));
         }
+
+        [Fact]
+        public void ParseName_SplitsFirstAndLastNameAfterALeadingEmployeeNumber()
+        {
+            string first, last, number;
+            CommonMethods.ParseName("#123 John Smith", out first, out last, out number);
+            Assert.Equal("#123", number);
+            Assert.Equal("John", first);
+            Assert.Equal("Smith", last);
+        }
+
+        [Fact]
+        public void AlignTo2Weeks_KeepsAStartTwoWeeksAfterAnAnchorWithATimeOfDay()
+        {
+            DateTime start = new DateTime(2021, 1, 18);
+            DateTime end = new DateTime(2021, 1, 31);
+            DateTimeMethods.AlignTo2Weeks(DayOfWeek.Monday, new DateTime(2021, 1, 4, 8, 0, 0), ref start, ref end);
+            Assert.Equal(new DateTime(2021, 1, 18), start);
+            Assert.Equal(new DateTime(2021, 1, 31), end);
+        }
+
+        [Fact]
+        public void DeCompressGzip_ReturnsBinaryBytesUnchanged()
+        {
+            byte[] data = { 0x00, 0xFF, 0x80, 0xC3, 0x41 };
+            Assert.Equal(data, Compression.DeCompressGzip(Compression.Compress(data)));
+        }
     }
 }
