@@ -166,6 +166,27 @@ namespace MobileData.Tests
         }
 
         [Fact]
+        public void AJobsiteIsSavedWithItsPositionOnADecimalCommaDevice()
+        {
+            System.Globalization.CultureInfo saved = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Jobsite site = Jobsite.InsertNew(null, "South Yard", "Eva", "Y-8", null, Guid.Empty, new ContactInformation(),
+                    NewAddress("<latitude>52.5</latitude><longitude>13.25</longitude>"), null);
+
+                Assert.True(DataContext.Instance.Start(_fixture.Settings));
+                Jobsite s = (Jobsite)DataContext.Instance.FetchEntityWithGuid("Jobsite", site.Guid);
+                Assert.Equal(52.5, s.Latitude);
+                Assert.Equal(13.25, s.Longitude);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = saved;
+            }
+        }
+
+        [Fact]
         public void CheckConnectionRefusesAFileThatIsNoDatabase()
         {
             string path = Path.Combine(_fixture.Folder, "broken.sdf");
