@@ -216,6 +216,39 @@ namespace Common.Tests
         }
 
         [Fact]
+        public void AutoLunchRollUp_MovesEachStopDateByTheHoursItAbsorbed()
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("TimeRecordGUID", typeof(string));
+            dt.Columns.Add("TimeRecordTypeID", typeof(int));
+            dt.Columns.Add("PolicyStatus", typeof(int));
+            dt.Columns.Add("Processed", typeof(bool));
+            dt.Columns.Add("Error", typeof(int));
+            dt.Columns.Add("RollUpRow", typeof(string));
+            dt.Columns.Add("WorkDate", typeof(DateTime));
+            dt.Columns.Add("EmployeeGUID", typeof(string));
+            dt.Columns.Add("StartSiteGUID", typeof(string));
+            dt.Columns.Add("StartActivityGUID", typeof(string));
+            dt.Columns.Add("Timespan", typeof(int));
+            dt.Columns.Add("HoursWorked", typeof(decimal));
+            dt.Columns.Add("Regular", typeof(decimal));
+            dt.Columns.Add("OT1", typeof(decimal));
+            dt.Columns.Add("OT2", typeof(decimal));
+            dt.Columns.Add("StopDate", typeof(DateTime));
+            DateTime day = new DateTime(2021, 3, 1);
+            dt.Rows.Add("lunch", 2, 1, false, 0, null, day, "e", "s", "a", 0, 0m, -1m, 0m, 0m, day.AddHours(12));
+            dt.Rows.Add("long", 1, 1, false, 0, null, day, "e", "s", "a", 300, 5m, 0.5m, 4.5m, 0m, day.AddHours(11));
+            dt.Rows.Add("short", 1, 1, false, 0, null, day, "e", "s", "a", 120, 2m, 2m, 0m, 0m, day.AddHours(15));
+
+            AutoLunchRollUp.ProcessAutoLunch(dt, true, false);
+
+            Assert.Equal(day.AddHours(10.5), (DateTime)dt.Rows[1]["StopDate"]);
+            Assert.Equal(1.5m, (decimal)dt.Rows[2]["Regular"]);
+            Assert.Equal(day.AddHours(14.5), (DateTime)dt.Rows[2]["StopDate"]);
+            Assert.True((bool)dt.Rows[0]["Processed"]);
+        }
+
+        [Fact]
         public void DeCompressGzip_ReturnsBinaryBytesUnchanged()
         {
             byte[] data = { 0x00, 0xFF, 0x80, 0xC3, 0x41 };
