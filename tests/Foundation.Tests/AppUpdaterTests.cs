@@ -20,18 +20,7 @@ namespace Foundation.Tests
         [Fact]
         public void UpdateZipReplacesAppMovesPipelineAndClearsTheUpdateFlag()
         {
-            string mitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
-            string syncCenter = Path.Combine(mitaTo, "SyncCenter");
-            string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
-            DirectoryInfo bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            string work = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "029_SyncCenter", "bin", bin.Name);
-            string builtApp = Path.Combine(work, "App"), builtAside = builtApp + ".test-" + Guid.NewGuid().ToString("N");
-            string logs = Path.Combine(mitaTo, "Logs");
-            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter), hadLogs = Directory.Exists(logs);
-            bool hadApp = Directory.Exists(builtApp);
-            if (hadSyncCenter) Directory.Move(syncCenter, aside);
-            if (hadApp) Directory.Move(builtApp, builtAside);
-            try
+            InSetAsideFolders((work, syncCenter) =>
             {
                 Directory.CreateDirectory(Path.Combine(work, "App"));
                 File.WriteAllText(Path.Combine(work, "App", "old.dll"), "old");
@@ -52,14 +41,7 @@ namespace Foundation.Tests
                     zip.Save(update);
                 }
 
-                string exe = Path.Combine(work, "AppUpdater.exe");
-                bool mono = Type.GetType("Mono.Runtime") != null;
-                var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "") { UseShellExecute = false, RedirectStandardOutput = true };
-                using (Process updater = Process.Start(start))
-                {
-                    updater.StandardOutput.ReadToEnd();
-                    Assert.True(updater.WaitForExit(60000));
-                }
+                RunAppUpdater(work);
 
                 Assert.False(File.Exists(Path.Combine(work, "App", "old.dll")));
                 Assert.Equal("new", File.ReadAllText(Path.Combine(work, "App", "AppCore.dll")));
@@ -73,6 +55,56 @@ namespace Foundation.Tests
                 Assert.Equal("false", modules.SelectSingleNode("//module[@guid='" + CoreGuid + "']/@updateAvailable").Value);
                 Assert.Equal("true", modules.SelectSingleNode("//module[@guid='" + Guid.Empty + "']/@updateAvailable").Value);
                 Assert.False(File.Exists(update));
+            });
+        }
+
+        /// <summary>
+        /// A zip entry that cannot be extracted (here a file already beside AppUpdater.exe, which DotNetZip will not
+        /// overwrite) leaves the core marked as needing its update, so it is offered again.
+        /// </summary>
+        [Fact]
+        public void FailedExtractionKeepsTheUpdateFlag()
+        {
+            InSetAsideFolders((work, syncCenter) =>
+            {
+                Directory.CreateDirectory(Path.Combine(work, "App"));
+                Directory.CreateDirectory(Path.Combine(syncCenter, "Updates"));
+                string store = Path.Combine(syncCenter, "ModuleInfoStore.xml");
+                File.WriteAllText(store, "<modules><module guid=\"" + CoreGuid + "\" updateAvailable=\"true\" /></modules>");
+                using (var zip = new ZipFile())
+                {
+                    zip.AddEntry("App/AppCore.dll", "new");
+                    zip.AddEntry("AppUpdater.exe", "new");
+                    zip.Save(Path.Combine(syncCenter, "Updates", CoreGuid + ".zip"));
+                }
+
+                RunAppUpdater(work);
+
+                var modules = new XmlDocument();
+                modules.Load(store);
+                Assert.Equal("true", modules.SelectSingleNode("//module/@updateAvailable").Value);
+            });
+        }
+
+        /// <summary>
+        /// Runs the test with 029's built App folder and MitaTo/SyncCenter set aside, and puts them back after.
+        /// </summary>
+        private static void InSetAsideFolders(Action<string, string> test)
+        {
+            string mitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
+            string syncCenter = Path.Combine(mitaTo, "SyncCenter");
+            string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
+            DirectoryInfo bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            string work = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "029_SyncCenter", "bin", bin.Name);
+            string builtApp = Path.Combine(work, "App"), builtAside = builtApp + ".test-" + Guid.NewGuid().ToString("N");
+            string logs = Path.Combine(mitaTo, "Logs");
+            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter), hadLogs = Directory.Exists(logs);
+            bool hadApp = Directory.Exists(builtApp);
+            if (hadSyncCenter) Directory.Move(syncCenter, aside);
+            if (hadApp) Directory.Move(builtApp, builtAside);
+            try
+            {
+                test(work, syncCenter);
             }
             finally
             {
@@ -88,60 +120,15 @@ namespace Foundation.Tests
             }
         }
 
-        /// <summary>
-        /// A zip entry that cannot be extracted (here a file already beside AppUpdater.exe, which DotNetZip will not
-        /// overwrite) leaves the core marked as needing its update, so it is offered again.
-        /// </summary>
-        [Fact]
-        public void FailedExtractionKeepsTheUpdateFlag()
+        private static void RunAppUpdater(string work)
         {
-            string mitaTo = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "MitaTo");
-            string syncCenter = Path.Combine(mitaTo, "SyncCenter"), logs = Path.Combine(mitaTo, "Logs");
-            string aside = syncCenter + ".test-" + Guid.NewGuid().ToString("N");
-            DirectoryInfo bin = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            string work = Path.Combine(bin.Parent.Parent.Parent.Parent.FullName, "029_SyncCenter", "bin", bin.Name);
-            string builtApp = Path.Combine(work, "App"), builtAside = builtApp + ".test-" + Guid.NewGuid().ToString("N");
-            bool hadMitaTo = Directory.Exists(mitaTo), hadSyncCenter = Directory.Exists(syncCenter), hadLogs = Directory.Exists(logs);
-            bool hadApp = Directory.Exists(builtApp);
-            if (hadSyncCenter) Directory.Move(syncCenter, aside);
-            if (hadApp) Directory.Move(builtApp, builtAside);
-            try
+            string exe = Path.Combine(work, "AppUpdater.exe");
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process updater = Process.Start(start))
             {
-                Directory.CreateDirectory(builtApp);
-                Directory.CreateDirectory(Path.Combine(syncCenter, "Updates"));
-                string store = Path.Combine(syncCenter, "ModuleInfoStore.xml");
-                File.WriteAllText(store, "<modules><module guid=\"" + CoreGuid + "\" updateAvailable=\"true\" /></modules>");
-                using (var zip = new ZipFile())
-                {
-                    zip.AddEntry("App/AppCore.dll", "new");
-                    zip.AddEntry("AppUpdater.exe", "new");
-                    zip.Save(Path.Combine(syncCenter, "Updates", CoreGuid + ".zip"));
-                }
-
-                string exe = Path.Combine(work, "AppUpdater.exe");
-                bool mono = Type.GetType("Mono.Runtime") != null;
-                var start = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "") { UseShellExecute = false, RedirectStandardOutput = true };
-                using (Process updater = Process.Start(start))
-                {
-                    updater.StandardOutput.ReadToEnd();
-                    Assert.True(updater.WaitForExit(60000));
-                }
-
-                var modules = new XmlDocument();
-                modules.Load(store);
-                Assert.Equal("true", modules.SelectSingleNode("//module/@updateAvailable").Value);
-            }
-            finally
-            {
-                if (Directory.Exists(builtApp)) Directory.Delete(builtApp, true);
-                if (hadApp) Directory.Move(builtAside, builtApp);
-                if (!hadMitaTo) Directory.Delete(mitaTo, true);
-                else
-                {
-                    if (Directory.Exists(syncCenter)) Directory.Delete(syncCenter, true);
-                    if (!hadLogs && Directory.Exists(logs)) Directory.Delete(logs, true);
-                }
-                if (hadSyncCenter) Directory.Move(aside, syncCenter);
+                updater.StandardOutput.ReadToEnd();
+                Assert.True(updater.WaitForExit(60000));
             }
         }
     }
