@@ -110,6 +110,21 @@ namespace RalsaTix.Tests
             TapWhenListed(chooser, guid);
         }
 
+        /// <summary>Opens the entity from the list on top in its detail form, sets one field in its editor and saves.</summary>
+        private void EditInDetailForm<T>(Guid guid, string item, string text) where T : Form
+        {
+            TapWhenListed(WaitForTop<EntityListForm>(), guid);
+            T detail = WaitForTop<T>();
+            _app.Click(detail, "Edit");
+            RalsaTixApp.WaitFor(() => _app.Top is T && _app.Top != detail);
+            T editor = (T)_app.Top;
+            EDetailView view = RalsaTixApp.Field<EDetailView>(editor, "detailView");
+            RalsaTixApp.WaitFor(() => _app.Run(() => view.Items[item] != null && editor.Menu.MenuItems.Count > 0));
+            _app.Run(() => view.Items[item].Text = text);
+            _app.Click(editor, "Save");
+            RalsaTixApp.WaitFor(() => _app.Top == detail);
+        }
+
         private void TapWhenListed(Form form, Guid guid)
         {
             AdvancedList list = RalsaTixApp.Field<EList>(form, "list");
@@ -308,17 +323,8 @@ namespace RalsaTix.Tests
                 LogIn("9642");
                 HomePkForm home = WaitForTop<HomePkForm>();
                 _app.Run(() => Key(home, Keys.E));
-                TapWhenListed(WaitForTop<EntityListForm>(), employee.Guid);
-                EmployeeDetailForm detail = WaitForTop<EmployeeDetailForm>();
-                _app.Click(detail, "Edit");
-                RalsaTixApp.WaitFor(() => _app.Top is EmployeeDetailForm && _app.Top != detail);
-                EmployeeDetailForm editor = (EmployeeDetailForm)_app.Top;
-                EDetailView view = RalsaTixApp.Field<EDetailView>(editor, "detailView");
-                RalsaTixApp.WaitFor(() => _app.Run(() => view.Items["lastName"] != null && editor.Menu.MenuItems.Count > 0));
-                _app.Run(() => view.Items["lastName"].Text = "Newname");
-                _app.Click(editor, "Save");
+                EditInDetailForm<EmployeeDetailForm>(employee.Guid, "lastName", "Newname");
 
-                RalsaTixApp.WaitFor(() => _app.Top == detail);
                 Employee saved = (Employee)DataContext.Instance.FetchEntityWithGuid("Employee", employee.Guid);
                 saved.Hydrate(null);
                 Assert.Equal("Newname", saved.LastName);
@@ -348,17 +354,8 @@ namespace RalsaTix.Tests
                 WaitForTop<HomePkForm>();
                 // What the Locations button opens (its shortcut J is also the keypad's action key).
                 _app.Run(() => FormStack.Instance.ShowForm(new EntityListForm(2, AppSettings.Instance.DefaultJobsite)));
-                TapWhenListed(WaitForTop<EntityListForm>(), site.Guid);
-                JobsiteDetailForm detail = WaitForTop<JobsiteDetailForm>();
-                _app.Click(detail, "Edit");
-                RalsaTixApp.WaitFor(() => _app.Top is JobsiteDetailForm && _app.Top != detail);
-                JobsiteDetailForm editor = (JobsiteDetailForm)_app.Top;
-                EDetailView view = RalsaTixApp.Field<EDetailView>(editor, "detailView");
-                RalsaTixApp.WaitFor(() => _app.Run(() => view.Items["idNumber"] != null && editor.Menu.MenuItems.Count > 0));
-                _app.Run(() => view.Items["idNumber"].Text = "P8");
-                _app.Click(editor, "Save");
+                EditInDetailForm<JobsiteDetailForm>(site.Guid, "idNumber", "P8");
 
-                RalsaTixApp.WaitFor(() => _app.Top == detail);
                 Jobsite saved = (Jobsite)DataContext.Instance.FetchEntityWithGuid("Jobsite", site.Guid);
                 saved.Hydrate(null);
                 Assert.Equal("P8", saved.IdNumber);
