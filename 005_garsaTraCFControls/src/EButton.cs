@@ -83,13 +83,7 @@ namespace garsaTra.CF.Controls
             set
             {
                 _boldFrame = value;
-                double accurateLineWidth = CurrentAutoScaleDimensions.Height / 96;
-                if (_boldFrame)
-                {
-                    accurateLineWidth *= 2;
-                }
-                _lineWidth = (int)accurateLineWidth;
-                _pen = new Pen(_borderColor, (float)_lineWidth);
+                SetLineWidth();
                 ResetImages();
             }
         }
@@ -146,7 +140,14 @@ namespace garsaTra.CF.Controls
             InitializeComponent();
 
             DrawLowerLine = false;
-            // 1 px of border per 96 dpi. For example, 192 dpi gives 2.
+            SetLineWidth();
+        }
+
+        /// <summary>
+        /// 1 px of border per 96 dpi, twice that for a bold frame. For example, 192 dpi gives 2.
+        /// </summary>
+        private void SetLineWidth()
+        {
             double accurateLineWidth = CurrentAutoScaleDimensions.Height / 96;
             if (BoldFrame)
             {
