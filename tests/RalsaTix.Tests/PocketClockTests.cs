@@ -158,8 +158,8 @@ namespace RalsaTix.Tests
                 Choose(activity.Guid);
 
                 KnownEvent punch = null;
-                RalsaTixApp.WaitFor(() => (punch = _app.Run(() => DataContext.Instance.FetchEntity("KnownEvent").Cast<KnownEvent>()
-                    .FirstOrDefault(k => k.EmployeeGuid == employee.Guid))) != null);
+                RalsaTixApp.WaitFor(() => (punch = DataContext.Instance.FetchEntity("KnownEvent").ToArray().Cast<KnownEvent>()
+                    .FirstOrDefault(k => k.EmployeeGuid == employee.Guid)) != null);
                 Assert.Equal(site.Guid, punch.JobsiteGuid);
                 Assert.Equal(activity.Guid, punch.ActivityGuid);
                 Assert.Equal("<geoCoordinate><latitude>45.5231</latitude><longitude>-122.6765</longitude></geoCoordinate>", punch.Location);
@@ -268,8 +268,8 @@ namespace RalsaTix.Tests
                 TapWhenListed(confirm, b.Guid);
                 _app.Click(confirm, "Confirm");
                 RalsaTixApp.WaitFor(() => _app.Top == clockFor);
-                KnownEvent[] punches = _app.Run(() => DataContext.Instance.FetchEntity("KnownEvent").Cast<KnownEvent>()
-                    .Where(k => k.EmployeeGuid == a.Guid || k.EmployeeGuid == b.Guid).ToArray());
+                KnownEvent[] punches = DataContext.Instance.FetchEntity("KnownEvent").ToArray().Cast<KnownEvent>()
+                    .Where(k => k.EmployeeGuid == a.Guid || k.EmployeeGuid == b.Guid).ToArray();
                 Assert.Equal(a.Guid, Assert.Single(punches).EmployeeGuid);
                 Assert.Equal(site.Guid, punches[0].JobsiteGuid);
             }
