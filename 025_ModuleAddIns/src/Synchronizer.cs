@@ -151,6 +151,7 @@ namespace ModuleAddIns
             try
             {
                 DeviceInfo deviceInfoMobile = null;
+                bool began = false;
                 if (success)
                 {
                     _delegate.SynchronizerUpdateWaitStatus(waitId, "Looking for Device");
@@ -250,6 +251,7 @@ namespace ModuleAddIns
                     if (success)
                     {
                         success = Begin(_rapi, deviceDllPath, deviceInfoMobile, "MitaTo Mobile", AppId.RalsaTix);
+                        began = success;
                     }
 
                     if (success)
@@ -258,9 +260,9 @@ namespace ModuleAddIns
 
                         string activityXml;
                         success = this.ReceiveActivityXml(out activityXml);
-                        // A null activity file with success still true leaves packetsCount at -1,
+                        // A null or empty activity file with success still true leaves packetsCount at -1,
                         // which is reported as no records to collect.
-                        if (success && activityXml != null)
+                        if (success && !String.IsNullOrEmpty(activityXml))
                         {
                             activityXml = this.PrepareActivityXml(activityXml);
 
@@ -304,9 +306,13 @@ namespace ModuleAddIns
                             batteryCode = 0;
                         }
 
-                        // Finish runs only on success, so a failed sync never sends
-                        // FinalizeFailure to the device.
+                        // On success Finish runs after the battery check; a failure after Begin
+                        // sends FinalizeFailure instead.
                         this.Finish(success);
+                    }
+                    else if (began)
+                    {
+                        this.Finish(false);
                     }
                 }
             }
