@@ -106,7 +106,7 @@ namespace ModuleAddIns
 
             try
             {
-                // A failure here is only logged, leaving _vkd null, and later stop or foreground
+                // A failure here is only logged, leaving _vkd null, and later foreground
                 // calls will fail.
                 _vkd = new VKD(ModelNumber.FastTrakker);
                 _vkd.Inserted += new VKDInserted(DeviceInserted);
@@ -141,8 +141,11 @@ namespace ModuleAddIns
         private FrameworkElement OnActionStop(string eventCode, string actionExtras, ModuleCallback callback)
         {
             LogFile.Instance.Info("OnActionStop");
-            _vkd.StopWatching();
-            _vkd.Dispose();
+            if (_vkd != null)
+            {
+                _vkd.StopWatching();
+                _vkd.Dispose();
+            }
 
             return null;
         }
