@@ -80,6 +80,7 @@ namespace ModuleAddIns.Presentation
                 }
                 else
                 {
+                    uiAssignedToTextBlock.Visibility = System.Windows.Visibility.Collapsed;
                     uiChangeCostCodeSetButton.Visibility = System.Windows.Visibility.Collapsed;
                     uiAssignEmployeeButton.Content = "ASSIGN TO AN EMPLOYEE";
                 }
