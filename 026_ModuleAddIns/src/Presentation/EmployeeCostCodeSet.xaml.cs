@@ -147,9 +147,9 @@ namespace ModuleAddIns.Presentation
 				VKDGroupGuid = grp.VKDGroupGUID;
 
 				var assigedVKDGroup = _vkdGroupAssignment.GetVKDGroupEmployee(NewEmployeeGuid);
-				// Confirmation is asked only when the device already has an assignment and the
-				// chosen employee also has one. Answering No returns false.
-				if(assigedVKDGroup != null && _employeeGuid != Guid.Empty)
+				// Confirmation is asked only when the chosen employee is not the one already
+				// assigned to this device and has an assignment. Answering No returns false.
+				if(assigedVKDGroup != null && NewEmployeeGuid != _employeeGuid)
 				{
 					var vkdGroup = _vkdGroupAssignment.GetVKDGroups().FirstOrDefault(g => g.VKDGroupGUID == assigedVKDGroup.VKDGroupGUID);
 
