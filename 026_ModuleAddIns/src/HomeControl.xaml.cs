@@ -259,8 +259,12 @@ namespace ModuleAddIns
             if (_vkd.Connected)
             {
                 byte[] refresh = _callback.GetData(ModuleFastTrakker.MODULE_GUID, "refresh");
-                // The "refresh" data must already be stored; a null result fails in GetString and
-                // bad text fails in Parse.
+                // A sync can run before any "refresh" data is stored; the view then stays where it
+                // was. Bad text fails in Parse.
+                if (refresh == null)
+                {
+                    return;
+                }
                 var xml = XDocument.Parse(Encoding.UTF8.GetString(refresh));
 
                 _devicePresent.Configuration = _vkd.GetConfiguration();

@@ -48,6 +48,7 @@ namespace ModuleAddIns
 		private string _gatewayUsername;
 		private string _gatewayDeviceId;
 		private Guid _vkdGroupGuid = Guid.Empty;
+		private bool _bootloaderCancelled;
 
 		public bool IsCancelled { get; set; }
 
@@ -131,7 +132,7 @@ namespace ModuleAddIns
 			{
 				// SaaS hosts skip the version check, and so does a host whose version cannot be
 				// read.
-				if (success && !IsTimeSummitSaas(refreshXml))
+				if (success && refreshXml != null && !IsTimeSummitSaas(refreshXml))
 				{
 					Version timeSummitVersion = GetTimeSummitVersion(refreshXml);
 					if (timeSummitVersion != null)
@@ -171,6 +172,10 @@ namespace ModuleAddIns
 						syncState = (int) SynCenterModuleIntPtrExchange.SynCenterResultState.SYNC_RESULT_MORE_INFO;
 						LogFile.Instance.Info("Sync(): Looking for FastTrakker in Bootloader Mode");
 						success = SearchForDeviceInBootloaderMode(waitId, resignAfterSync);
+						if (_bootloaderCancelled)
+						{
+							return;
+						}
 						if (!success)
 						{
 							message = "No FastTrakkers found to sync. Disconnect and reconnect the FastTrakker and then try syncing again.";
@@ -340,6 +345,7 @@ namespace ModuleAddIns
 
 			// On cancel this reports completion itself and returns false.
 			bool success = ConnectBootloader(out didCancel);
+			_bootloaderCancelled = didCancel;
 			if (didCancel)
 			{
 				_delegate.SynchronizerHideWait(waitId);

@@ -175,5 +175,33 @@ namespace VKD.Tests
             Assert.NotNull(devices.Single(d => d.Value == Serial(0x778)).Attribute("returnedDate"));
             Assert.Null(devices.Single(d => d.Value == Serial(0x777)).Attribute("returnedDate"));
         }
+
+        private class SyncResult : ModuleAddIns.SynchronizerDelegate
+        {
+            public string Message;
+            public void SynchronizerCompleted(int resultCode, string message, int batteryCode, bool resignForegroundAfter, IList<ModuleAddInViews.ModuleMessage> messages) { Message = message; }
+            public string SynchronizerShowWait() { return "wait"; }
+            public void SynchronizerHideWait(string id) { }
+            public void SynchronizerWaitCancelDisable(string id) { }
+            public void SynchronizerUpdateWaitStatus(string id, string message) { }
+            public void SynchronizerUpdateWaitCaption(string id, string message) { }
+            public bool SynchronizerStoreActivityXml(string activityXml) { return true; }
+        }
+
+        /// <summary>
+        /// The add-in's sync (026's Synchronizer, as its HomeControl runs it) before SyncCenter holds refresh data:
+        /// the plain model is found and read, nothing is sent, and the sync succeeds.
+        /// </summary>
+        [Fact]
+        public void AddInSyncWithoutRefreshDataSucceeds()
+        {
+            _device.Model = 1;
+            var result = new SyncResult();
+            using (var vkd = new garsaTra.VKD.VKD(ModelNumber.FastTrakker))
+            {
+                new ModuleAddIns.Synchronizer(vkd, result).Sync(false, null, "Office", null, null, null, null, Guid.Empty, Guid.Empty);
+            }
+            Assert.Equal("No records need to be collected", result.Message);
+        }
     }
 }
