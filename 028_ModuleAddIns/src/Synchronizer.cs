@@ -157,6 +157,11 @@ namespace ModuleAddIns
                         status = _delegate.SynchronizerStoreActivityXml(activityXml);
                     }
 
+					if ( status  &&  startDate == DateTime.MinValue  &&  stopDate == DateTime.MinValue )
+					{
+						_jobClock.MarkDataCollected();
+					}
+
 					if ( status )
 					{
 						// The clock time is set after collection so the records read keep the
@@ -277,6 +282,8 @@ namespace ModuleAddIns
                 if ( IsCancelled )
                 {
                     didCancel = true;
+                    StopDiscovery() ;
+                    usbJobClock.Dispose();
                     return false;
                 }
 
@@ -545,12 +552,11 @@ namespace ModuleAddIns
 		private void Collect(out String activityXml, out int timeRecordCount, string gatewayNickname, DateTime startDate, DateTime stopDate)
 		{
 			TimeRecords events;
-			// Both dates MinValue means collect everything uncollected and mark it collected; a
-			// range read leaves the collected flag alone.
+			// Both dates MinValue means collect everything uncollected; Sync marks it collected
+			// once stored. A range read leaves the collected flag alone.
 			if ( startDate == DateTime.MinValue  &&  stopDate == DateTime.MinValue )
 			{
 				events = _jobClock.GetTimeRecords();
-				_jobClock.MarkDataCollected();
 			}
 			else
 			{
