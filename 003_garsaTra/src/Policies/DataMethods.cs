@@ -254,7 +254,7 @@ namespace garsaTra.Policies
             // if there is no OT at all, we just put it in regular
             if ((decimal)Dr["Regular"] == 0 && (decimal)Dr["OT1"] == 0 && (decimal)Dr["OT2"] == 0 && DailyAmt != 0)
             {
-                Dr["Regular"] = (decimal)DailyAmt;
+                Dr["Regular"] = DailyAmt;
             }
 
             Log.Information("Regular: {0}", DailyAmt);

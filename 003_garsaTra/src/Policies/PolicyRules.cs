@@ -88,7 +88,7 @@ namespace garsaTra.Policies
             IPolicyRule rule = null;
 			//Determines which rule to load
 			
-			switch((String)index.ToUpper())	//Provides string capability
+			switch(index.ToUpper())	//Provides string capability
 			{
                 case "83F9A264-D0B1-4938-B154-365BCBAD9730":	//GUID -- Daily Overtime Rule
                     Log.Information("OvertimeRules LoadRule Loading Daily Rule");

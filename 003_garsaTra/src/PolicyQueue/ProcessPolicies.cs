@@ -26,7 +26,7 @@ namespace garsaTra.PolicyQueue
 
                     // Empty strings fill two unused column-name slots; startDate and endDate are
                     // passed both to ProcessPolicies and to the calculator.
-                    using (var runPolicyProcessor = new RunPolicyProcess(new PolicyCalculator(timeRecords.ProcessPolicies(condDataTable.DefaultView, startDate, endDate, true), (DataTable)timeRecords.NewDataTable(), false, defaultSettings.StartPayWeek, "EmployeeGUID", "HoursWorked", "WorkDate", "", "", startDate, endDate, condDataTable.DefaultView, "EmployeeGUID")))
+                    using (var runPolicyProcessor = new RunPolicyProcess(new PolicyCalculator(timeRecords.ProcessPolicies(condDataTable.DefaultView, startDate, endDate, true), timeRecords.NewDataTable(), false, defaultSettings.StartPayWeek, "EmployeeGUID", "HoursWorked", "WorkDate", "", "", startDate, endDate, condDataTable.DefaultView, "EmployeeGUID")))
                     {
                         runPolicyProcessor.Run(onSuccess);
                     }

@@ -440,7 +440,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             set
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Set MinimumHours: " + value.ToString());
-                tdbMinHours.Value = (int)value;
+                tdbMinHours.Value = value;
             }
         }
 
@@ -458,7 +458,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             set
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Set StartBegin: " + value.ToString());
-                tdbLunchMinutes.Value = (int)value;
+                tdbLunchMinutes.Value = value;
             }
         }
 
@@ -476,7 +476,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             set
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Set StartBegin: " + value.ToString());
-                chkPunchAtEOD.Checked = (Boolean)value;
+                chkPunchAtEOD.Checked = value;
             }
         }
         /// <summary>
@@ -493,7 +493,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             set
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Set StartBegin: " + value.ToString());
-                jccPunchStartTime.Value = (DateTime)value;
+                jccPunchStartTime.Value = value;
             }
         }
 
@@ -507,7 +507,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             set
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Set StartBegin: " + value.ToString());
-                chkSpecifyPunchActivity.Checked = (Boolean)value;
+                chkSpecifyPunchActivity.Checked = value;
             }
         }
 
@@ -523,7 +523,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             set
             {
                 Log.Information("Auto Lunch Auto LunchConfiguration Set StartBegin: " + value.ToString());
-                cmbPunchActivityGUID.SelectedValue = (String)value;
+                cmbPunchActivityGUID.SelectedValue = value;
             }
         }
 

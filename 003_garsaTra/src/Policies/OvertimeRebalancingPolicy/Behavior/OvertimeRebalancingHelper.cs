@@ -38,8 +38,8 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.Behavior
         {
             // Both overtime values are reset before Regular is computed, so Regular is HoursWorked
             // rounded to two decimals, or zero when HoursWorked is null or negative.
-            nonQulifiedTimeRecord.Ot2 = (decimal)0;
-            nonQulifiedTimeRecord.Ot1 = (decimal)0;
+            nonQulifiedTimeRecord.Ot2 = 0;
+            nonQulifiedTimeRecord.Ot1 = 0;
             nonQulifiedTimeRecord.Regular = decimal.Round(nonQulifiedTimeRecord.HoursWorked - (nonQulifiedTimeRecord.Ot1 + nonQulifiedTimeRecord.Ot2) ?? decimal.Zero, 2) < decimal.Zero
                                           ? decimal.Zero
                                           : decimal.Round(nonQulifiedTimeRecord.HoursWorked - (nonQulifiedTimeRecord.Ot1 + nonQulifiedTimeRecord.Ot2) ?? decimal.Zero, 2);
