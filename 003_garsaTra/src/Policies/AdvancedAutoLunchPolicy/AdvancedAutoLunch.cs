@@ -117,7 +117,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                 {
                     int RealTimeSpanCount = 0;
                     int MealBreakTimeSpanCount = 0;
-                    int SmallMealBreakTimeSpanCount = 0;
+                    int LargestMealBreakTimeSpanCount = 0;
 
                     foreach (AutoLunchHelperRow row in ParsedRows.ParsedHelperRows[i])
                     {
@@ -125,10 +125,8 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                         {
                             MealBreakTimeSpanCount += row.TimeSpan;
 
-                            // Despite its name, this keeps the largest single gap, not the
-                            // smallest.
-                            if (SmallMealBreakTimeSpanCount < row.TimeSpan)
-                                SmallMealBreakTimeSpanCount = row.TimeSpan;
+                            if (LargestMealBreakTimeSpanCount < row.TimeSpan)
+                                LargestMealBreakTimeSpanCount = row.TimeSpan;
                         }
                         else
                         {
@@ -141,7 +139,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
                     int counter = MealBreakTimeSpanCount;
 
                     if (ParsedRows.PolicyRows[i].BreakType == BreakType.RestBreak)
-                        counter = SmallMealBreakTimeSpanCount;
+                        counter = LargestMealBreakTimeSpanCount;
 
                     SetTimeRecordValues(Repository, ParsedRows, i, EmployeeGUID, RealTimeSpanCount, counter);
                 }

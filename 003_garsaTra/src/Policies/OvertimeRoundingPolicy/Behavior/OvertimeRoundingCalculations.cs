@@ -31,8 +31,8 @@ namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
         private static TimeRecordTimeValues TimeAdjustmentValues(TimeRecordTimeValues originalTimeRecordTimeValues, DailyOvertimeValues dailyOvertimeValues, bool addingTime, decimal roundsToMinutes)
         {
             // Positive when adding, negative when taking. For example, 30 minutes with 0.75 hours
-            // of overtime gives -0.25. The name says minutes but the value is in hours.
-            var totalAdjustmentMinutes = (roundsToMinutes / 60) - originalTimeRecordTimeValues.TotalOvertime;
+            // of overtime gives -0.25.
+            var totalAdjustmentHours = (roundsToMinutes / 60) - originalTimeRecordTimeValues.TotalOvertime;
             var otMax = SetOtMax(originalTimeRecordTimeValues, dailyOvertimeValues);
 
             var adjustmentTimeRecordTimeValues = new TimeRecordTimeValues();
@@ -40,26 +40,26 @@ namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
             if (originalTimeRecordTimeValues.OT2 > 0) // Time on Ot2
             {
                 // If the existing OT2 covers the whole reduction, only OT2 is reduced.
-                if (IsSubtractingAndCanRemoveAllOt2(originalTimeRecordTimeValues, addingTime, totalAdjustmentMinutes)) // Total Ot Minutes To Remove or More than OT2 Minutes is OT2 only, Remove total Adjustment Minutes.
-                    adjustmentTimeRecordTimeValues.OT2 = Math.Round(totalAdjustmentMinutes, 2);
+                if (IsSubtractingAndCanRemoveAllOt2(originalTimeRecordTimeValues, addingTime, totalAdjustmentHours)) // Total Ot Minutes To Remove or More than OT2 Minutes is OT2 only, Remove total Adjustment Minutes.
+                    adjustmentTimeRecordTimeValues.OT2 = Math.Round(totalAdjustmentHours, 2);
                 else if (addingTime) // OT2 exists but not exceeding roundsToMinutes and is adding time.
-                    adjustmentTimeRecordTimeValues.OT2 = Math.Round(Math.Abs(totalAdjustmentMinutes), 2);
+                    adjustmentTimeRecordTimeValues.OT2 = Math.Round(Math.Abs(totalAdjustmentHours), 2);
                 else // Remove all OT2 time and remaining time from OT1
                 {
                     adjustmentTimeRecordTimeValues.OT2 = -originalTimeRecordTimeValues.OT2;
                     // After OT2 is removed, the remaining reduction comes out of OT1. For example,
                     // -0.5 with OT2 0.2 gives OT1 -0.3.
-                    adjustmentTimeRecordTimeValues.OT1 = -Math.Round((Math.Abs(totalAdjustmentMinutes) - Math.Abs(adjustmentTimeRecordTimeValues.OT2)), 2);
+                    adjustmentTimeRecordTimeValues.OT1 = -Math.Round((Math.Abs(totalAdjustmentHours) - Math.Abs(adjustmentTimeRecordTimeValues.OT2)), 2);
                 }
             }
-            else if (AdjustmentOT1ExceedsOTMax(originalTimeRecordTimeValues, new TimeRecordTimeValues {OT1 = Math.Round(totalAdjustmentMinutes, 2)}, otMax))
+            else if (AdjustmentOT1ExceedsOTMax(originalTimeRecordTimeValues, new TimeRecordTimeValues {OT1 = Math.Round(totalAdjustmentHours, 2)}, otMax))
             {
                 // OT1 is raised up to otMax and whatever is left of the adjustment goes onto OT2.
                 adjustmentTimeRecordTimeValues.OT1 = otMax - originalTimeRecordTimeValues.OT1;
-                adjustmentTimeRecordTimeValues.OT2 = Math.Round((totalAdjustmentMinutes - Math.Abs(adjustmentTimeRecordTimeValues.OT1)), 2);
+                adjustmentTimeRecordTimeValues.OT2 = Math.Round((totalAdjustmentHours - Math.Abs(adjustmentTimeRecordTimeValues.OT1)), 2);
             }
             else
-                adjustmentTimeRecordTimeValues.OT1 = Math.Round(totalAdjustmentMinutes, 2);
+                adjustmentTimeRecordTimeValues.OT1 = Math.Round(totalAdjustmentHours, 2);
 
             return adjustmentTimeRecordTimeValues;
         }
@@ -92,9 +92,9 @@ namespace garsaTra.Policies.OvertimeRoundingPolicy.Behavior
             return ((OTMax > 0) && ((originalTimeRecordTimeValues.OT1) + (adjustmentOvertimeValues.OT1) > OTMax));
         }
 
-        private static bool IsSubtractingAndCanRemoveAllOt2(TimeRecordTimeValues originalTimeRecordTimeValues, bool addingTime, decimal totalAdjustmentMinutes)
+        private static bool IsSubtractingAndCanRemoveAllOt2(TimeRecordTimeValues originalTimeRecordTimeValues, bool addingTime, decimal totalAdjustmentHours)
         {
-            return (!addingTime && ((originalTimeRecordTimeValues.OT2 >= Math.Abs(totalAdjustmentMinutes))));
+            return (!addingTime && ((originalTimeRecordTimeValues.OT2 >= Math.Abs(totalAdjustmentHours))));
         }
 
         /// <summary>
