@@ -30,8 +30,7 @@ namespace garsaTra.Policies.AdvancedAutoLunchPolicy
         public override IQueryable<TimeRecord> GetTimeRecordsToBeDeleted(IQueryable<TimeRecord> TimeRecords, DateTime Start, DateTime End)
         {
             // Of the records the base selects, only adjustment-time entries are deleted.
-            IQueryable<TimeRecord> timeRecords = base.GetTimeRecordsToBeDeleted(TimeRecords, Start, End).Where(TimeRecord => TimeRecord.TimeRecordTypeId == (short)TimeRecordTypes.AdjustmentTime);
-            return timeRecords;
+            return base.GetTimeRecordsToBeDeleted(TimeRecords, Start, End).Where(TimeRecord => TimeRecord.TimeRecordTypeId == (short)TimeRecordTypes.AdjustmentTime);
         }
 
         public override List<AdvancedAutoLunchPolicyRow> GetPolicyDataRows(PolicyQueryRepository Repository, Guid PolicyGroupPolicyId)

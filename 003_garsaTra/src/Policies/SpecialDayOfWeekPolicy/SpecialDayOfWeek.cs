@@ -433,9 +433,7 @@ namespace garsaTra.Policies.SpecialDayOfWeekPolicy
                 SubStringArg = 3;
             }
 
-            DayOfWeek Day = (DayOfWeek)Enum.Parse(typeof(DayOfWeek), Name.Substring(0, Name.Length - SubStringArg));
-            
-            return Day;
+            return (DayOfWeek)Enum.Parse(typeof(DayOfWeek), Name.Substring(0, Name.Length - SubStringArg));
 
         }
         #endregion

@@ -105,8 +105,7 @@ namespace garsaTra.Policies.OvertimeRebalancingPolicy.Models
             char[] delimiter = { ',' };
             // Empty entries are dropped, so "Mon,,Tue," gives two days; entries are not trimmed,
             // so " Tue" keeps its space. A null saved value throws here.
-            string[] splitDays = preferredDaysSavedValue.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
-            return splitDays;
+            return preferredDaysSavedValue.Split(delimiter, StringSplitOptions.RemoveEmptyEntries);
         }
 
         /// <summary>

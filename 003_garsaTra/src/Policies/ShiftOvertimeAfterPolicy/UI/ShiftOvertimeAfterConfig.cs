@@ -79,9 +79,7 @@ namespace garsaTra.Policies.ShiftOvertimeAfterPolicy.UI
         private bool ValidateTimeEntryBox(Janus.Windows.CalendarCombo.CalendarCombo control)
         {
             DateTime parse;
-            var isValid = DateTime.TryParse(control.Text, out parse);
-
-            return isValid;
+            return DateTime.TryParse(control.Text, out parse);
         }
 
         #endregion Class Methods
