@@ -104,8 +104,7 @@ namespace garsaTra.Policies.ShiftDoubleOverPolicy
         /// </summary>
         private Shift GetNextShiftFor(PolicyQueryRepository repository, Shift primaryShift)
         {
-            var s = repository.GetShiftPolicyValue(primaryShift, RuleID, "NextShiftGuid");
-            var nextShiftGuid = new Guid(s);
+            var nextShiftGuid = new Guid(repository.GetShiftPolicyValue(primaryShift, RuleID, "NextShiftGuid"));
 
             return repository.GetAll<Shift>().Where(x => x.ShiftGuid == nextShiftGuid).FirstOrDefault();
         }

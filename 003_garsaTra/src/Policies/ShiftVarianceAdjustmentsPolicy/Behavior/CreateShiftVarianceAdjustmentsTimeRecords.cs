@@ -132,8 +132,7 @@ namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Behavior
                 // adjustBy 0 and creates nothing.
                 if (startStopTimes != null && adjustBy != 0)
                 {
-                    var t = TimeRecordBuilder.NewShiftVarianceAdjustmentTimeRecord(isProcessingTotalFromStart, startStopTimes, timeRecord);
-                    itemList.Add(t);
+                    itemList.Add(TimeRecordBuilder.NewShiftVarianceAdjustmentTimeRecord(isProcessingTotalFromStart, startStopTimes, timeRecord));
                 }
             }
             return itemList;
@@ -229,8 +228,7 @@ namespace garsaTra.Policies.ShiftVarianceAdjustmentsPolicy.Behavior
                 // added.
                 if (startStopTimes != null && adjustBy != 0)
                 {
-                    var t = TimeRecordBuilder.NewShiftVarianceAdjustmentTimeRecord(isProcessionTotalUpToEnd, startStopTimes, timeRecord);
-                    itemList.Add(t);
+                    itemList.Add(TimeRecordBuilder.NewShiftVarianceAdjustmentTimeRecord(isProcessionTotalUpToEnd, startStopTimes, timeRecord));
                 }
             }
 
