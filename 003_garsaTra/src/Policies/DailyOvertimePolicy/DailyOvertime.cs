@@ -233,9 +233,9 @@ namespace garsaTra.Policies.DailyOvertimePolicy
             }
             else
             {
-                bool b = ValidEntries();
-                Log.Information("DailyOvertime Valid: {0}", b.ToString());
-                return b;
+                bool valid = ValidEntries();
+                Log.Information("DailyOvertime Valid: {0}", valid.ToString());
+                return valid;
             }
         }
 

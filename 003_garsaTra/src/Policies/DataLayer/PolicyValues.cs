@@ -52,7 +52,7 @@ namespace garsaTra.Policies.DataLayer
         {
             get
             {
-                object o = null;
+                object value = null;
                 // Quotes are doubled so that a name containing an apostrophe is still valid in the
                 // Select filter expression, and a null name is matched as empty.
                 DataRow[] rows = _dt.Select("Name = '" + (Name ?? string.Empty).Replace("'", "''") + "'");
@@ -60,9 +60,9 @@ namespace garsaTra.Policies.DataLayer
                 {
                     // Only the first match is returned when a name occurs more than once, and the
                     // result is the raw column value, which can be DBNull.
-                    o = rows[0]["Value"];
+                    value = rows[0]["Value"];
                 }
-                return o;
+                return value;
             }
         }
 		public void Clear()

@@ -310,7 +310,7 @@ namespace garsaTra.Policies.WeeklyOvertimePolicy
             PolicyValue pv = null;
             Policy p = null;
 
-            bool b = true;
+            bool saved = true;
 
             Log.Verbose("WeeklyOvertime Save Start");
             try
@@ -344,13 +344,13 @@ namespace garsaTra.Policies.WeeklyOvertimePolicy
             }
             catch (Exception e)
             {
-                b = false;
+                saved = false;
                 throw e;
             }
 
             Log.Verbose("WeeklyOvertime Save End");
 
-            return b;
+            return saved;
         }
 
         public string DisplayName
