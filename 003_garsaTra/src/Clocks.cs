@@ -49,7 +49,7 @@ namespace garsaTra
                 // The table is loaded on first read only. A later Load, LoadAreAssigned or
                 // LoadNeverAssigned replaces it, so this returns whichever set was loaded last.
                 if (m_Clocks == null) Load();
-                return (DataTable) m_Clocks;
+                return m_Clocks;
             }
         }
 
@@ -98,7 +98,7 @@ namespace garsaTra
                 // The enum is cast to int so the filter compares numbers, e.g. a type with value 3
                 // gives "TypeID = 3".
                 string filter = string.Format("TypeID = {0}", (int) ClockType);
-                foundClock = ((DataTable) m_Clocks).Select(filter).Length > 0;
+                foundClock = m_Clocks.Select(filter).Length > 0;
             }
             catch
             {

@@ -104,7 +104,7 @@ namespace garsaTra
         public void Add(ContactInfoType Type, string Data)
         {
             // An existing type is overwritten rather than duplicated. A null Data throws at Trim.
-            garsaTraDataSet.ContactInfoRow cir = (garsaTraDataSet.ContactInfoRow)m_dtContactInfo.FindByContactInfoTypeID((short)Type);
+            garsaTraDataSet.ContactInfoRow cir = m_dtContactInfo.FindByContactInfoTypeID((short)Type);
             if (cir != null)
             {
                 cir.Data = Data.Trim();
@@ -121,7 +121,7 @@ namespace garsaTra
 
         public void Add(ContactInfoType Type, string Data, string AltData)
         {
-            garsaTraDataSet.ContactInfoRow cir = (garsaTraDataSet.ContactInfoRow)m_dtContactInfo.FindByContactInfoTypeID((short)Type);
+            garsaTraDataSet.ContactInfoRow cir = m_dtContactInfo.FindByContactInfoTypeID((short)Type);
             if (cir != null)
             {
                 cir.Data = Data.Trim();
@@ -149,7 +149,7 @@ namespace garsaTra
 
         public void Delete(ContactInfoType Type)
         {
-            garsaTraDataSet.ContactInfoRow cir = (garsaTraDataSet.ContactInfoRow)m_dtContactInfo.FindByContactInfoTypeID((short)Type);
+            garsaTraDataSet.ContactInfoRow cir = m_dtContactInfo.FindByContactInfoTypeID((short)Type);
             // Marks the row for removal on the next Save. Changed is set even when the type had no
             // row.
             if (cir != null) cir.Delete();
@@ -171,7 +171,7 @@ namespace garsaTra
                 // default constructor.
                 if (m_dtContactInfo == null) Load();
                 string s = "";
-                garsaTraDataSet.ContactInfoRow cir = (garsaTraDataSet.ContactInfoRow)m_dtContactInfo.FindByContactInfoTypeID((short)Type);
+                garsaTraDataSet.ContactInfoRow cir = m_dtContactInfo.FindByContactInfoTypeID((short)Type);
                 if (cir != null)
                 {
                     s = cir.Data;
@@ -182,7 +182,7 @@ namespace garsaTra
             set
             {
                 if (m_dtContactInfo == null) Load();
-                garsaTraDataSet.ContactInfoRow cir = (garsaTraDataSet.ContactInfoRow)m_dtContactInfo.FindByContactInfoTypeID((short)Type);
+                garsaTraDataSet.ContactInfoRow cir = m_dtContactInfo.FindByContactInfoTypeID((short)Type);
                 if (cir != null)
                 {
                     // Compares the untrimmed value, so padding alone still sets Changed.

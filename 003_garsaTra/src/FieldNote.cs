@@ -354,7 +354,7 @@ namespace garsaTra
 
         public DataRow DataRow {
             get {
-                return (DataRow)ConvertToFieldNoteRow(this);
+                return ConvertToFieldNoteRow(this);
             }
         }
 

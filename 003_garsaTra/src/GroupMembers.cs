@@ -50,7 +50,7 @@ namespace garsaTra
 			// in any loaded group is not added again.
 			DataRow[] rows = _groupMembers.Select(string.Format("MemberGuid = '{0}'", memberGuid));
 			if (rows.Length == 0) {
-                _groupMembers.AddGroupMembersRow((short)1, System.Guid.NewGuid(), groupGuid, memberGuid, (short)1, string.Empty, null, string.Empty, (int)1);
+                _groupMembers.AddGroupMembersRow((short)1, System.Guid.NewGuid(), groupGuid, memberGuid, (short)1, string.Empty, null, string.Empty, 1);
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace garsaTra
 
 			DataRow[] rows = _groupMembers.Select(string.Format("GroupMemberGuid = '{0}'", groupMemberGuid));
 			if (rows.Length == 0) {
-                _groupMembers.AddGroupMembersRow((short)1, groupMemberGuid, groupGuid, memberGuid, (short)kind, string.Empty, null, string.Empty, (int)0);
+                _groupMembers.AddGroupMembersRow((short)1, groupMemberGuid, groupGuid, memberGuid, (short)kind, string.Empty, null, string.Empty, 0);
 			}
 		}
 

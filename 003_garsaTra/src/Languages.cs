@@ -61,7 +61,7 @@ namespace garsaTra
             // a disposed table.
             this.Dispose();
             garsaTra.DataLayer.Languages language = new garsaTra.DataLayer.Languages();
-            _languages = (garsaTra.DataLayer.garsaTraDataSet.LanguageDataTable)language.Load();
+            _languages = language.Load();
             language = null;
         }
 

@@ -225,7 +225,7 @@ namespace garsaTra
         {
             get
             {
-                if ((object)_address == null)
+                if (_address == null)
                 {
                     _address = new Address();
                     _address.GUIDUpdated = new GUIDUpdated(AddressGUIDUpdated);
@@ -256,7 +256,7 @@ namespace garsaTra
         {
             get
             {
-                if ((object)_contactInfo == null)
+                if (_contactInfo == null)
                 {
                     _contactInfo = new ContactInformation(HolderType.Site, m_guidSiteGUID);
                 }
@@ -277,7 +277,7 @@ namespace garsaTra
         {
             get
             {
-                if ((object)_category == null)
+                if (_category == null)
                 {
                     _category = new Category();
                     try
@@ -300,7 +300,7 @@ namespace garsaTra
         {
             get
             {
-                if ((object)_siteImages == null)
+                if (_siteImages == null)
                 {
                     _siteImages = new SiteImages(m_guidSiteGUID);
                     _siteImages.Load();
@@ -323,20 +323,20 @@ namespace garsaTra
         /// </summary>
         public void Clear()
         {
-            if ((object)_siteImages != null)
+            if (_siteImages != null)
             {
                 _siteImages.Clear();
             }
-            if ((object)_category != null)
+            if (_category != null)
             {
                 _category.Clear();
                 _category = null;
             }
-            if ((object)_contactInfo != null)
+            if (_contactInfo != null)
             {
                 _contactInfo.Clear();
             }
-            if ((object)_address != null)
+            if (_address != null)
             {
                 _address.Clear();
             }
@@ -382,7 +382,7 @@ namespace garsaTra
         /// </summary>
         public void ConvertFrom(garsaTraDataSet.SiteRow sr)
         {
-            if ((new Guid(sr.SiteGUID) != m_guidSiteGUID) && ((object)m_delIDUpdated != null))
+            if ((new Guid(sr.SiteGUID) != m_guidSiteGUID) && (m_delIDUpdated != null))
             {
                 m_delIDUpdated(new Guid(sr.SiteGUID));
             }
@@ -477,7 +477,7 @@ namespace garsaTra
         /// </summary>
         public void Add()
         {
-            if (((object)_address != null) && _address.Changed)
+            if ((_address != null) && _address.Changed)
             {
                 if (_address.AddressGUID == Guid.Empty)
                 {
@@ -495,15 +495,15 @@ namespace garsaTra
             garsaTra.DataLayer.Site site = new garsaTra.DataLayer.Site();
             // The explicit cast goes through ConvertToSiteRow.
             site.Add((garsaTraDataSet.SiteRow)this);
-            if ((object)m_delIDUpdated != null)
+            if (m_delIDUpdated != null)
             {
                 m_delIDUpdated(m_guidSiteGUID);
             }
-            if (((object)_contactInfo != null) && _contactInfo.Changed)
+            if ((_contactInfo != null) && _contactInfo.Changed)
             {
                 _contactInfo.Save(HolderType.Site, m_guidSiteGUID);
             }
-            if (((object)_category != null) && _category.Changed)
+            if ((_category != null) && _category.Changed)
             {
                 // The category is assigned and then dropped; the next read of Category reloads it
                 // from the database.
@@ -511,7 +511,7 @@ namespace garsaTra
                 _category.Dispose();
                 _category = null;
             }
-            if (((object)_siteImages != null) && _siteImages.Changed)
+            if ((_siteImages != null) && _siteImages.Changed)
             {
                 _siteImages.SiteGUID = m_guidSiteGUID;
                 _siteImages.Update();
@@ -526,7 +526,7 @@ namespace garsaTra
         /// </summary>
         public void Update()
         {
-            if (((object)_address != null) && _address.Changed)
+            if ((_address != null) && _address.Changed)
             {
                 if (_address.AddressGUID == Guid.Empty)
                 {
@@ -537,17 +537,17 @@ namespace garsaTra
                     _address.Update();
                 }
             }
-            if (((object)_contactInfo != null) && _contactInfo.Changed)
+            if ((_contactInfo != null) && _contactInfo.Changed)
             {
                 _contactInfo.Save();
             }
-            if (((object)_category != null) && _category.Changed)
+            if ((_category != null) && _category.Changed)
             {
                 _category.AssignToHolder(m_guidSiteGUID);
                 _category.Dispose();
                 _category = null;
             }
-            if (((object)_siteImages != null) && _siteImages.Changed)
+            if ((_siteImages != null) && _siteImages.Changed)
             {
                 _siteImages.SiteGUID = m_guidSiteGUID;
                 _siteImages.Update();
@@ -626,12 +626,12 @@ namespace garsaTra
             }
             finally
             {
-                if ((object)dt != null)
+                if (dt != null)
                 {
                     dt.Dispose();
                     dt = null;
                 }
-                if ((object)s != null)
+                if (s != null)
                 {
                     s.Dispose();
                     s = null;
@@ -669,22 +669,22 @@ namespace garsaTra
         #region Dispose
         public void Dispose()
         {
-            if ((object)_siteImages != null)
+            if (_siteImages != null)
             {
                 _siteImages.Dispose();
                 _siteImages = null;
             }
-            if ((object)_category != null)
+            if (_category != null)
             {
                 _category.Dispose();
                 _category = null;
             }
-            if ((object)_address != null)
+            if (_address != null)
             {
                 _address.Dispose();
                 _address = null;
             }
-            if ((object)_contactInfo != null)
+            if (_contactInfo != null)
             {
                 _contactInfo.Dispose();
                 _contactInfo = null;

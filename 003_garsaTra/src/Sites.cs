@@ -94,7 +94,7 @@ namespace garsaTra
 
         protected void OnStatusEvent(string Message, StatusType StatusType, int Min, int Max, int Current)
         {
-            if ((object)Status != null)
+            if (Status != null)
             {
                 Status(this, new AddInsStatusEventArgs(Min, Max, Current, StatusType, Message));
             }

@@ -75,7 +75,7 @@ namespace garsaTra
         {
             // Only the first row is read. The table is disposed only on success.
             garsaTraDataSet.StatsDataTable dt = (new garsaTra.DataLayer.Stats()).Load();
-            if ((object)dt != null && dt.Rows.Count > 0)
+            if (dt != null && dt.Rows.Count > 0)
             {
                 garsaTraDataSet.StatsRow sr = dt[0];
                 _Employees = sr.Employees;

@@ -57,7 +57,7 @@ namespace garsaTra
 
 		public void Dispose()
 		{
-			if ((object)_messages != null)
+			if (_messages != null)
 			{
 				_messages.Dispose();
 				_messages = null;

@@ -97,7 +97,7 @@ namespace garsaTra
         #region IDisposable
         public void Dispose()
         {
-            if ((object)_DataTable != null)
+            if (_DataTable != null)
             {
                 _DataTable.Dispose();
                 _DataTable = null;
