@@ -130,8 +130,7 @@ namespace garsaTra
             {
                 // Gives the colour as eight hex digits in ARGB order, e.g. opaque black gives
                 // FF000000.
-                string hex = String.Format("{0:X8}", _color.ToArgb());
-                return hex;
+                return String.Format("{0:X8}", _color.ToArgb());
             }
         #endregion Properties
            #region Methods

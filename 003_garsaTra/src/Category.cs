@@ -138,13 +138,11 @@ namespace garsaTra
 		}
 		public static implicit operator dt.CategoryRow(Category c)
 		{
-			dt.CategoryRow drCategory = ConvertToCategoryRow(c);
-			return drCategory;
+			return ConvertToCategoryRow(c);
 		}
 		public static implicit operator System.Data.DataRow(Category c)
 		{
-			dt.CategoryRow drCategory = ConvertToCategoryRow(c);
-			return drCategory;
+			return ConvertToCategoryRow(c);
 		}
 		#endregion
 
@@ -232,8 +230,7 @@ namespace garsaTra
 		{
 			get
 			{
-				System.Data.DataRow row = (System.Data.DataRow)this;
-				return row;
+				return (System.Data.DataRow)this;
 			}
 
 		}

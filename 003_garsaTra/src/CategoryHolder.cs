@@ -169,13 +169,11 @@ namespace garsaTra
 		}
 		public static implicit operator DAL.garsaTraDataSet.CategoryHolderRow(CategoryHolder c)
 		{
-			DAL.garsaTraDataSet.CategoryHolderRow drCategoryHolder = ConvertToCategoryHolderRow(c);
-			return drCategoryHolder;
+			return ConvertToCategoryHolderRow(c);
 		}
 		public static implicit operator System.Data.DataRow(CategoryHolder c)
 		{
-			DAL.garsaTraDataSet.CategoryHolderRow drCategoryHolder = ConvertToCategoryHolderRow(c);
-			return drCategoryHolder;
+			return ConvertToCategoryHolderRow(c);
 		}
 		#endregion
 
@@ -230,8 +228,7 @@ namespace garsaTra
 		{
 			get
 			{
-				DAL.garsaTraDataSet.CategoryHolderRow dr = this;
-				return dr;
+				return (DAL.garsaTraDataSet.CategoryHolderRow)this;
 			}
 		}
 

@@ -322,8 +322,7 @@ namespace garsaTra
 		{
 			get
 			{
-				DAL.garsaTraDataSet.DeviceRow dr = this.ConvertToDeviceRow();
-				return dr;
+				return this.ConvertToDeviceRow();
 			}
 		}
 		private void ProcessDataTable(dt.DeviceDataTable dt)

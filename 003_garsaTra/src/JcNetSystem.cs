@@ -23,8 +23,7 @@ namespace garsaTra
         /// </summary>
         public bool ProcessXML(bool remoteLinx, Guid packetGUID, XmlDocument sites, CollectorType deviceType, string deviceName, string appName, string version)
         {
-            bool success = true;
-            return success;
+            return true;
         }
 
         /// <summary>

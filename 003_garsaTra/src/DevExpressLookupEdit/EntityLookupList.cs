@@ -377,8 +377,7 @@ namespace DevExpressLookupEdit {
                         break;
                 }
             }
-            string tempString = myString.Replace("<All>", "<None>");
-            return tempString;
+            return myString.Replace("<All>", "<None>");
         }
 
         private string CustomEditDisplay(DataRow GridRow) {
@@ -396,8 +395,7 @@ namespace DevExpressLookupEdit {
                         break;
                 }
             }
-            string tempString = myString.Replace("<All>", "<None>");
-            return tempString;
+            return myString.Replace("<All>", "<None>");
         }
 
         private void EditDisplayImage(int Color) {
