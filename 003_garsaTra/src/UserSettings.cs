@@ -119,10 +119,10 @@ namespace garsaTra
                 // This cast assumes the thread principal was not already replaced by another type
                 // before the policy took effect.
                 WindowsPrincipal p = (WindowsPrincipal)Thread.CurrentPrincipal;
-                bool b1 = p.IsInRole(WindowsBuiltInRole.Administrator);
-                bool b2 = p.IsInRole(WindowsBuiltInRole.PowerUser);
+                bool isAdministrator = p.IsInRole(WindowsBuiltInRole.Administrator);
+                bool isPowerUser = p.IsInRole(WindowsBuiltInRole.PowerUser);
 
-                return (b1 || b2);
+                return (isAdministrator || isPowerUser);
 
             }
         }
