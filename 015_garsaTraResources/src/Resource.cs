@@ -15,21 +15,21 @@ namespace garsaTra.Resources
         {
             // The enum name becomes the resource name, e.g. garsaTraStyles gives
             // "garsaTra.Resources.CSS.garsaTraStyles.css".
-            return System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format("garsaTra.Resources.CSS.{0}.css", (object)e));
+            return System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream(string.Format("garsaTra.Resources.CSS.{0}.css", e));
         }
         public static Image GetImage(garsaTra.Resources.PNG.PNG e)
         {
             // The enum's own type scopes the lookup, so the image must sit beside the enum in the
             // same resource namespace.
-            return (Image)new Bitmap(((object)e).GetType(), e.ToString() + ".png");
+            return new Bitmap(e.GetType(), e.ToString() + ".png");
         }
         public static Image GetImage(garsaTra.Resources.GIF.gif e)
         {
-            return (Image)new Bitmap(((object)e).GetType(), e.ToString() + ".gif");
+            return new Bitmap(e.GetType(), e.ToString() + ".gif");
         }
         public static Image GetImage(garsaTra.Resources.JPG.jpg e)
         {
-            return (Image)new Bitmap(((object)e).GetType(), e.ToString() + ".jpg");
+            return new Bitmap(e.GetType(), e.ToString() + ".jpg");
         }
         public static Icon GetIcon(string iconName)
         {
@@ -46,7 +46,7 @@ namespace garsaTra.Resources
         /// </summary>
         public static Icon GetIcon(string iconName, Size size)
         {
-            Icon icon = (Icon)null;
+            Icon icon = null;
             using (Icon icon1 = new Icon(typeof(garsaTra.Resources.Icons.Icon), iconName.Trim() + ".ico"))
                 icon = new Icon(icon1, size);
             return icon;
