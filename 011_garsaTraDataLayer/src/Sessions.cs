@@ -229,10 +229,10 @@ namespace garsaTra.DataLayer
 
 		public void AddSessionXml(XmlDocument Doc, Guid SessionGUID)
 		{
-			SqlParameter prm1 = new SqlParameter("@EmailerSessionGUID", SqlDbType.VarChar, 36) { Value = SessionGUID.ToString() };
+			SqlParameter sessionParameter = new SqlParameter("@EmailerSessionGUID", SqlDbType.VarChar, 36) { Value = SessionGUID.ToString() };
 			// Adds the sessions and raw events for this session into Doc beside the existing
 			// packet element.
-			Common.MergeXmlTwoPacketSiglings(Doc, "usp_SessionsAndRawEventsGetXML", "/sessions", "/jobClockNET/packet", new SqlParameter[] { prm1 });
+			Common.MergeXmlTwoPacketSiglings(Doc, "usp_SessionsAndRawEventsGetXML", "/sessions", "/jobClockNET/packet", new SqlParameter[] { sessionParameter });
 		}
 
 		public void GetMinMaxDates(Guid SessionGUID, out DateTime StartDate, out DateTime StopDate)

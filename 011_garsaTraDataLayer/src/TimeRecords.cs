@@ -301,8 +301,8 @@ namespace garsaTra.DataLayer
 			// run for any value.
 			if (String.IsNullOrEmpty(parameterDate.ToString("yy-MM-dd-yyyy")))
 			{
-				System.Diagnostics.StackTrace stack1 = new System.Diagnostics.StackTrace();
-				Log.Error("usp_TimeRecordsGet called with blank parameter", new Exception(String.Format("{0}:{1}", "usp_TimeRecordsGet called with blank parameter", stack1)));
+				System.Diagnostics.StackTrace stackTrace = new System.Diagnostics.StackTrace();
+				Log.Error("usp_TimeRecordsGet called with blank parameter", new Exception(String.Format("{0}:{1}", "usp_TimeRecordsGet called with blank parameter", stackTrace)));
 			}
 		}
 

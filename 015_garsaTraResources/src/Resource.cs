@@ -47,8 +47,8 @@ namespace garsaTra.Resources
         public static Icon GetIcon(string iconName, Size size)
         {
             Icon icon = null;
-            using (Icon icon1 = new Icon(typeof(garsaTra.Resources.Icons.Icon), iconName.Trim() + ".ico"))
-                icon = new Icon(icon1, size);
+            using (Icon source = new Icon(typeof(garsaTra.Resources.Icons.Icon), iconName.Trim() + ".ico"))
+                icon = new Icon(source, size);
             return icon;
         }
 

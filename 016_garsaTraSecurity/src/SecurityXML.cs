@@ -32,10 +32,10 @@ namespace garsaTra.Security
 				if (securityNode != null)
 				{
                     this.OnStatusEvent("Pre-Processing Security", StatusType.StartProcessing, 0, 0, 0);
-                    DataLayer.SecurityXML security2 = new DataLayer.SecurityXML();
+                    DataLayer.SecurityXML procs = new DataLayer.SecurityXML();
 					// UI groups are only processed when preprocessing succeeds, and roles only
 					// when every UI group succeeded. The first failure stops all later nodes.
-					ret = security2.PreprocessXML();
+					ret = procs.PreprocessXML();
 					if(ret)
 					{
 						XmlNodeList uiGroupsNodeList = securityNode.SelectNodes("uiGroups/uiGroup");
@@ -44,7 +44,7 @@ namespace garsaTra.Security
 							// The counter runs 1..Count inside each list, so the fifth of eight
 							// groups reports Current 5, Max 8.
 							this.OnStatusEvent("Processing Security UI Groups", StatusType.StartProcessing, 0, uiGroupsNodeList.Count, ++c);
-							ret = security2.ProcessUIGroupsXML(uiGroupNode);
+							ret = procs.ProcessUIGroupsXML(uiGroupNode);
 							if(!ret)
 							{
 								break; 
@@ -59,14 +59,14 @@ namespace garsaTra.Security
 						foreach(XmlNode roleNode in rolesNodeList)
 						{
 							this.OnStatusEvent("Processing Security Roles",StatusType.StartProcessing, 0, rolesNodeList.Count, ++c);
-							ret = security2.ProcessRolesXML(roleNode);
+							ret = procs.ProcessRolesXML(roleNode);
 							if(!ret)
 							{
 								break; 
 							}
 						}
 					}
-					security2 = null;
+					procs = null;
 				}
 			}
 			catch (Exception Ex)
