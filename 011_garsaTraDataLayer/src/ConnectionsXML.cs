@@ -34,16 +34,14 @@ namespace garsaTra.DataLayer
             {
                 _dom = new XmlDocument();
                 _loadedApplication = application;
-                // The name is misleading: true means "build the default document", and it is
-                // cleared only after a successful load.
-                bool Exists = true;
+                bool buildDefault = true;
 
                 if (File.Exists(_databaseFile))
                 {
                     try
                     {
                         _dom.Load(_databaseFile);
-                        Exists = false;
+                        buildDefault = false;
                     }
                     catch (XmlException xmlEx)
                     {
@@ -51,7 +49,7 @@ namespace garsaTra.DataLayer
                     }
                 }
 
-                if (Exists)
+                if (buildDefault)
                 {
                     if (File.Exists(_databaseFile))
                     {

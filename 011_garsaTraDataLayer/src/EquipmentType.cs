@@ -100,10 +100,9 @@ namespace garsaTra.DataLayer
             return GetEquipmentType(false, "", false, Guid.Empty);
         }
 
-        public garsaTraDataSet.EquipmentTypeDataTable Load(Guid EquipmentGUID)
+        public garsaTraDataSet.EquipmentTypeDataTable Load(Guid EquipmentTypeGUID)
         {
-            // Despite its name, this argument is sent as @EquipmentTypeGUID, not @EquipmentGUID.
-            _EquipmentTypeGUID = EquipmentGUID;
+            _EquipmentTypeGUID = EquipmentTypeGUID;
             return GetEquipmentType(false, "", false, Guid.Empty);
         }
 
