@@ -36,9 +36,7 @@ namespace garsaTra.DataLayer
             {
                 adapter.SelectCommand = new SqlCommand("usp_CategoryTypeGet", conn);
                 adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                // The cast makes Fill use the plain DataTable overload; the typed table still
-                // receives the typed columns.
-                adapter.Fill((DataTable)dtCategoryType);
+                adapter.Fill(dtCategoryType);
             }
             catch (Exception e)
             {

@@ -75,7 +75,7 @@ namespace garsaTra.DataLayer
             {
                 adapter.SelectCommand = new SqlCommand("usp_ClockAreAssigned", conn);
                 adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                adapter.Fill((DataTable)dtClock);
+                adapter.Fill(dtClock);
             }
             catch (Exception e)
             {
@@ -108,7 +108,7 @@ namespace garsaTra.DataLayer
             {
                 adapter.SelectCommand = new SqlCommand("usp_ClockNeverAssigned", conn);
                 adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                adapter.Fill((DataTable)dtClock);
+                adapter.Fill(dtClock);
             }
             catch (Exception e)
             {
@@ -144,7 +144,7 @@ namespace garsaTra.DataLayer
                 // serial, which the procedure must treat as "any".
                 adapter.SelectCommand.Parameters.Add("@ClockGUID", SqlDbType.VarChar, 36).Value = _ClockGUID.ToString();
                 adapter.SelectCommand.Parameters.Add("@SerialNumber", SqlDbType.NVarChar, 50).Value = m_strSerialNumber;
-                adapter.Fill((DataTable)dtClock);
+                adapter.Fill(dtClock);
             }
             catch (Exception e)
             {
@@ -180,7 +180,7 @@ namespace garsaTra.DataLayer
                 adapter.InsertCommand = Clock.InsertCommand(conn);
                 adapter.UpdateCommand = Clock.UpdateCommand(conn);
                 adapter.DeleteCommand = Clock.DeleteCommand(conn);
-                adapter.Update((DataTable)dt);
+                adapter.Update(dt);
             }
             catch (Exception e)
             {

@@ -140,7 +140,7 @@ namespace garsaTra.DataLayer
                 adapter.SelectCommand = new SqlCommand("usp_CompanyGet", conn);
                 adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
                 adapter.SelectCommand.Parameters.Add("@CompanyGUID", SqlDbType.VarChar, 36).Value = CompanyGUID.ToString();
-                adapter.Fill((DataTable)dtCompany);
+                adapter.Fill(dtCompany);
             }
             catch (Exception e)
             {
