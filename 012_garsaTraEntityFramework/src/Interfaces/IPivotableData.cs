@@ -1,21 +1,14 @@
+using System;
 using System.Collections.Generic;
 
 namespace garsaTra.EntityFramework.Interfaces
 {
-  /// <summary>
-  /// Holds one entity's id with its named values, one PivotData for each pivot column.
-  /// </summary>
-  public class PivotMe : IPivotableData
-  {
-    public object EntityID { get; set; }
-
-    public IEnumerable<PivotData> Data { get; set; }
-  }
-
-  public class PivotData
-  {
-    public string PivotName { get; set; }
-
-    public string DataValue { get; set; }
-  }
+    public interface IPivotableData
+    {
+        /// <summary>
+        /// EntityID is typed Object, so any key type fits and callers cast back.
+        /// </summary>
+        Object EntityID { get; set; }
+        IEnumerable<PivotData> Data { get; set; }
+    }
 }
