@@ -33,7 +33,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// Null after Dispose or when the parameterless constructor is used. Every member that
         /// touches it throws until Context is set.
         /// </summary>
-        protected IDbContext agu;
+        protected IDbContext _dbContext;
         private List<string> _entityTypeList;
 
         #endregion
@@ -94,7 +94,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         {
             // The cast holds only when the entity type implements IgarsaTraEntity. Otherwise it
             // throws InvalidCastException.
-            return (IQueryable<IgarsaTraEntity>)agu.Set(entityType).AsQueryable();
+            return (IQueryable<IgarsaTraEntity>)_dbContext.Set(entityType).AsQueryable();
         }
 
         /// <summary>
@@ -168,13 +168,13 @@ namespace garsaTra.EntityFramework.QueryRepository
             {
                 // Func is not an expression, so the filter runs in memory after the whole table
                 // has been loaded.
-                database = agu.Set<TEntity>().ToList();
-                local = agu.Set<TEntity>().Local.ToList();
+                database = _dbContext.Set<TEntity>().ToList();
+                local = _dbContext.Set<TEntity>().Local.ToList();
             }
             else
             {
-                database = agu.Set<TEntity>().Where(whereClause).ToList();
-                local = agu.Set<TEntity>().Local.Where(whereClause).ToList();
+                database = _dbContext.Set<TEntity>().Where(whereClause).ToList();
+                local = _dbContext.Set<TEntity>().Local.Where(whereClause).ToList();
             }
 
             // Union removes duplicates by reference. Entities that are both loaded and tracked
@@ -183,7 +183,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         }
         public EntityState GetEntityState(Object entity)
         {
-            return agu.Entry(entity).State;
+            return _dbContext.Entry(entity).State;
         }
 
         public BindingList<TEntity> GetBindingList<TEntity>(string includeEntity = "") where TEntity : class
@@ -191,17 +191,17 @@ namespace garsaTra.EntityFramework.QueryRepository
             // Both branches load into the context first. The binding list then tracks Local, so
             // later adds and removes in the grid reach the context.
             if (includeEntity == "")
-                agu.Set<TEntity>().Load();
+                _dbContext.Set<TEntity>().Load();
             else
-                agu.Set<TEntity>().Include(includeEntity).Load();
+                _dbContext.Set<TEntity>().Include(includeEntity).Load();
 
-            return agu.Set<TEntity>().Local.ToBindingList();
+            return _dbContext.Set<TEntity>().Local.ToBindingList();
 
         }
 
         public ObservableCollection<TEntity> GetDbSetLocal<TEntity>() where TEntity : class
         {
-            return agu.Set<TEntity>().Local;
+            return _dbContext.Set<TEntity>().Local;
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         {
             // Find returns a tracked or Added entity without a database query, and returns null
             // when nothing matches.
-            return agu.Set<TEntity>().Find(keyValues);
+            return _dbContext.Set<TEntity>().Find(keyValues);
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// <param name="keyValues">The primary key value of the object being retrieved.</param>
         public virtual object GetById(string entityType, params object[] keyValues)
         {
-            return agu.Set(GetEntityTypeFromString(entityType)).Find(keyValues);
+            return _dbContext.Set(GetEntityTypeFromString(entityType)).Find(keyValues);
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// <param name="keyValues">The primary key value of the object being retrieved.</param>
         public virtual object GetById(Type entityType, params object[] keyValues)
         {
-            return agu.Set(entityType).Find(keyValues);
+            return _dbContext.Set(entityType).Find(keyValues);
         }
 
         /// <summary>
@@ -251,11 +251,11 @@ namespace garsaTra.EntityFramework.QueryRepository
             {
                 // When the cache already holds at least one entity, nothing is loaded. The result
                 // can then be a partial set, for example after a single Find.
-                if (agu.Set<TEntity>().Local == null || agu.Set<TEntity>().Local.Count == 0)
-                    agu.Set<TEntity>().Load();
-                return agu.Set<TEntity>().Local.AsQueryable();
+                if (_dbContext.Set<TEntity>().Local == null || _dbContext.Set<TEntity>().Local.Count == 0)
+                    _dbContext.Set<TEntity>().Load();
+                return _dbContext.Set<TEntity>().Local.AsQueryable();
             }
-            return agu.Set<TEntity>();
+            return _dbContext.Set<TEntity>();
         }
 
         #endregion
@@ -272,7 +272,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         {
             // The entity is added before its key is set. Setting the key later changes a tracked
             // Added entity.
-            var newEntity = agu.Set<TEntity>().Create();
+            var newEntity = _dbContext.Set<TEntity>().Create();
             Add(newEntity);
             var primaryKey = GetEntityKey(newEntity);
             // Only a single GUID key is generated. An int key is left for the database. When there
@@ -299,7 +299,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         public virtual object CreateNewEntity(string entityType, bool autoGenKey = true, params object[] keyValue)
         {
             var ourType = GetEntityTypeFromString(entityType);
-            var newEntity = agu.Set(ourType).Create(ourType);
+            var newEntity = _dbContext.Set(ourType).Create(ourType);
             Add(ourType, newEntity);
             var primaryKey = GetEntityKey(newEntity);
             if ((primaryKey.Keys.Count == 1) && autoGenKey)
@@ -357,7 +357,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public virtual void Add(Type entityType, object entity)
         {
-            agu.Set(entityType).Add(entity);
+            _dbContext.Set(entityType).Add(entity);
         }
 
         public virtual int Update<TEntity>(Expression<Func<TEntity, bool>> filterExpression, Expression<Func<TEntity, TEntity>> updateExpression)
@@ -365,7 +365,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         {
             // EntityFramework.Extended runs this as one bulk UPDATE in the database. It bypasses
             // the change tracker and Save, and returns the number of affected rows.
-            return agu.Set<TEntity>().Update(filterExpression, updateExpression);
+            return _dbContext.Set<TEntity>().Update(filterExpression, updateExpression);
         }
 
 
@@ -374,7 +374,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public virtual void Delete<TEntity>(TEntity entity) where TEntity : class
         {
-            agu.Set<TEntity>().Remove(entity);
+            _dbContext.Set<TEntity>().Remove(entity);
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public virtual void Delete(object entity)
         {
-            agu.Set(entity.GetType()).Remove(entity);
+            _dbContext.Set(entity.GetType()).Remove(entity);
         }
 
         public virtual void DeleteAllRows<TEntity>() where TEntity : class
@@ -390,7 +390,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
             // Runs at once and bypasses the change tracker. Entities already tracked stay in
             // memory after their rows are gone.
-            agu.Database.ExecuteSqlCommand(string.Format("DELETE FROM {0}", FieldSetter.GetTableName<TEntity>(agu)));
+            _dbContext.Database.ExecuteSqlCommand(string.Format("DELETE FROM {0}", FieldSetter.GetTableName<TEntity>(_dbContext)));
         }
 
         #endregion
@@ -404,7 +404,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// <returns></returns>
         public virtual IEnumerable<DbEntityValidationResult> GetValidaitonErrors()
         {
-            return agu.GetValidationErrors();
+            return _dbContext.GetValidationErrors();
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace garsaTra.EntityFramework.QueryRepository
             errorProvider.Clear();
             // Validates every tracked Added or Modified entity in the context, not only the ones
             // bound to these controls.
-            foreach (var entityResult in agu.GetValidationErrors())
+            foreach (var entityResult in _dbContext.GetValidationErrors())
             {
                 if (!entityResult.IsValid)
                     DisplayEntityValidationErrors(controls, entityResult, errorProvider);
@@ -438,7 +438,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
         public GenericQueryRepository(IDbContext context)
         {
-            agu = context;
+            _dbContext = context;
         }
 
         #endregion
@@ -447,8 +447,8 @@ namespace garsaTra.EntityFramework.QueryRepository
 
         public IDbContext Context
         {
-            get { return agu; }
-            set { agu = value; }
+            get { return _dbContext; }
+            set { _dbContext = value; }
         }
 
         #endregion
@@ -463,7 +463,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         {
             // The two flags decide whether created and modified audit fields are filled during the
             // save.
-            return agu.SaveChanges(AutoUpdateCreatedFields, AutoUpdateModifiedFields);
+            return _dbContext.SaveChanges(AutoUpdateCreatedFields, AutoUpdateModifiedFields);
         }
 
         /// <summary>
@@ -476,10 +476,10 @@ namespace garsaTra.EntityFramework.QueryRepository
             if (Status != null)
                 Status = null;
 
-            if (agu != null)
+            if (_dbContext != null)
             {
-                agu.Dispose();
-                agu = null;
+                _dbContext.Dispose();
+                _dbContext = null;
             }
         }
 
@@ -489,7 +489,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public void SetEntityField(object entity, Dictionary<string, object> fieldsValuesCollection, bool saveImmediately, bool throwErrOnFieldNotFound = true)
         {
-            FieldSetter.SetEntityField(agu.Entry(entity), fieldsValuesCollection, agu, saveImmediately, AutoUpdateCreatedFields, AutoUpdateModifiedFields, throwErrOnFieldNotFound);
+            FieldSetter.SetEntityField(_dbContext.Entry(entity), fieldsValuesCollection, _dbContext, saveImmediately, AutoUpdateCreatedFields, AutoUpdateModifiedFields, throwErrOnFieldNotFound);
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public void SetEntityField(object entity, string fieldName, object value, bool saveImmediately, bool throwErrOnFieldNotFound = true)
         {
-            FieldSetter.SetEntityField(agu.Entry(entity), fieldName, value, agu, saveImmediately, AutoUpdateCreatedFields, AutoUpdateModifiedFields, throwErrOnFieldNotFound);
+            FieldSetter.SetEntityField(_dbContext.Entry(entity), fieldName, value, _dbContext, saveImmediately, AutoUpdateCreatedFields, AutoUpdateModifiedFields, throwErrOnFieldNotFound);
         }
 
         /// <summary>
@@ -506,7 +506,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public object GetEntityFieldValue(object entity, string fieldName)
         {
-            return EntityTypeInContext(entity) == false ? null : FieldSetter.GetEntityFieldValue(entity, fieldName, agu, this);
+            return EntityTypeInContext(entity) == false ? null : FieldSetter.GetEntityFieldValue(entity, fieldName, _dbContext, this);
         }
 
         public String GetEntityUDFValue(object entity, Guid UDFId)
@@ -524,7 +524,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public object GetEntityFieldProperty(Type entityType, string fieldName, FieldSetter.EntityFacets entityFacet)
         {
-            return EntityTypeInContext(entityType) == false ? null : FieldSetter.GetEntityFieldProperty(entityType, fieldName, entityFacet, agu);
+            return EntityTypeInContext(entityType) == false ? null : FieldSetter.GetEntityFieldProperty(entityType, fieldName, entityFacet, _dbContext);
         }
 
         /// <summary>
@@ -532,7 +532,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public List<string> GetEntityFieldList(Type entityType)
         {
-            return EntityTypeInContext(entityType) == false ? null : FieldSetter.GetEntityFieldList(entityType, agu);
+            return EntityTypeInContext(entityType) == false ? null : FieldSetter.GetEntityFieldList(entityType, _dbContext);
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public Dictionary<string, object> GetEntityKey(object entity)
         {
-            return EntityTypeInContext(entity) == false ? null : FieldSetter.GetEntityKey(entity, agu);
+            return EntityTypeInContext(entity) == false ? null : FieldSetter.GetEntityKey(entity, _dbContext);
         }
 
         private bool EntityTypeInContext(object entity)
@@ -553,7 +553,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         private bool EntityTypeInContext(Type entityType)
         {
             if (_entityTypeList == null)
-                _entityTypeList = FieldSetter.GetEntityTypesInContext(agu).ToList();
+                _entityTypeList = FieldSetter.GetEntityTypesInContext(_dbContext).ToList();
             // Derived proxy types match through their base type name, and plain POCOs match by
             // their own name.
             return _entityTypeList.Contains(entityType.BaseType.Name) || _entityTypeList.Contains(entityType.Name);
@@ -563,10 +563,10 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public virtual bool HasChanges()
         {
-            agu.ChangeTracker.DetectChanges();
+            _dbContext.ChangeTracker.DetectChanges();
             // DetectChanges runs first so that edits to POCO properties not yet seen by the
             // tracker are counted.
-            return FieldSetter.GetContextChanges(agu).Any();
+            return FieldSetter.GetContextChanges(_dbContext).Any();
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace garsaTra.EntityFramework.QueryRepository
             //Need to remove the tempEntity if we create one so it is not persisted to the database. 
             if (tempEntity != null)
 
-                agu.Set(GetEntityTypeFromString(entityName)).Remove(tempEntity);
+                _dbContext.Set(GetEntityTypeFromString(entityName)).Remove(tempEntity);
 
             return returnBool;
         }
@@ -593,7 +593,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         private string GetEntityType(object entity)
         {
             if (_entityTypeList == null)
-                _entityTypeList = FieldSetter.GetEntityTypesInContext(agu).ToList();
+                _entityTypeList = FieldSetter.GetEntityTypesInContext(_dbContext).ToList();
 
             // Proxy types resolve to the base entity name. Otherwise the full type name is
             // returned, which GetEntityTypeFromString accepts through its second lookup.
@@ -608,7 +608,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         {
             // cancel the changes of all deleted or modified entities by setting EntityState to unchanged
             // setting EntityState to unchanged will not work for added entities so we simply Remove them
-            foreach (var entry in agu.ChangeTracker.Entries().Where(c => c.State == EntityState.Deleted || c.State == EntityState.Added || c.State == EntityState.Modified))
+            foreach (var entry in _dbContext.ChangeTracker.Entries().Where(c => c.State == EntityState.Deleted || c.State == EntityState.Added || c.State == EntityState.Modified))
             {
                 switch (entry.State)
                 {
@@ -636,7 +636,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 
             // Added entities have no row yet, so reloading them would fail.
             if (GetEntityState(entity) != EntityState.Added)
-                agu.Entry(entity).Reload();
+                _dbContext.Entry(entity).Reload();
 
         }
 
@@ -653,7 +653,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         public virtual void ReloadCollectionNavigationProperty(Object entity, string navigationProperty)
         {
             if (GetEntityState(entity) != EntityState.Added)
-                agu.Entry(entity).Collection(navigationProperty).Load();
+                _dbContext.Entry(entity).Collection(navigationProperty).Load();
         }
 
         #endregion
@@ -705,11 +705,11 @@ namespace garsaTra.EntityFramework.QueryRepository
         /// </summary>
         public virtual void ResetContext()
         {
-            if (agu != null)
+            if (_dbContext != null)
             {
-                agu.Dispose();
-                agu = null;
-                agu = new GarsaTraContext();
+                _dbContext.Dispose();
+                _dbContext = null;
+                _dbContext = new GarsaTraContext();
             }
         }
     }
