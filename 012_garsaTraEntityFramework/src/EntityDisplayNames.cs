@@ -93,7 +93,7 @@ namespace garsaTra.EntityFramework {
         /// </summary>
         private static void LoadData() {
             if (_site.Length == 0) {
-                var SetDefaultValues = false;
+                var loadedFromSettings = false;
                 try {
                     if (Connections.Application.Trim().Length > 0) {
                         using (var qr = new QueryRepository.QueryRepository()) {
@@ -108,13 +108,13 @@ namespace garsaTra.EntityFramework {
                             _equipmentPlural = GetSettingValue(allSettings, "EquipmentPlural", "Equipment");
                             // Set only after all eight reads succeed, so a failure part-way sends
                             // the whole set back to the defaults.
-                            SetDefaultValues = true;
+                            loadedFromSettings = true;
                         }
                     }
                 } catch {
-                    SetDefaultValues = false;
+                    loadedFromSettings = false;
                 }
-                if (!SetDefaultValues) {
+                if (!loadedFromSettings) {
                     _site = "Location";
                     _sitePlural = "Locations";
                     _employee = "Employee";

@@ -58,7 +58,7 @@ namespace garsaTra.EntityFramework.Context
                 {
                     // Stamps use UTC time plus the user, device type and device name taken from
                     // UserContext at the moment of saving.
-                    Guid userName = UserContext.LoggedInUser;
+                    Guid loggedInUser = UserContext.LoggedInUser;
 
                     {
                         {
@@ -67,7 +67,7 @@ namespace garsaTra.EntityFramework.Context
                         }
                         {
                             createdFields.Add("CreatedByGUID",
-                                              userName);
+                                              loggedInUser);
                         }
                         {
                             createdFields.Add("CreatedDeviceTypeID",

@@ -53,9 +53,9 @@ namespace garsaTra.EntityFramework.QueryRepository
                 // back on even when SaveChanges throws.
                 _context.AutoDetectedChangesEnabled = false;
 
-                foreach (var obj in items)
+                foreach (var item in items)
                 {
-                    _context.CustomRateAndPrices.Add(obj);
+                    _context.CustomRateAndPrices.Add(item);
                 }
                 
                 // Both arguments are false; the exact meaning belongs to the context's own
