@@ -250,7 +250,7 @@ namespace garsaTra.EntityFramework
         }
 
         public static string GetTableName<TEntity>(IDbContext context) where TEntity : class {
-            string sql = ((ObjectContext)((IObjectContextAdapter)context).ObjectContext).CreateObjectSet<TEntity>().ToTraceString();
+            string sql = ((IObjectContextAdapter)context).ObjectContext.CreateObjectSet<TEntity>().ToTraceString();
             // Takes the text between "FROM " and the last " AS", including any schema and
             // brackets. Returns "" when there is no match.
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"FROM (?<table>.*) AS");

@@ -743,8 +743,8 @@ namespace garsaTra.EntityFramework.QueryRepository
                              Version = tmpSession.CollectorAppVersion,
                              Title = "MobileForms Field Report",
                              Description = GenerateDescription(dataTypeFieldGUID, StringManipulation.GenerateEmployeeDisplayName(lastNameFirst, tmpEmployee.Prefix, tmpEmployee.FirstName, tmpEmployee.MiddleName, tmpEmployee.LastName, tmpEmployee.Suffix), (tmpSite == null) ? "noSiteData" : tmpSite.Name, (tmpActivity == null) ? "noActivityData" : tmpActivity.Description, tmpSession.SessionDate),
-                             EventLevelID = (short)(int)eventLevel,
-                             EventTypeID = (short)(int)eventType,
+                             EventLevelID = (short)eventLevel,
+                             EventTypeID = (short)eventType,
                              EventCreatedDate = DateTime.Now
                          };
 
