@@ -44,7 +44,7 @@ namespace garsaTra.EntityFramework.Common
             // A data type is sent only if it belongs to this processor, has SystemTypeID null or
             // 5, and has at least one field with Status 1. The Contains on its own GUID therefore
             // just tests "any active field".
-            var selectJobp = new XElement("dataTypes",
+            return new XElement("dataTypes",
                                             new XAttribute("schemaID", 100),
                                        from q in QueryRepository.GetAll<DataType>().Where(dt => dt.ProcessorGUID == DataTypeProcessorGUID && (dt.SystemTypeID == null || dt.SystemTypeID == 5) && dt.DataTypeFields.Where(dtf => dtf.Status == 1).Select(dtf => dtf.DataTypeGUID).Contains(dt.DataTypeGUID)).ToList()
                                            select new XElement("dataType", new XAttribute("guid", q.DataTypeGUID.ToString().ToUpper()),
@@ -63,8 +63,6 @@ namespace garsaTra.EntityFramework.Common
                                                                                                                                                                                                               dtf.RelationDataType.Name)) : (object)dtf.Name)
                                                                      )
                                             );
-
-            return selectJobp;
         }
         #endregion
 
@@ -79,7 +77,7 @@ namespace garsaTra.EntityFramework.Common
         {
             // A type is listed when any of its fields has TransmitFields set. Each
             // DataTypeItemValue row becomes its own dataItem holding a single value.
-            var selectJob = new XElement("dataTypeItems",
+            return new XElement("dataTypeItems",
                                             new XAttribute("schemaID", 100),
                                         from dataType in QueryRepository.GetAll<DataType>().Where(dt => dt.ProcessorGUID == DataTypeProcessorGUID && (dt.SystemTypeID == null || dt.SystemTypeID == 5) && dt.DataTypeFields.Where(dtf => dtf.TransmitFields).Select(dtf => dtf.DataTypeGUID).Contains(dt.DataTypeGUID)).ToList()
                                         select new XElement("dataItems", new XAttribute("dataTypeGuid", dataType.DataTypeGUID.ToString().ToUpper()),
@@ -106,8 +104,6 @@ namespace garsaTra.EntityFramework.Common
                                                                                    )
                                               )
                                      );
-
-            return selectJob;
         }
 
         /// <summary>
@@ -256,7 +252,7 @@ namespace garsaTra.EntityFramework.Common
         /// </summary>
         public static XElement XmlGenerateDataTypeItemsFromDataTypeDefinition(GenericQueryRepository QueryRepository, Guid DataTypeProcessorGUID)
         {
-            var selectJob = new XElement("dataTypeItems",
+            return new XElement("dataTypeItems",
                                             new XAttribute("schemaID", 100),
                                         from dataType in QueryRepository.GetAll<DataType>().Where(dt => dt.ProcessorGUID == DataTypeProcessorGUID && (dt.SystemTypeID == null || dt.SystemTypeID == 5) && dt.DataTypeFields.Where(dtf => dtf.TransmitFields).Select(dtf => dtf.DataTypeGUID).Contains(dt.DataTypeGUID)).ToList()
                                         select new XElement("dataItems", new XAttribute("dataTypeGuid", dataType.DataTypeGUID.ToString().ToUpper()),
@@ -282,8 +278,6 @@ namespace garsaTra.EntityFramework.Common
                                                                                    )
                                               )
                                      );
-
-            return selectJob;
         }
         #endregion
 
@@ -295,7 +289,7 @@ namespace garsaTra.EntityFramework.Common
         /// </summary>
         public static XElement XmlGetStoryBoards(GenericQueryRepository QueryRepository)
         {
-            var selectStoryBoards = new XElement("storyboards", new XAttribute("schemaID", 100),
+            return new XElement("storyboards", new XAttribute("schemaID", 100),
                                         from sbv in QueryRepository.GetAll<StoryBoardVersion>().Select(sbv => sbv).ToList()
                                         select new XElement("storyboard", new XAttribute("guid", sbv.StoryBoardVersionGUID.ToString().ToUpper()),
                                                                           new XAttribute("status", sbv.Status),
@@ -304,8 +298,6 @@ namespace garsaTra.EntityFramework.Common
                                                                           XDocument.Parse(ReplaceStoryBoardTokens(sbv.Pages, QueryRepository)).Root
                                         )
                                    );
-
-            return selectStoryBoards;
         }
 
         public static String ReplaceStoryBoardTokens(String StoryBoard, GenericQueryRepository QueryRepository)

@@ -246,8 +246,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 		{
 			// Guid.Empty goes into the set so rows whose key column holds an empty Guid survive
 			// the trim.
-			var curtainSet = new HashSet<Guid>(GetChildrenGuidsForLoggedInUser()) {Guid.Empty};
-			return curtainSet;
+			return new HashSet<Guid>(GetChildrenGuidsForLoggedInUser()) {Guid.Empty};
 		}
 
 		private List<Guid> GetChildrenGuidsForLoggedInUser()
@@ -338,8 +337,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 				}
 			}
 
-			var employeesWithCategoryDescription = employeesWithCategories.Select(employeeAndCategory => employeeAndCategory.employee);
-			return employeesWithCategoryDescription;
+			return employeesWithCategories.Select(employeeAndCategory => employeeAndCategory.employee);
 		}
 
 		public List<Employee> GetEmployees(bool CurtainTable, Guid EmployeeId)

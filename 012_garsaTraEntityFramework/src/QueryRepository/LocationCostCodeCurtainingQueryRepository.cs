@@ -115,7 +115,7 @@ namespace garsaTra.EntityFramework.QueryRepository {
         public virtual List<CurtainedItemEntityData> GetCurtainedEntityData() {
             // GetCostCodes runs first and returns a list, so the joins that follow run in memory
             // against the full link and site sets.
-            List<CurtainedItemEntityData> returnValue =
+            return
                 (from c in GetCostCodes()
                  join lch in GetAll<LocationCostCodeHierarchy>() on c.ActivityGUID equals lch.CostCodeGUID into curtainedCostCodes
                  from cc in curtainedCostCodes
@@ -133,8 +133,6 @@ namespace garsaTra.EntityFramework.QueryRepository {
                      CostCodeCreatedDeviceType = c.CreatedDeviceTypeID,
                      CostCodeModifiedDeviceType = c.ModifiedDeviceTypeID
                  }).ToList();
-
-            return returnValue;
         }
 
         /// <summary>

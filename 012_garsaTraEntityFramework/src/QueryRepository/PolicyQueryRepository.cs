@@ -152,8 +152,7 @@ namespace garsaTra.EntityFramework.QueryRepository
         public PolicyGroup GetPolicyGroupForShift(String requestedShiftId)
         {
             // A null or malformed string throws before any query runs.
-            Guid requestedGuid = new Guid(requestedShiftId);
-            return GetPolicyGroupForShift(requestedGuid);
+            return GetPolicyGroupForShift(new Guid(requestedShiftId));
         }
 
         public PolicyGroup GetPolicyGroupForShift(Guid requestedShiftId)
