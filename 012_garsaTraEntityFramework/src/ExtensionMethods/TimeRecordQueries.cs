@@ -16,7 +16,7 @@ namespace garsaTra.EntityFramework.ExtensionMethods
         public static IQueryable<TimeRecord> ThatNeedPoliciesToBeRun(this IQueryable<TimeRecord> timeRecords)
         {
             // Selects records whose PolicyStatus is 0 and excludes TimeRecordTypeId 4.
-            return timeRecords.Where(t => t.PolicyStatus == 0 && t.TimeRecordTypeId != 4) ;
+            return timeRecords.Where(t => t.PolicyStatus == 0 && t.TimeRecordTypeId != (int)garsaTra.Common.TimeRecordType.TimeStamp) ;
         }
     }
 }

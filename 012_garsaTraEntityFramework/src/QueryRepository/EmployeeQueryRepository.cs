@@ -31,7 +31,7 @@ namespace garsaTra.EntityFramework.QueryRepository
 		{
 			// Must use the same type ID and holder type as SetEmployeeEmail, or a value that was
 			// set will not be read back.
-			return GetAll<ContactInfo>(ci => ci.ContactInfoTypeID == 3 && ci.HolderGUID == EmployeeGUID && ci.HolderType == "E")
+			return GetAll<ContactInfo>(ci => ci.ContactInfoTypeID == (int)garsaTra.Common.ContactInfoType.Email && ci.HolderGUID == EmployeeGUID && ci.HolderType == "E")
 				.Select(s => s.Data)
 				.FirstOrDefault();
 		}
@@ -40,14 +40,14 @@ namespace garsaTra.EntityFramework.QueryRepository
 		{
 			// Nothing here saves. The new or changed ContactInfo only persists when the caller
 			// saves the context.
-			var ci = GetAll<ContactInfo>(c => c.ContactInfoTypeID == 3 && c.HolderGUID == EmployeeGUID && c.HolderType == "E").FirstOrDefault();
+			var ci = GetAll<ContactInfo>(c => c.ContactInfoTypeID == (int)garsaTra.Common.ContactInfoType.Email && c.HolderGUID == EmployeeGUID && c.HolderType == "E").FirstOrDefault();
 			if (ci == null)
 			{
 				ci = CreateNewEntity<ContactInfo>();
 				ci.HolderGUID = EmployeeGUID;
 				ci.HolderType = "E";
 				ci.AltData = "";
-				ci.ContactInfoTypeID = 3;
+				ci.ContactInfoTypeID = (short)garsaTra.Common.ContactInfoType.Email;
 			}
 			ci.Data = EmailAddress;
 		}
