@@ -183,15 +183,15 @@ namespace garsaTra.Communication.JobClock
 
         public override byte[] Send()
         {
-            byte[] localArray = new byte[13];
-            localArray[0] = 15;
+            byte[] packet = new byte[13];
+            packet[0] = 15;
             // Layout: time at offsets 1-4 and 7-10, deltas at 5-6 and 11-12, in BitConverter's
             // native byte order.
-            System.BitConverter.GetBytes(POSIX.ToPOSIX(this._forwardTime)).CopyTo(localArray, 1);
-            System.BitConverter.GetBytes(this._forwardDelta).CopyTo(localArray, 5);
-            System.BitConverter.GetBytes(POSIX.ToPOSIX(this._backwardTime)).CopyTo(localArray, 7);
-            System.BitConverter.GetBytes(this._backwardDelta).CopyTo(localArray, 0x0b);
-            return localArray;
+            System.BitConverter.GetBytes(POSIX.ToPOSIX(this._forwardTime)).CopyTo(packet, 1);
+            System.BitConverter.GetBytes(this._forwardDelta).CopyTo(packet, 5);
+            System.BitConverter.GetBytes(POSIX.ToPOSIX(this._backwardTime)).CopyTo(packet, 7);
+            System.BitConverter.GetBytes(this._backwardDelta).CopyTo(packet, 0x0b);
+            return packet;
         }
     }
 }

@@ -34,11 +34,11 @@ namespace garsaTra.Communication.JobClock
 
         public override byte[] Send()
         {
-            byte[] localArray = new byte[3];
-            localArray[0] = 13;
+            byte[] packet = new byte[3];
+            packet[0] = 13;
             // A negative count is sent as its two's-complement bytes; no range is checked.
-            System.BitConverter.GetBytes(this._recordCount).CopyTo(localArray, 1);
-            return localArray;
+            System.BitConverter.GetBytes(this._recordCount).CopyTo(packet, 1);
+            return packet;
         }
     }
 }

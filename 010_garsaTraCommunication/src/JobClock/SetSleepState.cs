@@ -11,9 +11,9 @@ namespace garsaTra.Communication.JobClock
         /// </summary>
         public override byte[] Send()
         {
-            byte[] localArray = new byte[1];
-            localArray[0] = 7;
-            return localArray;
+            byte[] packet = new byte[1];
+            packet[0] = 7;
+            return packet;
         }
     }
 }

@@ -34,11 +34,11 @@ namespace garsaTra.Communication.JobClock
 
         public override byte[] Send()
         {
-            byte[] localArray = new byte[5];
-            localArray[0] = 1;
+            byte[] packet = new byte[5];
+            packet[0] = 1;
             // The POSIX value fills bytes 1-4 after opcode 1, in BitConverter's native byte order.
-            System.BitConverter.GetBytes(POSIX.ToPOSIX(this._dateTime)).CopyTo(localArray, 1);
-            return localArray;
+            System.BitConverter.GetBytes(POSIX.ToPOSIX(this._dateTime)).CopyTo(packet, 1);
+            return packet;
         }
     }
 }

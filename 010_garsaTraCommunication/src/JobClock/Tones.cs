@@ -13,15 +13,15 @@ namespace garsaTra.Communication.JobClock
 
         public bool Add(Tone tone)
         {
-            bool flag = false;
+            bool added = false;
             if (this._tones.Count >= 15)
             {
-                return flag;
+                return added;
             }
             // A frequency of 0 is allowed, but any other value below 50 is refused.
             if ((tone.Freq < 50) && (tone.Freq != 0))
             {
-                return flag;
+                return added;
             }
             this._tones.Add(tone);
             return true;

@@ -29,7 +29,7 @@ namespace garsaTra.Communication.JobClock
 
         private bool DiscoverDevices(IWin32Window owner)
         {
-            bool flag = false;
+            bool chosen = false;
             using (DiscoverDevices devices = new DiscoverDevices())
             {
                 // Address, serial number and link type change only when the user confirms; on
@@ -39,9 +39,9 @@ namespace garsaTra.Communication.JobClock
                     this._address = devices.Address;
                     this._serialNumber = devices.SerialNumber;
                     this._type = devices.CommunicationType;
-                    flag = true;
+                    chosen = true;
                 }
-                return flag;
+                return chosen;
             }
         }
 
@@ -79,7 +79,7 @@ namespace garsaTra.Communication.JobClock
             // Results are cleared first, so a cancelled or failed run leaves all three properties
             // null.
             this.SetFieldsToNull();
-            bool flag = false;
+            bool completed = false;
             if (this.DiscoverDevices(owner))
             {
                 // Usage is recorded once a device is chosen, before the connect dialog and
@@ -87,7 +87,7 @@ namespace garsaTra.Communication.JobClock
                 UsageStatistics.Insert(string.Format("COMM: {0}", this._type), commandToProcess.ToString(), null, true);
                 using (Connect connect = new Connect(this._type, commandToProcess, startDate, endDate, setTime, markCollected, this._address, this._serialNumber))
                 {
-                    flag = connect.ShowDialog(owner) == DialogResult.OK;
+                    completed = connect.ShowDialog(owner) == DialogResult.OK;
                     // Results are copied even when the dialog does not return OK, so they can hold
                     // partial data from a failed run.
                     this._authenticate = connect.Authenticated;
@@ -95,7 +95,7 @@ namespace garsaTra.Communication.JobClock
                     this._timeRecords = connect.TimeRecords;
                 }
             }
-            return flag;
+            return completed;
         }
 
         public bool Process(IWin32Window owner, Commands commandToProcess, string bootloaderFile)
@@ -103,16 +103,16 @@ namespace garsaTra.Communication.JobClock
             // The firmware path also clears earlier results and never sets new ones, so all three
             // properties stay null afterwards.
             this.SetFieldsToNull();
-            bool flag = false;
+            bool completed = false;
             if (this.DiscoverDevices(owner))
             {
                 UsageStatistics.Insert(string.Format("COMM: {0}", this._type), commandToProcess.ToString(), null, true);
                 using (Connect connect = new Connect(this._type, commandToProcess, bootloaderFile, this._address, this._serialNumber))
                 {
-                    flag = connect.ShowDialog(owner) == DialogResult.OK;
+                    completed = connect.ShowDialog(owner) == DialogResult.OK;
                 }
             }
-            return flag;
+            return completed;
         }
 
         private void SetFieldsToNull()
