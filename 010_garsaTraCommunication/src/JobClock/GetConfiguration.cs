@@ -72,7 +72,7 @@ namespace garsaTra.Communication.JobClock
 
         public override byte[] Send()
         {
-            return new byte[] { 3 };
+            return new byte[] { (byte)Commands.GetConfiguration };
         }
 
         public override int Receive(byte[] buffer)

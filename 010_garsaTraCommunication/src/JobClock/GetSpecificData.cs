@@ -83,7 +83,7 @@ namespace garsaTra.Communication.JobClock
             byte[] buffer = new byte[9];
 
             // Command
-            buffer[0] = 6;
+            buffer[0] = (byte)Commands.GetSpecificData;
 
             // start date
             byteStartTime.CopyTo(buffer, 1);

@@ -27,7 +27,7 @@ namespace garsaTra.Communication.JobClock
         {
             byte[] buffer = new byte[1];
             // Command
-            buffer[0] = 4;
+            buffer[0] = (byte)Commands.GetUncollectedData;
             return buffer;
         }
 

@@ -12,7 +12,7 @@ namespace garsaTra.Communication.JobClock
         public override byte[] Send()
         {
             byte[] packet = new byte[1];
-            packet[0] = 7;
+            packet[0] = (byte)SimpleCommands.SetSleepState;
             return packet;
         }
     }

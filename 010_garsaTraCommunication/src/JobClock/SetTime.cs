@@ -35,7 +35,7 @@ namespace garsaTra.Communication.JobClock
         public override byte[] Send()
         {
             byte[] packet = new byte[5];
-            packet[0] = 1;
+            packet[0] = (byte)Commands.SetTime;
             // The POSIX value fills bytes 1-4 after opcode 1, in BitConverter's native byte order.
             System.BitConverter.GetBytes(POSIX.ToPOSIX(this._dateTime)).CopyTo(packet, 1);
             return packet;

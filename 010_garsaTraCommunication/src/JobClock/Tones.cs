@@ -14,7 +14,7 @@ namespace garsaTra.Communication.JobClock
         public bool Add(Tone tone)
         {
             bool added = false;
-            if (this._tones.Count >= 15)
+            if (this._tones.Count >= this.Maximum)
             {
                 return added;
             }
@@ -44,7 +44,7 @@ namespace garsaTra.Communication.JobClock
             {
                 // Stops after 15 items, because the indexer setter can replace entries but cannot
                 // grow the list past what Add allowed.
-                if (i >= 15)
+                if (i >= this.Maximum)
                 {
                     yield break;
                 }
