@@ -32,7 +32,7 @@ namespace garsaTra.Common
                 s.Write(bytData, 0, bytData.Length);
                 s.Close();
 
-                byte[] compressedData = (byte[])ms.ToArray();
+                byte[] compressedData = ms.ToArray();
 
                 return compressedData;
             }

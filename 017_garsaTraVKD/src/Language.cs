@@ -77,7 +77,7 @@ namespace garsaTra.VKD
             for (int i = index; i < length + index; i++)
             {
                 if (letters.ContainsKey(buffer[i]))
-                    bytes[i - index] = ((byte)letters[buffer[i]]);
+                    bytes[i - index] = letters[buffer[i]];
                 else
                     bytes[i - index] = buffer[i];
             }

@@ -23,7 +23,7 @@ namespace garsaTra.VKD
 
             // The usage record is written before the dialog opens, so it is counted even if the
             // command later fails or is cancelled.
-            UsageStatistics.Insert("VKD", CommandToProcess.ToString(), (GenericQueryRepository)null, true);
+            UsageStatistics.Insert("VKD", CommandToProcess.ToString(), null, true);
             using (Connect connect = new Connect(CommandToProcess))
             {
                 try
@@ -50,7 +50,7 @@ namespace garsaTra.VKD
             SetFieldsToNull();
             bool rc = false;
 
-            UsageStatistics.Insert("VKD", CommandToProcess.ToString(), (GenericQueryRepository)null, true);
+            UsageStatistics.Insert("VKD", CommandToProcess.ToString(), null, true);
             using (Connect connect = new Connect(CommandToProcess, SerialNumber, HolderGUID, VKDGroupActivity))
             {
                 rc = (connect.ShowDialog(Owner) == DialogResult.OK);

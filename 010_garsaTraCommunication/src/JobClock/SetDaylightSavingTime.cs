@@ -93,8 +93,7 @@ namespace garsaTra.Communication.JobClock
 
         public static implicit operator SetDaylightSavingTime(GetDaylightSavingTime dst)
         {
-            // The deltas are cast to ushort, so larger values from the read command are truncated.
-            return new SetDaylightSavingTime(dst.ForwardDateTime, (ushort)dst.ForwardDelta, dst.BackwardDateTime, (ushort)dst.BackwardDelta);
+            return new SetDaylightSavingTime(dst.ForwardDateTime, dst.ForwardDelta, dst.BackwardDateTime, dst.BackwardDelta);
         }
 
         public System.DateTime BackwardDateTime

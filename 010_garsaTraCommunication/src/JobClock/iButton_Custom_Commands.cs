@@ -15,7 +15,7 @@ namespace garsaTra.Communication.JobClock
 		private bool _lockInterface;
 
 		public LockiButton()
-			: base( (int)1, "Lock iButton Interface" )
+			: base( 1, "Lock iButton Interface" )
 		{
 		}
 
@@ -43,7 +43,7 @@ namespace garsaTra.Communication.JobClock
 	public class MarkDataCollected : Command
 	{
 		public MarkDataCollected()
-			: base( (int)0, "Marking Collected" )
+			: base( 0, "Marking Collected" )
 		{
 		}
 
@@ -65,7 +65,7 @@ namespace garsaTra.Communication.JobClock
 		private bool _moreRecords;
 
 		public ResumeDownload()
-			: base( (int)11, "Resuming Download" )
+			: base( 11, "Resuming Download" )
 		{
 			_timeRecords = new TimeRecords();
 		}
@@ -130,7 +130,7 @@ namespace garsaTra.Communication.JobClock
 		private byte[] _address = new byte[6];
 
 		public SetBluetoothAddress()
-			: base((int)0, "Setting Blueooth Address")
+			: base(0, "Setting Blueooth Address")
 		{
 		}
 
@@ -173,7 +173,7 @@ namespace garsaTra.Communication.JobClock
 	public class SetBluetoothDeviceClass : Command
 	{
 		public SetBluetoothDeviceClass()
-			: base((int)0, "Setting Bluetooth Device Class")
+			: base(0, "Setting Bluetooth Device Class")
 		{
 		}
 
@@ -229,7 +229,7 @@ namespace garsaTra.Communication.JobClock
 		private DeviceConfiguration _configuration;
 
 		public SetConfiguration()
-			: base( (int)0, "Setting Configuration" )
+			: base( 0, "Setting Configuration" )
 		{
 		}
 
@@ -373,7 +373,7 @@ namespace garsaTra.Communication.JobClock
 		private byte _bluetoothTimeout;
 
 		public SetConfiguration2()
-			: base((int) 0, "Setting Configuration")
+			: base(0, "Setting Configuration")
 		{
 		}
 
@@ -591,7 +591,7 @@ namespace garsaTra.Communication.JobClock
 		byte[] _data = new byte[62];
 
 		public SetCustomConfiguration()
-			: base((int)0, "Setting Custom Configuration")
+			: base(0, "Setting Custom Configuration")
 		{
 		}
 

@@ -244,7 +244,7 @@ namespace garsaTra.VKD.UI
                 // 75, 100.
                 _worker.ReportProgress((++cnt * 100) / UploadList.Count, string.Format("Adding, {0}...", outStatusDescription));
 
-                UsageStatistics.Insert("FastTrakker", string.Format("Set: {0} Count: {1}", GroupName, UploadList.Count), (GenericQueryRepository)null, true);
+                UsageStatistics.Insert("FastTrakker", string.Format("Set: {0} Count: {1}", GroupName, UploadList.Count), null, true);
 
                 // Whitespace-only parents are normalised to empty so they sort together with
                 // entries that have no parent and do not open a group row.

@@ -36,8 +36,8 @@ namespace garsaTra.Communication.JobClock.UI
             this.Icon = Resource.GetIcon(Resources.Icons.Icon.JobClock);
 
             // Set the icons on the buttons.
-            this.bbActions.Groups["Actions"].Items["Collect"].Icon = (System.Drawing.Icon)Resource.GetIcon(Resources.Icons.Icon.JobClock, IconSizes.Large);
-            this.bbActions.Groups["Actions"].Items["SetDateTime"].Icon = (System.Drawing.Icon)Resource.GetIcon(Resources.Icons.Icon.Clock2, IconSizes.Large);
+            this.bbActions.Groups["Actions"].Items["Collect"].Icon = Resource.GetIcon(Resources.Icons.Icon.JobClock, IconSizes.Large);
+            this.bbActions.Groups["Actions"].Items["SetDateTime"].Icon = Resource.GetIcon(Resources.Icons.Icon.Clock2, IconSizes.Large);
             this.bbActions.Enabled = true;
 
             // Display the Collect panel.

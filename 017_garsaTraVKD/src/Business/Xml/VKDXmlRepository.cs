@@ -240,7 +240,7 @@ namespace garsaTra.VKD.Business.Xml
                     LastName = GetStringElement(r, "lastName"),
                     Suffix = GetStringElement(r, "suffix"),
                     PIN = GetStringElement(r, "pin"),
-                    LanguageID = (Int16)GetShortElement(r, "languageID", 0)
+                    LanguageID = GetShortElement(r, "languageID", 0)
                 });
 
             // AsQueryable over an in-memory sequence runs each later query in memory and reads the
