@@ -209,15 +209,15 @@ namespace garsaTra.VKD
 
                 // Set when the block holds any byte other than the 0xFF fill. Blocks left entirely
                 // at 0xFF are not sent.
-                bool empty                              = false;
+                bool hasData                            = false;
                 byte[] data                             = new byte[64];
                 for (int d = 0; d < 64; d++)
                 {
                     data[d]                             = _memory[(c + d)];
                     if (data[d] != (byte)0xFF)
-                        empty                           = true;
+                        hasData                         = true;
                 }
-                if (empty)
+                if (hasData)
                 {
                     byte ack                            = Write(address);
                     // Both the address and the 64 data bytes must each be answered with 0xE4. A
