@@ -108,7 +108,7 @@ namespace garsaTra.Communication
                         break;
                     // On 0xc0 the 11 bytes that follow are consumed and the whole handshake is
                     // retried by recursion; there is no retry limit.
-                    case 0xc0:
+                    case (byte)JobClock.DataSegment.StatusPacket:
                         b = Read(11);
                         Write(data);
                         break;

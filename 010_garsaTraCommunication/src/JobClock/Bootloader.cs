@@ -44,7 +44,7 @@ namespace garsaTra.Communication.JobClock
 
                     // A reply of 0x08 to command 0x0C means the device accepted the switch, so the
                     // old connection is dropped before it re-enumerates.
-                    if (_comm.Connected && this.Write(0x0C) == 0x08)
+                    if (_comm.Connected && this.Write((byte)Commands.Bootloader) == 0x08)
                     {
                         SendStatus("JobClock/EX Switched to Bootloader Mode and Reseting Connection");
                         _comm.Disconnect();
