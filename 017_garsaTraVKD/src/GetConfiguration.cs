@@ -148,7 +148,7 @@ namespace garsaTra.VKD
             _identifierTimer = buffer[index++];
             // The model byte from the reply replaces the model given to the constructor, so the
             // JobClock section is parsed only when the device itself reports model 2.
-            if (_modelNumber == 2)
+            if (_modelNumber == (byte)Common.ModelNumber.JobClock)
                 base.ModelNumber = Common.ModelNumber.JobClock;
             else
                 base.ModelNumber = Common.ModelNumber.Timer;
