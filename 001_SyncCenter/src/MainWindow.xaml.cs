@@ -165,8 +165,8 @@ namespace SyncCenter
 			// Half the size change moves the window so it grows around its centre. For example,
 			// going from a width of 400 to 500 moves Left 50 to the left. Sizes are truncated to
 			// whole units first.
-			int deltaWidth = (int)(((int)(double)newWidth - (int)(double)Width) / 2);
-			int deltaHeight = (int)(((int)(double)newHeight - (int)(double)Height) / 2);
+			int deltaWidth = ((int)newWidth - (int)Width) / 2;
+			int deltaHeight = ((int)newHeight - (int)Height) / 2;
 			Width = newWidth;
 			Height = newHeight;
 			Left -= deltaWidth;

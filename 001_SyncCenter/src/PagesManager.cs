@@ -191,7 +191,7 @@ namespace SyncCenter
 
                                                                     if (completionHandler != null)
                                                                     {
-                                                                        completionHandler((int) response);
+                                                                        completionHandler(response);
                                                                     }
                                                                 });
             
