@@ -193,7 +193,7 @@ namespace SyncCenter
 							() => {
 								try
 								{
-									App.NotificationCollection.Add(NotificationItem.Create(SyncCenter.Constants.MODULE_GUID_SYNC_CENTER, 1, "Update available for " + moduleInfoItem.Name));
+									App.NotificationCollection.Add(NotificationItem.Create(SyncCenter.Constants.MODULE_GUID_SYNC_CENTER, SyncCenter.Constants.NOTIFICATION_KIND_NOTIFY, "Update available for " + moduleInfoItem.Name));
 								}
 								catch (Exception exc)
 								{
@@ -933,16 +933,16 @@ namespace SyncCenter
 
 			// Error code 0 means success; anything else shows a prompt and adds a notification
 			// with level 2.
-			if (errorCode == 0)
+			if (errorCode == Constants.ERROR_NONE)
 			{
-				App.NotificationCollection.Add(NotificationItem.Create(SyncCenter.Constants.MODULE_GUID_SYNC_CENTER, 0, "Successfully synced with Cloud Service"));
+				App.NotificationCollection.Add(NotificationItem.Create(SyncCenter.Constants.MODULE_GUID_SYNC_CENTER, SyncCenter.Constants.NOTIFICATION_KIND_INFO, "Successfully synced with Cloud Service"));
 			}
 			else
 			{
 				var message = Misc.ErrorMessageForCode(errorCode);
 				var mainWindow = (MainWindow)App.Current.MainWindow;
 				mainWindow.GetPagesManager().PresentPrompt(message, false, null);
-				App.NotificationCollection.Add(NotificationItem.Create(SyncCenter.Constants.MODULE_GUID_SYNC_CENTER, 2, "Failed to sync with Cloud Service. " + message));
+				App.NotificationCollection.Add(NotificationItem.Create(SyncCenter.Constants.MODULE_GUID_SYNC_CENTER, SyncCenter.Constants.NOTIFICATION_KIND_ERROR, "Failed to sync with Cloud Service. " + message));
 			}
 		}
 
@@ -954,11 +954,11 @@ namespace SyncCenter
 				{
 					// Only "failure" maps to level 2; every other message code is stored at level
 					// 0.
-					int type = 0;
+					int type = Constants.NOTIFICATION_KIND_INFO;
 					switch (m.Code)
 					{
 						case "failure":
-							type = 2;
+							type = Constants.NOTIFICATION_KIND_ERROR;
 							break;
 					}
 

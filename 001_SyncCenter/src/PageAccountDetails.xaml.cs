@@ -39,7 +39,7 @@ namespace SyncCenter
 		private void OnCredentialCheckCompleted(int errorCode)
 		{
 			pageManager.DismissForeground();
-			if (errorCode == 0)
+			if (errorCode == Constants.ERROR_NONE)
 			{
 				AppSettings.Instance.GatewayUsername = TextBoxGatewayEmail.Text;
 				AppSettings.Instance.GatewayPassword = TextBoxGatewayPassword.Text;

@@ -63,13 +63,13 @@ namespace SyncCenter
 			pageManager.DismissForeground();
 			// Error code 0 means success. Success only adds a notification. Failure also shows a
 			// prompt using the same message text.
-			if (errorCode == 0)
+			if (errorCode == Constants.ERROR_NONE)
 			{
-				App.NotificationCollection.Add (NotificationItem.Create (Constants.MODULE_GUID_SYNC_CENTER, 0, "Successfully synced with Cloud Service"));
+				App.NotificationCollection.Add (NotificationItem.Create (Constants.MODULE_GUID_SYNC_CENTER, Constants.NOTIFICATION_KIND_INFO, "Successfully synced with Cloud Service"));
 			}	else {
 				string errorMessage = Misc.ErrorMessageForCode(errorCode);
 				pageManager.PresentPrompt(errorMessage, false, null);
-				App.NotificationCollection.Add (NotificationItem.Create (Constants.MODULE_GUID_SYNC_CENTER, 2, "Failed to sync with Cloud Service. " + errorMessage));
+				App.NotificationCollection.Add (NotificationItem.Create (Constants.MODULE_GUID_SYNC_CENTER, Constants.NOTIFICATION_KIND_ERROR, "Failed to sync with Cloud Service. " + errorMessage));
 			}
 		}
 

@@ -301,7 +301,7 @@ namespace SyncCenter
         private void CloudServiceCredentialCheckCompleted(int errorCode)
         {
             pageManager.DismissForeground();
-            if (errorCode == 0)
+            if (errorCode == Constants.ERROR_NONE)
             {
                 // Go to step 2 of the setup process
 
@@ -346,7 +346,7 @@ namespace SyncCenter
         {
             pageManager.DismissForeground();
 
-            if (errorCode == 0)
+            if (errorCode == Constants.ERROR_NONE)
             {
                 SolidColorBrush brushGreen = new SolidColorBrush(Color.FromArgb(0xFF, 0x4C, 0xAF, 0x50));
                 EllipseStatusStep2.Fill = brushGreen;
