@@ -101,11 +101,11 @@ namespace SyncCenter
         private void OnButtonSave(object sender, RoutedEventArgs e)
         {
             List<string> guids = new List<string>();
-            foreach (ActivityItem index in MyModel)
+            foreach (ActivityItem item in MyModel)
             {
-                if (index.IsChecked)
+                if (item.IsChecked)
                 {
-                    guids.Add(index.Guid);
+                    guids.Add(item.Guid);
                 }
             }
 

@@ -151,17 +151,17 @@ namespace Common
 						long npass = fileSize - csize;
 						long total = 0;
 						int buffsize = 1024;
-						char[] function = new char[buffsize];
+						char[] skipBuffer = new char[buffsize];
 						
 						// The leading part is read and thrown away, because a StreamReader cannot
 						// seek by chars.
 						while (total < npass)
 						{
 							long togo = npass - total;
-							if (togo > function.Length)
-								togo = function.Length;
+							if (togo > skipBuffer.Length)
+								togo = skipBuffer.Length;
 							
-							int count = freader.Read(function, 0, (int)(togo));
+							int count = freader.Read(skipBuffer, 0, (int)(togo));
 							total += count;
 							
 							if (count == 0)

@@ -366,11 +366,10 @@ namespace ModuleAddIns
             //Remove VKD From Old Employee
             if (OldEmployeeGuid != Guid.Empty && NewEmployeeGuid != OldEmployeeGuid)
             {
-                // Round-trip through the sortable "s" format drops fractional seconds; despite the
-                // name this is local time.
-                DateTime utc = Convert.ToDateTime(DateTime.Now.ToString("s"));
+                // Round-trip through the sortable "s" format drops fractional seconds.
+                DateTime now = Convert.ToDateTime(DateTime.Now.ToString("s"));
                 // Backdated one second so the old assignment ends before the new one starts.
-                vkdGroup.MarkReturned(OldEmployeeGuid, utc.AddSeconds(-1), "VKD Moved");
+                vkdGroup.MarkReturned(OldEmployeeGuid, now.AddSeconds(-1), "VKD Moved");
             }
 
             var newGroupEmployee = new VKDGroupEmployee

@@ -66,7 +66,7 @@ namespace ModuleAddIns
             LogFile.Instance.Info ( "ModuleJobClockReader.Sync()" ) ;
 
 			string message = null ;
-            int x = -1 ;
+            int recordCount = -1 ;
             int result = Synchronizer.COMMRESULT_DONE;
             // Battery code stays 3 unless collection and storing succeed; then it becomes 1 for a
             // low battery or 0 otherwise.
@@ -151,7 +151,7 @@ namespace ModuleAddIns
 					string activityXml;
                     // Always returns true; a false status here can only come from storing the XML,
                     // and exceptions go to the catch below.
-                    status = ReceiveActivityXml(out activityXml, out x, gatewayNickname, startDate, stopDate);
+                    status = ReceiveActivityXml(out activityXml, out recordCount, gatewayNickname, startDate, stopDate);
                     if ( status  &&  activityXml != null )
                     {
                         status = _delegate.SynchronizerStoreActivityXml(activityXml);
@@ -210,16 +210,16 @@ namespace ModuleAddIns
 
             if ( status )
             {
-                // x stays -1 when collection never ran, and special events are excluded from the
+                // recordCount stays -1 when collection never ran, and special events are excluded from the
                 // count, so zero or fewer reads as nothing to collect.
-                if ( x <= 0 ) {
+                if ( recordCount <= 0 ) {
                     message = "No records need to be collected";
                 }
-                else if ( x == 1 ) {
+                else if ( recordCount == 1 ) {
                     message = "Collected one time record";
                 }
                 else {
-                    message = String.Format ( "Collected {0} time records", x ) ;
+                    message = String.Format ( "Collected {0} time records", recordCount ) ;
                 }
                 messages.Add( new ModuleAddInViews.ModuleMessage ( message, "success" ) );
             }

@@ -39,8 +39,8 @@ namespace SyncCenter
                     // Updates are applied before AppCore.dll is loaded, so the updater can replace
                     // it while no process holds the file.
                     ApplyUpdates();
-                    String dir = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "App/AppCore.dll");
-                    Assembly a = Assembly.LoadFrom(dir);
+                    String appCorePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "App/AppCore.dll");
+                    Assembly a = Assembly.LoadFrom(appCorePath);
                     System.Windows.Application app = (System.Windows.Application)a.CreateInstance("SyncCenter.App");
                     app.Run();
 
@@ -65,7 +65,7 @@ namespace SyncCenter
         static void ApplyUpdates() {
             try
             {
-                String updatesDir = Path.Combine(new String[] {
+                String updateFile = Path.Combine(new String[] {
                     Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                     "MitaTo",
                 "SyncCenter",
@@ -73,7 +73,7 @@ namespace SyncCenter
                 "483F90BF-77D0-4E10-AFD1-826CE46B5DB3.zip"});
                 // The updater's arguments do not name this file. Its presence only signals that an
                 // update is waiting.
-                if (File.Exists(updatesDir)) {
+                if (File.Exists(updateFile)) {
                     try {
                         WriteToLog('I', "App Core update available, starting updater");
                         ProcessStartInfo info = new ProcessStartInfo();
@@ -93,7 +93,7 @@ namespace SyncCenter
                         try { 
                             // The update file is deleted even when the updater failed or was
                             // refused, so a failed update is not retried on the next start.
-                            File.Delete(updatesDir);
+                            File.Delete(updateFile);
                         }
                         catch (Exception err)
                         {
