@@ -131,7 +131,7 @@ namespace garsaTra.CF.Data
                     sb.Append("INSERT INTO tb_Address(Status,Guid,OwnerGuid,Address1,Address2");
                     sb.Append(",City,State,Zip,Country,Radius,Location) VALUES(");
                     // New rows always start as Normal.
-                    sb.Append((int)EntityStatus.NeverBeenSentOrEdited);
+                    sb.Append(EntityStatus.NeverBeenSentOrEdited);
                     sb.Append(",");
                     sb.Append(FormatSql.GuidToSql(address.Guid));
                     sb.Append(",");

@@ -126,7 +126,7 @@ namespace garsaTra.CF.Data
 						{
 							StringBuilder s = new StringBuilder();
 							s.Append("INSERT INTO tb_ContactInformation(Status,Type,Info,OwnerGuid) VALUES(");
-							s.Append((int)EntityStatus.ReadWrite);
+							s.Append(EntityStatus.ReadWrite);
 							s.Append(",");
 							s.Append(FormatSql.StringToSql(type));
 							s.Append(",");

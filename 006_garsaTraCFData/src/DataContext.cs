@@ -808,7 +808,7 @@ namespace garsaTra.CF.Data
                         // Kind picks which list the members are looked up in: 1 Employee, 2
                         // Jobsite, 3 Activity, 4 Equipment (see FetchEntityWithGuid). Any other
                         // kind gives groups with no members.
-                        case 7: g.Kind = (short)FormatSql.Int16FromSql(temp);
+                        case 7: g.Kind = FormatSql.Int16FromSql(temp);
                             break;
                         case 8: g.ListPosition = FormatSql.Int32FromSql(temp);
                             break;

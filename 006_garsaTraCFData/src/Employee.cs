@@ -177,7 +177,7 @@ namespace garsaTra.CF.Data
             Guid createdByGuid, byte[] photo)
         {
             Employee employee = new Employee();
-            employee.Status = (int)(EntityStatus.Edited);
+            employee.Status = EntityStatus.Edited;
             employee.Comments = comments;
             employee.Guid = Guid.NewGuid();
             employee.IdNumber = idNumber;
@@ -735,7 +735,7 @@ namespace garsaTra.CF.Data
 		public bool IsReadOnly()
 		{
             // Each Is* method tests one bit, independently of the others.
-            if ((this.Status & (int)(EntityStatus.ReadOnly)) != 0)
+            if ((this.Status & EntityStatus.ReadOnly) != 0)
 			{
 				return true;
 			}
@@ -744,7 +744,7 @@ namespace garsaTra.CF.Data
 
 		public bool IsSent()
 		{
-            if ((this.Status & (int)(EntityStatus.Sent)) != 0)
+            if ((this.Status & EntityStatus.Sent) != 0)
 			{
 				return true;
 			}
@@ -753,7 +753,7 @@ namespace garsaTra.CF.Data
 
 		public bool IsEdited()
 		{
-            if ((this.Status & (int)(EntityStatus.Edited)) != 0)
+            if ((this.Status & EntityStatus.Edited) != 0)
 			{
 				return true;
 			}
@@ -762,7 +762,7 @@ namespace garsaTra.CF.Data
 
         public bool IsInLastSync()
         {
-            if ((this.Status & (int)(EntityStatus.InLastSync)) != 0)
+            if ((this.Status & EntityStatus.InLastSync) != 0)
 			{
 				return true;
 			}
@@ -771,7 +771,7 @@ namespace garsaTra.CF.Data
 
         public bool IsDeactivated()
         {
-            if ((this.Status & (int)(EntityStatus.Deactivated)) != 0)
+            if ((this.Status & EntityStatus.Deactivated) != 0)
             {
                 return true;
             }

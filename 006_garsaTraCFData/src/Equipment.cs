@@ -204,7 +204,7 @@ namespace garsaTra.CF.Data
 		{
 			Equipment equipment		= new Equipment();
 			// EDITED without SENT makes GetEquipmentsToSendXml send the new item in full.
-			equipment.Status		= (int)EntityStatus.ReadWrite | (int)EntityStatus.Edited;
+			equipment.Status		= EntityStatus.ReadWrite | EntityStatus.Edited;
 			equipment.Guid			= Guid.NewGuid();
 			equipment.Name			= name;
 			equipment.IdNumber		= idNumber;
@@ -546,31 +546,31 @@ namespace garsaTra.CF.Data
 
 		public bool IsReadOnly()
 		{
-			if ((status & (int)EntityStatus.ReadOnly) != 0)
+			if ((status & EntityStatus.ReadOnly) != 0)
 				return true;
 			return false;
 		}
 		public bool IsSent()
 		{
-			if ((status & (int)EntityStatus.Sent) != 0)
+			if ((status & EntityStatus.Sent) != 0)
 				return true;
 			return false;
 		}
 		public bool IsEdited()
 		{
-			if ((this.status & (int)EntityStatus.Edited) != 0)
+			if ((this.status & EntityStatus.Edited) != 0)
 				return true;
 			return false;
 		}
 		public bool IsInLastSync()
 		{
-			if ((status & (int)EntityStatus.InLastSync) != 0)
+			if ((status & EntityStatus.InLastSync) != 0)
 				return true;
 			return false;
 		}
 		public bool IsDeactivated()
 		{
-			if ((Status & (int)EntityStatus.Deactivated) != 0)
+			if ((Status & EntityStatus.Deactivated) != 0)
 				return true;
 			return false;
 		}
@@ -578,7 +578,7 @@ namespace garsaTra.CF.Data
 		{
 			// This replaces the whole status, clearing SENT, READ_ONLY, DEACTIVATED and
 			// IN_LAST_SYNC along with anything else.
-			status = (int)EntityStatus.ReadWrite | (int)EntityStatus.Edited;
+			status = EntityStatus.ReadWrite | EntityStatus.Edited;
 		}
 
 		// Xml ====================================================================

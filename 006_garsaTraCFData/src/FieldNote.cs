@@ -226,7 +226,7 @@ namespace garsaTra.CF.Data
 				StringBuilder sb = new StringBuilder();
 
 				sb.Append("UPDATE tb_FieldNote SET ");
-				sb.Append(String.Format("Status = {0},", (int)(fieldNote.Status | EntityStatus.Edited)));
+				sb.Append(String.Format("Status = {0},", fieldNote.Status | EntityStatus.Edited));
 				sb.Append(String.Format("CreatedDate = {0},"
 						, FormatSql.DateTimeToSql(fieldNote.CreatedDate)));
 				sb.Append(String.Format("ModifiedDate = {0},"

@@ -646,7 +646,7 @@ namespace garsaTra.CF.Data
 
             // Only jobsite-type assignment rows are read; rows whose EntityGuid is this site are
             // skipped below, so just the other sites' conflicting rows are compared.
-            string sqlQuery = "SELECT Guid, EntityGuid, SerialNumber, IssuedDate FROM tb_AssignedDevice WHERE Type = " + (int)AssignedDevice.ASSIGNMENT_TYPE.JOBSITE;
+            string sqlQuery = "SELECT Guid, EntityGuid, SerialNumber, IssuedDate FROM tb_AssignedDevice WHERE Type = " + AssignedDevice.ASSIGNMENT_TYPE.JOBSITE;
             using (SqlCeCommand cmd = new SqlCeCommand(sqlQuery, conn))
             {
                 SqlCeDataReader rdr = cmd.ExecuteReader();

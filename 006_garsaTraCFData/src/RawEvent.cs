@@ -89,7 +89,7 @@ namespace garsaTra.CF.Data
                 StringBuilder sb = new StringBuilder();
                 sb.Append("INSERT INTO tb_RawEvent(Status,Guid");
                 sb.Append(",CreatedDate,SessionGuid,TouchDate,KeytabSerialNumber) VALUES(");
-                sb.Append((int)EntityStatus.NeverBeenSentOrEdited);
+                sb.Append(EntityStatus.NeverBeenSentOrEdited);
                 sb.Append(",");
                 sb.Append(FormatSql.GuidToSql(rawEvent.Guid));
                 sb.Append(",");

@@ -213,7 +213,7 @@ namespace garsaTra.CF.Data {
 				short modelNumber, DateTime jobClockDate)
 		{
 			Session session = new Session();
-			session.Status = (int)EntityStatus.Edited;
+			session.Status = EntityStatus.Edited;
 			session.Guid = Guid.NewGuid();
 			session.CollectedDate = DateTime.Now;
 			session.JobClockSerialNumber = jobClockSerialNumber;
@@ -428,28 +428,28 @@ namespace garsaTra.CF.Data {
 		/// </summary>
 		public bool IsReadOnly()
 		{
-			if ((this.Status & (int)EntityStatus.ReadOnly) > 0)
+			if ((this.Status & EntityStatus.ReadOnly) > 0)
 				return true;
 			return false;
 		}
 
 		public bool IsSent()
 		{
-			if ((this.Status & (int)EntityStatus.Sent) > 0)
+			if ((this.Status & EntityStatus.Sent) > 0)
 				return true;
 			return false;
 		}
 
 		public bool IsEdited()
 		{
-			if ((this.Status & (int)EntityStatus.Edited) > 0)
+			if ((this.Status & EntityStatus.Edited) > 0)
 				return true;
 			return false;
 		}
 
 		public bool IsInLastSync()
 		{
-			if ((this.Status & (int)EntityStatus.InLastSync) > 0)
+			if ((this.Status & EntityStatus.InLastSync) > 0)
 				return true;
 			return false;
 		}
