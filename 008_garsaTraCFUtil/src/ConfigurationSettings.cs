@@ -51,7 +51,7 @@ namespace garsaTra.CF.Util
                         {
                             continue;
                         }
-                        AppSettings.Add(((XmlNode)node.Attributes["key"]).Value,((XmlNode)node.Attributes["value"]).Value);
+                        AppSettings.Add(node.Attributes["key"].Value,node.Attributes["value"].Value);
                     }
                 }
 
