@@ -92,8 +92,7 @@ namespace garsaTra.CF.Util
 
         public static string GetDeviceName()
         {
-            string devName = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\Ident", "Name", null);
-            return devName;
+            return (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\Ident", "Name", null);
         }
 
         public static string GetOemInfo(string onError)

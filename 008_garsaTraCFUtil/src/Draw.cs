@@ -226,9 +226,7 @@ namespace garsaTra.CF.Util
             MemoryStream buff = new MemoryStream();
             buff.Write(BMPArray, 0, BMPArray.Length);
             buff.Position = 0;
-            Bitmap bitmap = new Bitmap(buff);
-
-            return bitmap;
+            return new Bitmap(buff);
         }
 
         /// <summary>

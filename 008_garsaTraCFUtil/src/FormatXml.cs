@@ -141,9 +141,7 @@ namespace garsaTra.CF.Util
 
         public static string StringFromValue(string value)
         {
-            string s = DecodeValue(value);
-                         
-            return s;
+            return DecodeValue(value);
         }
 
         public static short ShortFromValue(string value)
