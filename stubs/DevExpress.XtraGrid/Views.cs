@@ -481,8 +481,7 @@ namespace DevExpress.XtraGrid.Views.Base
             {
                 if (!string.IsNullOrEmpty(column.UnboundExpression))
                 {
-                    var self = column;
-                    return Criteria.Evaluate(column.UnboundExpression, n => n.Equals(self.FieldName, StringComparison.OrdinalIgnoreCase)
+                    return Criteria.Evaluate(column.UnboundExpression, n => n.Equals(column.FieldName, StringComparison.OrdinalIgnoreCase)
                         ? GetFieldValue(_source[listIndex], n) : GetListValue(listIndex, n));
                 }
                 // An unbound column named after a field of the rows shows that field.

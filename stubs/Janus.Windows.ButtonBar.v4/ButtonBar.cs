@@ -118,8 +118,7 @@ namespace Janus.Windows.ButtonBar
                         Width = Math.Max(Width - 8, 40),
                         Height = item.Icon == null ? 30 : item.Icon.Height + 30
                     };
-                    ButtonBarItem clicked = item;
-                    button.Click += (s, e) => ItemClick?.Invoke(this, new ItemEventArgs(clicked));
+                    button.Click += (s, e) => ItemClick?.Invoke(this, new ItemEventArgs(item));
                     _panel.Controls.Add(button);
                 }
             }
