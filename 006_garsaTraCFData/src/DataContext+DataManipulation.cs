@@ -301,7 +301,7 @@ namespace garsaTra.CF.Data
 				}
 
 				// Only bit 2 (read-only) is set. The sent bit is left as it was.
-				entity.Status |= 2;
+				entity.Status |= EntityStatus.ReadOnly;
 			}
 		}
 
@@ -363,7 +363,7 @@ namespace garsaTra.CF.Data
 
 				// Each unsent session adds its stored EventCount. For example, unsent sessions
 				// with 12 and 30 events give 42.
-				if ((session.Status & 1) == 0)
+				if ((session.Status & EntityStatus.Sent) == 0)
 				{
 					count += session.EventCount;
 				}
@@ -385,7 +385,7 @@ namespace garsaTra.CF.Data
 				KnownEvent knownEvent = (KnownEvent)knownEvents[i];
 				// Assigning 4 replaces the whole status, clearing the sent (1) and read-only (2)
 				// bits together.
-				knownEvent.Status = 4;
+				knownEvent.Status = EntityStatus.Edited;
 			}
 
 			using (SqlCeConnection conn = new SqlCeConnection(Instance.ConnectionString))
@@ -417,7 +417,7 @@ namespace garsaTra.CF.Data
 			// UPDATE below touches.
 			foreach (Session session in sessions)
 			{
-				session.Status = 4;
+				session.Status = EntityStatus.Edited;
 			}
 
 			// Update Session table.

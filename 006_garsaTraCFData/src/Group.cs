@@ -150,7 +150,7 @@ namespace garsaTra.CF.Data
             group.Kind = kind;
             group.ListPosition = listPosition;
             // Status 4 is the edited bit, so a new group counts as changed locally.
-            group.Status = 4;
+            group.Status = EntityStatus.Edited;
             group.Save(conn);
             return group;
         }
@@ -236,7 +236,7 @@ namespace garsaTra.CF.Data
         /// </summary>
         public bool IsReadOnly()
         {
-            if ((Status & 2) != 0)
+            if ((Status & EntityStatus.ReadOnly) != 0)
                 return true;
             else
                 return false;
@@ -244,7 +244,7 @@ namespace garsaTra.CF.Data
 
         public bool IsSent()
         {
-            if ((Status & 1) != 0)
+            if ((Status & EntityStatus.Sent) != 0)
                 return true;
             else
                 return false;
@@ -252,7 +252,7 @@ namespace garsaTra.CF.Data
 
         public bool IsEdited()
         {
-            if ((Status & 4) != 0)
+            if ((Status & EntityStatus.Edited) != 0)
                 return true;
             else
                 return false;
@@ -260,7 +260,7 @@ namespace garsaTra.CF.Data
 
         public bool IsInLastSync()
         {
-            if ((Status & 8) != 0)
+            if ((Status & EntityStatus.InLastSync) != 0)
                 return true;
             else
                 return false;
@@ -268,7 +268,7 @@ namespace garsaTra.CF.Data
 
         public bool IsDeactivated()
         {
-            if ((Status & 16) != 0)
+            if ((Status & EntityStatus.Deactivated) != 0)
                 return true;
             else
                 return false;

@@ -147,7 +147,7 @@ namespace garsaTra.CF.Data
             // is picked up by GetJobsitesToSendXml.
             Jobsite newSite = new Jobsite();
 
-            newSite.Status = 4;
+            newSite.Status = EntityStatus.Edited;
             newSite.Comments = comments;
             newSite.Guid = Guid.NewGuid();
             newSite.IdNumber = idNumber;
@@ -490,7 +490,7 @@ namespace garsaTra.CF.Data
         /// </summary>
         public bool IsReadOnly()
         {
-            if ((this.Status & 2) != 0)
+            if ((this.Status & EntityStatus.ReadOnly) != 0)
                 return true;
             else
                 return false;
@@ -498,7 +498,7 @@ namespace garsaTra.CF.Data
 
         public bool IsSent()
         {
-            if ((this.Status & 1) != 0)
+            if ((this.Status & EntityStatus.Sent) != 0)
                 return true;
             else
                 return false;
@@ -506,7 +506,7 @@ namespace garsaTra.CF.Data
 
         public bool IsEdited()
         {
-            if ((this.Status & 4) != 0)
+            if ((this.Status & EntityStatus.Edited) != 0)
                 return true;
             else
                 return false;
@@ -514,7 +514,7 @@ namespace garsaTra.CF.Data
 
         public bool IsInLastSync()
         {
-            if ((this.Status & 8) != 0)
+            if ((this.Status & EntityStatus.InLastSync) != 0)
                 return true;
             else
                 return false;
@@ -522,7 +522,7 @@ namespace garsaTra.CF.Data
 
         public bool IsDeactivated()
         {
-            if ((this.Status & 16) != 0)
+            if ((this.Status & EntityStatus.Deactivated) != 0)
                 return true;
             else
                 return false;
@@ -534,7 +534,7 @@ namespace garsaTra.CF.Data
         /// </summary>
         public void SetEditedAndUnsent()
         {
-            this.Status = 4;
+            this.Status = EntityStatus.Edited;
         }
 
         //has assignment guids appended

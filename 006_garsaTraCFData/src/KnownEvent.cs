@@ -392,7 +392,7 @@ namespace garsaTra.CF.Data
 
         public Boolean IsReadOnly()
         {
-            if ( ( this.Status & 2 ) != 0 )
+            if ( ( this.Status & EntityStatus.ReadOnly ) != 0 )
             {
                 return true;
             }
@@ -401,7 +401,7 @@ namespace garsaTra.CF.Data
 
         public Boolean IsSent()
         {
-            if ( ( this.Status & 1 ) != 0 )
+            if ( ( this.Status & EntityStatus.Sent ) != 0 )
             {
                 return true;
             }
@@ -410,7 +410,7 @@ namespace garsaTra.CF.Data
 
         public Boolean IsEdited()
         {
-            if ( ( this.Status & 4 ) != 0 )
+            if ( ( this.Status & EntityStatus.Edited ) != 0 )
             {
                 return true;
             }
@@ -419,7 +419,7 @@ namespace garsaTra.CF.Data
 
         public Boolean IsInLastSync()
         {
-            if ( ( this.Status & 8 ) != 0 )
+            if ( ( this.Status & EntityStatus.InLastSync ) != 0 )
             {
                 return true;
             }
