@@ -85,13 +85,13 @@ namespace garsaTra.CF.Data
 			// LoadGroups passes Kind straight in here.
 			switch (entityKind)
 			{
-				case 1:
+				case EntityKind.EMPLOYEE:
 					return FetchEntityWithGuid("Employee", entityGuid);
-				case 2:
+				case EntityKind.JOBSITE:
 					return FetchEntityWithGuid("Jobsite", entityGuid);
-				case 3:
+				case EntityKind.ACTIVITY:
 					return FetchEntityWithGuid("Activity", entityGuid);
-				case 4:
+				case EntityKind.EQUIPMENT:
 					return FetchEntityWithGuid("Equipment", entityGuid);
 			}
 
