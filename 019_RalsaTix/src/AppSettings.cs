@@ -247,13 +247,13 @@ namespace RalsaTix
         public void Read()
         {
             DefaultJobsite = new DefaultEntity();
-            DefaultJobsite.EntityKind = (short)EntityType.Jobsite;
+            DefaultJobsite.EntityKind = EntityType.Jobsite;
             DefaultJobsite.Guid = GetGuidValue("DefaultJobsiteGuid", Guid.Empty);
             DefaultJobsite.Name = GetStringValue("DefaultJobsiteName", null);
             DefaultJobsite.IsActive = GetBoolValue("DefaultJobsiteActive", false);
 
             DefaultActivity = new DefaultEntity();
-            DefaultActivity.EntityKind = (short)EntityType.Activity;
+            DefaultActivity.EntityKind = EntityType.Activity;
             DefaultActivity.Guid = GetGuidValue("DefaultActivityGuid", Guid.Empty);
             DefaultActivity.Name = GetStringValue("DefaultActivityName", null);
             DefaultActivity.IsActive = GetBoolValue("DefaultActivityActive", false);

@@ -105,7 +105,7 @@ namespace RalsaTix.Forms
 
             // The duplicate check runs after the null check, so FetchWithName always gets a
             // non-empty name.
-            Activity anotherActivity = Activity.FetchWithName((string) name);
+            Activity anotherActivity = Activity.FetchWithName(name);
             if (anotherActivity != null)
             {
                 if (activity == null || anotherActivity.Guid != activity.Guid)

@@ -104,7 +104,7 @@ namespace RalsaTix.Forms
 				menuItemBack.Click += new EventHandler(OnMenuItemBackClick);
 				mainMenu.MenuItems.Add(menuItemBack);
 				short templateIndex = _employee != null ? (short)3 : (short)2;
-				list.AddRowTemplate(0, (short)templateIndex, CurrentAutoScaleDimensions.Height);
+				list.AddRowTemplate(0, templateIndex, CurrentAutoScaleDimensions.Height);
 				_listIsSetup = true;
 			}
 

@@ -153,7 +153,7 @@ namespace RalsaTix.Net
             // Get Our parent object - we always have one that we can reference
             //
             if (_elementStack.Count > 0)
-                objForCharacters = (object)_elementStack.Peek();
+                objForCharacters = _elementStack.Peek();
 
             //
             // Create the relevant object depending on the XPath
