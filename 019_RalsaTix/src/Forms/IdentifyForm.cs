@@ -171,8 +171,8 @@ namespace RalsaTix.Forms {
                 AssignedDevice ad = new AssignedDevice();
                 // The new assignment is recorded as issued now under the serial number captured by
                 // the last read.
-                ad.Status = 4;
-                ad.Type = 1;
+                ad.Status = EntityStatus.Edited;
+                ad.Type = AssignedDevice.ASSIGNMENT_TYPE.JOB_CLOCK;
                 ad.Guid = System.Guid.NewGuid();
                 ad.SerialNumber = _serialNumber;
                 ad.EntityGuid = selection.JobsiteGuid;

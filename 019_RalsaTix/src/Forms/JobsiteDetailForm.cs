@@ -712,8 +712,8 @@ namespace RalsaTix.Forms
                 jobsite.UpdateLatLongFromAddress();
                 // Status bit 4 is set and bit 1 is cleared before saving. The position is written
                 // immediately, without going through Save in the editor.
-                jobsite.Status |= 4;
-                jobsite.Status &= ~1;
+                jobsite.Status |= EntityStatus.Edited;
+                jobsite.Status &= ~EntityStatus.Sent;
                 jobsite.Save(null);
                 MessageBox.Show("The location's position has been updated", AppSettings.Instance.ApplicationName);
             }

@@ -79,7 +79,7 @@ namespace RalsaTix.Forms
 			_currentAssignment.ReturnedDate = _issuedDate;
 			// The ended assignment is stored again, flagged edited and unsent, so its returned
 			// date stays on the device and goes out with the old jobsite at the next sync.
-			_currentAssignment.Status = 4;
+			_currentAssignment.Status = EntityStatus.Edited;
 			System.Collections.ArrayList assignments = AssignedDevice.Get(null, _currentJobsite.Guid);
 			for (int i = 0; assignments != null && i < assignments.Count; i++)
 			{
@@ -93,8 +93,8 @@ namespace RalsaTix.Forms
 			AssignedDevice newAssignment = new AssignedDevice();
 
 			// Status 4 and Type 1 are copied onto the new assignment as they stand.
-			newAssignment.Status = 4;
-			newAssignment.Type = 1;
+			newAssignment.Status = EntityStatus.Edited;
+			newAssignment.Type = AssignedDevice.ASSIGNMENT_TYPE.JOB_CLOCK;
 			newAssignment.Guid = Guid.NewGuid();
 			newAssignment.SerialNumber = _currentAssignment.SerialNumber;
 			newAssignment.EntityGuid = _jobsiteGuid;

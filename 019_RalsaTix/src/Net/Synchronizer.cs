@@ -119,7 +119,7 @@ namespace RalsaTix.Net {
 				for (int j = 0; j < instances.Count; j++) {
 
 					BasicEntity entity = (BasicEntity)instances[j];
-					if ((entity.Status & 8) == 0) {
+					if ((entity.Status & EntityStatus.InLastSync) == 0) {
 						// Stepping j back revisits this index, which relies on Remove taking the
 						// entity out of the fetched list.
 						j--;
@@ -142,7 +142,7 @@ namespace RalsaTix.Net {
 				ArrayList instances = DataContext.Instance.FetchEntity(entityType);
 				for (int j = 0; j < instances.Count; j++) {
 					BasicEntity entity = (BasicEntity)instances[j];
-					entity.Status &= ~8;
+					entity.Status &= ~EntityStatus.InLastSync;
 				}
 			}
 		}
