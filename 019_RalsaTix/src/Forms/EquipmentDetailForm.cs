@@ -230,11 +230,11 @@ namespace RalsaTix.Forms
 				return false;
 			}
 			
-			Equipment emp = Equipment.FetchWithName(name);
+			Equipment anotherEquipment = Equipment.FetchWithName(name);
 
 			// A match on the record's own Guid is allowed, so saving an edit without renaming
 			// passes; when adding, any record with this name is rejected.
-			if ((emp != null) && ((equipment == null) || (Guid.Equals(emp.Guid, equipment.Guid) == false))) {
+			if ((anotherEquipment != null) && ((equipment == null) || (Guid.Equals(anotherEquipment.Guid, equipment.Guid) == false))) {
 				MessageBox.Show("Equipment with this name already exists", AppSettings.Instance.ApplicationName);
 				return false;
 			}
