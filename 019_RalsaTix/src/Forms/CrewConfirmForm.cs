@@ -236,20 +236,20 @@ namespace RalsaTix.Forms
 		private void OnMenuItemSaveClick(object sender, EventArgs e)
 		{
 			//collect the employees that are unchecked
-			ArrayList checkedList = new ArrayList();
-			// Despite its name, checkedList gathers the Guids of the unchecked rows, and those
+			ArrayList uncheckedList = new ArrayList();
+			// uncheckedList gathers the Guids of the unchecked rows, and those
 			// become the exceptions.
 			for (int i = 0; i < list.DataRows.Count; i++)
 			{
 				Row row = list.DataRows[i];
 				if((int)row["ListImageIndex"] == 0)
 				{
-					checkedList.Add(row["Guid"]);
+					uncheckedList.Add(row["Guid"]);
 				}
 			}
 			
 			//the user needs to select at least one employee to clock in or out
-			if(checkedList.Count == list.DataRows.Count)
+			if(uncheckedList.Count == list.DataRows.Count)
 			{
 				MessageBox.Show("At least one employee must be checked to clock in or out.", AppSettings.Instance.ApplicationName);
 			}
@@ -260,7 +260,7 @@ namespace RalsaTix.Forms
 				res.ClockingIn = _clockingIn;
 				res.Guid = _crewGuid;
 				res.ListTitle = labelGroupName.Text;
-				res.ExceptionList = checkedList;
+				res.ExceptionList = uncheckedList;
 				
 				// The callback gets the result before the form closes.
 				_updateDelegate.updateDelegateUpdate(this, res);
