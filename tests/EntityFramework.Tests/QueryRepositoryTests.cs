@@ -13,7 +13,7 @@ namespace EntityFramework.Tests
     /// <summary>
     /// Repositories over an offline context whose queries are served from lists in memory instead of the database.
     /// </summary>
-    public class MendTests
+    public class QueryRepositoryTests
     {
         private class Rows
         {
