@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using garsaTra.Common;
 using System.Windows.Forms;
 using garsaTra.VKD.UI;
-using garsaTra.EntityFramework.QueryRepository;
 
 namespace garsaTra.VKD
 {

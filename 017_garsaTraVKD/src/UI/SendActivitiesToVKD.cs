@@ -2,7 +2,6 @@
 
 using garsaTra.Common;
 using garsaTra.VKD.Business;
-using garsaTra.EntityFramework.QueryRepository;
 using garsaTra.EntityFramework.Entities;
 using garsaTra.Logging;
 using garsaTra.Security;
