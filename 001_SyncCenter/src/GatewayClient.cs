@@ -100,7 +100,14 @@ namespace SyncCenter
 			// Check result xml for errors
 			XmlDocument resultDoc = new XmlDocument();
 			resultDoc.XmlResolver = null;
-			resultDoc.LoadXml(xml);
+			try
+			{
+				resultDoc.LoadXml(xml);
+			}
+			catch (XmlException)
+			{
+				return Constants.ERROR_XML_PARSE;
+			}
 			XmlNodeList messageList = resultDoc.SelectNodes("/jobClockNET/messages/message");
 			if (messageList != null)
 			{

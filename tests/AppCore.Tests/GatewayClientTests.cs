@@ -56,6 +56,7 @@ namespace AppCore.Tests
 		[InlineData("<jobClockNET xmlns=\"\"><messages><message type=\"Info\" id=\"1\">hello</message><message type=\"Error\" id=\"200\">bad login</message></messages></jobClockNET>", 200, Constants.ERROR_LOGIN_FAILED)]
 		[InlineData("<jobClockNET xmlns=\"\"><messages><message type=\"Info\" id=\"1\">hello</message></messages></jobClockNET>", 200, Constants.ERROR_NONE)]
 		[InlineData("<jobClockNET xmlns=\"\"/>", 500, Constants.ERROR_CONNECT_FAILED)]
+		[InlineData("Service unavailable", 200, Constants.ERROR_XML_PARSE)]
 		public void ReplyGivesTheGatewayErrorCode(string result, int status, int expected)
 		{
 			using (new LoopbackProxy((line, body) => Tuple.Create(status, SoapReply(result))))
