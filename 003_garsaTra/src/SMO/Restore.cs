@@ -104,12 +104,12 @@ namespace garsaTra.SMO
                 {
                     try
                     {
-                        User u = new User(Server.Databases[DatabaseName], UserID);
+                        User u = Server.Databases[_restoreDatabase].Users[user];
 
                         if (u.IsMember("db_owner")
                             || u.IsMember("db_backupoperator")
                             || u.IsMember("sysadmin")
-                            || Server.Logins[UserID].IsMember("sysadmin"))
+                            || Server.Logins[user].IsMember("sysadmin"))
                             permission = true;
                     }
                     catch
