@@ -156,10 +156,9 @@ namespace garsaTra.SMO
             try
             {
                 RaiseStatusEvent("Copy file.", "Copy restore file to restore location: {0} ", runtimeFile);
-                // The copy is skipped when the source already is the target, or when a file with
-                // that name is already there. In the second case the existing file is used as it
-                // is, not overwritten.
-                if ((runtimeFile.ToUpper() != localFile.ToUpper()) && (!File.Exists(runtimeFile)))
+                // The copy is skipped when the source already is the target. A file with that
+                // name that is already there is overwritten.
+                if (runtimeFile.ToUpper() != localFile.ToUpper())
                     File.Copy(localFile, runtimeFile, true);
             }
             catch (UnauthorizedAccessException)
@@ -174,7 +173,7 @@ namespace garsaTra.SMO
                         runtimeFile = runtimeFile.Substring(0, runtimeFile.IndexOf("$")) + "$\\" + fileName;
 
                         RaiseStatusEvent("Copy file.", "Copy restore file {0} to default restore location: {1} ", localFile, runtimeFile);
-                        if ((runtimeFile.ToUpper() != localFile.ToUpper()) && (!File.Exists(runtimeFile)))
+                        if (runtimeFile.ToUpper() != localFile.ToUpper())
                             File.Copy(localFile, runtimeFile, true);
                     }
                     catch
