@@ -32,7 +32,7 @@ namespace garsaTra.SMO
         /// </summary>
         private System.ComponentModel.Container components = null;
         // Just store the process ids for those processes which can be killed.
-        private int[] _dbProcessID;
+        private int[] _dbProcessID = new int[0];
         /// <summary>
         /// Return an array of connection Process IDs that the user
         /// has selected to kill.
@@ -149,9 +149,10 @@ namespace garsaTra.SMO
             lvConnections.Items.Clear();
             for (int i = 0; i < dbConnectionsList.Rows.Count; i++)
             {
-                // The table must carry Host, Program and User columns. The list view sorts rows
-                // ascending on the first column, Host.
+                // The table must carry SpID, Host, Program and User columns. The list view sorts
+                // rows ascending on the first column, Host.
                 ListViewItem lvItem = lvConnections.Items.Add(dbConnectionsList.Rows[i]["Host"].ToString().Trim());
+                lvItem.Tag = dbConnectionsList.Rows[i]["SpID"];
                 lvItem.SubItems.Add(dbConnectionsList.Rows[i]["Program"].ToString().Trim());
                 lvItem.SubItems.Add(dbConnectionsList.Rows[i]["User"].ToString().Trim());
             }
@@ -293,6 +294,9 @@ namespace garsaTra.SMO
                 if (MessageBox.Show("Stopping these processes could cause loss of data and connected programs to fail.\r\n\r\nAre you sure you want to do this now?", "Database In Use",
                     MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
+                    _dbProcessID = new int[lvConnections.Items.Count];
+                    for (int i = 0; i < _dbProcessID.Length; i++)
+                        _dbProcessID[i] = (int)lvConnections.Items[i].Tag;
                     // btnOK has no DialogResult set in the designer, so this assignment is what
                     // closes the form.
                     base.DialogResult = DialogResult.OK;
