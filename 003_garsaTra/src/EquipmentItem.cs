@@ -502,8 +502,8 @@ namespace garsaTra
         }
 
         /// <summary>
-        /// Only the field chosen by the load type is set here. The lookup itself still goes through
-        /// Load(), which needs a non-empty GUID and throws when the GUID is Guid.Empty.
+        /// Looks the item up by the field chosen by the load type, then loads it by its GUID through
+        /// Load(), which throws RecordNotFound when nothing matched.
         /// </summary>
         public void Load(garsaTraDataLayer.Equipment.EquipmentLoadTypes equipmentLoadType, string value)
         {
@@ -523,6 +523,13 @@ namespace garsaTra
                     throw new ArgumentException("'None' is not valid as an equipment load type.");
                 default:
                     throw new ArgumentException(string.Format("Unexpected equipment load type '{0}'.", equipmentLoadType));
+            }
+
+            using (garsaTraDataLayer.Equipment eq = new garsaTraDataLayer.Equipment())
+            using (garsaTraDataSet.EquipmentDataTable dtEquipment = eq.Load(equipmentLoadType, value))
+            {
+                if (dtEquipment.Rows.Count > 0)
+                    this._equipmentGUID = ((garsaTraDataSet.EquipmentRow)dtEquipment.Rows[0]).EquipmentGUID;
             }
 
             this.Load();
