@@ -117,6 +117,10 @@ namespace garsaTra
                     _createdDate = ir.CreatedDate;
                     Resize(MaxSize);
                 }
+                else
+                {
+                    Clear();
+                }
             }
         }
         
