@@ -99,9 +99,8 @@ namespace garsaTra
             if (this.Found != null)
             {
                 Found(this, EventArgs.Empty);
-                // Listening only switches on here when a Found subscriber exists.
-                if (_onWhenConnected) _listening = KeytabReaderListening.ON;
             }
+            if (_onWhenConnected) _listening = KeytabReaderListening.ON;
         }
 
 

@@ -70,6 +70,24 @@ namespace Business.Tests
             }
         }
 
+        /// <summary>A reader plugged in after StartListening switches listening on, with no Found subscriber.</summary>
+        [Fact]
+        public void KeytabReader_ListensWhenTheReaderIsPluggedInLater()
+        {
+            using (KeytabReader reader = new KeytabReader())
+            {
+                reader.StartListening();
+                Assert.Equal(KeytabReaderListening.OFF, reader.Listening);
+
+                using (new BadgeReader())
+                {
+                    for (int i = 0; i < 50 && reader.Listening == KeytabReaderListening.OFF; i++)
+                        Thread.Sleep(100);
+                    Assert.Equal(KeytabReaderListening.ON, reader.Listening);
+                }
+            }
+        }
+
         private static int Count(List<string> touched)
         {
             lock (touched)
