@@ -47,10 +47,7 @@ namespace garsaTra.VKD
                 _backwardTime = POSIX.FromPOSIX(DisabledTime);
         }
 
-        /// <summary>
-        /// The argument is ignored; this overload always disables both transitions.
-        /// </summary>
-        public SetDaylightSavingTime(bool disableDST) : this(true, true) { }
+        public SetDaylightSavingTime(bool disableDST) : this(disableDST, disableDST) { }
 
         public static UInt32 DisabledTime
         {
@@ -58,8 +55,7 @@ namespace garsaTra.VKD
         }
 
         /// <summary>
-        /// Round-trips device settings. A disabled time is first truncated to the minute, which may
-        /// change it so that it no longer equals the disabled marker.
+        /// Round-trips device settings; a disabled time stays disabled.
         /// </summary>
         public static implicit operator SetDaylightSavingTime(GetDaylightSavingTime dst)
         {
@@ -69,8 +65,8 @@ namespace garsaTra.VKD
         public DateTime ForwardDateTime
         {
             get { return _forwardTime; }
-            // Seconds are dropped, so the stored time is always on a whole minute.
-            set { _forwardTime = new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0); }
+            // Seconds are dropped, so the stored time is on a whole minute; the disabled time is kept whole.
+            set { _forwardTime = value == POSIX.FromPOSIX(DisabledTime) ? value : new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0); }
         }
 
         public bool ForwardTimeEnabled
@@ -91,7 +87,7 @@ namespace garsaTra.VKD
         public DateTime BackwardDateTime
         {
             get { return _backwardTime; }
-            set { _backwardTime = new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0); }
+            set { _backwardTime = value == POSIX.FromPOSIX(DisabledTime) ? value : new DateTime(value.Year, value.Month, value.Day, value.Hour, value.Minute, 0); }
         }
 
         public bool BackwardTimeEnabled

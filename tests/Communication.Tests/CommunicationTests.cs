@@ -177,6 +177,7 @@ namespace Communication.Tests
 				session.SetDaylightSavingTime(dst);
 				Assert.Equal(JobClockDevice.JobClock.DSTDisabled, device.Clock.BackwardTime);
 				Assert.False(session.GetDaylightSavingTime().BackwardTimeEnabled);
+				Assert.True(new SetDaylightSavingTime(false).ForwardTimeEnabled);
 			}
 		}
 

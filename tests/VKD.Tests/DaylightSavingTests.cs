@@ -47,6 +47,11 @@ namespace VKD.Tests
                 dst = vkd.GetDaylightSavingTime();
                 Assert.False(dst.ForwardTimeEnabled);
                 Assert.False(dst.BackwardTimeEnabled);
+
+                // Points read as disabled stay disabled when written back; false keeps them enabled.
+                vkd.SetDaylightSavingTime(dst.ForwardDateTime, dst.ForwardDelta, dst.BackwardDateTime, dst.BackwardDelta);
+                Assert.False(vkd.GetDaylightSavingTime().ForwardTimeEnabled);
+                Assert.True(new SetDaylightSavingTime(false).ForwardTimeEnabled);
             }
         }
     }

@@ -58,12 +58,8 @@ namespace garsaTra.Communication.JobClock
             }
         }
 
-        /// <summary>
-        /// The argument is ignored; this overload always disables both forward and backward
-        /// changes.
-        /// </summary>
         public SetDaylightSavingTime(bool disableDST)
-            : this(true, true)
+            : this(disableDST, disableDST)
         {
         }
 
