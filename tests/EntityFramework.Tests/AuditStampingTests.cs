@@ -1,4 +1,5 @@
 using System;
+using System.Data.Entity.Validation;
 using garsaTra.Common;
 using garsaTra.EntityFramework.Context;
 using garsaTra.EntityFramework.Entities;
@@ -30,7 +31,7 @@ namespace EntityFramework.Tests
                 context.Sites.Attach(changed);
                 changed.Name = "Main yard";
 
-                Assert.Equal(0, context.SaveChanges(true, true));
+                Assert.Throws<DbEntityValidationException>(() => context.SaveChanges(true, true));
 
                 Assert.Equal(user, added.CreatedByGUID);
                 Assert.Equal((short)CollectorType.PC, added.CreatedDeviceTypeID);
@@ -43,6 +44,19 @@ namespace EntityFramework.Tests
                 Assert.NotNull(changed.ModifiedDate);
                 Assert.Equal(new DateTime(2019, 1, 1), changed.CreatedDate);
                 Assert.Null(changed.CreatedByGUID);
+            }
+        }
+
+        [Fact]
+        public void SaveWithAnEmptyRequiredFieldThrowsItsValidationMessage()
+        {
+            using (GarsaTraContext context = OfflineContext.Create())
+            {
+                context.Sites.Add(NewSite(null));
+
+                var error = Assert.Throws<DbEntityValidationException>(() => context.SaveChanges());
+
+                Assert.Contains("Name", error.Message);
             }
         }
     }

@@ -128,8 +128,8 @@ namespace garsaTra.EntityFramework.Context
                 }
             }
 
-            // Stays 0 when validation fails, so callers see zero rows saved rather than an
-            // exception.
+            // A validation failure reaches the caller as an exception whose message joins the
+            // validation messages.
             int retVal = 0;
 
             try
@@ -146,6 +146,7 @@ namespace garsaTra.EntityFramework.Context
                         validationMsg += error.ErrorMessage;
                     }
                 }
+                throw new DbEntityValidationException(validationMsg, ex.EntityValidationErrors, ex);
             }
 
             return retVal;
