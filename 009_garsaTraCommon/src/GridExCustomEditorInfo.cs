@@ -120,6 +120,12 @@ namespace garsaTra.Common
 		public GridExCustomEditorInfo(Control EditorControl, string ValueControlName, InitCustomEditEventArgs e)
 			:this(0, e, EditorControl, ValueControlName)
 		{
+			// The type is the one named like the value control's type, as GetRequestedControl
+			// matches them; a control of no such type keeps 0.
+			CustomEditorTypes customEditorType;
+			Enum.TryParse(EditorValueControl.GetType().Name, true, out customEditorType);
+			CustomEditorControlType = customEditorType;
+			UDFObjectType = (int)customEditorType;
 		}
 
 		public GridExCustomEditorInfo(Control EditorControl, InitCustomEditEventArgs e)
@@ -257,7 +263,7 @@ namespace garsaTra.Common
 		{
 			Control customEditor = null;
 
-			// Both values are set from the same number in Initialize, so this only throws if a
+			// Both values are set from the same number at construction, so this only throws if a
 			// caller has changed one of them afterwards.
 			if (UDFObjectType != (int)CustomEditorControlType)
 			{

@@ -64,5 +64,21 @@ namespace Common.Tests
                 form.Close();
             }
         }
+
+        [Fact]
+        public void CustomEditorBuiltFromATextBoxReadsBackItsText()
+        {
+            using (GridEX grid = new GridEX())
+            using (TextBox textBox = new TextBox { Text = " Dave " })
+            {
+                GridEx.AddColumns(grid, "Name", "Name", "Name");
+                grid.SetDataBinding(Employees(), "");
+                GridExCustomEditorInfo editor = new GridExCustomEditorInfo(textBox, new InitCustomEditEventArgs(grid.GetRow(0), new GridEXColumn("Name"), "Carol"));
+
+                editor.GetNewValue();
+
+                Assert.Equal("Dave", editor.NewValue);
+            }
+        }
     }
 }
