@@ -218,9 +218,9 @@ namespace garsaTra.DevXpress
                 int ret = 0;
                 if (view.DataSource != null)
                 {
-                    // Precondition: DataSource must be an IEnumerable<ISelectable>. Every item is
-                    // counted, not only rows visible in the view.
-                    ret = ((IEnumerable<ISelectable>)view.DataSource).Where(w => w.Selected).Count();
+                    // Precondition: every data row must be an ISelectable. Only rows visible in the
+                    // view are counted, as they are compared with DataRowCount.
+                    ret = Enumerable.Range(0, view.DataRowCount).Select(view.GetRow).Cast<ISelectable>().Where(w => w.Selected).Count();
                 }
                 return ret;
             }
@@ -261,7 +261,7 @@ namespace garsaTra.DevXpress
                 // assumes rows are grouped by category.
                 Guid cGuid = ((ISelectable)view.GetRow(childRowHandle)).CategoryGUID;
 
-                childCount = ((IEnumerable<ISelectable>)view.DataSource).Where(w => w.Selected && w.CategoryGUID == cGuid).Count();
+                childCount = Enumerable.Range(0, view.DataRowCount).Select(view.GetRow).Cast<ISelectable>().Where(w => w.Selected && w.CategoryGUID == cGuid).Count();
 
             }
 
@@ -321,7 +321,7 @@ namespace garsaTra.DevXpress
         /// <param name="selected"></param>
         public void SelectAll(bool selected)
         {
-            foreach (ISelectable s in view.DataSource as IEnumerable<ISelectable>)
+            foreach (ISelectable s in Enumerable.Range(0, view.DataRowCount).Select(view.GetRow))
             {
                 s.Selected = selected;
             }
