@@ -286,6 +286,7 @@ namespace garsaTra.Policies.AutoLunchPolicy
             this.header2.Padding = new System.Windows.Forms.Padding(0, 16, 0, 0);
             this.header2.Size = new System.Drawing.Size(409, 118);
             this.header2.TabIndex = 5;
+            this.header2.Visible = false;
             //
             // label2
             //
