@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Reflection;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpressLookupEdit;
+using garsaTra;
 using garsaTra.DevXpress;
 using garsaTra.EntityFramework.Common;
 using Xunit;
@@ -12,6 +17,36 @@ namespace Business.Tests
     /// </summary>
     public class LookupTests
     {
+        /// <summary>A cost code list that curtaining narrows to nothing.</summary>
+        private class EmptyCostCodes : ICurtainingList
+        {
+            public DataTable DataTable { get; private set; }
+
+            public void LoadSelectionList() { LoadSelectionList(null); }
+
+            public void LoadSelectionList(Guid? CurtainingGUID, bool AddAll = true)
+            {
+                DataTable = new DataTable("Activity");
+                DataTable.PrimaryKey = new[] { DataTable.Columns.Add("ActivityGUID", typeof(string)) };
+            }
+
+            public void Dispose() { }
+        }
+
+        /// <summary>Curtaining to a site with no cost codes leaves no cost code selected.</summary>
+        [Fact]
+        public void EntityLookupList_CurtainingToAnEmptyListSelectsNothing()
+        {
+            using (EntityLookupList lookup = new EntityLookupList { Type = garsaTra.Controls.EntityType.Activity })
+            {
+                typeof(EntityLookupList).GetField("_entityList", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lookup, new EmptyCostCodes());
+
+                lookup.CurtainCostCodes(Guid.NewGuid());
+
+                Assert.Equal(Guid.Empty, lookup.SelectedValue);
+            }
+        }
+
         /// <summary>Select all acts on the rows that the view's filter shows, not on the hidden ones.</summary>
         [Fact]
         public void TriStateCheckBoxHelper_SelectAllLeavesFilteredRowsAlone()

@@ -249,9 +249,9 @@ namespace DevExpressLookupEdit {
                 }
             }
             // If the current selection is not in the narrowed list, the first row is chosen. An
-            // empty list makes Rows[0] throw.
+            // empty list leaves no entity selected.
             if (!found) {
-                SelectedValueSet(new Guid(_entityList.DataTable.Rows[0][_valueMember].ToString()));
+                SelectedValueSet(_entityList.DataTable.Rows.Count > 0 ? new Guid(_entityList.DataTable.Rows[0][_valueMember].ToString()) : Guid.Empty);
             }
         }
 
