@@ -217,13 +217,12 @@ namespace garsaTra
         #region garsaTra.DataLayer.IDataModifiable Members
 
         /// <summary>
-        /// Deletion is keyed by the parent field GUID and the display name, not by this value's own
-        /// GUID.
+        /// Deletion is keyed by the parent field GUID and this value's own GUID.
         /// </summary>
         public void Delete()
         {
             garsaTra.DataLayer.UserDefinedFieldValue db = new garsaTra.DataLayer.UserDefinedFieldValue();
-            db.Delete(_UserDefinedFieldGUID, _DisplayName);
+            db.Delete(_UserDefinedFieldGUID, _UserDefinedFieldValueGUID);
             db = null;
             _Changed = false;
             this.Clear();

@@ -220,7 +220,7 @@ namespace garsaTra.DataLayer
         /// Deletes one value through the command built by DeleteCommand; both parameter names set
         /// here must exist on that command or the indexer throws.
         /// </summary>
-        public void Delete(Guid UDFGUID,String DisplayName)
+        public void Delete(Guid UDFGUID,Guid UDFValuesGUID)
         {
             SqlConnection Conn = new SqlConnection(this._Connection);
             SqlCommand Command = null;
@@ -229,8 +229,8 @@ namespace garsaTra.DataLayer
             {
                 Conn.Open();
                 Command = UserDefinedFieldValue.DeleteCommand(Conn);
-                Command.Parameters["@UDFValueGUID"].Value = UDFGUID;
-                Command.Parameters["@DisplayName"].Value = DisplayName;
+                Command.Parameters["@UserDefinedFieldGUID"].Value = UDFGUID;
+                Command.Parameters["@UDFValuesGUID"].Value = UDFValuesGUID;
                 Command.ExecuteNonQuery();
             }
             catch (SqlException ex)
