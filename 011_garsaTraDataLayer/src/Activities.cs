@@ -161,6 +161,7 @@ namespace garsaTra.DataLayer
 			catch (SqlException ex)
 			{
 				Log.Warning(ex.Message);
+				throw;
 			}
 			catch (System.Exception ex)
 			{	

@@ -80,16 +80,14 @@ namespace DataLayer.Tests
         }
 
         [Fact]
-        public void ActivityListLogsTheSqlExceptionAndComesBackEmpty()
+        public void ActivityListLogsAndRethrowsTheSqlException()
         {
             StringWriter log = new StringWriter();
             TextWriterTraceListener listener = new TextWriterTraceListener(log);
             Trace.Listeners.Add(listener);
             try
             {
-                garsaTraDataSet.ActivityDataTable activities = new Activities().LoadSelectionList(false);
-                Assert.NotNull(activities);
-                Assert.Equal(0, activities.Count);
+                Assert.Throws<SqlException>(() => new Activities().LoadSelectionList(false));
             }
             finally
             {
