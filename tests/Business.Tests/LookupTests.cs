@@ -26,8 +26,7 @@ namespace Business.Tests
 
             public void LoadSelectionList(Guid? CurtainingGUID, bool AddAll = true)
             {
-                DataTable = new DataTable("Activity");
-                DataTable.PrimaryKey = new[] { DataTable.Columns.Add("ActivityGUID", typeof(string)) };
+                DataTable = new garsaTra.DataLayer.garsaTraDataSet.ActivityDataTable();
             }
 
             public void Dispose() { }

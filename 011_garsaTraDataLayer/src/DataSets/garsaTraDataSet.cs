@@ -26,7 +26,7 @@ namespace garsaTra.DataLayer
 
         public partial class ActivityDataTable : TypedTable<ActivityRow>
         {
-            public ActivityDataTable() : base("Activity") { }
+            public ActivityDataTable() : base("Activity", "ActivityGUID") { }
             public ActivityRow AddActivityRow(string ActivityGUID, string ActivityNumber, string Description, short ActivityTypeID, string ActivityType, string Notes,
                 int Color, decimal Cost, short Status, string CategoryDescription, Guid ByGUID, short DeviceType, string DeviceName) =>
                 AddRow(ActivityGUID, ActivityNumber, Description, ActivityTypeID, ActivityType, Notes, Color, Cost, Status, CategoryDescription,
@@ -314,7 +314,7 @@ namespace garsaTra.DataLayer
 
         public partial class EmployeeDataTable : TypedTable<EmployeeRow>
         {
-            public EmployeeDataTable() : base("Employee") { Columns.Add("ShiftGuid", typeof(Guid)); }
+            public EmployeeDataTable() : base("Employee", "EmployeeGUID") { Columns.Add("ShiftGuid", typeof(Guid)); }
             public EmployeeRow AddEmployeeRow(string EmployeeGUID, string HolderType, string EmployeeNumber, string SSN, string Prefix, string FirstName,
                 string MiddleName, string LastName, string Suffix, string DisplayName, string AddressGUID, short TitleID,
                 short LanguageID, DateTime DOB, DateTime HireDate, decimal Cost, short Status, string Notes, short Type, string PIN,
@@ -784,7 +784,7 @@ namespace garsaTra.DataLayer
 
         public partial class SiteDataTable : TypedTable<SiteRow>
         {
-            public SiteDataTable() : base("Site") { }
+            public SiteDataTable() : base("Site", "SiteGUID") { }
             public SiteRow AddSiteRow(string SiteGUID, string HolderType, string Name, string SiteNumber, string AddressGUID, string ContactName, short Status,
                 decimal Cost, string Notes, short DeviceTypeID, string CategoryDescription, short HasClock, short CategoryTypeID,
                 int TimeRecordCount, bool Certified, bool FollowsDST, Guid ByGUID, short DeviceType, string DeviceName) =>
