@@ -211,6 +211,14 @@ namespace garsaTra.DevXpress
 
         }
 
+        /// <summary>
+        /// The items of the rows that the view shows, as its filter leaves them.
+        /// </summary>
+        IEnumerable<ISelectable> VisibleItems
+        {
+            get { return Enumerable.Range(0, view.DataRowCount).Select(view.GetRow).Cast<ISelectable>(); }
+        }
+
         int SelectedCount
         {
             get
@@ -220,7 +228,7 @@ namespace garsaTra.DevXpress
                 {
                     // Precondition: every data row must be an ISelectable. Only rows visible in the
                     // view are counted, as they are compared with DataRowCount.
-                    ret = Enumerable.Range(0, view.DataRowCount).Select(view.GetRow).Cast<ISelectable>().Where(w => w.Selected).Count();
+                    ret = VisibleItems.Where(w => w.Selected).Count();
                 }
                 return ret;
             }
@@ -261,7 +269,7 @@ namespace garsaTra.DevXpress
                 // assumes rows are grouped by category.
                 Guid cGuid = ((ISelectable)view.GetRow(childRowHandle)).CategoryGUID;
 
-                childCount = Enumerable.Range(0, view.DataRowCount).Select(view.GetRow).Cast<ISelectable>().Where(w => w.Selected && w.CategoryGUID == cGuid).Count();
+                childCount = VisibleItems.Where(w => w.Selected && w.CategoryGUID == cGuid).Count();
 
             }
 
@@ -321,7 +329,7 @@ namespace garsaTra.DevXpress
         /// <param name="selected"></param>
         public void SelectAll(bool selected)
         {
-            foreach (ISelectable s in Enumerable.Range(0, view.DataRowCount).Select(view.GetRow))
+            foreach (ISelectable s in VisibleItems)
             {
                 s.Selected = selected;
             }
