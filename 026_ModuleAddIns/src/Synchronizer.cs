@@ -216,6 +216,12 @@ namespace ModuleAddIns
 					{
 						success = _delegate.SynchronizerStoreActivityXml(collectedXml);
 					}
+
+					// The collections are erased from the device only once SyncCenter has stored them.
+					if (success && _configuration.NumberOfCollections > 0)
+					{
+						_vkd.DeleteCollections();
+					}
 				}
 
 				if (success && refreshXml != null)
@@ -660,10 +666,6 @@ namespace ModuleAddIns
 						}
 					}
 				}
-
-				// Every collection on the device is erased here, before the caller stores the
-				// returned XML.
-				_vkd.DeleteCollections();
 			}
 
 			activityXml = doc.InnerXml;
