@@ -82,13 +82,17 @@ namespace garsaTra.Common
 
             try
             {
-                System.IO.File.Copy(tempPath, Path.Combine(SaveFolder, ExternalFilename));
-                System.IO.File.Delete(tempPath);
+                System.IO.File.Copy(tempPath, Path.Combine(SaveFolder, ExternalFilename), true);
             }
             catch (Exception e)
             {
                 Log.Verbose("DotNetZipCompressWithArchive catch block");
                 Log.Verbose(e.Message);
+                throw;
+            }
+            finally
+            {
+                System.IO.File.Delete(tempPath);
             }
 
             return ZipOutput;

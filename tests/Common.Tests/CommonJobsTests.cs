@@ -126,6 +126,20 @@ namespace Common.Tests
             byte[] zip = Compression.Compress(data, "export.zip", "export.xml");
             Assert.Equal(0x50, zip[0]);                        // "PK"
             Assert.Equal(data, Compression.Decompress(zip));
+
+            // A saved archive replaces the earlier one of the same name; a folder it can't be saved in is an error.
+            string folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            try
+            {
+                Compression.CompressWithArchive(Encoding.UTF8.GetBytes("first"), "export.xml", "export.zip", folder);
+                Compression.CompressWithArchive(data, "export.xml", "export.zip", folder);
+                Assert.Equal(data, Compression.Decompress(System.IO.File.ReadAllBytes(System.IO.Path.Combine(folder, "export.zip"))));
+                Assert.Throws<System.IO.DirectoryNotFoundException>(() => Compression.CompressWithArchive(data, "export.xml", "export.zip", System.IO.Path.Combine(folder, "missing")));
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
