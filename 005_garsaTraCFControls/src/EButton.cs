@@ -272,6 +272,13 @@ namespace garsaTra.CF.Controls
                     garsaTra.CF.Util.Draw.DrawRoundedRectangle(graphics, _pen, fillColor, rc, _lineWidth);
                 }
             }
+            else
+            {
+                using (Brush brush = new SolidBrush(fillColor))
+                {
+                    graphics.FillRectangle(brush, rc);
+                }
+            }
         }
 
         /// <summary>

@@ -456,5 +456,20 @@ namespace RalsaTix.Tests
                 _app.CloseStackedForms();
             }
         }
+
+        /// <summary>A button drawn without a border still shows its fill colour, and the highlight while pressed.</summary>
+        [Fact]
+        public void ABorderlessButtonShowsItsFillAndThePressedHighlight()
+        {
+            using (EButton button = new EButton { BackColor = Color.Black, FillColor = Color.White, Size = new Size(40, 20) })
+            using (Bitmap bitmap = new Bitmap(40, 20))
+            {
+                button.DrawToBitmap(bitmap, new Rectangle(0, 0, 40, 20));
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(20, 10).ToArgb());
+                button.Pressed = true;
+                button.DrawToBitmap(bitmap, new Rectangle(0, 0, 40, 20));
+                Assert.Equal(SystemColors.Highlight.ToArgb(), bitmap.GetPixel(20, 10).ToArgb());
+            }
+        }
     }
 }
